@@ -1,0 +1,138 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// After a 3 second delay, offers the newest open IPL challenge once per new challenge id.
+/// </summary>
+public class IPLChallengePopUp : MonoBehaviour
+{
+    GameObject popUpPanel;
+    public bool showPopup = false;
+    Text gamPlayTxt;
+    Challenge latestChallenge;
+    Challenge currentChallenge;
+    /// <summary>
+    /// A challenge stays open for 48 hours from its start time.
+    /// </summary>
+    float lifeSpam = 48f;
+    /// <summary>
+    /// Added to the server time at launch, which the start dates are compared against.
+    /// </summary>
+    float offSetHour = 10.5f;
+
+
+    void Awake()
+    {
+        popUpPanel = GlobalHelper.FindChildGameObject(this.transform, "IPLChallengePopup");
+        gamPlayTxt = GlobalHelper.FindChildGameObject(popUpPanel.transform, "gameplay").GetComponent<Text>();
+        // Takes the last element as the latest challenge; an empty list throws here.
+        latestChallenge = SingleTon<SeriesModeManager>.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.IPLChallenge)[SingleTon<SeriesModeManager>.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.IPLChallenge).Count - 1];
+        Button[] btn = popUpPanel.transform.GetComponentsInChildren<Button>();
+        if (btn != null && btn.Length > 0)
+        {
+            foreach (Button button in btn)
+            {
+                button.onClick.AddListener(() => OnClick(button));
+            }
+        }
+        StartCoroutine(WaitAndPopUP());
+    }
+
+    private void OnClick(Button button)
+    {
+        switch (button.name)
+        {
+            case "yesBtn":
+                SingleTon<SeriesModeManager>.Instance.SetSeriesMode(SeriesModeConfig.SeriesName.IPLChallenge);
+                // Here the index is set to challengeID, while IPLChallengeScreen uses the list
+                // position.
+                SingleTon<SeriesModeManager>.Instance.SeriesModeCurrentIndex = currentChallenge.challengeID;
+                SingleTon<SeriesModeManager>.Instance.StartSeriesMode(false);
+
+                break;
+
+            case "noBtn":
+                popUpPanel.SetActive(false);
+                break;
+        }
+    }
+
+    private TimeSpan GetRemainingHoursForChallenge(DateTime startingDate)
+    {
+        TimeSpan remainingTime = TimeSpan.Zero;
+        ServerTimerGetter serverTime = FindObjectOfType<ServerTimerGetter>();
+        if (serverTime != null)
+        {
+            serverTime.RefreshServerTime();
+        }
+        DateTime dateTimeInIndia ;
+        // This uses the time recorded at launch, so the refresh above does not change the value
+        // read here.
+        dateTimeInIndia = ServerTimerInfo.Instance.ServerDateTimeAtLaunch.Value.AddHours(offSetHour);
+        // A start that is not yet reached returns TimeSpan.Zero, the same as a challenge ending
+        // exactly now.
+        if (startingDate < dateTimeInIndia)
+        {
+            var estimatedTime = startingDate.AddHours(lifeSpam);
+            remainingTime = (estimatedTime - dateTimeInIndia);
+            Debug.Log("Challenge started-" + remainingTime.TotalHours);
+        }
+        else
+        {
+            Debug.Log("Challenge not started-" + remainingTime.TotalHours);
+        }
+        return remainingTime;
+    }
+
+    private Challenge GetAvailablechallenge()
+    {
+        List<Challenge> challenges = new List<Challenge>(SingleTon<SeriesModeManager>.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.IPLChallenge));
+        // The loop runs from newest to oldest and keeps the last match, so the oldest open,
+        // uncompleted challenge is returned.
+        challenges.Reverse();
+        Challenge custChallenge = new Challenge(false, false, false, false);
+
+        for (int i = 0; i < challenges.Count; i++)
+        {
+            string currChallengeData = challenges[i].challengeDate;
+            string[] spliData = currChallengeData.Split('/');
+            // One malformed date makes the whole search return null, and then no popup is shown.
+            if (spliData.Length != 6)
+            {
+                return null;
+            }
+            // The date is stored as "year/month/day/hour/minute/second", for example "2/1/3/4/5/6"
+            // gives year 2, month 1.
+            var currChallengestartingDate = new DateTime(int.Parse(spliData[0].ToString()), int.Parse(spliData[1].ToString()), int.Parse(spliData[2].ToString()), int.Parse(spliData[3].ToString()), int.Parse(spliData[4].ToString()), int.Parse(spliData[5].ToString()));
+            TimeSpan remainingTime = GetRemainingHoursForChallenge(currChallengestartingDate);
+
+            if (remainingTime.TotalHours >= 0 && !CustomChallengeSaveSystem.Instance.GetIPLChallengeIndex().Contains(challenges[i].challengeID))
+            {
+                custChallenge = challenges[i];
+            }
+        }
+        return custChallenge;
+
+    }
+
+    IEnumerator WaitAndPopUP()
+    {
+        yield return new WaitForSeconds(3f);
+        CustomChallengeSaveSystem.Instance.LoadDominatorMode();
+        currentChallenge = GetAvailablechallenge();
+        // Shown only when the latest id is newer than the last one offered, and that id is saved
+        // right away, so each new challenge pops up once.
+        if (showPopup && CustomChallengeSaveSystem.Instance.GetIPLLatestChallengeID() < latestChallenge.challengeID && currentChallenge != null)
+        {
+            if (gamPlayTxt != null)
+            {
+                gamPlayTxt.text = currentChallenge.storyGameplay;
+            }
+            popUpPanel.SetActive(true);
+            CustomChallengeSaveSystem.Instance.SetIPLLatestChallengeID(latestChallenge.challengeID);
+        }
+    }
+}

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Privador.UI;
+
+/// <summary>
+/// Lists every IPL challenge with its state: completed, coming soon, time left, or expired.
+/// </summary>
+public class IPLChallengeScreen : UIScreen
+{
+    public GameObject taskPrefab;
+    GameObject tasksHolder;
+    List<Challenge> challenges;
+    ServerTimerGetter serverTime;
+    float lifeSpam = 48f;
+    float offSetHour = 10.5f;
+
+    public override void Awake()
+    {
+        base.Awake();
+        tasksHolder = GlobalHelper.FindChildGameObject(this.transform, "TasksHolder");
+        serverTime = FindObjectOfType<ServerTimerGetter>();
+        if (serverTime == null)
+        {
+            // A timer object is created when the scene has none, so the RefreshServerTime call in
+            // OnEnable always has a target.
+            GameObject timerObj = new GameObject("serverTimerGetter");
+            serverTime = timerObj.AddComponent<ServerTimerGetter>();
+        }
+    }
+
+    public override void Update()
+    {
+        base.Update();
+    }
+
+    public override void OnClick(Button button)
+    {
+        base.OnClick(button);
+        if (button.name.Equals("DailyBack"))
+        {
+            onClosePopUp();
+            return;
+        }
+        // Challenge rows are found by button name, which is set to the challenge id in
+        // RefreshChallengeList.
+        foreach (Challenge challenge in this.challenges)
+        {
+            if (challenge.challengeID.ToString().Equals(button.name))
+            {
+                SingleTon<SeriesModeManager>.Instance.SetSeriesMode(SeriesModeConfig.SeriesName.IPLChallenge);
+                // The list position is passed as the series index, not the challenge id.
+                SingleTon<SeriesModeManager>.Instance.SeriesModeCurrentIndex = this.challenges.IndexOf(challenge);
+                SingleTon<SeriesModeManager>.Instance.StartSeriesMode(false);
+            }
+
+        }
+    }
+
+    void onClosePopUp()
+    {
+        UIScreenManager.Instance.GoBack();
+    }
+
+    void OnEnable()
+    {
+        // Assigned rather than added, so this screen replaces any other escape handler while it is
+        // open.
+        onEscape = () => { onClosePopUp(); };
+        CustomChallengeSaveSystem.Instance.LoadDominatorMode();
+        serverTime.RefreshServerTime();
+        RefreshChallengeList();
+    }
+
+    void OnDisable()
+    {
+        onEscape = null;
+    }
+
+    void RefreshChallengeList()
+    {
+        this.challenges = SingleTon<SeriesModeManager>.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.IPLChallenge);
+        List<int> completedChallenges = CustomChallengeSaveSystem.Instance.GetIPLChallengeIndex();
+        if (tasksHolder == null)
+        {
+            return;
+        }
+        // Old rows are removed so that each enable rebuilds the list from scratch.
+        foreach (Transform child in tasksHolder.transform)
+        {
+            Destroy(child.gameObject);
+        }
+        if (this.challenges != null && this.challenges.Count > 0)
+        {
+            foreach (Challenge challenge in this.challenges)
+            {
+                GameObject _tasksPrefabs = Instantiate(taskPrefab, tasksHolder.transform);
+                _tasksPrefabs.name = challenge.challengeID.ToString();
+                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Title").GetComponent<Text>().text = challenge.storyTitle;
+                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Desc").GetComponent<Text>().text = challenge.storyGameplay;
+                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Reward").GetComponent<Text>().text = "REWARD : " + challenge.rewardItem;
+                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Tick").SetActive(false);
+                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "lock").SetActive(false);
+                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Notification").SetActive(false);
+                Button btn;
+                btn = _tasksPrefabs.GetComponent<Button>();
+                btn.name = challenge.challengeID.ToString();
+
+                // Completed challenges get a tick and a disabled button; the date checks below can
+                // still change the time text.
+                if (completedChallenges.Contains(challenge.challengeID))
+                {
+                    GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Tick").SetActive(true);
+                    btn.interactable = false;
+                }
+                else
+                {
+                    GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Tick").SetActive(false);
+                    btn.interactable = true;
+                }
+
+                btn.onClick.AddListener(() => OnClick(btn));
+
+                // Challenges with no date show no time and keep the interactable state set above.
+                if (!String.IsNullOrEmpty(challenge.challengeDate))
+                {
+                    string currChallengeData = challenge.challengeDate;
+                    string[] spliData = currChallengeData.Split('/');
+                    Debug.Log(spliData.Length + "----" + challenge.challengeDate);
+                    var currChallengestartingDate = new DateTime(int.Parse(spliData[0].ToString()), int.Parse(spliData[1].ToString()), int.Parse(spliData[2].ToString()), int.Parse(spliData[3].ToString()), int.Parse(spliData[4].ToString()), int.Parse(spliData[5].ToString()));
+                    TimeSpan remainingTime = GetRemainingHoursForChallenge(currChallengestartingDate);
+                    // Zero means not started yet, so the row is locked as coming soon.
+                    if (remainingTime == TimeSpan.Zero)
+                    {
+                        GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Time").GetComponent<Text>().text = "COMING SOON";
+                        GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "lock").SetActive(true);
+                        btn.interactable = false;
+                    }
+                    else if (remainingTime.TotalHours >= 0)
+                    {
+                        string time = remainingTime.TotalHours.ToString();
+                        int idx = time.IndexOf('.');
+                        // The hours are cut, not rounded, to two decimals, so 12.3456 shows as
+                        // 12.34; a comma decimal separator leaves the full number.
+                        string shownTime = idx < 0 ? time : time.Substring(0, Math.Min(idx + 3, time.Length));
+                        GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Time").GetComponent<Text>().text = "END'S : " + shownTime + " hours";
+                    }
+                    else if (remainingTime.TotalHours < 0)
+                    {
+                        GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Time").GetComponent<Text>().text = "CHALLENGE EXPIRED";
+                        if (!completedChallenges.Contains(challenge.challengeID))
+                        {
+                            // Expired challenges that were never completed get a notification
+                            // marker.
+                            GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Notification").SetActive(true);
+                        }
+                        btn.interactable = false;
+                    }
+                }
+            }
+
+        }
+    }
+
+    /// <summary>
+    /// Same calculation as in IPLChallengePopUp but without a refresh; the launch server time plus
+    /// 10.5 hours is "now".
+    /// </summary>
+    private TimeSpan GetRemainingHoursForChallenge(DateTime startingDate)
+    {
+        TimeSpan remainingTime = TimeSpan.Zero;
+        DateTime dateTimeInIndia;
+        dateTimeInIndia = ServerTimerInfo.Instance.ServerDateTimeAtLaunch.Value.AddHours(offSetHour);
+        if (startingDate < dateTimeInIndia)
+        {
+            var estimatedTime = startingDate.AddHours(lifeSpam);
+            // For example, a start 10 hours before "now" gives 48 - 10 = 38 hours remaining; past
+            // the 48 hours the result is negative.
+            remainingTime = (estimatedTime - dateTimeInIndia);
+            Debug.Log("Challenge started-" + remainingTime.TotalHours);
+        }
+        else
+        {
+            Debug.Log("Challenge not started-" + remainingTime.TotalHours);
+        }
+        return remainingTime;
+    }
+}

@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Linq;
+using UnityEngine;
+
+public class NClient : MonoBehaviour
+{
+    UdpClient udpClient;
+    IPEndPoint remote;
+    int PORT = 8080;
+    string uniqueId = "00";
+    string remoteUniqueId = string.Empty;
+    public string RemoteUniqueId { get { return remoteUniqueId; } }
+    public string UniqueId { get { return uniqueId; } }
+
+    public void SetRemoteID(string ipaddress)
+    {
+        remoteUniqueId = ipaddress;
+    }
+
+    bool isFailed = false;
+
+    public static int GetOpenPort()
+    {
+        int lower = 1000;
+        int upper = 2000;
+
+        System.Net.NetworkInformation.IPGlobalProperties ipGlobalProperties = System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties();
+        IPEndPoint[] usedPorts = ipGlobalProperties.GetActiveUdpListeners();
+
+        List<int> ports = usedPorts.Select(p => p.Port).ToList<int>();
+
+        int _openPort = 0;
+
+        for (int i = lower; i < upper; i++)
+        {
+            if (!ports.Contains(i))
+            {
+                _openPort = i;
+                break;
+            }
+        }
+
+        return _openPort;
+    }
+
+    public int CreateClient()
+    {
+        try
+        {
+            if (udpClient != null)
+                return PORT;
+
+            udpClient = new UdpClient(0);
+            PORT = ((IPEndPoint)udpClient.Client.LocalEndPoint).Port;
+            udpClient.BeginReceive(new AsyncCallback(recv), null);
+            return PORT;
+        }
+        catch (Exception e)
+        {
+
+            Debug.LogError("Socket Creation Failed : " + PORT + " , " + e.Message);
+            udpClient = null;
+        }
+
+        return -1;
+    }
+
+    public bool StartClient(string remoteIP, int remotePort)
+    {
+        isFailed = false;
+        try
+        {
+            uniqueId = Network.player.guid;
+
+            IPAddress remoteipaddress = IPAddress.Parse(remoteIP);
+            remote = new IPEndPoint(remoteipaddress, remotePort);
+            return true;
+        }
+        catch (Exception er)
+        {
+            isFailed = true;
+            Debug.Log(er.ToString());
+            StopClient();
+            return false;
+        }
+    }
+
+    public void StopClient()
+    {
+        isFailed = false;
+        remoteUniqueId = string.Empty;
+        remote = null;
+    }
+
+    public void Send(string message)
+    {
+        if (isFailed)
+            return;
+
+        if (udpClient != null)
+        {
+            byte[] data = Encoding.ASCII.GetBytes(uniqueId + "#" + message);
+            udpClient.Send(data, data.Length, remote);
+        }
+    }
+    string[] ValidatePacket(string text)
+    {
+        string tempText = string.Empty;
+        string[] triple = text.Split('#');
+        return triple;
+    }
+
+    void recv(IAsyncResult res)
+    {
+        try
+        {
+
+            IPEndPoint sender = new IPEndPoint(IPAddress.Any, 0);
+            byte[] received = udpClient.EndReceive(res, ref sender);
+            string message = Encoding.ASCII.GetString(received);
+
+            string[] T = ValidatePacket(message);
+            if (SingleTon<NetworkEventManager>.IsInstatiated() && T != null && T.Length > 2)
+            {
+                if (!remoteUniqueId.Equals(string.Empty))
+                {
+                    if (T[0].Equals(remoteUniqueId))
+                    {
+                        SingleTon<NetworkEventManager>.Instance.OnMessageReceived(T[1], T[2], -1);
+                    }
+                }
+                else
+                {
+                    SingleTon<NetworkEventManager>.Instance.OnMessageReceived(T[1], T[2], -1);
+                }
+            }
+        }
+        catch (Exception)
+        {
+
+        }
+
+        if (udpClient != null)
+        {
+            udpClient.BeginReceive(new AsyncCallback(recv), null);
+        }
+    }
+
+    void Awake()
+    {
+        CreateClient();
+    }
+
+    void Update()
+    {
+    }
+}

@@ -15,7 +15,7 @@ public class Branding : SingleTon<Branding>
 		Hoarding
 	}
 
-	private const string rootUrl = "";
+	private const string rootUrl = "http://gameserver/branding/";
 
 	private string _versionFile = "srilanka_branding.json";
 
@@ -35,6 +35,9 @@ public class Branding : SingleTon<Branding>
 
 	private void Awake()
 	{
+		ResetList();
+		LoadFromPlayerPrefs();
+		StartCoroutine(DownloadVersionFile());
 	}
 
 	private void ResetList()
@@ -83,7 +86,7 @@ public class Branding : SingleTon<Branding>
 
 	private IEnumerator DownloadVersionFile()
 	{
-		WWW _www = new WWW(_versionFile);
+		WWW _www = new WWW(rootUrl + _versionFile);
 		yield return _www;
 		if (!string.IsNullOrEmpty(_www.text) && string.IsNullOrEmpty(_www.error) && _www.isDone)
 		{
@@ -191,7 +194,7 @@ public class Branding : SingleTon<Branding>
 
 	private IEnumerator DownloadAndSaveToDisk(BrandPlacement placement, string imagename)
 	{
-		string imageURL = string.Empty + imagename;
+		string imageURL = rootUrl + imagename;
 		WWW _www = new WWW(imageURL);
 		yield return _www;
 		if (_www.error != null)

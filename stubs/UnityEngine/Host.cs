@@ -28,8 +28,10 @@ namespace UnityEngine
         public static bool Building { get; private set; }
         public static string ActiveScene { get; private set; } = "";
         public static bool QuitRequested { get; internal set; }
-        // Web requests still running; RunUntil lets them finish in real time.
+        // Web requests still running; while there are any, frames go no faster than real time.
         internal static int PendingWork;
+        internal static void WorkStarted() => Interlocked.Increment(ref PendingWork);
+        internal static void WorkEnded() => Interlocked.Decrement(ref PendingWork);
 
         public static void RegisterScene(string name, Action builder) => sceneBuilders[name] = builder;
         public static bool HasScene(string name) => sceneBuilders.ContainsKey(name);
@@ -80,21 +82,27 @@ namespace UnityEngine
 
         public static void Run(float seconds, float deltaTime = 1f / 60f)
         {
-            for (float t = 0; t < seconds; t += deltaTime) Step(deltaTime);
+            for (float t = 0; t < seconds; t += deltaTime) { WaitForWork(deltaTime); Step(deltaTime); }
         }
 
         /// <summary>Steps frames until the condition holds; real time passes while web requests run.</summary>
         public static bool RunUntil(Func<bool> condition, float maxSeconds = 30f, float deltaTime = 1f / 60f)
         {
             DateTime limit = DateTime.UtcNow.AddSeconds(Math.Max(maxSeconds, 10));
-            for (float t = 0; t < maxSeconds || PendingWork > 0; t += deltaTime)
+            for (float t = 0; t < maxSeconds || Volatile.Read(ref PendingWork) > 0; t += deltaTime)
             {
                 if (condition()) return true;
                 if (DateTime.UtcNow > limit) break;
-                if (PendingWork > 0) Thread.Sleep(2);
+                WaitForWork(deltaTime);
                 Step(deltaTime);
             }
             return condition();
+        }
+
+        static void WaitForWork(float deltaTime)
+        {
+            DateTime frameEnd = DateTime.UtcNow.AddSeconds(deltaTime);
+            while (Volatile.Read(ref PendingWork) > 0 && DateTime.UtcNow < frameEnd) Thread.Sleep(1);
         }
 
         // ---- scenes ----

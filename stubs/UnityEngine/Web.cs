@@ -42,8 +42,8 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            Host.PendingWork++;
-            task = Fetch(url, postData, headers).ContinueWith(t => Host.PendingWork--);
+            Host.WorkStarted();
+            task = Fetch(url, postData, headers).ContinueWith(t => Host.WorkEnded());
         }
 
         async Task Fetch(string address, byte[] postData, Dictionary<string, string> headers)

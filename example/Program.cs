@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Privador.UI;
+using Sdks.GameServer;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Play
+{
+    /// <summary>
+    /// Starts the program as Unity would: the stand-in servers, the scene builders, the splash; then
+    /// steps frames and reads typed commands, printing what the screen shows after each.
+    /// </summary>
+    public static class Program
+    {
+        const float Frame = 1f / 30f;
+
+        public static void Main(string[] args)
+        {
+            using (GameServer server = new GameServer())
+            {
+                Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority);
+                SceneBuilders.Register(server.Url);
+                UnityEngine.SceneManagement.SceneManager.LoadScene("Logos");
+                Host.RunUntil(() => Host.ActiveScene == "Menu", 15f, Frame);
+                Host.Run(0.5f, Frame);
+                Console.WriteLine(Show());
+                string line;
+                while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
+                {
+                    if (line.Trim().Length == 0)
+                    {
+                        continue;
+                    }
+                    Console.WriteLine("> " + line);
+                    string result = Execute(line.Trim());
+                    if (result == null)
+                    {
+                        break;
+                    }
+                    Console.WriteLine(result);
+                }
+            }
+        }
+
+        /// <summary>Runs one command; null ends the program.</summary>
+        public static string Execute(string line)
+        {
+            string[] parts = line.Split(' ', 3);
+            switch (parts[0])
+            {
+                case "click":
+                    Selectable target = FindControl(parts.Length > 1 ? line.Substring(6) : "");
+                    if (target is Button button) button.OnPointerClick(null);
+                    else if (target is Toggle toggle) toggle.OnPointerClick(null);
+                    else return "no button or toggle '" + line.Substring(Math.Min(6, line.Length)) + "' on the screen";
+                    break;
+                case "type":
+                    InputField field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => parts.Length > 1 && f.name == parts[1]);
+                    if (field == null) return "no input field '" + (parts.Length > 1 ? parts[1] : "") + "'";
+                    field.text = parts.Length > 2 ? parts[2] : "";
+                    field.DeactivateInputField();
+                    break;
+                case "key":
+                    KeyCode key;
+                    if (parts.Length < 2 || !Enum.TryParse(parts[1], true, out key)) return "unknown key";
+                    Input.PressKey(key);
+                    Host.Step(Frame);
+                    Input.ReleaseKey(key);
+                    break;
+                case "wait":
+                    float seconds;
+                    float.TryParse(parts.Length > 1 ? parts[1] : "1", NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
+                    Host.Run(seconds, Frame);
+                    break;
+                case "show":
+                    break;
+                case "quit":
+                    return null;
+                default:
+                    return "commands: click NAME, type NAME TEXT, key NAME, wait SECONDS, show, quit";
+            }
+            Host.Run(0.3f, Frame);
+            return Host.QuitRequested ? "(the game quit)" : Show();
+        }
+
+        // A popup in front takes the click; else the open screens; else anything active.
+        static Selectable FindControl(string name)
+        {
+            List<Selectable> controls = UnityEngine.Object.FindObjectsOfType<Selectable>().Where(s => s.name == name && s.IsInteractable() && (s is Button || s is Toggle)).ToList();
+            return controls.FirstOrDefault(c => c.GetComponentInParent<UIPopUpManager>() != null || c.GetComponentInParent<DefaultUI>() != null)
+                ?? controls.FirstOrDefault(c => c.GetComponentInParent<UIScreen>() != null)
+                ?? controls.FirstOrDefault();
+        }
+
+        /// <summary>The active scene, the open screens and popups, and the texts and buttons on them.</summary>
+        public static string Show()
+        {
+            var lines = new List<string> { "[scene " + Host.ActiveScene + "]" };
+            foreach (GameObject root in Host.Roots().Where(r => r.activeInHierarchy))
+            {
+                UIScreen[] screens = root.GetComponentsInChildren<UIScreen>();
+                if (screens.Length > 0)
+                {
+                    foreach (UIScreen screen in screens) Describe(lines, screen.gameObject, "screen " + screen.screenID);
+                }
+                foreach (Transform panel in root.GetComponentsInChildren<Transform>().Where(t => t.name == "Popup" || t.name == "ExitPopup"))
+                {
+                    Describe(lines, panel.gameObject, "popup");
+                }
+                if (screens.Length == 0 && root.GetComponentInChildren<UIPopUpManager>() == null && root.GetComponentsInChildren<Text>().Length > 0)
+                {
+                    Describe(lines, root, root.name);
+                }
+            }
+            return string.Join(Environment.NewLine, lines);
+        }
+
+        static void Describe(List<string> lines, GameObject panel, string title)
+        {
+            lines.Add("  " + title + ":");
+            foreach (Text text in panel.GetComponentsInChildren<Text>().Where(t => t.GetComponentInParent<Button>() == null && t.text.Length > 0))
+            {
+                lines.Add("    " + text.text.Replace("\n", " / "));
+            }
+            string buttons = string.Join(" ", panel.GetComponentsInChildren<Selectable>().Where(s => s is Button || s is Toggle).Select(s => "[" + s.name + (s.IsInteractable() ? "" : " (off)") + "]"));
+            if (buttons.Length > 0) lines.Add("    " + buttons);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Reflection;
+using Play;
+using Sdks.GameServer;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>A test that runs the program as the example joins it: its game server and scene builders.</summary>
+    public abstract class GameTest : EngineTest
+    {
+        protected readonly GameServer server;
+
+        protected GameTest(string dataRoot = null)
+        {
+            server = new GameServer(dataRoot);
+            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority);
+            SceneBuilders.Register(server.Url);
+            ResetChecks();
+        }
+
+        // The start-up checks are plain statics that outlive a scene; each start begins anew.
+        protected static void ResetChecks()
+        {
+            foreach (Type t in new[] { typeof(BundleVersionInfo), typeof(ServerTimerInfo) })
+                t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // A test that quit the game leaves every SingleTon refusing; a new run has not quit.
+            foreach (Type t in typeof(BundleVersionInfo).Assembly.GetTypes())
+                if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(SingleTon<>))
+                    t.BaseType.GetField("_appQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        }
+
+        protected void StartToMenu()
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Logos");
+            Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu", 20f, 0.1f), "the splash did not open the menu");
+            Host.Step();
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            server.Dispose();
+        }
+
+        static class Assert
+        {
+            public static void True(bool condition, string message) => Xunit.Assert.True(condition, message);
+        }
+    }
+}

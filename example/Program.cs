@@ -24,6 +24,8 @@ namespace Play
                 Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority);
                 SceneBuilders.Register(server.Url);
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Logos");
+                Host.Step(Frame);
+                Console.WriteLine(Show());
                 Host.RunUntil(() => Host.ActiveScene == "Menu", 15f, Frame);
                 Host.Run(0.5f, Frame);
                 Console.WriteLine(Show());
@@ -110,9 +112,9 @@ namespace Play
                 {
                     Describe(lines, panel.gameObject, "popup");
                 }
-                if (screens.Length == 0 && root.GetComponentInChildren<UIPopUpManager>() == null && root.GetComponentsInChildren<Text>().Length > 0)
+                if (screens.Length == 0 && root.GetComponentInChildren<UIPopUpManager>() == null && root.transform.childCount > 0)
                 {
-                    Describe(lines, root, root.name);
+                    Describe(lines, root, root.name + " (" + string.Join(", ", root.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)) + ")");
                 }
             }
             return string.Join(Environment.NewLine, lines);

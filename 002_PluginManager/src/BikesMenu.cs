@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Privador.UI;
 using System.Text;
 using SimpleJSON;
-using Privador.UI.UIEnums;
+using static Privador.UI.UIEnums;
 
 public class BikesMenu : MonoBehaviour
 {

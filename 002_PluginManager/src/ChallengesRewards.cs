@@ -4,7 +4,7 @@ using UnityEngine;
 using Privador;
 using Privador.GameConsts.Enums;
 using Privador.UI;
-using Privador.UI.UIEnums;
+using static Privador.UI.UIEnums;
 
 public class ChallengesRewards : UIScreen
 {

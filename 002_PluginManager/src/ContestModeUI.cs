@@ -2,7 +2,7 @@ using System;
 using System.Net.Mail;
 using Privador;
 using Privador.UI;
-using Privador.UI.UIEnums;
+using static Privador.UI.UIEnums;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using MeldeLia;

@@ -1,5 +1,5 @@
 using Privador.UI;
-using Privador.UI.UIEnums;
+using static Privador.UI.UIEnums;
 using UnityEngine.UI;
 
 /// <summary>

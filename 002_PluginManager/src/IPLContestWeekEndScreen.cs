@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Privador.Network;
 using System.Collections.Generic;
 using Privador.UI;
-using Privador.UI.UIEnums;
+using static Privador.UI.UIEnums;
 
 /// <summary>
 /// Shows last week's winners by tier and lets the player enter the new contest.

@@ -192,6 +192,13 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A downloaded bundle of engine scene data: it keeps its bytes; nothing is loaded from it.</summary>
+    public class AssetBundle : Object
+    {
+        public byte[] bytes { get; internal set; }
+        public void Unload(bool unloadAllLoadedObjects) { }
+    }
+
     public class RenderTexture : Texture { public RenderTexture(int w, int h, int d) { width = w; height = h; } }
 
     public class Sprite : Object

@@ -99,6 +99,7 @@ namespace UnityEngine
                 return _texture;
             }
         }
+        public AssetBundle assetBundle => isDone && error == null && _bytes != null ? new AssetBundle { name = url, bytes = _bytes } : null;
         public void LoadImageIntoTexture(Texture2D tex) { if (isDone && _bytes != null) tex.LoadImage(_bytes); }
         public static string EscapeURL(string s) => Uri.EscapeDataString(s);
         public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// One item of a CircularScroll.
+/// </summary>
+public class CircularItem : MonoBehaviour
+{
+}

@@ -75,12 +75,15 @@ namespace Play
                     float.TryParse(parts.Length > 1 ? parts[1] : "1", NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
                     Host.Run(seconds, Frame);
                     break;
+                case "scene":
+                    UnityEngine.SceneManagement.SceneManager.LoadScene(parts.Length > 1 ? parts[1] : "");
+                    break;
                 case "show":
                     break;
                 case "quit":
                     return null;
                 default:
-                    return "commands: click NAME, type NAME TEXT, key NAME, wait SECONDS, show, quit";
+                    return "commands: click NAME, type NAME TEXT, key NAME, wait SECONDS, scene NAME, show, quit";
             }
             Host.Run(0.3f, Frame);
             return Host.QuitRequested ? "(the game quit)" : Show();

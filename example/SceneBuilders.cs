@@ -15,6 +15,7 @@ namespace Play
         {
             Host.RegisterScene("Logos", () => BuildSplash(serverUrl));
             Host.RegisterScene("Menu", BuildMenu);
+            Host.RegisterScene("Ads", BuildAds);
         }
 
         static void BuildSplash(string serverUrl)
@@ -72,6 +73,21 @@ namespace Play
             Label(exit.transform, "ExitText", TextUtils.Get(Locale.CONFIRM_EXIT_TITLE));
             ButtonNamed(exit.transform, "Yes");
             ButtonNamed(exit.transform, "No");
+        }
+
+        // The ad plug-in test screen: a toggle per network, and the buttons that act on the chosen one.
+        static void BuildAds()
+        {
+            GameObject canvas = new GameObject("NormetixPluginManager", typeof(NormetixPluginManager));
+            ToggleGroup group = Child("Networks", canvas.transform, typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+            foreach (string network in new[] { "Addappter", "Vungle", "Mobvista", "InMobi", "Pokkt", "StartApp", "Mobfox", "IronSource", "FacebookAds" })
+            {
+                Child(network, group.transform, typeof(Toggle)).GetComponent<Toggle>().group = group;
+            }
+            foreach (string action in new[] { "RequestBanner", "ShowBanner", "HideBanner", "RequestInterstitial", "ShowInterstitial", "RequestVideo", "ShowVideo" })
+            {
+                ButtonNamed(canvas.transform, action);
+            }
         }
 
         static GameObject Screen<T>(Transform parent, string name, UIEnums.UIScreenID id) where T : UIScreen

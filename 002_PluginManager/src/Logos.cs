@@ -33,6 +33,7 @@ public class Logos : MonoBehaviour
 
         bool isGetDataDone = SingleTon<DailyTaskManager>.Instance.IsLoaded;
         Branding branding = SingleTon<Branding>.Instance;
+        PluginManager.AdManager.Instance.Init(Resources.Load<TextAsset>("JSONData/AdNetworks").text);
     }
 
     private void ShowCurrentImage(int index)

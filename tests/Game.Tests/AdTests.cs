@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using PluginManager;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The ads as the splash starts them (the shipped ad configuration and ad IDs).</summary>
+    public class AdTests : GameTest
+    {
+        readonly List<string> shown = new List<string>();
+        readonly Application.LogCallback onLog;
+
+        public AdTests()
+        {
+            typeof(AdManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            onLog = (text, stack, type) => { if (text.StartsWith("[") && (text.Contains(" shown") || text.Contains(" hidden"))) shown.Add(text); };
+            Application.logMessageReceived += onLog;
+        }
+
+        public override void Dispose()
+        {
+            Application.logMessageReceived -= onLog;
+            IronSource.Failing = false;
+            Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null);
+            base.Dispose();
+        }
+
+        [Fact]
+        public void InitBuildsOneAdapterPerNamedNetworkInListedOrderAndSkipsUnknownNames()
+        {
+            AdManager.Instance.Init("{\"Interstitial\":[\"facebookads\",\"nosuch\",\"inmobi\"],\"VideoAds\":[\"facebookads\"]}");
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<NormetixFbAds>());
+            Assert.Contains(errors, e => e.Contains("nosuch"));
+
+            AdManager.Instance.ShowInterstitial();
+            Assert.Equal(new[] { "[AudienceNetwork] interstitial shown: facebook-interstitial" }, shown);
+        }
+
+        [Fact]
+        public void InterstitialShowsTheFirstReadyNetworkAndReportsTheClose()
+        {
+            StartToMenu();
+            int closed = 0;
+            AdManager.Instance.OnInterstitialClosed += () => closed++;
+
+            Assert.True(AdManager.Instance.IsInterstitialAvailable());
+            AdManager.Instance.ShowInterstitial();
+            Assert.Equal(new[] { "[IronSource] interstitial shown" }, shown);
+            Assert.Equal(1, closed);
+        }
+
+        [Fact]
+        public void WhenTheFirstNetworkFailsTheNextReadyOneShows()
+        {
+            IronSource.Failing = true;
+            StartToMenu();
+            bool? rewarded = null;
+            AdManager.Instance.OnVideoComplete += r => rewarded = r;
+            int closed = 0;
+            AdManager.Instance.OnInterstitialClosed += () => closed++;
+
+            AdManager.Instance.ShowInterstitial();
+            Assert.True(AdManager.Instance.IsVideoAdAvailable());
+            AdManager.Instance.ShowVideoAd();
+            Assert.Equal(new[] { "[InMobi] interstitial shown: inmobi-interstitial", "[Mobvista] rewarded video shown: mobvista-reward-unit" }, shown);
+            Assert.Equal(1, closed);
+            Assert.True(rewarded);
+        }
+
+        [Fact]
+        public void RewardedVideoReportsTheRewardOnceAndFalseWhenTheShowFails()
+        {
+            StartToMenu();
+            List<bool> results = new List<bool>();
+            AdManager.Instance.OnVideoComplete += results.Add;
+            AdManager.Instance.ShowVideoAd();
+            Assert.Equal(new[] { true }, results);
+            Assert.Null(AdManager.Instance.OnVideoComplete);
+
+            IronSource.Failing = true;
+            AdManager.Instance.OnVideoComplete += results.Add;
+            AdManager.Instance.ShowVideoAd();
+            Assert.Equal(new[] { true, false }, results);
+        }
+
+        [Fact]
+        public void NoVideoIsOfferedWhileOffline()
+        {
+            StartToMenu();
+            Assert.True(AdManager.Instance.IsVideoAdAvailable());
+            Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", "0");
+            Assert.False(AdManager.Instance.IsVideoAdAvailable());
+        }
+
+        [Fact]
+        public void StopShowingAdsStopsEveryAd()
+        {
+            StartToMenu();
+            AdManager.Instance.StopShowingAds = true;
+            Assert.False(AdManager.Instance.IsInterstitialAvailable());
+            Assert.False(AdManager.Instance.IsVideoAdAvailable());
+            AdManager.Instance.ShowBanner();
+            AdManager.Instance.ShowInterstitial();
+            AdManager.Instance.ShowVideoAd();
+            Assert.Empty(shown);
+        }
+
+        [Fact]
+        public void BannersShowAndHide()
+        {
+            StartToMenu();
+            AdManager.Instance.ShowBanner();
+            AdManager.Instance.HideBanner();
+            Assert.Equal(new[] { "[InMobi] banner shown: inmobi-banner", "[InMobi] banner hidden: inmobi-banner" }, shown);
+        }
+
+        [Fact]
+        public void TheTestScreenActsOnTheNetworkItsToggleSelects()
+        {
+            StartToMenu();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Ads");
+            Play.Program.Execute("click ShowBanner");
+            Play.Program.Execute("click IronSource");
+            foreach (string button in new[] { "RequestBanner", "ShowBanner", "HideBanner", "RequestInterstitial", "ShowInterstitial", "ShowVideo" })
+            {
+                Play.Program.Execute("click " + button);
+            }
+            Assert.Equal(new[] { "[IronSource] banner shown", "[IronSource] banner hidden", "[IronSource] interstitial shown", "[IronSource] rewarded video shown" }, shown);
+        }
+    }
+}

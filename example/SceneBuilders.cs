@@ -57,6 +57,8 @@ namespace Play
             ButtonNamed(winners.transform, "Close");
             winners.SetActive(false);
 
+            BuildStore(canvas.transform);
+
             GameObject popups = Child("PopUps", canvas.transform);
             popups.AddComponent<UIPopUpManager>();
             GameObject popup = Child("Popup", popups.transform);
@@ -72,6 +74,49 @@ namespace Play
             Label(exit.transform, "ExitText", TextUtils.Get(Locale.CONFIRM_EXIT_TITLE));
             ButtonNamed(exit.transform, "Yes");
             ButtonNamed(exit.transform, "No");
+        }
+
+        // The store screen, the revive packs and the coin counter, with the store's managers.
+        static void BuildStore(Transform canvas)
+        {
+            // The scene holds one item per store-data row.
+            SingleTon<DataManager>.Instance.LoadStoreData();
+            _ = SingleTon<Privador.StoreManager>.Instance;
+            GameObject store = Screen<Store>(canvas, "Store", UIEnums.UIScreenID.Store);
+            foreach (string tab in new[] { "BAT", "BALL", "PACKS", "COINS" })
+            {
+                ButtonNamed(store.transform, tab);
+            }
+            var items = SingleTon<Privador.GameManager>.Instance.StoreInfo;
+            for (int i = 0; i < items.Count; i++)
+            {
+                Button item = ButtonNamed(store.transform, "Item" + i);
+                StoreItemID id = item.gameObject.AddComponent<StoreItemID>();
+                id.itemID = i;
+                id.type = items[i].ItemType;
+                Label(item.transform, "Name", "");
+                Label(item.transform, "Price", "");
+            }
+            GameObject inApp = Child("InApp", store.transform);
+            foreach (string sku in new[] { "AlphaPack", "UmpteenPack", "JumboPack", "MammothPack", "ColossalPack", "RemoveAds", "CoinsDoubler", "OfflineMode" })
+            {
+                ButtonNamed(inApp.transform, sku);
+            }
+            store.SetActive(false);
+
+            GameObject revive = Screen<ReviveUIScreen>(canvas, "ReviveUIScreen", UIEnums.UIScreenID.ReviveUIScreen);
+            foreach (string pack in new[] { "NOVICE", "MASTER", "LEGEND" })
+            {
+                ButtonNamed(revive.transform, pack);
+            }
+            GameObject noInternet = Child("Coins_Loading_Window", revive.transform);
+            Label(noInternet.transform, "Message", TextUtils.Get(Locale.NO_INTERNET));
+            ButtonNamed(noInternet.transform, "BacktoRevivePacks");
+            revive.SetActive(false);
+
+            GameObject coins = new GameObject("CoinsDisplay");
+            Label(coins.transform, "Coins", "");
+            coins.AddComponent<CoinsDisplay>();
         }
 
         static GameObject Screen<T>(Transform parent, string name, UIEnums.UIScreenID id) where T : UIScreen

@@ -18,4 +18,16 @@ public class BundleVersionInfo
     }
 
     public bool IsFilesVersionCheckDone { get; set; }
+
+    // The items the server gives for free this period: the game-data file OfferItems, a JSON list
+    // of store item names; null when it is missing.
+    public System.Collections.Generic.List<object> GetOfferItems()
+    {
+        string path = UnityEngine.Application.persistentDataPath + "/GameData/OfferItems.json";
+        if (!System.IO.File.Exists(path))
+        {
+            return null;
+        }
+        return MiniJSON.Json.Deserialize(System.IO.File.ReadAllText(path)) as System.Collections.Generic.List<object>;
+    }
 }

@@ -106,7 +106,7 @@ public class UnityIAP : MonoBehaviour, IStoreListener {
 	}
 
 	//Special case scenario, if somehow/somewhere something goes wrong that called while purchasing item
-	public void OnPurchaseFailed(Product i, PurchaseFailureReason p) {
+	public void OnPurchaseFailed(UnityEngine.Purchasing.Product i, PurchaseFailureReason p) {
 		Debug.Log(String.Format("[UnityIAP] - OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", i.definition.storeSpecificId, p));
 	}
 
@@ -118,7 +118,7 @@ public class UnityIAP : MonoBehaviour, IStoreListener {
 		}
 
 		// The lookup is by store-specific id, not by the product id registered in Init.
-		Product product = controller.products.WithStoreSpecificID(productId);
+		UnityEngine.Purchasing.Product product = controller.products.WithStoreSpecificID(productId);
 	
 		
 

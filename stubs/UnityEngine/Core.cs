@@ -300,6 +300,35 @@ namespace UnityEngine
         public static void Label(Rect r, string text, GUIStyle style) { }
         public static void Box(Rect r, string text) { }
         public static bool Button(Rect r, string text) => false;
+
+        // A press on an immediate-mode button, set by the example or a test; the button of that
+        // text takes it in the next OnGUI pass.
+        static string pressed;
+        public static void PressButton(string text) => pressed = text;
+        internal static bool TakePress(string text)
+        {
+            if (pressed != text) return false;
+            pressed = null;
+            return true;
+        }
+        internal static void EndFrame() => pressed = null;
+    }
+
+    public sealed class GUILayoutOption { }
+    /// <summary>Immediate-mode layout: nothing is drawn; a button answers a press set by GUI.PressButton.</summary>
+    public static class GUILayout
+    {
+        public static GUILayoutOption Width(float w) => new GUILayoutOption();
+        public static GUILayoutOption Height(float h) => new GUILayoutOption();
+        public static bool Button(string text, params GUILayoutOption[] options) => GUI.TakePress(text);
+        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static void Space(float pixels) { }
+        public static void BeginVertical(params GUILayoutOption[] options) { }
+        public static void EndVertical() { }
+        public static void BeginHorizontal(params GUILayoutOption[] options) { }
+        public static void EndHorizontal() { }
+        public static Vector2 BeginScrollView(Vector2 position, params GUILayoutOption[] options) => position;
+        public static void EndScrollView() { }
     }
 
     [AttributeUsage(AttributeTargets.All)] public sealed class SerializeField : Attribute { }

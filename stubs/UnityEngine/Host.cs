@@ -70,6 +70,7 @@ namespace UnityEngine
                     if (mb.started && mb.isActiveAndEnabled) CallMessage(mb, "LateUpdate", null);
                 foreach (MonoBehaviour mb in behaviours.ToArray())
                     if (mb.started && mb.isActiveAndEnabled) CallMessage(mb, "OnGUI", null);
+                GUI.EndFrame();
                 foreach (Coroutine c in routines.ToArray())
                     if (!c.done && c.waitFor is WaitForEndOfFrame) { c.waitFor = null; Advance(c); }
                 foreach (PendingDestroy d in destroys.ToArray())

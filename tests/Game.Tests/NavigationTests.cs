@@ -23,9 +23,9 @@ namespace Game.Tests
             Assert.Equal(UIEnums.UIScreenID.Credits, Open().screenID);
             Assert.True(UIScreenManager.Instance.IsPrevScreenThis(UIEnums.UIScreenID.IPLContestTermsAndInfo));
 
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Store);
+            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Ex_Store);
             Assert.Equal(UIEnums.UIScreenID.Credits, Open().screenID);
-            Assert.Contains(errors, e => e.Contains("Store"));
+            Assert.Contains(errors, e => e.Contains("Ex_Store"));
 
             UIScreenManager.Instance.GoToScreen();
             Assert.Null(Open());

@@ -159,7 +159,7 @@ namespace Privador
                 return SaveManager.GetBool(savePrefix_PrefKey + item.ToString()) || IsRemoveAdsPurchased();
             }
 
-            if (SingleTon<GameManager>.Instance.ProjectSettings.gameType == GameConsts.Enums.GameType.CricketNormetix)
+            if (SingleTon<GameManager>.Instance.ProjectSettings.gameType == ProjectConfiguration.GameType.CricketNormetix)
             {
                 if (item == StoreItems.FrontFootShot || item == StoreItems.DilscoopShot || item == StoreItems._360Shot)
                 {

@@ -106,7 +106,7 @@ namespace Play
                 {
                     foreach (UIScreen screen in screens) Describe(lines, screen.gameObject, "screen " + screen.screenID);
                 }
-                foreach (Transform panel in root.GetComponentsInChildren<Transform>().Where(t => t.name == "Popup" || t.name == "ExitPopup"))
+                foreach (Transform panel in root.GetComponentsInChildren<Transform>().Where(t => t.name.EndsWith("Popup")))
                 {
                     Describe(lines, panel.gameObject, "popup");
                 }

@@ -57,6 +57,17 @@ namespace Play
             ButtonNamed(winners.transform, "Close");
             winners.SetActive(false);
 
+            new GameObject("PrivadorGPGS").AddComponent<MeldeLia.PrivadorGPGS>();
+            new GameObject("PrivadorAnalytics").AddComponent<PrivadorAnalytics>();
+            GameObject signIn = Child("SignInPopup", canvas.transform, typeof(SignIn));
+            Label(signIn.transform, "SignInText", "Sign in with Google or Facebook to take part");
+            SignIn signInPopup = signIn.GetComponent<SignIn>();
+            signInPopup.Google = ButtonNamed(signIn.transform, "Google");
+            signInPopup.Facebook = ButtonNamed(signIn.transform, "Facebook");
+            signInPopup.Close = ButtonNamed(signIn.transform, "Close");
+            signIn.SetActive(false);
+            ButtonNamed(Child("InviteFriends", canvas.transform, typeof(InviteFriendsManager)).transform, "Invite");
+
             GameObject popups = Child("PopUps", canvas.transform);
             popups.AddComponent<UIPopUpManager>();
             GameObject popup = Child("Popup", popups.transform);

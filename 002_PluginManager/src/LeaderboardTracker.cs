@@ -44,9 +44,8 @@ public class LeaderboardTracker : SingleTon<LeaderboardTracker>
 
     public void TrackLeaderBoard(string leaderboardName, int Score)
     {
-        // Matched against the values, not the keys. The same string is then sent to GPGS as the
-        // leaderboard id.
-        if (!leaderboards.ContainsValue(leaderboardName))
+        // Matched against the names (the keys); the id found for the name is sent to GPGS.
+        if (!leaderboards.ContainsKey(leaderboardName))
         {
             return;
         }
@@ -55,7 +54,7 @@ public class LeaderboardTracker : SingleTon<LeaderboardTracker>
         if (PrivadorGPGS.GetInstance())
         {
             // The int score widens to the long parameter.
-            StartCoroutine(PrivadorGPGS.GetInstance().PostToLeaderBoards(leaderboardName,Score));
+            StartCoroutine(PrivadorGPGS.GetInstance().PostToLeaderBoards(leaderboards[leaderboardName],Score));
         }
 
     }

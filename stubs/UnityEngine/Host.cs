@@ -35,6 +35,8 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action builder) => sceneBuilders[name] = builder;
         public static bool HasScene(string name) => sceneBuilders.ContainsKey(name);
+        /// <summary>Raised by Reset, so the stand-ins' device state starts anew too.</summary>
+        public static event Action Resetting;
 
         /// <summary>Destroys every object and restarts the clock: a fresh player for each test.</summary>
         public static void Reset()
@@ -45,6 +47,7 @@ namespace UnityEngine
             Time.ResetClock();
             Input.Clear();
             PlayerPrefs.Reload();
+            Resetting?.Invoke();
         }
 
         public static void Step(float deltaTime = 1f / 60f)

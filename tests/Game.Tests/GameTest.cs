@@ -13,6 +13,7 @@ namespace Game.Tests
 
         protected GameTest(string dataRoot = null)
         {
+            Environment.SetEnvironmentVariable("GAME_SERVER_STATE", System.IO.Path.Combine(Application.persistentDataPath, "server"));
             server = new GameServer(dataRoot);
             Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority);
             SceneBuilders.Register(server.Url);

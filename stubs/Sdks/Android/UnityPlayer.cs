@@ -19,6 +19,8 @@ namespace Sdks.Android
     public class Activity
     {
         public double latitude, longitude, accuracy;
+        /// <summary>The intents started on the device, the latest last (e.g. a share sheet).</summary>
+        public readonly System.Collections.Generic.List<Intent> startedActivities = new System.Collections.Generic.List<Intent>();
 
         public Activity()
         {
@@ -27,5 +29,7 @@ namespace Sdks.Android
             longitude = double.Parse(parts[1], CultureInfo.InvariantCulture);
             accuracy = parts.Length > 2 ? double.Parse(parts[2], CultureInfo.InvariantCulture) : 0;
         }
+
+        public void startActivity(Intent intent) => startedActivities.Add(intent);
     }
 }

@@ -55,6 +55,7 @@ namespace Sdks.GameServer
             Url = "http://127.0.0.1:" + port;
             listener.Prefixes.Add(Url + "/");
             AddGameDataRoutes();
+            AddContestRoutes();
             listener.Start();
             Task.Run(Serve);
         }

@@ -5,5 +5,13 @@ namespace Privador.Network
     /// </summary>
     public class NetworkManager : SingleTon<NetworkManager>
     {
+        // Set by the contest login; a guest has no Google or Facebook account behind the login.
+        public bool IsLoggedIn;
+        public bool isGuest = true;
+
+        void Awake()
+        {
+            DoNotDestroyOnLoad = true;
+        }
     }
 }

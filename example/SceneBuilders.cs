@@ -59,6 +59,7 @@ namespace Play
             winners.SetActive(false);
 
             BuildStore(canvas.transform);
+            BuildOptions(canvas.transform);
             new GameObject("PrivadorGPGS").AddComponent<MeldeLia.PrivadorGPGS>();
             new GameObject("PrivadorAnalytics").AddComponent<PrivadorAnalytics>();
             GameObject signIn = Child("SignInPopup", canvas.transform, typeof(SignIn));
@@ -143,6 +144,25 @@ namespace Play
             GameObject coins = new GameObject("CoinsDisplay");
             Label(coins.transform, "Coins", "");
             coins.AddComponent<CoinsDisplay>();
+        }
+
+        // The settings screen, the scene's AudioManager it looks up by name, and the score contest
+        // under the screens that it asks about.
+        static void BuildOptions(Transform canvas)
+        {
+            new GameObject("AudioManager", typeof(AudioManager));
+            Child("CustomScores", canvas, typeof(CustomScores));
+            GameObject options = Screen<Options>(canvas, "Options", UIEnums.UIScreenID.Options);
+            foreach (string name in new[] { "Sound_On", "Sound_Off", "Vibration_On", "Vibration_Off", "Swipe_Input", "Tap_Input", "EasyBTN", "HardBTN",
+                "FrontBTN", "BackBTN", "LanguageEnglish", "LanguageHindi", "Tutorial", "Tutorial_On", "Tutorial_Off", "G_SignIn", "Achievements",
+                "LeaderBoards", "logOutFB", "RemoveAdsBtn", "Btn_RevivePack", "ContestHighScores", "Credits" })
+            {
+                ButtonNamed(options.transform, name);
+            }
+            GameObject creditsPanel = Child("Credits_Panel", options.transform);
+            ButtonNamed(creditsPanel.transform, "Credits_B");
+            creditsPanel.SetActive(false);
+            options.SetActive(false);
         }
 
         static GameObject Screen<T>(Transform parent, string name, UIEnums.UIScreenID id) where T : UIScreen

@@ -23,7 +23,23 @@ public class BundleVersionInfo
     // of store item names; null when it is missing.
     public System.Collections.Generic.List<object> GetOfferItems()
     {
-        string path = UnityEngine.Application.persistentDataPath + "/GameData/OfferItems.json";
+        return ReadList("OfferItems");
+    }
+
+    // The menu buttons the server turns off, and on, by name.
+    public System.Collections.Generic.List<object> GetButtonsToDisableItems()
+    {
+        return ReadList("ButtonsToDisable");
+    }
+
+    public System.Collections.Generic.List<object> GetButtonsToEnableItems()
+    {
+        return ReadList("ButtonsToEnable");
+    }
+
+    static System.Collections.Generic.List<object> ReadList(string name)
+    {
+        string path = UnityEngine.Application.persistentDataPath + "/GameData/" + name + ".json";
         if (!System.IO.File.Exists(path))
         {
             return null;

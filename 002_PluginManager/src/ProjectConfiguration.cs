@@ -17,4 +17,7 @@ public class ProjectConfiguration : ScriptableObject
     }
 
     public GameType gameType;
+
+    // Coins a watched reward video gives.
+    public int WatchVideoRewardCoins;
 }

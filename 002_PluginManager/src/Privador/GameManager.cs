@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using Privador.GameConsts.Enums;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -45,9 +47,105 @@ namespace Privador
             return rating < 80 ? StarType.TwoStar : StarType.ThreeStar;
         }
 
+        // What the menu chose for the next match, and where it returns to.
+        public GameMode GameMode;
+        public MMMode MainMenuMode;
+        public int numberOfOvers;
+        public bool IsBeachMode;
+        public bool IsTestMatchContinue;
+        public bool IsTestModePro;
+        public string prefContest = "IsInContest";
+        public bool isInContest;
+        public bool comingToMainmenu;
+        public bool isFirstTimeMenuLoaded;
+        public bool isGameEndInterstitial;
+        public bool isRequiredToShowStoreScreen;
+        public bool isRequiredToShowContestScreen;
+        public string whatToShowOnStoreScreen = string.Empty;
+        public string whatToShowOnTournamentScreen = string.Empty;
+        public bool[] isCommentaryDownloaded = new bool[Enum.GetValues(typeof(Language)).Length];
+
+        // The champion (timer) mode's time left, in seconds.
+        public float timerModeTimeLeft;
+        const float TimerModeTime = 120f;
+
+        // The player's settings, kept between runs.
+        public BattingControlsType BattingControlType
+        {
+            get { return (BattingControlsType)SaveManager.GetInt("BattingControlType", (int)BattingControlsType.Swipe); }
+            set { SaveManager.SetInt("BattingControlType", (int)value); }
+        }
+
+        public GameDiffulty GameDifficulty
+        {
+            get { return (GameDiffulty)SaveManager.GetInt("GameDifficulty", (int)GameDiffulty.Easy); }
+            set { SaveManager.SetInt("GameDifficulty", (int)value); }
+        }
+
+        public CameraView CameraView
+        {
+            get { return (CameraView)SaveManager.GetInt("CameraView", (int)CameraView.Front); }
+            set { SaveManager.SetInt("CameraView", (int)value); }
+        }
+
+        public Language GameLanguage
+        {
+            get { return (Language)SaveManager.GetInt("GameLanguage", (int)Language.English); }
+            set { SaveManager.SetInt("GameLanguage", (int)value); }
+        }
+
+        public bool DeviceVibration
+        {
+            get { return SaveManager.GetBool("DeviceVibration", 1); }
+            set { SaveManager.SetBool("DeviceVibration", value); }
+        }
+
         private void Awake()
         {
             DoNotDestroyOnLoad = true;
+            // English commentary ships with the game; other languages are downloaded.
+            isCommentaryDownloaded[(int)Language.English] = true;
+        }
+
+        public void ResetTimerModeTime()
+        {
+            timerModeTimeLeft = TimerModeTime;
+        }
+
+        // One of the two indoor stadiums, day or night.
+        public Scenes GetRandomStadium()
+        {
+            return UnityEngine.Random.Range(0, 2) == 0 ? Scenes.IndoorsDay : Scenes.IndoorsNight;
+        }
+
+        /// <summary>
+        /// Downloads an asset bundle, reporting progress under key to the listener kept by
+        /// AssetBundleManager; at 1 the bundle is kept and its "url_version" is handed on.
+        /// </summary>
+        public void DownloadAssetBundle(string url, int version, string key, Action<string, string, float> callback)
+        {
+            AssetBundleManager.UpdateCallBack(key, callback);
+            StartCoroutine(DownloadBundle(url, version, key));
+        }
+
+        IEnumerator DownloadBundle(string url, int version, string key)
+        {
+            string prefValue = url + "_" + version;
+            WWW www = new WWW(url);
+            while (!www.isDone)
+            {
+                AssetBundleManager.RaiseProgress(key, prefValue, www.progress * 0.99f);
+                yield return null;
+            }
+            if (string.IsNullOrEmpty(www.error))
+            {
+                AssetBundleManager.AddAssetBundle(url, version, www.assetBundle);
+                AssetBundleManager.RaiseProgress(key, prefValue, 1f);
+            }
+            else
+            {
+                Debug.LogError("GameManager : asset bundle not downloaded, " + www.error);
+            }
         }
 
         public void SetGameState(GameState state)

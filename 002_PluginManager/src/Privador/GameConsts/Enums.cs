@@ -87,4 +87,65 @@ namespace Privador.GameConsts.Enums
         DelhiLions = 35,
         Custom = 36
     }
+
+    /// <summary>
+    /// The main menu's mode panels, in the order of MainMenu.modesPanels; Story is the home panel.
+    /// </summary>
+    public enum MMMode
+    {
+        Story = 0,
+        Cricket,
+        Keeping,
+        BikeMode
+    }
+
+    public enum GameMode
+    {
+        QuickPlay,
+        Exibition,
+        Tournament,
+        Series,
+        Story,
+        TestMatch,
+        Challenge,
+        DailyChallenge,
+        TimerMode,
+        Dominator,
+        HitSixer,
+        MultiPlayer,
+        MultiPlayerChallenge,
+        WicketKeeping,
+        DragRace
+    }
+
+    /// <summary>
+    /// Batting controls; the Options toggle shows Swipe as 0 and Tap as 1, one below these values.
+    /// </summary>
+    public enum BattingControlsType
+    {
+        None = 0,
+        Swipe = 1,
+        Tap = 2
+    }
+
+    public enum GameDiffulty
+    {
+        Easy,
+        Hard
+    }
+
+    public enum CameraView
+    {
+        Front,
+        Back
+    }
+
+    /// <summary>
+    /// Commentary languages; the Options toggle uses the value as its position.
+    /// </summary>
+    public enum Language
+    {
+        English,
+        Hindi
+    }
 }

@@ -21,7 +21,7 @@ namespace Play
         {
             using (GameServer server = new GameServer())
             {
-                Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority);
+                Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority + ",graph.facebook.com=" + new Uri(server.Url).Authority);
                 SceneBuilders.Register(server.Url);
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Logos");
                 Host.RunUntil(() => Host.ActiveScene == "Menu", 15f, Frame);

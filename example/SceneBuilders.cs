@@ -14,7 +14,7 @@ namespace Play
         public static void Register(string serverUrl)
         {
             Host.RegisterScene("Logos", () => BuildSplash(serverUrl));
-            Host.RegisterScene("Menu", BuildMenu);
+            Host.RegisterScene("Menu", () => BuildMenu(serverUrl));
         }
 
         static void BuildSplash(string serverUrl)
@@ -33,7 +33,7 @@ namespace Play
             logos.serverTimerGetter.url = serverUrl;
         }
 
-        static void BuildMenu()
+        static void BuildMenu(string serverUrl)
         {
             GameObject canvas = new GameObject("Canvas");
             canvas.AddComponent<UIScreenManager>();
@@ -67,6 +67,8 @@ namespace Play
             signInPopup.Close = ButtonNamed(signIn.transform, "Close");
             signIn.SetActive(false);
             ButtonNamed(Child("InviteFriends", canvas.transform, typeof(InviteFriendsManager)).transform, "Invite");
+            GameObject matchMaker = new GameObject("MatchMaker", typeof(HttpWebHelper));
+            matchMaker.AddComponent<MatchMaker>().rootUrl = serverUrl + "/matchmaking";
 
             GameObject popups = Child("PopUps", canvas.transform);
             popups.AddComponent<UIPopUpManager>();

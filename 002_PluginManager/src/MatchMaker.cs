@@ -528,7 +528,7 @@ public class MatchMaker : MonoBehaviour
     /// </summary>
     void _register()
     {
-        userDetails.portNumber = 8080;
+        userDetails.portNumber = SingleTon<NetworkEventManager>.Instance.LocalPort;
 
         sentDetails.Clear();
         receivedDetails.Clear();
@@ -1035,7 +1035,7 @@ public class MatchMaker : MonoBehaviour
 
                     if (value == opponetId)
                     {
-                        opponentdetails = userDetails;
+                        opponentdetails = details;
                     }
                 }
             }

@@ -138,7 +138,13 @@ namespace UnityEngine
         byte[] png;
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { this.format = format; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain, bool linear) : this(width, height, format, mipChain) { }
+        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
+        // Raw pixel bytes as loaded; the stand-in draws nothing, so a texture without them is blank.
+        byte[] raw;
+        public byte[] GetRawTextureData() => raw ?? new byte[width * height * (format == TextureFormat.RGB24 ? 3 : 4)];
+        public void LoadRawTextureData(byte[] data) => raw = data;
         public static Texture2D whiteTexture => new Texture2D(4, 4);
 
         /// <summary>Takes PNG (or JPEG) data; the size is read from the image header.</summary>
@@ -155,7 +161,7 @@ namespace UnityEngine
             return true;
         }
         public void Apply() { }
-        public void Resize(int w, int h) { width = w; height = h; }
+        public void Resize(int w, int h) { width = w; height = h; raw = null; png = null; }
         public void SetPixel(int x, int y, Color c) { }
         public Color GetPixel(int x, int y) => Color.clear;
         public void ReadPixels(Rect r, int x, int y) { }

@@ -50,6 +50,8 @@ namespace UnityEngine
         {
             try
             {
+                // "file:///" before an absolute path gives four slashes; Unity reads that as the path.
+                if (address.StartsWith("file:////")) address = "file:///" + address.Substring(9);
                 if (!Uri.TryCreate(MapHost(address), UriKind.Absolute, out Uri uri)) { error = "<url> malformed"; return; }
                 if (uri.IsFile)
                 {

@@ -15,7 +15,7 @@ namespace Game.Tests
         {
             Environment.SetEnvironmentVariable("GAME_SERVER_STATE", System.IO.Path.Combine(Application.persistentDataPath, "server"));
             server = new GameServer(dataRoot);
-            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority);
+            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority + ",graph.facebook.com=" + new Uri(server.Url).Authority);
             SceneBuilders.Register(server.Url);
             ResetChecks();
         }

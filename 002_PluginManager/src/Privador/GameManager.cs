@@ -16,6 +16,7 @@ namespace Privador
         }
 
         public GameState gameState;
+        public GameMode GameMode;
 
         private void Awake()
         {

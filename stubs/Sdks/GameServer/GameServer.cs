@@ -19,6 +19,7 @@ namespace Sdks.GameServer
     {
         public string Method;
         public string Path;
+        public string RemoteAddress;
         public Dictionary<string, string> Query = new Dictionary<string, string>();
         public byte[] Body = new byte[0];
         public string BodyText => Encoding.UTF8.GetString(Body);
@@ -56,6 +57,7 @@ namespace Sdks.GameServer
             listener.Prefixes.Add(Url + "/");
             AddGameDataRoutes();
             AddContestRoutes();
+            AddMatchmakingRoutes();
             listener.Start();
             Task.Run(Serve);
         }
@@ -78,7 +80,7 @@ namespace Sdks.GameServer
             Response res;
             try
             {
-                var req = new Request { Method = ctx.Request.HttpMethod, Path = ctx.Request.Url.AbsolutePath };
+                var req = new Request { Method = ctx.Request.HttpMethod, Path = ctx.Request.Url.AbsolutePath, RemoteAddress = ctx.Request.RemoteEndPoint.Address.ToString() };
                 foreach (string key in ctx.Request.QueryString.AllKeys.Where(k => k != null)) req.Query[key] = ctx.Request.QueryString[key];
                 using (var ms = new MemoryStream()) { ctx.Request.InputStream.CopyTo(ms); req.Body = ms.ToArray(); }
                 string route = routes.Keys.Where(r => req.Path == r || (r.EndsWith("/") && req.Path.StartsWith(r))).OrderByDescending(r => r.Length).FirstOrDefault();

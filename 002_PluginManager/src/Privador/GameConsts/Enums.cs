@@ -13,4 +13,17 @@ namespace Privador.GameConsts.Enums
         KeeperMode = 5,
         DragRace = 6
     }
+
+    public enum GameMode
+    {
+        None,
+        MultiPlayer,
+        MultiPlayerChallenge
+    }
+
+    public enum MultiplayerChallengeType
+    {
+        Batting,
+        Bowling
+    }
 }

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using Privador.GameConsts.Enums;
+using UnityEngine;
+
+/// <summary>
+/// Owns the peer link: the UDP client that matchmaking registers, the link to the opponent once a
+/// game starts (or the bot), and the messages between them. Messages arriving from the link's
+/// thread are handed on in Update.
+/// </summary>
+public class NetworkEventManager : SingleTon<NetworkEventManager>
+{
+    public const string STADIUM = "STADIUM";
+
+    NClient client;
+    MatchMaker.UserDetails linkedOpponent;
+    readonly Queue<KeyValuePair<string, string>> inbox = new Queue<KeyValuePair<string, string>>();
+
+    /// <summary>The stadium of the match: picked by the player whose request was accepted, sent to the opponent.</summary>
+    public Scenes stadium = Scenes.IndoorsDay;
+    /// <summary>The messages received from the opponent, in order.</summary>
+    public List<KeyValuePair<string, string>> received = new List<KeyValuePair<string, string>>();
+
+    void Awake()
+    {
+        DoNotDestroyOnLoad = true;
+    }
+
+    NClient Client()
+    {
+        if (client == null)
+        {
+            client = gameObject.AddComponent<NClient>();
+        }
+        return client;
+    }
+
+    /// <summary>The UDP port this player's link listens on.</summary>
+    public int LocalPort
+    {
+        get { return Client().CreateClient(); }
+    }
+
+    public void CreateSocket(string userId, Action<bool> callback)
+    {
+        bool created = Client().CreateClient() > 0;
+        if (callback != null)
+        {
+            callback(created);
+        }
+    }
+
+    public void SetRandomStadium()
+    {
+        stadium = UnityEngine.Random.Range(0, 2) == 0 ? Scenes.IndoorsDay : Scenes.IndoorsNight;
+        Send(STADIUM, ((int)stadium).ToString());
+    }
+
+    public void Send(string msg, string data)
+    {
+        MatchMaker matchMaker = MatchMaker.Instance;
+        if (matchMaker != null && matchMaker.IsBot())
+        {
+            matchMaker.RaiseBotMessage(msg, data);
+        }
+        else
+        {
+            pendingSends.Add(msg + "#" + data);
+        }
+    }
+
+    readonly List<string> pendingSends = new List<string>();
+
+    public void OnMessageReceived(string msg, string data, int index)
+    {
+        lock (inbox)
+        {
+            inbox.Enqueue(new KeyValuePair<string, string>(msg, data));
+        }
+    }
+
+    void Update()
+    {
+        MatchMaker matchMaker = MatchMaker.Instance;
+        if (matchMaker != null && matchMaker.currentState == MatchMaker.MMState.STARTGAME && matchMaker.Opponentdetails != linkedOpponent)
+        {
+            linkedOpponent = matchMaker.Opponentdetails;
+            if (linkedOpponent != null && !matchMaker.IsBot())
+            {
+                string ip = string.IsNullOrEmpty(linkedOpponent.externalIp) ? linkedOpponent.localIp : linkedOpponent.externalIp;
+                Client().StartClient(ip, linkedOpponent.portNumber);
+            }
+        }
+        if (linkedOpponent != null && pendingSends.Count > 0 && !matchMaker.IsBot())
+        {
+            foreach (string message in pendingSends)
+            {
+                Client().Send(message);
+            }
+            pendingSends.Clear();
+        }
+        while (true)
+        {
+            KeyValuePair<string, string> message;
+            lock (inbox)
+            {
+                if (inbox.Count == 0)
+                {
+                    break;
+                }
+                message = inbox.Dequeue();
+            }
+            if (message.Key == STADIUM)
+            {
+                int value;
+                if (int.TryParse(message.Value, out value))
+                {
+                    stadium = (Scenes)value;
+                }
+            }
+            received.Add(message);
+        }
+    }
+}

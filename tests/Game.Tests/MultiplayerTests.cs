@@ -1,0 +1,169 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using MeldeLia;
+using Privador;
+using Sdks.CricApi;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MultiplayerTests : GameTest
+    {
+        static void Setting(string name, string value) => Environment.SetEnvironmentVariable(name, value);
+
+        public override void Dispose()
+        {
+            Setting("FB_USER", null);
+            base.Dispose();
+        }
+
+        // A player on another device: logged in to Facebook, with their own matchmaking client.
+        MatchMaker Player(string facebookUser)
+        {
+            Setting("FB_USER", facebookUser);
+            PrivadorFb.GetInstance().CallFBLogin(null);
+            typeof(MatchMaker).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            MatchMaker player = new GameObject("MatchMaker " + facebookUser, typeof(HttpWebHelper)).AddComponent<MatchMaker>();
+            player.rootUrl = server.Url + "/matchmaking";
+            Assert.True(Host.RunUntil(() => player.currentState == MatchMaker.MMState.MMPING, 10f, 0.1f), player.currentState.ToString());
+            return player;
+        }
+
+        static void Await(Func<bool> condition, string what) => Assert.True(Host.RunUntil(condition, 30f, 0.1f), what);
+
+        [Fact]
+        public void TwoPlayersFindEachOtherAndStartAGameAndALonePlayerGetsTheBot()
+        {
+            GameManager.Instance.GameMode = Privador.GameConsts.Enums.GameMode.MultiPlayer;
+            MatchMaker ann = Player("11,Ann"), ben = Player("12,Ben"), cat = Player("13,Cat");
+            bool listed = false;
+            ben.GetGlobalList(ok => listed = ok);
+            Await(() => listed, "Ben's list");
+            Assert.Contains(ben.UsersList, u => u.displayName == "Ann" && u.userState == MatchMaker.UserState.ONLINE);
+            cat.GetGlobalList(ok => { });
+
+            int annId = int.Parse(ann.MyDetails.serverId);
+            cat.JoinRequest(annId);
+            Await(() => cat.currentState == MatchMaker.MMState.MMPING, "Cat's request");
+            ben.JoinRequest(annId);
+            Await(() => ben.currentState == MatchMaker.MMState.MMPING, "Ben's request");
+            ann.PingServer();
+            Await(() => ann.ReceivedDetails.Count == 2, "Ann's requests");
+
+            ann.RespondToRequest(int.Parse(ben.MyDetails.serverId), true);
+            Await(() => ann.currentState == MatchMaker.MMState.STARTGAME && ben.currentState == MatchMaker.MMState.STARTGAME, "the start");
+            Assert.Equal("Ben", ann.Opponentdetails.displayName);
+            Assert.Equal("Ann", ben.Opponentdetails.displayName);
+            Assert.Equal(ben.MyDetails.portNumber, ann.Opponentdetails.portNumber);
+
+            ann.RespondToRequest(int.Parse(cat.MyDetails.serverId), true);
+            Await(() => ann.currentState == MatchMaker.MMState.USEROCCUPIED, "occupied");
+            ann.RespondToRequest(int.Parse(cat.MyDetails.serverId), false);
+            cat.AllowRandowUser = true;
+            Await(() => cat.SentDetails.Count == 1 && cat.SentDetails[0].userState == MatchMaker.UserState.REJECT, "the reject");
+            Assert.False(cat.IsBot());
+            Await(() => cat.currentState == MatchMaker.MMState.STARTGAME, "the bot");
+            Assert.True(cat.IsBot());
+        }
+
+        [Fact]
+        public void TwoPeerLinksExchangeAMessageOverUdp()
+        {
+            NetworkEventManager events = NetworkEventManager.Instance;
+            NClient a = Make<NClient>("PeerA"), b = Make<NClient>("PeerB");
+            Assert.True(a.StartClient("127.0.0.1", b.CreateClient()));
+            a.Send("HELLO#from a");
+            for (int i = 0; i < 200 && events.received.Count == 0; i++)
+            {
+                Thread.Sleep(10);
+                Host.Step();
+            }
+            Assert.Equal("HELLO", Assert.Single(events.received).Key);
+            Assert.Equal("from a", events.received[0].Value);
+        }
+
+        [Fact]
+        public void LiveScoresFillTheMatchDetails()
+        {
+            string data = Path.Combine(Application.persistentDataPath, "cricapi");
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "matches.json"), "{\"matches\":[{\"unique_id\":1136575,\"date\":\"2018-04-07\",\"team-1\":\"Mumbai\",\"team-2\":\"Chennai\",\"type\":\"Twenty20\",\"matchStarted\":true},{\"unique_id\":7,\"team-1\":\"X\",\"team-2\":\"Y\",\"type\":\"Test\"}]}");
+            File.WriteAllText(Path.Combine(data, "fantasySummary-1136575.json"), "{\"data\":{\"bowling\":[{\"title\":\"Bowling To Mumbai\",\"scores\":[{\"bowler\":\"Deepak\",\"pid\":5,\"O\":\"4\",\"R\":\"30\",\"W\":\"2\",\"M\":\"0\",\"Econ\":\"7.5\"}]}],\"batting\":[{\"title\":\"Mumbai Innings\",\"scores\":[{\"batsman\":\"Rohit\",\"pid\":9,\"dismissal-info\":\"c Dhoni\",\"R\":\"45\",\"B\":\"30\",\"4s\":\"5\",\"6s\":\"1\",\"SR\":\"150\"}]}]}}");
+            File.WriteAllText(Path.Combine(data, "cricketScore-1136575.json"), "{\"score\":\"Mumbai 165/4 v Chennai 98/5\",\"description\":\"Chennai need 68 runs\"}");
+            using (CricApiServer api = new CricApiServer(data))
+            {
+                Setting("UNITY_HOST_MAP", "cricapi.com=" + api.Authority);
+                CricAPIManager cric = CricAPIManager.Instance;
+                Await(() => cric.twenty20Matches != null && cric.twenty20Matches.ContainsKey(1136575) && cric.twenty20Matches[1136575].teamABattingCard != null, "the summary");
+                MatchDetails match = cric.twenty20Matches[1136575];
+                Assert.Single(cric.twenty20Matches);
+                Assert.Equal(45, match.teamABattingCard[0].runs);
+                Assert.Equal(2, match.teamBBowlingCard[0].wickets);
+
+                cric.RequestCricketScore("1136575");
+                Await(() => match.teamBScore != null, "the score");
+                Assert.Equal("165/4", match.teamAScore);
+                Assert.Equal("98/5", match.teamBScore);
+                Assert.Equal("Chennai need 68 runs", match.description);
+            }
+        }
+
+        [Fact]
+        public void BotLeaderboardRanksThePlayerAmongTheBots()
+        {
+            InGameManager game = Make<InGameManager>();
+            BotScoreCard card = Make<BotScoreCard>("BotScoreCard", c =>
+            {
+                for (int i = 0; i < c.recsRequired; i++)
+                {
+                    GameObject row = Play.SceneBuilders.Child("Row" + i, c.transform, typeof(Image));
+                    Play.SceneBuilders.Child("Name", row.transform, typeof(Text));
+                    Play.SceneBuilders.Child("Score", row.transform, typeof(Text));
+                    row.AddComponent<BotScoreCardItem>();
+                }
+            });
+            Text firstName = card.transform.GetChild(0).Find("Name").GetComponent<Text>();
+            Host.Step();
+            card.GenerateRandomData(1000);
+            Host.Run(1f, 0.05f);
+            Assert.Equal("YOU", firstName.text);
+            Assert.True(game.isTopInLeaderboards);
+
+            for (int i = 0; i < 3; i++)
+            {
+                card.GenerateRandomData(-1);
+            }
+            Host.Run(1f, 0.05f);
+            Assert.NotEqual("YOU", firstName.text);
+            Assert.Equal("YOU", card.transform.GetChild(4).Find("Name").GetComponent<Text>().text);
+            Assert.False(game.isTopInLeaderboards);
+        }
+
+        [Fact]
+        public void UidRegistryAddsAndFindsAnEmail()
+        {
+            string assets = Path.Combine(Application.persistentDataPath, "StreamingAssets");
+            Directory.CreateDirectory(assets);
+            File.WriteAllText(Path.Combine(assets, "UIDs.json"), "[\n\t{ \"Email\" : \"ann@example.com\", \"UID\" : \"U1\" }\n]");
+            Setting("UNITY_STREAMING_ASSETS_PATH", assets);
+            try
+            {
+                MultiplayerUIDManager registry = Make<MultiplayerUIDManager>();
+                string answer = null;
+                registry.CreateNewUID("ben@example.com", "U2", (ok, message) => answer = message);
+                Await(() => answer != null && registry.names.Count == 2, "the new entry");
+                Assert.Equal("Success", answer);
+                Assert.Contains("U2", registry.uIDs);
+                answer = null;
+                registry.CreateNewUID("BEN@example.com", "U3", (ok, message) => answer = message);
+                Await(() => answer != null, "the second answer");
+                Assert.Equal("E-Mail is alreay exisists", answer);
+            }
+            finally { Setting("UNITY_STREAMING_ASSETS_PATH", null); }
+        }
+    }
+}

@@ -14,7 +14,7 @@ namespace Play
         public static void Register(string serverUrl)
         {
             Host.RegisterScene("Logos", () => BuildSplash(serverUrl));
-            Host.RegisterScene("Menu", BuildMenu);
+            Host.RegisterScene("Menu", () => BuildMenu(serverUrl));
             Host.RegisterScene("Ads", BuildAds);
         }
 
@@ -34,7 +34,7 @@ namespace Play
             logos.serverTimerGetter.url = serverUrl;
         }
 
-        static void BuildMenu()
+        static void BuildMenu(string serverUrl)
         {
             GameObject canvas = new GameObject("Canvas");
             canvas.AddComponent<UIScreenManager>();
@@ -69,6 +69,8 @@ namespace Play
             signInPopup.Close = ButtonNamed(signIn.transform, "Close");
             signIn.SetActive(false);
             ButtonNamed(Child("InviteFriends", canvas.transform, typeof(InviteFriendsManager)).transform, "Invite");
+            GameObject matchMaker = new GameObject("MatchMaker", typeof(HttpWebHelper));
+            matchMaker.AddComponent<MatchMaker>().rootUrl = serverUrl + "/matchmaking";
 
             GameObject popups = Child("PopUps", canvas.transform);
             popups.AddComponent<UIPopUpManager>();

@@ -58,6 +58,7 @@ namespace Play
             winners.SetActive(false);
 
             BuildStore(canvas.transform);
+            BuildTournaments(canvas.transform);
 
             GameObject popups = Child("PopUps", canvas.transform);
             popups.AddComponent<UIPopUpManager>();
@@ -117,6 +118,41 @@ namespace Play
             GameObject coins = new GameObject("CoinsDisplay");
             Label(coins.transform, "Coins", "");
             coins.AddComponent<CoinsDisplay>();
+        }
+
+        // The tournament screens: the team picker, the semi-finals, the match centre (a screen with
+        // no code of its own), and the scene's team flags.
+        static void BuildTournaments(Transform canvas)
+        {
+            GameObject tournament = Screen<Privador.Tournaments.Tournament>(canvas, "Tournaments", UIEnums.UIScreenID.Tournaments);
+            ScrollViewCanvas carousel = Child("TeamScroll", tournament.transform).AddComponent<ScrollViewCanvas>();
+            carousel.SeletedMode = ScrollViewCanvas.SelectionMode.TournamentTeamSelectionMode;
+            carousel.moveVal = 800;
+            carousel.SwapScreen = (RectTransform)Child("Content", carousel.transform).transform;
+            // One page a team: the sixteen international teams.
+            carousel.SwapScreen.sizeDelta = new Vector2(800 * 16, 480);
+            carousel.PrevBtn = Child("Prev", carousel.transform);
+            carousel.NextBtn = Child("Next", carousel.transform);
+            ButtonNamed(tournament.transform, "Play");
+            tournament.SetActive(false);
+
+            GameObject semis = Screen<SemiFinalsDisplay>(canvas, "SemiFinals", UIEnums.UIScreenID.Tournaments_SemiFinal);
+            for (int i = 1; i <= 4; i++)
+            {
+                Child("Flag_" + i, semis.transform, typeof(Image));
+            }
+            ButtonNamed(semis.transform, "Next");
+            semis.SetActive(false);
+
+            Screen<UIScreen>(canvas, "MatchCenter", UIEnums.UIScreenID.Tournaments_MatchCenter).SetActive(false);
+
+            ResourceItems flags = new GameObject("Resources").AddComponent<ResourceItems>();
+            // A blank flag a team, named after it, at the team's value - 1.
+            flags.TeamImages_Edge = new Sprite[(int)Privador.GameConsts.Enums.Nation.Custom];
+            for (int i = 0; i < flags.TeamImages_Edge.Length; i++)
+            {
+                flags.TeamImages_Edge[i] = new Sprite { name = ((Privador.GameConsts.Enums.Nation)(i + 1)).ToString() };
+            }
         }
 
         static GameObject Screen<T>(Transform parent, string name, UIEnums.UIScreenID id) where T : UIScreen

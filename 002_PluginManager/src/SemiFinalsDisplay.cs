@@ -48,13 +48,13 @@ public class SemiFinalsDisplay : UIScreen {
           WorldCup.League Leauges = WorldCup.Instance.Leauges[id];
             if(userteam)
             {
-                if(Leauges.teamA!=TeamData.AIRPlane_Team_GFX.NONE)
+                if(Leauges.teamA!=Enums.Nation.Team_Unknown)
                 if( _ResourceItem.GetComponent<ResourceItems>().TeamImages_Edge.Length>0)
                     GlobalHelper.FindChildGameObject(transform, objectname, true).GetComponent<Image>().sprite = _ResourceItem.GetComponent<ResourceItems>().TeamImages_Edge[(int)Leauges.teamA - 1];
             }
             else
             {
-                if (Leauges.teamB != TeamData.AIRPlane_Team_GFX.NONE)
+                if (Leauges.teamB != Enums.Nation.Team_Unknown)
                     if(_ResourceItem.GetComponent<ResourceItems>().TeamImages_Edge.Length > 0)
                     GlobalHelper.FindChildGameObject(transform, objectname, true).GetComponent<Image>().sprite = _ResourceItem.GetComponent<ResourceItems>().TeamImages_Edge[(int)Leauges.teamB - 1];
             }

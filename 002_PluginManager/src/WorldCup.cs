@@ -477,7 +477,7 @@ public class WorldCup
 				}
 			}
 		}
-		catch (UnityException e)
+		catch (Exception e)
 		{
 			Debug.Log(e.Message);
 			return false;

@@ -17,6 +17,20 @@ namespace Privador
 
         public GameState gameState;
 
+        // The match being set up: its mode, the user's team (TeamA) and the opponent, its overs, the
+        // stadium; comingToMainmenu while the game returns to the menu.
+        public GameMode GameMode;
+        public Nation TeamA;
+        public Nation TeamB;
+        public int numberOfOvers = 5;
+        public int stadiumType;
+        public bool comingToMainmenu;
+
+        public string GetTeamDisplayName(Nation team)
+        {
+            return SingleTon<DataManager>.Instance.GetTeamDisplayName(team);
+        }
+
         ProjectConfiguration _projectSettings;
 
         // The project's settings asset, read once.

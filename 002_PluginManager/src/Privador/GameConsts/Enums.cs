@@ -88,3 +88,25 @@ namespace Privador.GameConsts.Enums
         Custom = 36
     }
 }
+
+namespace Privador.GameConsts.Enums
+{
+    public enum GameMode
+    {
+        QuickPlay,
+        Exibition,
+        Tournament,
+        Challenge,
+        DailyChallenge,
+        Dominator,
+        HitSixer,
+        MultiPlayer,
+        MultiPlayerChallenge,
+        Series,
+        Story,
+        TestMatch,
+        TimerMode,
+        WicketKeeping,
+        DragRace
+    }
+}

@@ -14,13 +14,6 @@ namespace Privador.GameConsts.Enums
         DragRace = 6
     }
 
-    public enum GameMode
-    {
-        None,
-        MultiPlayer,
-        MultiPlayerChallenge
-    }
-
     public enum MultiplayerChallengeType
     {
         Batting,
@@ -99,5 +92,27 @@ namespace Privador.GameConsts.Enums
         HyderabadSunrisers = 34,
         DelhiLions = 35,
         Custom = 36
+    }
+}
+
+namespace Privador.GameConsts.Enums
+{
+    public enum GameMode
+    {
+        QuickPlay,
+        Exibition,
+        Tournament,
+        Challenge,
+        DailyChallenge,
+        Dominator,
+        HitSixer,
+        MultiPlayer,
+        MultiPlayerChallenge,
+        Series,
+        Story,
+        TestMatch,
+        TimerMode,
+        WicketKeeping,
+        DragRace
     }
 }

@@ -14,7 +14,7 @@ namespace Play
         public static void Register(string serverUrl)
         {
             Host.RegisterScene("Logos", () => BuildSplash(serverUrl));
-            Host.RegisterScene("Menu", BuildMenu);
+            Host.RegisterScene("Menu", () => BuildMenu(serverUrl));
             Host.RegisterScene("Ads", BuildAds);
         }
 
@@ -34,7 +34,7 @@ namespace Play
             logos.serverTimerGetter.url = serverUrl;
         }
 
-        static void BuildMenu()
+        static void BuildMenu(string serverUrl)
         {
             GameObject canvas = new GameObject("Canvas");
             canvas.AddComponent<UIScreenManager>();
@@ -70,6 +70,9 @@ namespace Play
             signInPopup.Close = ButtonNamed(signIn.transform, "Close");
             signIn.SetActive(false);
             ButtonNamed(Child("InviteFriends", canvas.transform, typeof(InviteFriendsManager)).transform, "Invite");
+            GameObject matchMaker = new GameObject("MatchMaker", typeof(HttpWebHelper));
+            matchMaker.AddComponent<MatchMaker>().rootUrl = serverUrl + "/matchmaking";
+            BuildTournaments(canvas.transform);
 
             GameObject popups = Child("PopUps", canvas.transform);
             popups.AddComponent<UIPopUpManager>();
@@ -163,6 +166,41 @@ namespace Play
             ButtonNamed(creditsPanel.transform, "Credits_B");
             creditsPanel.SetActive(false);
             options.SetActive(false);
+        }
+
+        // The tournament screens: the team picker, the semi-finals, the match centre (a screen with
+        // no code of its own), and the scene's team flags.
+        static void BuildTournaments(Transform canvas)
+        {
+            GameObject tournament = Screen<Privador.Tournaments.Tournament>(canvas, "Tournaments", UIEnums.UIScreenID.Tournaments);
+            ScrollViewCanvas carousel = Child("TeamScroll", tournament.transform).AddComponent<ScrollViewCanvas>();
+            carousel.SeletedMode = ScrollViewCanvas.SelectionMode.TournamentTeamSelectionMode;
+            carousel.moveVal = 800;
+            carousel.SwapScreen = (RectTransform)Child("Content", carousel.transform).transform;
+            // One page a team: the sixteen international teams.
+            carousel.SwapScreen.sizeDelta = new Vector2(800 * 16, 480);
+            carousel.PrevBtn = Child("Prev", carousel.transform);
+            carousel.NextBtn = Child("Next", carousel.transform);
+            ButtonNamed(tournament.transform, "Play");
+            tournament.SetActive(false);
+
+            GameObject semis = Screen<SemiFinalsDisplay>(canvas, "SemiFinals", UIEnums.UIScreenID.Tournaments_SemiFinal);
+            for (int i = 1; i <= 4; i++)
+            {
+                Child("Flag_" + i, semis.transform, typeof(Image));
+            }
+            ButtonNamed(semis.transform, "Next");
+            semis.SetActive(false);
+
+            Screen<UIScreen>(canvas, "MatchCenter", UIEnums.UIScreenID.Tournaments_MatchCenter).SetActive(false);
+
+            ResourceItems flags = new GameObject("Resources").AddComponent<ResourceItems>();
+            // A blank flag a team, named after it, at the team's value - 1.
+            flags.TeamImages_Edge = new Sprite[(int)Privador.GameConsts.Enums.Nation.Custom];
+            for (int i = 0; i < flags.TeamImages_Edge.Length; i++)
+            {
+                flags.TeamImages_Edge[i] = new Sprite { name = ((Privador.GameConsts.Enums.Nation)(i + 1)).ToString() };
+            }
         }
 
         static GameObject Screen<T>(Transform parent, string name, UIEnums.UIScreenID id) where T : UIScreen

@@ -19,6 +19,20 @@ namespace Privador
 
         public GameState gameState;
 
+        // The match being set up: its mode, the user's team (TeamA) and the opponent, its overs, the
+        // stadium; comingToMainmenu while the game returns to the menu.
+        public GameMode GameMode;
+        public Nation TeamA;
+        public Nation TeamB;
+        public int numberOfOvers = 5;
+        public int stadiumType;
+        public bool comingToMainmenu;
+
+        public string GetTeamDisplayName(Nation team)
+        {
+            return SingleTon<DataManager>.Instance.GetTeamDisplayName(team);
+        }
+
         ProjectConfiguration _projectSettings;
 
         // The project's settings asset, read once.
@@ -48,15 +62,12 @@ namespace Privador
         }
 
         // What the menu chose for the next match, and where it returns to.
-        public GameMode GameMode;
         public MMMode MainMenuMode;
-        public int numberOfOvers;
         public bool IsBeachMode;
         public bool IsTestMatchContinue;
         public bool IsTestModePro;
         public string prefContest = "IsInContest";
         public bool isInContest;
-        public bool comingToMainmenu;
         public bool isFirstTimeMenuLoaded;
         public bool isGameEndInterstitial;
         public bool isRequiredToShowStoreScreen;

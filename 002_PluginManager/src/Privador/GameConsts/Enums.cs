@@ -13,6 +13,12 @@ namespace Privador.GameConsts.Enums
         KeeperMode = 5,
         DragRace = 6
     }
+
+    public enum MultiplayerChallengeType
+    {
+        Batting,
+        Bowling
+    }
 }
 
 namespace Privador.GameConsts.Enums
@@ -99,25 +105,6 @@ namespace Privador.GameConsts.Enums
         BikeMode
     }
 
-    public enum GameMode
-    {
-        QuickPlay,
-        Exibition,
-        Tournament,
-        Series,
-        Story,
-        TestMatch,
-        Challenge,
-        DailyChallenge,
-        TimerMode,
-        Dominator,
-        HitSixer,
-        MultiPlayer,
-        MultiPlayerChallenge,
-        WicketKeeping,
-        DragRace
-    }
-
     /// <summary>
     /// Batting controls; the Options toggle shows Swipe as 0 and Tap as 1, one below these values.
     /// </summary>
@@ -147,5 +134,27 @@ namespace Privador.GameConsts.Enums
     {
         English,
         Hindi
+    }
+}
+
+namespace Privador.GameConsts.Enums
+{
+    public enum GameMode
+    {
+        QuickPlay,
+        Exibition,
+        Tournament,
+        Challenge,
+        DailyChallenge,
+        Dominator,
+        HitSixer,
+        MultiPlayer,
+        MultiPlayerChallenge,
+        Series,
+        Story,
+        TestMatch,
+        TimerMode,
+        WicketKeeping,
+        DragRace
     }
 }

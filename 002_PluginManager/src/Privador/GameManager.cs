@@ -118,6 +118,13 @@ namespace Privador
             isCommentaryDownloaded[(int)Language.English] = true;
         }
 
+        // A challenge's team, given by name; a name that is no team gives Team_Unknown.
+        public Nation ConvertToNationEnums(string team)
+        {
+            Nation nation;
+            return Enum.TryParse(team, out nation) ? nation : Nation.Team_Unknown;
+        }
+
         public void ResetTimerModeTime()
         {
             timerModeTimeLeft = TimerModeTime;

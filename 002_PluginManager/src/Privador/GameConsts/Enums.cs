@@ -157,4 +157,12 @@ namespace Privador.GameConsts.Enums
         WicketKeeping,
         DragRace
     }
+
+    // Where a challenge stands: being played, or decided by the match's end.
+    public enum ChallengeStatus
+    {
+        InProgress,
+        Completed,
+        Failed
+    }
 }

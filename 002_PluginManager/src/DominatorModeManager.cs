@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using Privador.GameConsts.Enums;
+
+/// <summary>
+/// The dominator mode: its challenges, and the one being played.
+/// </summary>
+public class DominatorModeManager : SingleTon<DominatorModeManager>
+{
+    List<Challenge> dominatorChallenges = new List<Challenge>();
+    public Challenge currentChallenge;
+
+    void Awake()
+    {
+        DoNotDestroyOnLoad = true;
+    }
+
+    public List<Challenge> GetDominatorChallenges()
+    {
+        return dominatorChallenges;
+    }
+
+    public void StartDominatorMode(Challenge challenge)
+    {
+        currentChallenge = challenge;
+        challenge.Play(GameMode.Dominator);
+    }
+}

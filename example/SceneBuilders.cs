@@ -73,6 +73,7 @@ namespace Play
             GameObject matchMaker = new GameObject("MatchMaker", typeof(HttpWebHelper));
             matchMaker.AddComponent<MatchMaker>().rootUrl = serverUrl + "/matchmaking";
             BuildTournaments(canvas.transform);
+            BuildContests(canvas.transform, signIn);
 
             GameObject popups = Child("PopUps", canvas.transform);
             popups.AddComponent<UIPopUpManager>();
@@ -201,6 +202,104 @@ namespace Play
             {
                 flags.TeamImages_Edge[i] = new Sprite { name = ((Privador.GameConsts.Enums.Nation)(i + 1)).ToString() };
             }
+        }
+
+        // The IPL contest hub with its task row, e-mail popup, rules panel and timers; the week-end
+        // winners popup; the score contest's screen.
+        static void BuildContests(Transform canvas, GameObject signIn)
+        {
+            GameObject hub = Screen<ContestUIScreen>(canvas, "IPLContest", UIEnums.UIScreenID.IPLContest);
+            ContestUIScreen contest = hub.GetComponent<ContestUIScreen>();
+            contest.ChallengesToggle = Child("Challenges", hub.transform, typeof(Toggle)).GetComponent<Toggle>();
+            contest.LeaderBoardToggle = Child("LeaderBoardsORREwards", hub.transform, typeof(Toggle)).GetComponent<Toggle>();
+            contest.ChallengesBody = Child("ChallengesBody", hub.transform);
+            contest.LeaderBoardBody = Child("LeaderBoardBody", hub.transform);
+            contest.contestTasksParent = Child("Tasks", contest.ChallengesBody.transform);
+            contest.playerProfilePic = Child("ProfilePic", hub.transform, typeof(Image)).GetComponent<Image>();
+            contest.playerScore = Label(hub.transform, "Score", "").GetComponent<Text>();
+            contest.playerRank = Label(hub.transform, "Rank", "").GetComponent<Text>();
+            contest.dayToggleList = new System.Collections.Generic.List<Toggle>();
+            for (int day = 1; day <= 7; day++)
+            {
+                contest.dayToggleList.Add(Child("Day" + day, hub.transform, typeof(Toggle)).GetComponent<Toggle>());
+            }
+            contest.fillImage = Child("DailyProgress", hub.transform, typeof(Slider)).GetComponent<Slider>();
+            contest.claimButton = ButtonNamed(hub.transform, "Claim").gameObject;
+            contest.claimedText = Label(hub.transform, "Claimed", "Claimed");
+            contest.claimedText.SetActive(false);
+            contest.FirstTimeVideoImage = Child("FirstTimeVideoImage", hub.transform);
+            ButtonNamed(contest.FirstTimeVideoImage.transform, "CloseVideo");
+            contest.FirstTimeVideoImage.SetActive(false);
+            contest.loadingPanel = Label(hub.transform, "Loading", "Loading...");
+            contest.poorConnectionPanel = Label(hub.transform, "PoorConnection", TextUtils.Get(Locale.NO_INTERNET));
+            contest.counterLimit = 10;
+            ButtonNamed(hub.transform, "Close");
+            ButtonNamed(hub.transform, "LastWeeksWinners");
+            GameObject email = Child("AskEmailPopup", hub.transform);
+            Child("EmailInput", email.transform, typeof(InputField));
+            Label(email.transform, "ErrorNoEmail", TextUtils.Get(Locale.INVALID_EMAIL_ID)).SetActive(false);
+            ButtonNamed(email.transform, "EmailSubmit");
+            ButtonNamed(email.transform, "EmailClose");
+            email.SetActive(false);
+            GameObject rules = Child("MegaContestRules", hub.transform, typeof(MegaContestRules));
+            Label(rules.transform, "RulesText", "Play the day's tasks to earn contest points");
+            ButtonNamed(rules.transform, "GotIt");
+            foreach (string timer in new[] { "DayTimer", "WeekTimer" })
+            {
+                IPLContestTimerTextHandler handler = Label(hub.transform, timer, "").AddComponent<IPLContestTimerTextHandler>();
+                handler.timerText = handler.GetComponent<Text>();
+                handler.isWeeklyTime = timer == "WeekTimer";
+            }
+            hub.SetActive(false);
+
+            // The task row that the hub copies, a prefab outside the scene's screens.
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            GameObject row = Child("ContestTask", prefabs.transform, typeof(Image), typeof(Button));
+            ContestTaskItem item = row.AddComponent<ContestTaskItem>();
+            item.descText = Label(row.transform, "Description", "").GetComponent<Text>();
+            item.pointsText = Label(row.transform, "Points", "").GetComponent<Text>();
+            Label(row.transform, "completed", "Completed").SetActive(false);
+            contest.contestTaskPrefab = row;
+
+            GameObject weekEnd = Child("IPLContestWeekEndPopUp", canvas, typeof(IPLContestWeekEndScreen));
+            IPLContestWeekEndScreen winners = weekEnd.GetComponent<IPLContestWeekEndScreen>();
+            winners.weekCompletedText = Label(weekEnd.transform, "WeekCompleted", "This week's contest is over").GetComponent<Text>();
+            winners.tierOneWinners = Label(weekEnd.transform, "TierOne", "").GetComponent<Text>();
+            winners.tierTwoWinners = Label(weekEnd.transform, "TierTwo", "").GetComponent<Text>();
+            winners.tierThreeWinners = Label(weekEnd.transform, "TierThree", "").GetComponent<Text>();
+            winners.nextContestText = Label(weekEnd.transform, "NextContest", "A new contest has started").GetComponent<Text>();
+            winners.rewardImages = new System.Collections.Generic.List<Image>();
+            for (int i = 1; i <= 3; i++)
+            {
+                winners.rewardImages.Add(Child("Reward" + i, weekEnd.transform, typeof(Image)).GetComponent<Image>());
+            }
+            winners.closeButton = ButtonNamed(weekEnd.transform, "Close");
+            winners.enterButton = ButtonNamed(weekEnd.transform, "Enter");
+            winners.signInPopUp = signIn;
+            weekEnd.SetActive(false);
+
+            GameObject scores = Screen<ContestModeUI>(canvas, "ContestMenu", UIEnums.UIScreenID.ContestMenu);
+            GameObject message = Child("MessagePopUp", scores.transform);
+            Label(message.transform, "Text", "Sign in with Google to take part");
+            ButtonNamed(message.transform, "BtnSignIn");
+            ButtonNamed(message.transform, "BtnCancel");
+            GameObject form = Child("RegistrationForm", scores.transform);
+            Label(form.transform, "userNameField", "");
+            Child("emailField", form.transform, typeof(InputField));
+            Child("confirmEmailField", form.transform, typeof(InputField));
+            Label(form.transform, "ErrorMsg", "");
+            ButtonNamed(form.transform, "Btn_Confirm");
+            Label(scores.transform, "Loading", "Loading...");
+            GameObject participate = Child("ParticipateForm", scores.transform);
+            ButtonNamed(participate.transform, "BtnParticipate");
+            ButtonNamed(participate.transform, "BtnPCancel");
+            GameObject winner = Child("WinnerPopup", scores.transform);
+            Label(winner.transform, "ServerMsg", "");
+            ButtonNamed(winner.transform, "BtnWinnerOK");
+            Label(scores.transform, "PrizePopP", "Win prizes with the day's best score");
+            ButtonNamed(scores.transform, "Back");
+            scores.SetActive(false);
         }
 
         static GameObject Screen<T>(Transform parent, string name, UIEnums.UIScreenID id) where T : UIScreen

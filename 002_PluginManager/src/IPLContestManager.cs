@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using MeldeLia;
 using Privador.Network;
 using SimpleJSON;
@@ -6,7 +8,8 @@ using UnityEngine;
 
 /// <summary>
 /// The player's side of the contest backend. It lives across scenes. Login signs the player in to
-/// the backend with the Google or Facebook account they signed in with.
+/// the backend with the Google or Facebook account they signed in with, then reads the contest's
+/// week and loads the week's tasks. Points, rank and the boards are the backend's.
 /// </summary>
 public class IPLContestManager : SingleTon<IPLContestManager>
 {
@@ -22,11 +25,101 @@ public class IPLContestManager : SingleTon<IPLContestManager>
         public int challengesWon;
     }
 
+    public enum ContestTaskType
+    {
+        Gameplay,
+        FBShare,
+        FBInvite,
+        VideoShare,
+        ChampionMode,
+        DonimatorMode,
+        SuperSixesMode,
+        StoryMode,
+        TestMatch,
+        ODI,
+        Trivia,
+        ChallengeFriend,
+        Multiplayer,
+        SendGift
+    }
+
+    // A value: the task loader fills one and adds a copy for each task.
+    public struct ContestTaskData
+    {
+        public int taskId;
+        public ContestTaskType type;
+        public int reward;
+        public Challenge challenge;
+
+        // The data names the type; a name that is no type gives Gameplay, the first.
+        public void SetContestTaskType(string name)
+        {
+            Enum.TryParse(name, out type);
+        }
+    }
+
+    public class UserContestLeaderboardData
+    {
+        public int userId;
+        public string name;
+        public string imageUrl;
+        // Below 0 when the player has no points yet.
+        public int rank;
+        public int pointsEarned;
+        public int rewardMoney;
+    }
+
     public UserData userData;
+
+    // The task being played, and what its end reads.
+    public bool isPlayingContestTask;
+    public ContestTaskData currentTask;
+    public int triviaQuestionCount;
+    public int championModeTargetScore;
+    public bool contestGiftSent;
+    public bool hasEmail;
+
+    // The contest's day (1 to 7) and weeks; prevContestWeek is 0 in the first week.
+    public int currentDay;
+    public int currentContestWeek;
+    public int prevContestWeek;
+
+    // The week's tasks, those the player has not done, those done, and the points they earned.
+    public List<ContestTaskData> totalTasks = new List<ContestTaskData>();
+    public List<int> pendingTasksList = new List<int>();
+    public List<int> completedTasks = new List<int>();
+    public int totalContestPointsEarned;
+
+    // The rewards, from the ContestReward data.
+    public int dailyRewardValue;
+    public int dailyRewardPoints;
+    public List<string> weeklyRewardRanks = new List<string>();
+    public List<string> weeklyRewardImageUrlList = new List<string>();
+    public List<string> previousWeekRewardImageUrlList = new List<string>();
+    public List<Sprite> previousWeekRewardImages = new List<Sprite>();
+    public bool loadedPreviousWeekRewardImages;
+
+    // The prize pool: one amount a winners' tier.
+    public int participantCount;
+    public int totalPrizeMoney;
+    public int[] prizeMoney = new int[0];
+
+    // While the contest runs, the seconds left in its week and day; else the seconds until the next
+    // one starts, or -1 when none is set.
+    public bool isContestRunning;
+    public long secondsLeft = -1;
+    public float secondsLeftLocal;
+    public float currentDaySecondsLeftLocal;
 
     void Awake()
     {
         SingleTon<IPLContestManager>.DoNotDestroyOnLoad = true;
+    }
+
+    void Update()
+    {
+        secondsLeftLocal = Mathf.Max(0f, secondsLeftLocal - Time.deltaTime);
+        currentDaySecondsLeftLocal = Mathf.Max(0f, currentDaySecondsLeftLocal - Time.deltaTime);
     }
 
     /// <summary>
@@ -76,6 +169,8 @@ public class IPLContestManager : SingleTon<IPLContestManager>
             userData.challengesWon = node["challengesWon"].AsInt;
             SingleTon<NetworkManager>.Instance.IsLoggedIn = true;
             SingleTon<NetworkManager>.Instance.isGuest = false;
+            yield return GetContestWeek();
+            LoadContestTasks();
         }
         else
         {
@@ -85,5 +180,200 @@ public class IPLContestManager : SingleTon<IPLContestManager>
         {
             callback(success, success ? userData : null);
         }
+    }
+
+    IEnumerator GetContestWeek()
+    {
+        WWW www = new WWW(rootUrl + "week", UserForm());
+        yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            yield break;
+        }
+        JSONNode node = JSON.Parse(www.text);
+        hasEmail = node["hasEmail"].AsBool;
+        currentDay = node["currentDay"].AsInt;
+        currentContestWeek = node["week"].AsInt;
+        prevContestWeek = node["prevWeek"].AsInt;
+        isContestRunning = node["isContestRunning"].AsBool;
+        secondsLeft = long.Parse(node["secondsLeft"].Value);
+        secondsLeftLocal = secondsLeft;
+        currentDaySecondsLeftLocal = node["daySecondsLeft"].AsInt;
+        participantCount = node["participantCount"].AsInt;
+        totalPrizeMoney = node["totalPrizeMoney"].AsInt;
+        JSONArray prizes = node["prizeMoney"].AsArray;
+        prizeMoney = new int[prizes.Count];
+        for (int i = 0; i < prizes.Count; i++)
+        {
+            prizeMoney[i] = prizes[i].AsInt;
+        }
+    }
+
+    WWWForm UserForm()
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("userId", userData != null ? userData.userId : 0);
+        return form;
+    }
+
+    public void UpdateUserEmail(string email)
+    {
+        WWWForm form = UserForm();
+        form.AddField("email", email);
+        StartCoroutine(Post("email", form, (JSONNode node) => hasEmail = node != null && node["success"].AsBool));
+    }
+
+    /// <summary>
+    /// Gives the ids of the tasks done this week, the points of each, and the rank (-1 without
+    /// points); on an error, empty lists and -1.
+    /// </summary>
+    public void GetPlayerContestInfo(Action<List<int>, List<int>, int> callback)
+    {
+        StartCoroutine(Post("info", UserForm(), (JSONNode node) =>
+        {
+            List<int> done = new List<int>();
+            List<int> points = new List<int>();
+            int rank = -1;
+            totalContestPointsEarned = 0;
+            if (node != null)
+            {
+                for (int i = 0; i < node["tasksCompleted"].Count; i++)
+                {
+                    done.Add(node["tasksCompleted"][i].AsInt);
+                }
+                for (int i = 0; i < node["pointsEarned"].Count; i++)
+                {
+                    points.Add(node["pointsEarned"][i].AsInt);
+                    totalContestPointsEarned += points[i];
+                }
+                rank = node["rank"].AsInt;
+            }
+            callback(done, points, rank);
+        }));
+    }
+
+    /// <summary>
+    /// Reads the week's tasks and rewards from the game data anew: every task is pending until the
+    /// backend's list of done ones is applied; then the previous week's reward images load.
+    /// </summary>
+    public void LoadContestTasks()
+    {
+        pendingTasksList = new List<int>();
+        totalTasks = SingleTon<IPLContestTaskLoader>.Instance.UpdateContestTasksFromJSON(pendingTasksList) ?? new List<ContestTaskData>();
+        weeklyRewardRanks.Clear();
+        weeklyRewardImageUrlList.Clear();
+        previousWeekRewardImageUrlList.Clear();
+        SingleTon<IPLContestTaskLoader>.Instance.LoadContestRewards();
+        UpdatePendingTasks();
+        StartCoroutine(LoadPreviousWeekRewardImages());
+    }
+
+    public void UpdatePendingTasks()
+    {
+        pendingTasksList = new List<int>();
+        foreach (ContestTaskData task in totalTasks)
+        {
+            if (!completedTasks.Contains(task.taskId))
+            {
+                pendingTasksList.Add(task.taskId);
+            }
+        }
+    }
+
+    IEnumerator LoadPreviousWeekRewardImages()
+    {
+        loadedPreviousWeekRewardImages = false;
+        previousWeekRewardImages.Clear();
+        foreach (string url in previousWeekRewardImageUrlList)
+        {
+            WWW www = new WWW(url);
+            yield return www;
+            if (www.texture != null)
+            {
+                previousWeekRewardImages.Add(Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0)));
+            }
+        }
+        loadedPreviousWeekRewardImages = true;
+    }
+
+    // The task's end: a won task earns its reward.
+    public void OnTaskComplete(bool success)
+    {
+        if (success)
+        {
+            AddCompletedTask(currentTask.taskId, currentTask.reward);
+        }
+    }
+
+    /// <summary>
+    /// Records points with the backend: a task's id counts once a week, and -1 records a bonus
+    /// (such as a share). The total comes back from the backend.
+    /// </summary>
+    public void AddCompletedTask(int taskId, int points)
+    {
+        if (taskId >= 0 && !completedTasks.Contains(taskId))
+        {
+            completedTasks.Add(taskId);
+            pendingTasksList.Remove(taskId);
+        }
+        WWWForm form = UserForm();
+        form.AddField("taskId", taskId);
+        form.AddField("points", points);
+        StartCoroutine(Post("complete", form, (JSONNode node) =>
+        {
+            if (node != null)
+            {
+                totalContestPointsEarned = node["total"].AsInt;
+            }
+        }));
+    }
+
+    public void GetCurrentContestLeaderboard(Action<UserContestLeaderboardData[], UserContestLeaderboardData[]> callback)
+    {
+        GetLeaderboard(currentContestWeek, callback);
+    }
+
+    public void GetPreviousContestLeaderboard(Action<UserContestLeaderboardData[], UserContestLeaderboardData[]> callback)
+    {
+        GetLeaderboard(prevContestWeek, callback);
+    }
+
+    // The week's top rows and the rows around the player's; empty on an error.
+    void GetLeaderboard(int week, Action<UserContestLeaderboardData[], UserContestLeaderboardData[]> callback)
+    {
+        WWWForm form = UserForm();
+        form.AddField("week", week);
+        StartCoroutine(Post("leaderboard", form, (JSONNode node) =>
+        {
+            callback(node != null ? Rows(node["top"]) : new UserContestLeaderboardData[0], node != null ? Rows(node["nearby"]) : new UserContestLeaderboardData[0]);
+        }));
+    }
+
+    static UserContestLeaderboardData[] Rows(JSONNode rows)
+    {
+        UserContestLeaderboardData[] data = new UserContestLeaderboardData[rows.Count];
+        for (int i = 0; i < rows.Count; i++)
+        {
+            data[i] = new UserContestLeaderboardData();
+            data[i].userId = rows[i]["userId"].AsInt;
+            data[i].name = rows[i]["name"].Value;
+            data[i].imageUrl = rows[i]["imageUrl"].Value;
+            data[i].rank = rows[i]["rank"].AsInt;
+            data[i].pointsEarned = rows[i]["pointsEarned"].AsInt;
+            data[i].rewardMoney = rows[i]["rewardMoney"].AsInt;
+        }
+        return data;
+    }
+
+    // Posts to the backend and hands on its answer, or null on an error.
+    IEnumerator Post(string route, WWWForm form, Action<JSONNode> callback)
+    {
+        WWW www = new WWW(rootUrl + route, form);
+        yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log("Contest " + route + " failed: " + www.error);
+        }
+        callback(string.IsNullOrEmpty(www.error) ? JSON.Parse(www.text) : null);
     }
 }

@@ -18,8 +18,8 @@ public class IPLContestTaskLoader : SingleTon<IPLContestTaskLoader>
     public List<IPLContestManager.ContestTaskData> UpdateContestTasksFromJSON(List<int> pendingTasksIds)
     {
         List<IPLContestManager.ContestTaskData> tasksList = new List<IPLContestManager.ContestTaskData>();
-        // This single ContestTaskData instance is reused for every task, so each list entry and
-        // its challenge field end up pointing at the last task parsed.
+        // One ContestTaskData value is filled for every task; the list keeps a copy of each, with
+        // that task's own challenge.
         IPLContestManager.ContestTaskData newData = new IPLContestManager.ContestTaskData();
 
         // Step 1:

@@ -28,6 +28,13 @@ public class IPLContestWeekEndScreen : MonoBehaviour {
         enterButton.onClick.AddListener(OnEnterContest);
     }
 
+    // Shown at a new week: last week's board fills the tiers, and the reward images come in.
+    void OnEnable()
+    {
+        SingleTon<IPLContestManager>.Instance.GetPreviousContestLeaderboard(OnLeaderBoardsReceived);
+        StartCoroutine(LoadRewardImages());
+    }
+
     /// <summary>
     /// Waits a frame at a time until the manager has loaded the images. Sprites are assigned only
     /// when the image counts match exactly.

@@ -10,6 +10,12 @@ public class InGameManager : MonoBehaviour
     // Set by the bot scoreboard: the player leads it.
     public bool isTopInLeaderboards;
 
+    // The score contest under the scene's screens.
+    public CustomScores ContestScores
+    {
+        get { return Privador.UI.UIScreenManager.Instance.transform.GetComponentInChildren<CustomScores>(); }
+    }
+
     void Awake()
     {
         Instance = this;

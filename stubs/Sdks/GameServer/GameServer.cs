@@ -57,6 +57,8 @@ namespace Sdks.GameServer
             listener.Prefixes.Add(Url + "/");
             AddGameDataRoutes();
             AddContestRoutes();
+            AddContestWeekRoutes();
+            AddScoreContestRoutes();
             AddMatchmakingRoutes();
             listener.Start();
             Task.Run(Serve);

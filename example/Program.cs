@@ -21,7 +21,7 @@ namespace Play
         {
             using (GameServer server = new GameServer())
             {
-                Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority + ",graph.facebook.com=" + new Uri(server.Url).Authority);
+                Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority + ",graph.facebook.com=" + new Uri(server.Url).Authority + ",static.example=" + new Uri(server.Url).Authority);
                 SceneBuilders.Register(server.Url);
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Logos");
                 Host.Step(Frame);
@@ -55,6 +55,10 @@ namespace Play
             {
                 case "click":
                     Selectable target = FindControl(parts.Length > 1 ? line.Substring(6) : "");
+                    // A tap: the finger goes down and up where it is, then the control takes the click.
+                    Input.PressMouse(0, Input.mousePosition);
+                    Host.Step(Frame);
+                    Input.ReleaseMouse(0, Input.mousePosition);
                     if (target is Button button) button.OnPointerClick(null);
                     else if (target is Toggle toggle) toggle.OnPointerClick(null);
                     else return "no button or toggle '" + line.Substring(Math.Min(6, line.Length)) + "' on the screen";
@@ -113,7 +117,7 @@ namespace Play
                 }
                 foreach (Transform panel in root.GetComponentsInChildren<Transform>().Where(t => t.name.EndsWith("Popup")))
                 {
-                    Describe(lines, panel.gameObject, "popup");
+                    Describe(lines, panel.gameObject, "popup " + panel.name);
                 }
                 if (screens.Length == 0 && root.GetComponentInChildren<UIPopUpManager>() == null && root.transform.childCount > 0)
                 {

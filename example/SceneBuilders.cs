@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Privador.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -36,6 +37,9 @@ namespace Play
 
         static void BuildMenu(string serverUrl)
         {
+            // The services the screens use wake first.
+            new GameObject("PrivadorGPGS").AddComponent<MeldeLia.PrivadorGPGS>();
+            new GameObject("PrivadorAnalytics").AddComponent<PrivadorAnalytics>();
             GameObject canvas = new GameObject("Canvas");
             canvas.AddComponent<UIScreenManager>();
             new GameObject("UIHelper").AddComponent<Privador.UI.UIHelper>();
@@ -44,6 +48,7 @@ namespace Play
             Credits scroller = credits.AddComponent<Credits>();
             scroller.m_CreditsTextFile = Resources.Load<TextAsset>("Credits");
             scroller.m_CreditsDisplay = Label(credits.transform, "CreditsText", "").GetComponent<Text>();
+            credits.SetActive(false);
 
             GameObject terms = Screen<IplContestTermsUI>(canvas.transform, "IPLContestTermsAndInfo", UIEnums.UIScreenID.IPLContestTermsAndInfo);
             IplContestTermsUI termsUI = terms.GetComponent<IplContestTermsUI>();
@@ -60,8 +65,6 @@ namespace Play
 
             BuildStore(canvas.transform);
             BuildOptions(canvas.transform);
-            new GameObject("PrivadorGPGS").AddComponent<MeldeLia.PrivadorGPGS>();
-            new GameObject("PrivadorAnalytics").AddComponent<PrivadorAnalytics>();
             GameObject signIn = Child("SignInPopup", canvas.transform, typeof(SignIn));
             Label(signIn.transform, "SignInText", "Sign in with Google or Facebook to take part");
             SignIn signInPopup = signIn.GetComponent<SignIn>();
@@ -70,6 +73,8 @@ namespace Play
             signInPopup.Close = ButtonNamed(signIn.transform, "Close");
             signIn.SetActive(false);
             ButtonNamed(Child("InviteFriends", canvas.transform, typeof(InviteFriendsManager)).transform, "Invite");
+            BuildMainMenu(canvas.transform);
+            BuildExhibition(canvas.transform);
             GameObject matchMaker = new GameObject("MatchMaker", typeof(HttpWebHelper));
             matchMaker.AddComponent<MatchMaker>().rootUrl = serverUrl + "/matchmaking";
             BuildTournaments(canvas.transform);
@@ -147,6 +152,97 @@ namespace Play
             GameObject coins = new GameObject("CoinsDisplay");
             Label(coins.transform, "Coins", "");
             coins.AddComponent<CoinsDisplay>();
+        }
+
+        // The home screen: the mode panels (story, cricket, keeping, bikes), the mode buttons on its
+        // carousel, the popups it opens, and the bike menu with its five bikes.
+        static void BuildMainMenu(Transform canvas)
+        {
+            GameObject home = Screen<MainMenu>(canvas, "MainMenu", UIEnums.UIScreenID.MainMenu);
+            home.AddComponent<ScrollCheck>();
+            MainMenu menu = home.GetComponent<MainMenu>();
+            menu.signInPopUp = canvas.Find("SignInPopup").gameObject;
+            menu.modesPanels = new[] { Child("StoryPanel", home.transform), Child("CricketPanel", home.transform), Child("KeepingPanel", home.transform), Child("BikePanel", home.transform) };
+            foreach (string name in new[] { "spBtnStory", "spBtnCricket", "spBtnKeeping", "spBtnBikeMode", "Store", "Coins", "Options", "GPGS", "Rewards", "ContestMenuBtn", "FriendsChallengeBtn", "spBtnBatStore", "spBtnBowlStore" })
+            {
+                ButtonNamed(home.transform, name);
+            }
+            Label(ButtonNamed(home.transform, "WatchVideoBtn").transform, "RewardCoinsAmt", "");
+            Label(ButtonNamed(home.transform, "mailbutton").transform, "recvCount", "");
+            ButtonNamed(menu.modesPanels[0].transform, "StoryPlay");
+            ButtonNamed(menu.modesPanels[2].transform, "KeepingPlay");
+            GameObject scroll = Child("Menu_Scroll_panel", menu.modesPanels[1].transform, typeof(CircularScroll));
+            menu.Menu = new[] { "spBtnQuickPlay", "spBtnExhibition", "spBtnBeachCricket", "spBtnTournament", "spBtnIPL", "spBtnTestMatch", "seriesBtn",
+                "seriesIndVsNZBtn", "spBtnChallenges", "spBtnLiveEvents", "spBtnMultiplayer", "spBtnDominator", "spbtnSuperSixes", "spBtnChampionMode", "spBtntrivia" }
+                .Select(name => ButtonNamed(scroll.transform, name)).ToArray();
+
+            menu.BGPanel = Child("BGPanel", home.transform);
+            menu.ExitPoup = Child("ExitPopUp", home.transform);
+            Label(menu.ExitPoup.transform, "Message_Txt", "");
+            menu.ExitPopUpButtons = new[] { ButtonNamed(menu.ExitPoup.transform, "Yes"), ButtonNamed(menu.ExitPoup.transform, "No") };
+            GameObject continueOrNew = Child("ContinueOrNew", home.transform);
+            Label(continueOrNew.transform, "Header", "");
+            ButtonNamed(continueOrNew.transform, "ContinueGame");
+            ButtonNamed(continueOrNew.transform, "NewGame");
+            GameObject message = Child("MessagePopUp", home.transform);
+            Label(message.transform, "Message_Txt", "");
+            ButtonNamed(Child("LiveEventInternetPopUp", home.transform).transform, "OkBtn");
+            menu.continueNewPopup = continueOrNew;
+            menu.messagePopUp = message;
+            menu.rechargePoup = Child("RechargePopUP", home.transform);
+            foreach (GameObject popup in new[] { menu.BGPanel, menu.ExitPoup, continueOrNew, message, menu.rechargePoup, home.transform.Find("LiveEventInternetPopUp").gameObject, Child("MyTeamInfoPopup", home.transform) })
+            {
+                popup.SetActive(false);
+            }
+
+            BuildBikesMenu(menu.modesPanels[3].transform);
+            foreach (GameObject panel in menu.modesPanels)
+            {
+                panel.SetActive(false);
+            }
+        }
+
+        // Exhibition set-up: the overs screen and the difficulty screen, each leading to the other.
+        static void BuildExhibition(Transform canvas)
+        {
+            GameObject overs = Screen<Overs>(canvas, "Overs", UIEnums.UIScreenID.Exibition);
+            overs.AddComponent<Button_Click>();
+            overCheck check = overs.AddComponent<overCheck>();
+            check.Overs = overs.GetComponent<Overs>();
+            check.OversText = Label(overs.transform, "OversText", "").GetComponent<Text>();
+            foreach (string name in new[] { "One_Over", "Three_Overs", "Five_Overs", "Settings", "Difficulty_Block" })
+            {
+                ButtonNamed(overs.transform, name);
+            }
+            overs.SetActive(false);
+            GameObject difficulty = Screen<Diffuculty>(canvas, "Difficulty", UIEnums.UIScreenID.EX_Exibition);
+            foreach (string name in new[] { "Easy", "Medium", "Legend", "Settings", "Overs_Block" })
+            {
+                ButtonNamed(difficulty.transform, name);
+            }
+            difficulty.SetActive(false);
+        }
+
+        static void BuildBikesMenu(Transform panel)
+        {
+            GameObject bikes = Child("BikesMenu", panel, typeof(BikesMenu));
+            ButtonNamed(Child("BikeModeLocked", bikes.transform).transform, "DownloadDragRaceBundle");
+            GameObject unlocked = Child("BikeModeUnlocked", bikes.transform);
+            unlocked.SetActive(false);
+            Label(unlocked.transform, "bikeTitle", "");
+            ButtonNamed(unlocked.transform, "BikePlay");
+            ButtonNamed(unlocked.transform, "BikeBuy");
+            Child("DownloadProgress", bikes.transform).SetActive(false);
+            GameObject scroll = Child("BikeScroll", unlocked.transform, typeof(CircularScroll));
+            int[] prices = { 0, 2000, 4000, 6000, 8000 };
+            for (int i = 0; i < prices.Length; i++)
+            {
+                BikeLock bike = Child("bike_" + (i + 1), scroll.transform, typeof(CircularItem), typeof(BikeLock)).GetComponent<BikeLock>();
+                bike.price = prices[i];
+                bike.bikeStats = new Vector3(0.5f + i * 0.1f, 0.4f + i * 0.1f, 0.6f + i * 0.08f);
+                Child("model", bike.transform, typeof(Image));
+                Child("Highlight", bike.transform).SetActive(false);
+            }
         }
 
         // The settings screen, the scene's AudioManager it looks up by name, and the score contest

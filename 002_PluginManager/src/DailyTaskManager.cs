@@ -4,4 +4,10 @@
 public class DailyTaskManager : SingleTon<DailyTaskManager>
 {
     public bool IsLoaded { get; private set; }
+
+    // Reads the live challenges the game-data download delivered.
+    public void GetLiveChallenges()
+    {
+        IsLoaded = System.IO.File.Exists(UnityEngine.Application.persistentDataPath + "/GameData/LiveChallenges");
+    }
 }

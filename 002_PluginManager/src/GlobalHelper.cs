@@ -19,15 +19,17 @@ public static class GlobalHelper
         {
             return child.gameObject;
         }
-        if (recursive)
+        return recursive ? FindDeeper(parent, name) : null;
+    }
+
+    static GameObject FindDeeper(Transform parent, string name)
+    {
+        foreach (Transform t in parent)
         {
-            foreach (Transform t in parent)
+            GameObject found = t.name == name ? t.gameObject : FindDeeper(t, name);
+            if (found != null)
             {
-                GameObject found = FindChildGameObject(t, name, true);
-                if (found != null)
-                {
-                    return found;
-                }
+                return found;
             }
         }
         return null;

@@ -24,6 +24,11 @@ public class IPLContestManager : SingleTon<IPLContestManager>
 
     public UserData userData;
 
+    // Set while a contest task is being played; the contest's weeks, this one and the last.
+    public bool isPlayingContestTask;
+    public int currentContestWeek;
+    public int prevContestWeek;
+
     void Awake()
     {
         SingleTon<IPLContestManager>.DoNotDestroyOnLoad = true;

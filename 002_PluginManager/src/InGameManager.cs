@@ -7,6 +7,9 @@ public class InGameManager : MonoBehaviour
 {
     public static InGameManager Instance { get; private set; }
 
+    // The menu's difficulty choice for the next match (Easy, Normal or Legend).
+    public static string GameDifficulty = string.Empty;
+
     // Set by the bot scoreboard: the player leads it.
     public bool isTopInLeaderboards;
 

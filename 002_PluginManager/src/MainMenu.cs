@@ -62,9 +62,7 @@ public class MainMenu : UIScreen
     public override void Awake()
     {
         Debug.Log("Inside MainMenu OnAwake >>>>>>>>>>>>>>>>>>>>>>>>>>>>>> OnAwake");
-        // The body runs only when the Instance test is false, yet it dereferences that same
-        // Instance.
-        if (!SingleTon<DataManager>.Instance)
+        if (SingleTon<DataManager>.Instance)
         {
             SingleTon<DataManager>.Instance.LoadStoreData();
         }

@@ -28,8 +28,14 @@ public class Store : UIScreen
         _instance = this;
     }
 
+    // The menu's bat and ball store buttons say which tab opens.
     void OnEnable()
     {
+        string show = SingleTon<GameManager>.Instance.whatToShowOnStoreScreen;
+        if (show == "Bats" || show == "Balls")
+        {
+            curStoreType = show == "Bats" ? StoreITemType.BAT : StoreITemType.BALL;
+        }
         ShowItems();
     }
 

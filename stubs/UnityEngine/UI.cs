@@ -363,6 +363,8 @@ namespace UnityEngine.UI
         public int left, right, top, bottom;
         public RectOffset() { }
         public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+        public int horizontal => left + right;
+        public int vertical => top + bottom;
     }
     public abstract class LayoutGroup : UIBehaviour
     {

@@ -44,6 +44,7 @@ namespace Game.Tests
         public void InterstitialShowsTheFirstReadyNetworkAndReportsTheClose()
         {
             StartToMenu();
+            shown.Clear();
             int closed = 0;
             AdManager.Instance.OnInterstitialClosed += () => closed++;
 
@@ -58,6 +59,7 @@ namespace Game.Tests
         {
             IronSource.Failing = true;
             StartToMenu();
+            shown.Clear();
             bool? rewarded = null;
             AdManager.Instance.OnVideoComplete += r => rewarded = r;
             int closed = 0;
@@ -75,6 +77,7 @@ namespace Game.Tests
         public void RewardedVideoReportsTheRewardOnceAndFalseWhenTheShowFails()
         {
             StartToMenu();
+            shown.Clear();
             List<bool> results = new List<bool>();
             AdManager.Instance.OnVideoComplete += results.Add;
             AdManager.Instance.ShowVideoAd();
@@ -91,6 +94,7 @@ namespace Game.Tests
         public void NoVideoIsOfferedWhileOffline()
         {
             StartToMenu();
+            shown.Clear();
             Assert.True(AdManager.Instance.IsVideoAdAvailable());
             Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", "0");
             Assert.False(AdManager.Instance.IsVideoAdAvailable());
@@ -100,6 +104,7 @@ namespace Game.Tests
         public void StopShowingAdsStopsEveryAd()
         {
             StartToMenu();
+            shown.Clear();
             AdManager.Instance.StopShowingAds = true;
             Assert.False(AdManager.Instance.IsInterstitialAvailable());
             Assert.False(AdManager.Instance.IsVideoAdAvailable());
@@ -113,6 +118,7 @@ namespace Game.Tests
         public void BannersShowAndHide()
         {
             StartToMenu();
+            shown.Clear();
             AdManager.Instance.ShowBanner();
             AdManager.Instance.HideBanner();
             Assert.Equal(new[] { "[InMobi] banner shown: inmobi-banner", "[InMobi] banner hidden: inmobi-banner" }, shown);
@@ -122,6 +128,7 @@ namespace Game.Tests
         public void TheTestScreenActsOnTheNetworkItsToggleSelects()
         {
             StartToMenu();
+            shown.Clear();
             UnityEngine.SceneManagement.SceneManager.LoadScene("Ads");
             Play.Program.Execute("click ShowBanner");
             Play.Program.Execute("click IronSource");

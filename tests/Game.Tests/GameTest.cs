@@ -15,7 +15,7 @@ namespace Game.Tests
         {
             Environment.SetEnvironmentVariable("GAME_SERVER_STATE", System.IO.Path.Combine(Application.persistentDataPath, "server"));
             server = new GameServer(dataRoot);
-            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority + ",graph.facebook.com=" + new Uri(server.Url).Authority);
+            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority + ",graph.facebook.com=" + new Uri(server.Url).Authority + ",static.example=" + new Uri(server.Url).Authority);
             SceneBuilders.Register(server.Url);
             ResetChecks();
         }
@@ -25,6 +25,7 @@ namespace Game.Tests
         {
             foreach (Type t in new[] { typeof(BundleVersionInfo), typeof(ServerTimerInfo) })
                 t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(PluginManager.AdManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // A test that quit the game leaves every SingleTon refusing; a new run has not quit.
             foreach (Type t in typeof(BundleVersionInfo).Assembly.GetTypes())
                 if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(SingleTon<>))

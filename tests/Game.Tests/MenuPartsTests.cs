@@ -29,6 +29,8 @@ namespace Game.Tests
         public void CreditsScreenScrollsTheCreditsFileAndTermsShowTheChosenPanel()
         {
             StartToMenu();
+            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Credits);
+            Host.Step();
             Text credits = GameObject.Find("CreditsText").GetComponent<Text>();
             Assert.StartsWith("CREDITS", credits.text);
             float y = credits.rectTransform.anchoredPosition.y;

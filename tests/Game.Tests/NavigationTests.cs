@@ -20,11 +20,11 @@ namespace Game.Tests
             Assert.True(GameObject.Find("TermsPanel").activeSelf);
 
             Click("Close");
-            Assert.Equal(UIEnums.UIScreenID.Credits, Open().screenID);
+            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open().screenID);
             Assert.True(UIScreenManager.Instance.IsPrevScreenThis(UIEnums.UIScreenID.IPLContestTermsAndInfo));
 
             UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Ex_Store);
-            Assert.Equal(UIEnums.UIScreenID.Credits, Open().screenID);
+            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open().screenID);
             Assert.Contains(errors, e => e.Contains("Ex_Store"));
 
             UIScreenManager.Instance.GoToScreen();
@@ -40,7 +40,7 @@ namespace Game.Tests
             Assert.NotNull(winners.onEscape);
 
             Play.Program.Execute("key Escape");
-            Assert.Equal(UIEnums.UIScreenID.Credits, Open().screenID);
+            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open().screenID);
             Assert.Null(winners.onEscape);
         }
 

@@ -21,7 +21,7 @@ namespace Game.Tests
             Host.Step();
             Assert.NotNull(ServerTimerInfo.Instance.ServerDateTimeAtLaunch);
             UIScreen open = Object.FindObjectsOfType<UIScreen>().Single();
-            Assert.Equal(UIEnums.UIScreenID.Credits, open.screenID);
+            Assert.Equal(UIEnums.UIScreenID.MainMenu, open.screenID);
         }
 
         [Fact]

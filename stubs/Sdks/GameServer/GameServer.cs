@@ -103,6 +103,8 @@ namespace Sdks.GameServer
                 return Response.Json(new { version = Version(files), files = files.Select(f => Path.GetFileName(f)).ToArray() });
             });
             Route("/gamedata/files/", req => GameDataOnline ? Response.File(Inside(DataRoot, req.Path.Substring("/gamedata/files/".Length))) : new Response { Status = 503 });
+            // The game's static files host: the bike-mode bundle's links and the bundle.
+            Route("/game/", req => Response.File(Inside(Path.Combine(DataRoot, "static"), req.Path.Substring("/game/".Length))));
             Route("/branding/", req => Response.File(Inside(Path.Combine(DataRoot, "branding"), req.Path.Substring("/branding/".Length).TrimStart('/'))));
             // The server keeps UTC-5, as the callers' +10.5 h to India time show.
             Route("/time", req => Response.Json(new { time = DateTime.UtcNow.AddHours(-5).ToString("yyyy-MM-ddTHH:mm:ss") }));

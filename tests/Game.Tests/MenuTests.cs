@@ -1,0 +1,141 @@
+using System;
+using Privador;
+using Privador.GameConsts.Enums;
+using Privador.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MenuTests : GameTest
+    {
+        static void Click(string name) => Play.Program.Execute("click " + name);
+        static UIEnums.UIScreenID Open() => UnityEngine.Object.FindObjectOfType<UIScreen>().screenID;
+
+        [Fact]
+        public void ModeRoutesSetTheMatchAndOpenTheirScreenOrScene()
+        {
+            StartToMenu();
+            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open());
+            Click("spBtnCricket");
+            Click("spBtnQuickPlay");
+            Assert.Equal(GameMode.QuickPlay, GameManager.Instance.GameMode);
+            Assert.Equal(3, GameManager.Instance.numberOfOvers);
+            Assert.NotEqual(GameManager.Instance.TeamA, GameManager.Instance.TeamB);
+            Assert.Contains(errors, e => e.Contains("IndoorsDay") || e.Contains("IndoorsNight"));
+
+            Click("spBtnExhibition");
+            Assert.Equal(UIEnums.UIScreenID.Exibition, Open());
+            Click("Five_Overs");
+            Assert.Equal(20, GameManager.Instance.numberOfOvers);
+            Click("Difficulty_Block");
+            Assert.Equal(UIEnums.UIScreenID.EX_Exibition, Open());
+            Click("Legend");
+            Assert.Equal("Legend", InGameManager.GameDifficulty);
+            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.MainMenu);
+
+            Click("spBtnCricket");
+            Click("spBtnTournament");
+            Assert.Equal(GameMode.Tournament, GameManager.Instance.GameMode);
+            Assert.Equal(UIEnums.UIScreenID.Tournaments, Open());
+            Play.Program.Execute("key Escape");
+            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open());
+
+            errors.Clear();
+            Click("spBtnKeeping");
+            Click("KeepingPlay");
+            Assert.Equal(GameMode.WicketKeeping, GameManager.Instance.GameMode);
+            Assert.Contains(errors, e => e.Contains("'KeeperMode'"));
+        }
+
+        [Fact]
+        public void SinglePlayerModesNeedTheOfflinePurchaseOrANetwork()
+        {
+            UnityEngine.Purchasing.UnityPurchasing.AnswerPaid = true;
+            StartToMenu();
+            Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", "0");
+            try
+            {
+                Click("spBtnCricket");
+                Click("spBtnTournament");
+                Assert.NotEqual(GameMode.Tournament, GameManager.Instance.GameMode);
+                Assert.Contains("No internet connection", Play.Program.Show());
+                Click("Ok");
+
+                Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null);
+                StoreManager.Instance.PurchaseItem(StoreManager.StoreItems.OfflineMode);
+                Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", "0");
+                Click("spBtnTournament");
+                Assert.Equal(GameMode.Tournament, GameManager.Instance.GameMode);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null);
+                UnityEngine.Purchasing.UnityPurchasing.AnswerPaid = false;
+            }
+        }
+
+        [Fact]
+        public void StoreCoinsVideoRewardAndTheExitPromptOnEscape()
+        {
+            StartToMenu();
+            int coins = StoreManager.Instance.GetCoins();
+            Click("WatchVideoBtn");
+            Assert.Equal(coins + GameManager.Instance.ProjectSettings.WatchVideoRewardCoins, StoreManager.Instance.GetCoins());
+
+            Click("Coins");
+            Assert.Contains(errors, e => e.Contains("StoreCoinsScreen"));
+            Click("spBtnCricket");
+            Click("spBtnBowlStore");
+            Assert.Equal(UIEnums.UIScreenID.Store, Open());
+            Assert.Equal(StoreITemType.BALL, UnityEngine.Object.FindObjectOfType<Store>().curStoreType);
+            Play.Program.Execute("key Escape");
+            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open());
+
+            Play.Program.Execute("key Escape");
+            Play.Program.Execute("key Escape");
+            Assert.Contains("Do you want to exit?", Play.Program.Show());
+            Click("No");
+            Assert.DoesNotContain("Do you want to exit?", Play.Program.Show());
+            Play.Program.Execute("key Escape");
+            Click("Yes");
+            Assert.True(Host.QuitRequested);
+        }
+
+        [Fact]
+        public void BikeMenuDownloadsTheBundleThenBuysWithCoinsOrSendsToTheCoinStore()
+        {
+            StartToMenu();
+            Click("spBtnBikeMode");
+            Click("DownloadDragRaceBundle");
+            Assert.True(Host.RunUntil(() => GameObject.Find("BikePlay") != null, 10f, 0.1f));
+            Assert.True(SaveManager.HasKey("B@Mode@BundleURL"));
+
+            Swipe();
+            Assert.Equal("LD 500CC", GameObject.Find("bikeTitle").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.NotNull(GameObject.Find("BikeBuy"));
+            StoreManager.Instance.AddCoins(2000);
+            int coins = StoreManager.Instance.GetCoins();
+            Click("BikeBuy");
+            Click("Yes");
+            Assert.Equal(coins - 2000, StoreManager.Instance.GetCoins());
+            Assert.NotNull(GameObject.Find("BikePlay"));
+
+            Swipe();
+            StoreManager.Instance.AddCoins(-StoreManager.Instance.GetCoins());
+            Click("BikeBuy");
+            Assert.Contains("Not enough coins", Play.Program.Show());
+            Click("Yes");
+            Assert.Contains(errors, e => e.Contains("StoreCoinsScreen"));
+        }
+
+        // A drag to the left across the carousel.
+        static void Swipe()
+        {
+            Input.PressMouse(0, new Vector3(600, 300));
+            Host.Step();
+            Input.ReleaseMouse(0, new Vector3(400, 300));
+            Host.Run(0.2f);
+        }
+    }
+}

@@ -92,7 +92,7 @@ namespace Game.Tests
             contest.OnTaskComplete(true);
             contest.AddCompletedTask(-1, 20);
             contest.AddCompletedTask(-1, 20);
-            Host.Run(1f, 0.1f);
+            Host.RunUntil(() => contest.totalContestPointsEarned == 60, 10f, 0.1f);
             Assert.Equal(60, contest.totalContestPointsEarned);
             Assert.DoesNotContain(2, contest.pendingTasksList);
             Assert.Equal(new[] { 2 }, server.ContestState().records.Where(r => r.taskId >= 0).Select(r => r.taskId));

@@ -206,14 +206,15 @@ namespace UnityEngine
         }
 
         // A built scene's components see the objects its fields pointed at: a null serialized field
-        // of a component type, or a GameObject or art, is given a blank one.
+        // of a component type, or a GameObject or art, is given a blank one. A field hidden from the
+        // inspector is not one the scene sets.
         static void FillSceneFields(Component c)
         {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Host).Assembly; t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector)) || f.IsInitOnly) continue;
                     Type ft = f.FieldType;
                     if (f.GetValue(c) is Object o && o) continue;
                     if (ft == typeof(GameObject)) f.SetValue(c, Blank(c, f.Name));

@@ -20,3 +20,9 @@ namespace UnityEngine.Assertions
     // The game imports this namespace and calls none of it; a namespace needs one type to exist.
     public static class Assert { }
 }
+
+namespace UnityEngine.Networking
+{
+    // The trivia quiz imports this namespace and calls none of it; a namespace needs one type to exist.
+    public class UnityWebRequest { }
+}

@@ -16,6 +16,7 @@ namespace Play
             Host.RegisterScene("Logos", () => BuildSplash(serverUrl));
             Host.RegisterScene("Menu", () => BuildMenu(serverUrl));
             Host.RegisterScene("Ads", BuildAds);
+            Host.RegisterScene("Trivia_scene", () => BuildTrivia(serverUrl));
         }
 
         static void BuildSplash(string serverUrl)
@@ -201,6 +202,85 @@ namespace Play
             {
                 flags.TeamImages_Edge[i] = new Sprite { name = ((Privador.GameConsts.Enums.Nation)(i + 1)).ToString() };
             }
+        }
+
+        // The trivia quiz: the game manager with its readers (the config URL on the game server),
+        // the quiz canvas with its panels and the button callbacks the scene wires, the tick sound,
+        // and the contest's task end screen.
+        static void BuildTrivia(string serverUrl)
+        {
+            GameObject manager = new GameObject("TriviaGameManager");
+            TRIVIA.TRIVIA_GameManager game = manager.AddComponent<TRIVIA.TRIVIA_GameManager>();
+            manager.GetComponent<TRIVIA.TRIVIA_ConfigReader>().configURL = serverUrl + "/gamedata/files/trivia/TriviaConfig.json";
+            GameObject sound = new GameObject("TriviaSound", typeof(AudioSource));
+            sound.AddComponent<TRIVIA.TRIVIA_SoundManager>().timeManager = manager.GetComponent<TRIVIA.TRIVIA_TimeManager>();
+
+            GameObject canvas = new GameObject("TriviaCanvas", typeof(CanvasGroup));
+            TRIVIA.TRIVIA_UIManager ui = canvas.AddComponent<TRIVIA.TRIVIA_UIManager>();
+            // Prefabs are kept under an inactive holder, out of the scene's view.
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            ui.lifePrefab = Child("Life", prefabs.transform, typeof(Image));
+            Label(ui.lifePrefab.transform, "Text", "life");
+            ui.bonusPopupPrefab = Child("BonusPopup", prefabs.transform);
+            ui.bonusPopupPrefab.AddComponent<TRIVIA.TRIVIA_BonusTimePopup>().bonusTxt = Label(ui.bonusPopupPrefab.transform, "Text", "").GetComponent<Text>();
+            ui.defaultColor = Color.white;
+            ui.CorrectAnswerColor = Color.green;
+            ui.WrongAnswerColor = Color.red;
+
+            ui.FetchingDataPanel = Child("FetchingData", canvas.transform);
+            Label(ui.FetchingDataPanel.transform, "Text", "Fetching questions...");
+            ui.StartBtn_panel = Child("StartPanel", canvas.transform);
+            ui.StartPanelInfo_Txt = Label(ui.StartBtn_panel.transform, "Info", "").GetComponent<Text>();
+            ButtonNamed(ui.StartBtn_panel.transform, "Start").onClick.AddListener(ui.OnStartBtnClick);
+
+            ui.QuestionPopup_panel = Child("QuestionPanel", canvas.transform);
+            Transform question = ui.QuestionPopup_panel.transform;
+            ui.timerTxt = Label(question, "Timer", "").GetComponent<Text>();
+            ui.bonusTimeBG = Child("BonusTime", question, typeof(Image)).GetComponent<Image>();
+            ui.bonusTimeTxt = Label(ui.bonusTimeBG.transform, "Text", "").GetComponent<Text>();
+            ui.lifePanel = Child("Lives", question);
+            ui.questionCounter = Label(question, "Counter", "").GetComponent<Text>();
+            ui.questionTxt = Label(question, "Question", "").GetComponent<Text>();
+            ui.options = new System.Collections.Generic.List<TRIVIA.TRIVIA_OptionObject>();
+            for (int i = 1; i <= 4; i++)
+            {
+                // The answer text sits beside its button so that it shows among the screen's texts.
+                TRIVIA.TRIVIA_OptionObject option = Child("Answer" + i, question).AddComponent<TRIVIA.TRIVIA_OptionObject>();
+                option.optionTxt = Label(option.transform, "Text", "").GetComponent<Text>();
+                Button button = ButtonNamed(option.transform, "Option" + i);
+                option.ButtonImg = button.GetComponent<Image>();
+                button.onClick.AddListener(() => ui.OnOptionBtnClick(option));
+                ui.options.Add(option);
+            }
+            TRIVIA.TRIVIA_PowerupManager powerups = manager.GetComponent<TRIVIA.TRIVIA_PowerupManager>();
+            powerups.powerUp1 = ButtonNamed(question, "Powerup1");
+            powerups.power1Progress = Child("Powerup1Progress", question, typeof(Image)).GetComponent<Image>();
+            powerups.powerUp2 = ButtonNamed(question, "Powerup2");
+            powerups.power2progress = Child("Powerup2Progress", question, typeof(Image)).GetComponent<Image>();
+            powerups.powerUp1.interactable = powerups.powerUp2.interactable = false;
+            powerups.powerUp1.onClick.AddListener(() => powerups.usePowerup(1));
+            powerups.powerUp2.onClick.AddListener(() => powerups.usePowerup(2));
+
+            ui.BackButton = ButtonNamed(canvas.transform, "Back").gameObject;
+            ui.BackButton.GetComponent<Button>().onClick.AddListener(ui.BackButtonClick);
+            ui.MainMenuConfirmDialog = Child("MainMenuConfirm", canvas.transform);
+            Label(ui.MainMenuConfirmDialog.transform, "Text", "Quit to the main menu?");
+            ButtonNamed(ui.MainMenuConfirmDialog.transform, "Yes").onClick.AddListener(() => ui.QuitToMainMenuConfirm(true));
+            ButtonNamed(ui.MainMenuConfirmDialog.transform, "No").onClick.AddListener(() => ui.QuitToMainMenuConfirm(false));
+            ui.Continue_panel = Child("ContinuePanel", canvas.transform);
+            ui.videoRewardInfo_Txt = Label(ui.Continue_panel.transform, "Info", "").GetComponent<Text>();
+            ButtonNamed(ui.Continue_panel.transform, "WatchVideo").onClick.AddListener(ui.WatchVideoBtnClick);
+            ButtonNamed(ui.Continue_panel.transform, "Cancel").onClick.AddListener(ui.CancelBtnClickFromContinue);
+            ui.GameOverPanel = Child("GameOverPanel", canvas.transform);
+            Label(ui.GameOverPanel.transform, "Text", "Game Over");
+            ButtonNamed(ui.GameOverPanel.transform, "PlayAgain").onClick.AddListener(ui.PlayAgainBtnClick);
+            ButtonNamed(ui.GameOverPanel.transform, "Menu").onClick.AddListener(ui.MainMenuButtonClickFromGameOver);
+
+            GameObject taskEnd = Child("TaskEndScreen", canvas.transform, typeof(TaskEndScreen));
+            ui.ContestEndScreen = taskEnd.GetComponent<TaskEndScreen>();
+            ButtonNamed(taskEnd.transform, "Menu");
+            taskEnd.SetActive(false);
         }
 
         static GameObject Screen<T>(Transform parent, string name, UIEnums.UIScreenID id) where T : UIScreen

@@ -24,6 +24,10 @@ public class IPLContestManager : SingleTon<IPLContestManager>
 
     public UserData userData;
 
+    // Set when a contest task starts; the trivia task also sets its question count.
+    public bool isPlayingContestTask;
+    public int triviaQuestionCount;
+
     void Awake()
     {
         SingleTon<IPLContestManager>.DoNotDestroyOnLoad = true;

@@ -295,6 +295,14 @@ namespace TRIVIA
 
         public void CancelBtnClickFromContinue()
         {
+            // A contest ends on the contest screen marked lost, as the game manager's end paths do.
+            if (IPLContestManager.Instance.isPlayingContestTask)
+            {
+                ContestEndScreen.triviaWon = false;
+                DisableEverything();
+                ContestEndScreen.gameObject.SetActive(true);
+                return;
+            }
             //show save your score panel
             GameOverPanel.SetActive(true);
         }

@@ -87,12 +87,13 @@ namespace Game.Tests
         {
             IPLContestManager contest = LogIn();
             contest.currentTask = contest.totalTasks[1];
-            contest.OnTaskComplete(false);
-            contest.OnTaskComplete(true);
-            contest.OnTaskComplete(true);
-            contest.AddCompletedTask(-1, 20);
-            contest.AddCompletedTask(-1, 20);
-            Host.RunUntil(() => contest.totalContestPointsEarned == 60, 10f, 0.1f);
+            // One report at a time, each answered before the next, as the game sends them.
+            foreach (System.Action report in new System.Action[] { () => contest.OnTaskComplete(false), () => contest.OnTaskComplete(true),
+                () => contest.OnTaskComplete(true), () => contest.AddCompletedTask(-1, 20), () => contest.AddCompletedTask(-1, 20) })
+            {
+                report();
+                Host.RunUntil(() => false, 0.1f, 0.1f);
+            }
             Assert.Equal(60, contest.totalContestPointsEarned);
             Assert.DoesNotContain(2, contest.pendingTasksList);
             Assert.Equal(new[] { 2 }, server.ContestState().records.Where(r => r.taskId >= 0).Select(r => r.taskId));

@@ -137,7 +137,8 @@ namespace Play
             GameObject inApp = Child("InApp", store.transform);
             foreach (string sku in new[] { "AlphaPack", "UmpteenPack", "JumboPack", "MammothPack", "ColossalPack", "RemoveAds", "CoinsDoubler", "OfflineMode" })
             {
-                ButtonNamed(inApp.transform, sku);
+                // Each in-app button holds the store item it sells.
+                ButtonNamed(inApp.transform, sku).gameObject.AddComponent<StoreCoinItem>().itemID = Enum.Parse<Privador.StoreManager.StoreItems>(sku);
             }
             store.SetActive(false);
 
@@ -172,7 +173,11 @@ namespace Play
             }
             Label(ButtonNamed(home.transform, "WatchVideoBtn").transform, "RewardCoinsAmt", "");
             Label(ButtonNamed(home.transform, "mailbutton").transform, "recvCount", "");
-            ButtonNamed(menu.modesPanels[0].transform, "StoryPlay");
+            // The home panel's tiles, made by SlideUI from their prefabs (kept outside the screens).
+            GameObject tiles = new GameObject("MenuTilePrefabs");
+            tiles.SetActive(false);
+            Child("Tiles", menu.modesPanels[0].transform, typeof(SlideUI)).GetComponent<SlideUI>().Teams =
+                new[] { "StoryPlay", "Exibition", "Tournament", "Store" }.Select(name => ButtonNamed(tiles.transform, name).gameObject).ToArray();
             ButtonNamed(menu.modesPanels[2].transform, "KeepingPlay");
             GameObject scroll = Child("Menu_Scroll_panel", menu.modesPanels[1].transform, typeof(CircularScroll));
             menu.Menu = new[] { "spBtnQuickPlay", "spBtnExhibition", "spBtnBeachCricket", "spBtnTournament", "spBtnIPL", "spBtnTestMatch", "seriesBtn",

@@ -167,7 +167,7 @@ namespace Play
             menu.signInPopUp = canvas.Find("SignInPopup").gameObject;
             menu.iplContestWeekEndPopUp = canvas.Find("IPLContestWeekEndPopUp").gameObject;
             menu.modesPanels = new[] { Child("StoryPanel", home.transform), Child("CricketPanel", home.transform), Child("KeepingPanel", home.transform), Child("BikePanel", home.transform) };
-            foreach (string name in new[] { "spBtnStory", "spBtnCricket", "spBtnKeeping", "spBtnBikeMode", "Store", "Coins", "Options", "GPGS", "Rewards", "ContestMenuBtn", "FriendsChallengeBtn", "spBtnBatStore", "spBtnBowlStore" })
+            foreach (string name in new[] { "spBtnStory", "spBtnCricket", "spBtnKeeping", "spBtnBikeMode", "Store", "Coins", "Options", "GPGS", "Rewards", "ContestMenuBtn", "FriendsChallengeBtn", "spBtnBatStore", "spBtnBowlStore", "IPLContestJoin", "IPLContestInfo", "IPLContestTerms", "IPLContestLastWeekWinner" })
             {
                 ButtonNamed(home.transform, name);
             }

@@ -79,6 +79,7 @@ namespace Play
             matchMaker.AddComponent<MatchMaker>().rootUrl = serverUrl + "/matchmaking";
             BuildTournaments(canvas.transform);
             BuildContests(canvas.transform, signIn);
+            BuildChallenges(canvas.transform, serverUrl);
             BuildMainMenu(canvas.transform);
 
             GameObject popups = Child("PopUps", canvas.transform);
@@ -166,7 +167,7 @@ namespace Play
             menu.signInPopUp = canvas.Find("SignInPopup").gameObject;
             menu.iplContestWeekEndPopUp = canvas.Find("IPLContestWeekEndPopUp").gameObject;
             menu.modesPanels = new[] { Child("StoryPanel", home.transform), Child("CricketPanel", home.transform), Child("KeepingPanel", home.transform), Child("BikePanel", home.transform) };
-            foreach (string name in new[] { "spBtnStory", "spBtnCricket", "spBtnKeeping", "spBtnBikeMode", "Store", "Coins", "Options", "GPGS", "Rewards", "ContestMenuBtn", "FriendsChallengeBtn", "spBtnBatStore", "spBtnBowlStore" })
+            foreach (string name in new[] { "spBtnStory", "spBtnCricket", "spBtnKeeping", "spBtnBikeMode", "Store", "Coins", "Options", "GPGS", "Rewards", "ContestMenuBtn", "FriendsChallengeBtn", "spBtnBatStore", "spBtnBowlStore", "IPLChallengeBtn" })
             {
                 ButtonNamed(home.transform, name);
             }
@@ -398,6 +399,78 @@ namespace Play
             Label(scores.transform, "PrizePopP", "Win prizes with the day's best score");
             ButtonNamed(scores.transform, "Back");
             scores.SetActive(false);
+        }
+
+        // The challenge screens: the live challenges hub with its continue-or-new popup, the daily
+        // challenges (series, then tasks), the IPL challenges with the popup that offers the open one,
+        // the server clock they read, and the friends' Facebook challenge requests.
+        static void BuildChallenges(Transform canvas, string serverUrl)
+        {
+            new GameObject("ServerTimerGetter").AddComponent<ServerTimerGetter>().url = serverUrl;
+            GameObject prefabs = new GameObject("ChallengePrefabs");
+            prefabs.SetActive(false);
+
+            GameObject hub = Screen<LiveChallengesUI>(canvas, "LiveChallenges", UIEnums.UIScreenID.LiveChallenges);
+            foreach (string name in new[] { "spBtnLiveEvents", "seriesBtn", "seriesIndVsNZBtn", "seriesIndVsEngBtn" })
+            {
+                ButtonNamed(hub.transform, name);
+            }
+            GameObject continueOrNew = Child("ContinueOrNew", hub.transform);
+            Label(continueOrNew.transform, "Header", "");
+            foreach (string name in new[] { "ContinueGame", "NewGame", "newBack" })
+            {
+                ButtonNamed(continueOrNew.transform, name);
+            }
+            continueOrNew.SetActive(false);
+            hub.SetActive(false);
+
+            GameObject daily = Screen<DailyChallengeScreen>(canvas, "DailyChallengeScreen", UIEnums.UIScreenID.DailyChallengeScreen);
+            Child("SeriesHolder", Child("SeriesView", daily.transform).transform);
+            Child("TasksHolder", Child("TasksView", daily.transform).transform);
+            ButtonNamed(daily.transform, "DailyBack");
+            DailyChallengeScreen dailyScreen = daily.GetComponent<DailyChallengeScreen>();
+            dailyScreen.seriesPrefab = ButtonNamed(prefabs.transform, "Series").gameObject;
+            dailyScreen.taskPrefab = ButtonNamed(prefabs.transform, "Task").gameObject;
+            foreach (string name in new[] { "Caption", "Desc" })
+            {
+                Label(dailyScreen.seriesPrefab.transform, name, "");
+                Label(dailyScreen.taskPrefab.transform, name, "");
+            }
+            Child("Notification", dailyScreen.seriesPrefab.transform);
+            foreach (string name in new[] { "Tick", "Play", "TaskPlay", "lock" })
+            {
+                Child(name, dailyScreen.taskPrefab.transform).SetActive(false);
+            }
+            daily.SetActive(false);
+
+            GameObject ipl = Screen<IPLChallengeScreen>(canvas, "IPLLiveChallenge", UIEnums.UIScreenID.IPLLiveChallenge);
+            Child("TasksHolder", ipl.transform);
+            ButtonNamed(ipl.transform, "DailyBack");
+            GameObject iplRow = ButtonNamed(prefabs.transform, "IPLChallenge").gameObject;
+            foreach (string name in new[] { "Title", "Desc", "Reward", "Time" })
+            {
+                Label(iplRow.transform, name, "");
+            }
+            foreach (string name in new[] { "Tick", "lock", "Notification" })
+            {
+                Child(name, iplRow.transform);
+            }
+            ipl.GetComponent<IPLChallengeScreen>().taskPrefab = iplRow;
+            ipl.SetActive(false);
+
+            GameObject offer = Child("IPLChallengePopUp", canvas);
+            GameObject panel = Child("IPLChallengePopup", offer.transform);
+            Label(panel.transform, "gameplay", "");
+            ButtonNamed(panel.transform, "yesBtn");
+            ButtonNamed(panel.transform, "noBtn");
+            panel.SetActive(false);
+            offer.AddComponent<IPLChallengePopUp>().showPopup = true;
+
+            MPRequestsUI requests = Child("MPRequests", canvas).AddComponent<MPRequestsUI>();
+            requests.requestPrefab = Child("Request", prefabs.transform);
+            Label(requests.requestPrefab.transform, "Message", "");
+            ButtonNamed(requests.requestPrefab.transform, "Accept");
+            ButtonNamed(requests.requestPrefab.transform, "Delete");
         }
 
         // The trivia quiz: the game manager with its readers (the config URL on the game server),

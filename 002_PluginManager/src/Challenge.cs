@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using Privador;
 using Privador.GameConsts.Enums;
+using SimpleJSON;
 
 /// <summary>
 /// One challenge of a mode, a series or the contest: its story texts, the teams, the match state it
@@ -27,8 +29,13 @@ public class Challenge
     }
 
     public int challengeID;
-    public string challengeType;
+    public ChallengeType challengeType;
     public ChallengeStatus challengeStatus;
+    // Its start, "year/month/day/hour/minute/second"; empty when it has no date.
+    public string challengeDate;
+    public bool locked;
+    public string rewardItem;
+    public string description;
     public string story;
     public string storyTitle;
     public string storyGameplay;
@@ -46,9 +53,20 @@ public class Challenge
     {
     }
 
+    // A type the data does not name stays ScoreRuns.
     public void SetChallengeType(string type)
     {
-        challengeType = type;
+        Enum.TryParse(type, out challengeType);
+    }
+
+    public string GetStory()
+    {
+        return story;
+    }
+
+    public string GetStoryGameplay()
+    {
+        return storyGameplay;
     }
 
     public void SetStoryModeTeams(string team1, string team2)
@@ -92,6 +110,7 @@ public class Challenge
     public void Play(GameMode mode)
     {
         Init();
+        SingleTon<ChallengeManager>.Instance.currentChallenge = this;
         GameManager game = SingleTon<GameManager>.Instance;
         game.GameMode = mode;
         game.TeamA = game.ConvertToNationEnums(playerNation);
@@ -107,5 +126,60 @@ public class Challenge
     public void Init()
     {
         challengeStatus = ChallengeStatus.InProgress;
+    }
+
+    /// <summary>
+    /// A challenge as the game data gives it: the contest's fields (ID, ChallengeType, Title,
+    /// Gameplay, M_DATA, TS, OL, PS, F, SX, B, KC, W, Team1, Team2, BattingOrder) with its Story,
+    /// Description, Date, Locked and Reward.
+    /// </summary>
+    public static Challenge Read(JSONNode node)
+    {
+        Challenge c = new Challenge();
+        c.challengeID = node["ID"].AsInt;
+        c.SetChallengeType((string)node["ChallengeType"]);
+        c.storyTitle = (string)node["Title"];
+        c.story = (string)node["Story"];
+        c.storyGameplay = (string)node["Gameplay"];
+        c.description = (string)node["Description"];
+        c.challengeDate = (string)node["Date"];
+        c.locked = node["Locked"].AsBool;
+        c.rewardItem = (string)node["Reward"];
+        c.InitMatchData((string)node["M_DATA"]);
+        c.primaryConditions.targetScore = node["TS"].AsInt;
+        c.primaryConditions.oversLimit = node["OL"].AsInt;
+        c.primaryConditions.playerScore = node["PS"].AsInt;
+        c.primaryConditions.fours = node["F"].AsInt;
+        c.primaryConditions.sixes = node["SX"].AsInt;
+        c.primaryConditions.boundaries = node["B"].AsInt;
+        c.primaryConditions.keeperCatches = node["KC"].AsInt;
+        c.primaryConditions.wickets = node["W"].AsInt;
+        c.SetStoryModeTeams((string)node["Team1"], (string)node["Team2"]);
+        string order = (string)node["BattingOrder"];
+        if (!string.IsNullOrEmpty(order) && order != "null")
+        {
+            c.playerOrderList = new List<int>(Array.ConvertAll(order.Split('_'), int.Parse));
+        }
+        return c;
+    }
+
+    /// <summary>
+    /// A game-data file (persistentDataPath/GameData) as JSON; null when it is absent.
+    /// </summary>
+    public static JSONNode ReadGameData(string file)
+    {
+        string path = UnityEngine.Application.persistentDataPath + "/GameData/" + file;
+        return System.IO.File.Exists(path) ? JSON.Parse(System.IO.File.ReadAllText(path)) : null;
+    }
+
+    // The challenges of a list of the game data; none when the list is absent.
+    public static List<Challenge> ReadList(JSONNode list)
+    {
+        List<Challenge> challenges = new List<Challenge>();
+        for (int i = 0; list != null && i < list.Count; i++)
+        {
+            challenges.Add(Read(list[i]));
+        }
+        return challenges;
     }
 }

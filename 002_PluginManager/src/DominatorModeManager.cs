@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using Privador.GameConsts.Enums;
 
 /// <summary>
-/// The dominator mode: its challenges, and the one being played.
+/// The dominator mode: its challenges (the list Dominator of the game-data file Challenges), and
+/// the one being played.
 /// </summary>
 public class DominatorModeManager : SingleTon<DominatorModeManager>
 {
@@ -12,6 +13,7 @@ public class DominatorModeManager : SingleTon<DominatorModeManager>
     void Awake()
     {
         DoNotDestroyOnLoad = true;
+        dominatorChallenges = Challenge.ReadList(Challenge.ReadGameData("Challenges")?["Dominator"]);
     }
 
     public List<Challenge> GetDominatorChallenges()

@@ -30,7 +30,7 @@ public class IPLChallengePopUp : MonoBehaviour
         gamPlayTxt = GlobalHelper.FindChildGameObject(popUpPanel.transform, "gameplay").GetComponent<Text>();
         // Takes the last element as the latest challenge; an empty list throws here.
         latestChallenge = SingleTon<SeriesModeManager>.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.IPLChallenge)[SingleTon<SeriesModeManager>.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.IPLChallenge).Count - 1];
-        Button[] btn = popUpPanel.transform.GetComponentsInChildren<Button>();
+        Button[] btn = popUpPanel.transform.GetComponentsInChildren<Button>(true);
         if (btn != null && btn.Length > 0)
         {
             foreach (Button button in btn)
@@ -93,7 +93,7 @@ public class IPLChallengePopUp : MonoBehaviour
         // The loop runs from newest to oldest and keeps the last match, so the oldest open,
         // uncompleted challenge is returned.
         challenges.Reverse();
-        Challenge custChallenge = new Challenge(false, false, false, false);
+        Challenge custChallenge = null;
 
         for (int i = 0; i < challenges.Count; i++)
         {

@@ -16,8 +16,9 @@ public class SeriesModeConfig
 }
 
 /// <summary>
-/// The series: each is a list of challenges played in order, and the chosen series' progress (the
-/// index of its next challenge) is kept between runs.
+/// The series: each is a list of challenges played in order, read from the game-data file
+/// Challenges (a list under each series' name), and the chosen series' progress (the index of its
+/// next challenge) is kept between runs.
 /// </summary>
 public class SeriesModeManager : SingleTon<SeriesModeManager>
 {
@@ -68,11 +69,16 @@ public class SeriesModeManager : SingleTon<SeriesModeManager>
         currentSeriesChallenges.Play(GameMode.Series);
     }
 
+    public List<Challenge> GetSeriesChallengeList(SeriesModeConfig.SeriesName name)
+    {
+        return Challenges(name);
+    }
+
     List<Challenge> Challenges(SeriesModeConfig.SeriesName name)
     {
         if (!series.ContainsKey(name))
         {
-            series[name] = new List<Challenge>();
+            series[name] = Challenge.ReadList(Challenge.ReadGameData("Challenges")?[name.ToString()]);
         }
         return series[name];
     }

@@ -3,7 +3,8 @@ using Privador.GameConsts.Enums;
 using UnityEngine;
 
 /// <summary>
-/// The story: its challenges played in order, the player's place in it kept between runs.
+/// The story: its challenges (the list Story of the game-data file Challenges) played in order,
+/// the player's place in it kept between runs.
 /// </summary>
 public class StoryModeManager : SingleTon<StoryModeManager>
 {
@@ -13,6 +14,7 @@ public class StoryModeManager : SingleTon<StoryModeManager>
     void Awake()
     {
         DoNotDestroyOnLoad = true;
+        storyModeChallenges = Challenge.ReadList(Challenge.ReadGameData("Challenges")?["Story"]);
     }
 
     public int StoryModeCurrentIndex

@@ -1,15 +1,25 @@
+using System.Collections.Generic;
 using Privador.GameConsts.Enums;
 
 /// <summary>
-/// The super sixes mode: the challenge being played.
+/// The super sixes mode: its levels (the list SuperSixes of the game-data file Challenges), the
+/// player's level kept between runs, and the challenge being played.
 /// </summary>
 public class SuperSixesModeManager : SingleTon<SuperSixesModeManager>
 {
+    public List<Challenge> superSixesChallenges = new List<Challenge>();
     public Challenge currentChallenge;
 
     void Awake()
     {
         DoNotDestroyOnLoad = true;
+        superSixesChallenges = Challenge.ReadList(Challenge.ReadGameData("Challenges")?["SuperSixes"]);
+    }
+
+    public int CurrentChallengeindex
+    {
+        get { return UnityEngine.PlayerPrefs.GetInt("SuperSixesIndex", 0); }
+        set { UnityEngine.PlayerPrefs.SetInt("SuperSixesIndex", value); }
     }
 
     // A contest task plays its own challenge in this mode.

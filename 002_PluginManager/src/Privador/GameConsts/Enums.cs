@@ -165,4 +165,14 @@ namespace Privador.GameConsts.Enums
         Completed,
         Failed
     }
+
+    // What a challenge asks of the player; the data and the Facebook requests name it.
+    public enum ChallengeType
+    {
+        ScoreRuns,
+        ConcedeScore,
+        CompleteOvers,
+        ScoreBoundaries,
+        ScoreFoursAndSixes
+    }
 }

@@ -31,7 +31,8 @@ public class Challenge
     public int challengeID;
     public ChallengeType challengeType;
     public ChallengeStatus challengeStatus;
-    // Its start, "year/month/day/hour/minute/second"; empty when it has no date.
+    // Its date: an IPL challenge's start, "year/month/day/hour/minute/second"; a live challenge's
+    // day, as shown.
     public string challengeDate;
     public bool locked;
     public string rewardItem;

@@ -79,6 +79,7 @@ namespace Play
             matchMaker.AddComponent<MatchMaker>().rootUrl = serverUrl + "/matchmaking";
             BuildTournaments(canvas.transform);
             BuildContests(canvas.transform, signIn);
+            BuildFriends(canvas.transform, signIn);
             BuildMainMenu(canvas.transform);
 
             GameObject popups = Child("PopUps", canvas.transform);
@@ -398,6 +399,142 @@ namespace Play
             Label(scores.transform, "PrizePopP", "Win prizes with the day's best score");
             ButtonNamed(scores.transform, "Back");
             scores.SetActive(false);
+        }
+
+        // The friends panel and the screens it opens: the challenge screen (inbox, opponent picker,
+        // confirm popup, overs, team and bet) and the gift screen, with the rows they copy.
+        static void BuildFriends(Transform canvas, GameObject signIn)
+        {
+            GameObject panel = Screen<ChallengeFriendUI>(canvas, "ChallengeFriendScreen", UIEnums.UIScreenID.ChallengeFriendScreen);
+            panel.GetComponent<ChallengeFriendUI>().signInPopUp = signIn;
+            ButtonNamed(panel.transform, "ChallengeFriends");
+            ButtonNamed(panel.transform, "GiftScreen");
+            panel.SetActive(false);
+            GameObject prefabs = new GameObject("FriendPrefabs");
+            prefabs.SetActive(false);
+
+            GameObject screen = Screen<ChallengeFriendUIScreen>(canvas, "ChallengeFriends", UIEnums.UIScreenID.ChallengeFriends);
+            foreach (string name in new[] { "Coins", "FbInvite", "Close" })
+            {
+                ButtonNamed(screen.transform, name);
+            }
+            GameObject inbox = Child("Inbox", screen.transform, typeof(ChallengeInboxManager));
+            ChallengeInboxManager inboxManager = inbox.GetComponent<ChallengeInboxManager>();
+            ToggleGroup tabs = inbox.AddComponent<ToggleGroup>();
+            foreach (string tab in new[] { "Received", "Sent", "Friend" })
+            {
+                Child(tab, inbox.transform, typeof(Toggle)).GetComponent<Toggle>().group = tabs;
+            }
+            ButtonNamed(inbox.transform, "CreateChallenge");
+            inboxManager.inboxScrollViewContent = Child("InboxContent", inbox.transform);
+            inboxManager.WarningText = Label(inbox.transform, "Warning", "").GetComponent<Text>();
+            inboxManager.notEnoughCoinsPopUp = Child("NotEnoughCoins", inbox.transform);
+            ButtonNamed(inboxManager.notEnoughCoinsPopUp.transform, "ClosePopUp");
+            GameObject row = Child("InboxItem", prefabs.transform, typeof(ChallengeInboxItem));
+            ChallengeInboxItem item = row.GetComponent<ChallengeInboxItem>();
+            item.challengeTexts = Child("ChallengeTexts", row.transform);
+            item.playerName = Label(row.transform, "PlayerName", "").GetComponent<Text>();
+            item.betText = Label(item.challengeTexts.transform, "Bet", "").GetComponent<Text>();
+            item.targetScoreText = Label(item.challengeTexts.transform, "TargetScore", "").GetComponent<Text>();
+            item.targetOversText = Label(item.challengeTexts.transform, "TargetOvers", "").GetComponent<Text>();
+            item.statusText = Label(item.challengeTexts.transform, "Status", "").GetComponent<Text>();
+            item.friendReqDesc = Label(row.transform, "FriendRequest", "").GetComponent<Text>();
+            item.acceptChallenge = ButtonNamed(row.transform, "Accept").gameObject;
+            item.rejectChallenge = ButtonNamed(row.transform, "Reject").gameObject;
+            item.resendChallenge = ButtonNamed(row.transform, "Resend").gameObject;
+            item.claimReward = ButtonNamed(row.transform, "ClaimReward").gameObject;
+            inboxManager.inboxItemPrefab = row;
+
+            GameObject select = Child("SelectFriend", screen.transform, typeof(FriendSelectionManager));
+            FriendSelectionManager picker = select.GetComponent<FriendSelectionManager>();
+            ToggleGroup lists = select.AddComponent<ToggleGroup>();
+            foreach (string tab in new[] { "Global", "Friends", "Invite" })
+            {
+                Child(tab, select.transform, typeof(Toggle)).GetComponent<Toggle>().group = lists;
+            }
+            picker.friendScrollViewPanel = Child("Players", select.transform);
+            picker.friendScrollViewContent = Child("PlayersContent", picker.friendScrollViewPanel.transform);
+            picker.warningText = Label(select.transform, "Warning", "").GetComponent<Text>();
+            picker.inviteFriendsPanel = Child("InvitePanel", select.transform);
+            Child("EmailInput", picker.inviteFriendsPanel.transform, typeof(InputField));
+            ButtonNamed(picker.inviteFriendsPanel.transform, "EmailInvite");
+            GameObject player = Child("PlayerItem", prefabs.transform, typeof(FriendsScrollViewItem));
+            FriendsScrollViewItem playerItem = player.GetComponent<FriendsScrollViewItem>();
+            playerItem.playerName = Label(player.transform, "Name", "").GetComponent<Text>();
+            playerItem.coinsEarned = Label(player.transform, "CoinsEarned", "").GetComponent<Text>();
+            playerItem.gamesWon = Label(player.transform, "GamesWon", "").GetComponent<Text>();
+            ButtonNamed(player.transform, "sendChallenge");
+            picker.friendItemPrefab = player;
+
+            GameObject confirm = Child("ConfirmChallenge", screen.transform);
+            Label(confirm.transform, "Text", "Send a friend request or a challenge?");
+            ButtonNamed(confirm.transform, "SendChallenge");
+            picker.confirmPopUpSendButton = ButtonNamed(confirm.transform, "SendFriendRequest");
+            ButtonNamed(confirm.transform, "CloseConfirm");
+            picker.confirmChallengePanel = confirm;
+
+            GameObject overs = Child("OverSelection", screen.transform, typeof(OverScriptUI));
+            OverScriptUI bet = overs.GetComponent<OverScriptUI>();
+            ToggleGroup overGroup = overs.AddComponent<ToggleGroup>();
+            foreach (string name in new[] { "Overs3", "Overs10", "Overs20", "Overs50" })
+            {
+                Child(name, overs.transform, typeof(Toggle)).GetComponent<Toggle>().group = overGroup;
+            }
+            Child("UserTeamPanel", overs.transform, typeof(CircularScroll));
+            GameObject team = Child("TeamItem", prefabs.transform, typeof(Image), typeof(Button), typeof(Exi_Team_Obj));
+            Label(team.transform, "Text", "");
+            Child("Flag", team.transform, typeof(Image));
+            Child("HighLight", team.transform, typeof(Image));
+            bet.teamTogglePrefab = team;
+            bet.betText = Child("Bet", overs.transform, typeof(InputField)).GetComponent<InputField>();
+            ButtonNamed(overs.transform, "Play");
+            ButtonNamed(overs.transform, "WatchVideo");
+            bet.notEnoughCoinsPopUp = Child("NotEnoughCoins", overs.transform);
+            ButtonNamed(bet.notEnoughCoinsPopUp.transform, "ClosePopUp");
+            picker.overSelectionPanel = overs;
+            foreach (GameObject hidden in new[] { select, confirm, overs, screen })
+            {
+                hidden.SetActive(false);
+            }
+
+            GameObject gifts = Screen<GiftManager>(canvas, "GiftScreen", UIEnums.UIScreenID.GiftScreen);
+            GiftManager giftManager = gifts.GetComponent<GiftManager>();
+            ToggleGroup giftTabs = gifts.AddComponent<ToggleGroup>();
+            giftTabs.allowSwitchOff = true;
+            foreach (string tab in new[] { "ReceivedToggle", "SentToggle", "SendToggle", "InviteFriends" })
+            {
+                Child(tab, gifts.transform, typeof(Toggle)).GetComponent<Toggle>().group = giftTabs;
+            }
+            ButtonNamed(gifts.transform, "Close");
+            ButtonNamed(gifts.transform, "Coins");
+            giftManager.GiftScrollViewContent = Child("GiftContent", gifts.transform);
+            giftManager.warningText = Label(gifts.transform, "Warning", "").GetComponent<Text>();
+            giftManager.inviteFriendsPanel = Child("InvitePanel", gifts.transform);
+            ButtonNamed(giftManager.inviteFriendsPanel.transform, "FbInvite");
+            giftManager.SendGiftsPopup = Child("SendGiftsPopup", gifts.transform, typeof(SendGiftsPopup));
+            giftManager.SendGiftsPopup.GetComponent<SendGiftsPopup>().Close = ButtonNamed(giftManager.SendGiftsPopup.transform, "Close");
+            giftManager.SendGiftsPopup.GetComponent<SendGiftsPopup>().Send = ButtonNamed(giftManager.SendGiftsPopup.transform, "SendGift");
+            giftManager.SendGiftsPopup.SetActive(false);
+            foreach (string kind in new[] { "ReceivedGift", "SentGift" })
+            {
+                GameObject gift = Child(kind, prefabs.transform, typeof(GiftScreenItem));
+                gift.GetComponent<GiftScreenItem>().description = Label(gift.transform, "Description", "").GetComponent<Text>();
+                if (kind == "ReceivedGift")
+                {
+                    gift.GetComponent<GiftScreenItem>().claimButton = ButtonNamed(gift.transform, "Claim").gameObject;
+                    giftManager.receivedGiftPrefab = gift;
+                }
+                else
+                {
+                    giftManager.SentGiftPrefab = gift;
+                }
+            }
+            GameObject friend = Child("FriendGift", prefabs.transform, typeof(FriendListItem));
+            friend.GetComponent<FriendListItem>().playerName = Label(friend.transform, "Name", "").GetComponent<Text>();
+            friend.GetComponent<FriendListItem>().playerImage = Child("Avatar", friend.transform, typeof(Image)).GetComponent<Image>();
+            ButtonNamed(friend.transform, "Send");
+            giftManager.FriendGiftPrefab = friend;
+            gifts.SetActive(false);
         }
 
         // The trivia quiz: the game manager with its readers (the config URL on the game server),

@@ -27,11 +27,12 @@ public class Challenge
     }
 
     public int challengeID;
-    public string challengeType;
+    public ChallengeType challengeType;
     public ChallengeStatus challengeStatus;
     public string story;
     public string storyTitle;
     public string storyGameplay;
+    public string description;
     // The teams by name, as the data gives them; GameManager.ConvertToNationEnums reads them.
     public string playerNation;
     public string opponentNation;
@@ -48,7 +49,7 @@ public class Challenge
 
     public void SetChallengeType(string type)
     {
-        challengeType = type;
+        System.Enum.TryParse(type, out challengeType);
     }
 
     public void SetStoryModeTeams(string team1, string team2)

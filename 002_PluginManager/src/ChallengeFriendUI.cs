@@ -53,7 +53,6 @@ public class ChallengeFriendUI : UIScreen
         }
     }
 
-    public UnityAction onEscape;
     private void OnEnable()
     {
         onEscape += OnEscape;

@@ -14,6 +14,7 @@ public class ChallengeFriendUIScreen : UIScreen
 
     public GameObject overSelectionPanel;
 
+    enum Overs { Three, Ten, Twenty, Thirty, Fifty }
     Overs selectedOvers;
     public override void Awake()
     {

@@ -25,6 +25,28 @@ public class IPLContestManager : SingleTon<IPLContestManager>
         public int challengesWon;
     }
 
+    [Serializable]
+    public class GiftData
+    {
+        public int senderId;
+        public int receiverId;
+        public int itemId;
+        public int itemQuantity;
+        // The other player's name and picture: the sender's to the receiver, the receiver's to the sender.
+        public string friendName;
+        public string imageUrl;
+
+        public GiftData(int senderId, int receiverId, int itemId, int itemQuantity, string friendName, string imageUrl)
+        {
+            this.senderId = senderId;
+            this.receiverId = receiverId;
+            this.itemId = itemId;
+            this.itemQuantity = itemQuantity;
+            this.friendName = friendName;
+            this.imageUrl = imageUrl;
+        }
+    }
+
     public enum ContestTaskType
     {
         Gameplay,
@@ -363,6 +385,159 @@ public class IPLContestManager : SingleTon<IPLContestManager>
             data[i].rewardMoney = rows[i]["rewardMoney"].AsInt;
         }
         return data;
+    }
+
+    // The social part of the backend: friends and friend requests, challenges and gifts between players.
+    public void GetFriendList(Action<UserData[]> callback)
+    {
+        StartCoroutine(Post("friends", UserForm(), (JSONNode node) => callback(Users(node, "friends"))));
+    }
+
+    // Other players who are not yet friends, in random order.
+    public void GetRandomPlayerList(Action<UserData[]> callback)
+    {
+        StartCoroutine(Post("players", UserForm(), (JSONNode node) => callback(Users(node, "players"))));
+    }
+
+    public void GetPendingFriends(Action<UserData[], UserData[]> callback)
+    {
+        StartCoroutine(Post("friendrequests", UserForm(), (JSONNode node) => callback(Users(node, "sent"), Users(node, "received"))));
+    }
+
+    // To a player by id, or to the player who gave that e-mail.
+    public void SendFriendRequest(int? userId, string email, Action<bool> callback)
+    {
+        WWWForm form = UserForm();
+        form.AddField("friendId", userId ?? 0);
+        form.AddField("email", email ?? "");
+        StartCoroutine(Post("friendrequest", form, (JSONNode node) =>
+        {
+            if (callback != null)
+            {
+                callback(node != null && node["success"].AsBool);
+            }
+        }));
+    }
+
+    public void RespondToFriendRequest(int userId, bool accept)
+    {
+        WWWForm form = UserForm();
+        form.AddField("friendId", userId);
+        form.AddField("accept", accept ? 1 : 0);
+        StartCoroutine(Post("friendrespond", form, (JSONNode node) => { }));
+    }
+
+    public void GetChallengeList(Action<List<ChallengeInboxManager.ChallengeData>, List<ChallengeInboxManager.ChallengeData>> callback)
+    {
+        StartCoroutine(Post("challenges", UserForm(), (JSONNode node) => callback(Challenges(node, "sent", true), Challenges(node, "received", false))));
+    }
+
+    public void SendChallenge(int opponentId, ChallengeInboxManager.ChallengeData data)
+    {
+        WWWForm form = UserForm();
+        form.AddField("opponentId", opponentId);
+        form.AddField("betValue", data.betValue);
+        form.AddField("targetScore", data.targetScore);
+        form.AddField("targetOvers", data.targetOvers);
+        form.AddField("teamA", data.teamA.ToString());
+        form.AddField("teamB", data.teamB.ToString());
+        StartCoroutine(Post("challenge/send", form, (JSONNode node) => { }));
+    }
+
+    public void RejectChallenge(int challengeId)
+    {
+        ChallengeAction("reject", challengeId, false);
+    }
+
+    public void ClaimChallengeReward(int challengeId)
+    {
+        ChallengeAction("claim", challengeId, false);
+    }
+
+    // The challenged player's result.
+    public void SetChallengeWinner(int challengeId, bool won)
+    {
+        ChallengeAction("winner", challengeId, won);
+    }
+
+    void ChallengeAction(string action, int challengeId, bool won)
+    {
+        WWWForm form = UserForm();
+        form.AddField("challengeId", challengeId);
+        form.AddField("won", won ? 1 : 0);
+        StartCoroutine(Post("challenge/" + action, form, (JSONNode node) => { }));
+    }
+
+    // Gifts not yet accepted, sent and received.
+    public void GetPendingGifts(Action<GiftData[], GiftData[]> callback)
+    {
+        StartCoroutine(Post("gifts", UserForm(), (JSONNode node) => callback(Gifts(node, "sent"), Gifts(node, "received"))));
+    }
+
+    // Friends who hold no gift of the player's yet to accept.
+    public void GetGiftableFriends(Action<List<UserData>> callback)
+    {
+        StartCoroutine(Post("giftable", UserForm(), (JSONNode node) => callback(new List<UserData>(Users(node, "friends")))));
+    }
+
+    public void SendGift(GiftData gift, Action<bool> callback)
+    {
+        WWWForm form = UserForm();
+        form.AddField("receiverId", gift.receiverId);
+        form.AddField("itemId", gift.itemId);
+        form.AddField("itemQuantity", gift.itemQuantity);
+        StartCoroutine(Post("gift/send", form, (JSONNode node) => callback(node != null && node["success"].AsBool)));
+    }
+
+    // Accepts the gifts that player sent.
+    public void AcceptGift(int senderId, Action<bool> callback)
+    {
+        WWWForm form = UserForm();
+        form.AddField("senderId", senderId);
+        StartCoroutine(Post("gift/accept", form, (JSONNode node) => callback(node != null && node["success"].AsBool)));
+    }
+
+    static UserData[] Users(JSONNode node, string key)
+    {
+        JSONNode rows = node != null ? node[key] : null;
+        UserData[] users = new UserData[rows != null ? rows.Count : 0];
+        for (int i = 0; i < users.Length; i++)
+        {
+            users[i] = new UserData();
+            users[i].userId = rows[i]["userId"].AsInt;
+            users[i].name = rows[i]["name"].Value;
+            users[i].imageUrl = rows[i]["imageUrl"].Value;
+            users[i].coinsEarned = rows[i]["coinsEarned"].AsInt;
+            users[i].challengesWon = rows[i]["challengesWon"].AsInt;
+        }
+        return users;
+    }
+
+    static List<ChallengeInboxManager.ChallengeData> Challenges(JSONNode node, string key, bool sent)
+    {
+        List<ChallengeInboxManager.ChallengeData> list = new List<ChallengeInboxManager.ChallengeData>();
+        JSONNode rows = node != null ? node[key] : null;
+        for (int i = 0; rows != null && i < rows.Count; i++)
+        {
+            JSONNode r = rows[i];
+            list.Add(new ChallengeInboxManager.ChallengeData(r["challengeId"].AsInt, r["opponentId"].AsInt, r["opponentName"].Value, r["betValue"].AsInt,
+                r["targetScore"].AsInt, r["targetOvers"].AsInt, (ChallengeFriendsManager.ChallengeStatus)Enum.Parse(typeof(ChallengeFriendsManager.ChallengeStatus), r["status"].Value),
+                (Privador.GameConsts.Enums.Nation)Enum.Parse(typeof(Privador.GameConsts.Enums.Nation), r["teamA"].Value),
+                (Privador.GameConsts.Enums.Nation)Enum.Parse(typeof(Privador.GameConsts.Enums.Nation), r["teamB"].Value), sent));
+        }
+        return list;
+    }
+
+    static GiftData[] Gifts(JSONNode node, string key)
+    {
+        JSONNode rows = node != null ? node[key] : null;
+        GiftData[] gifts = new GiftData[rows != null ? rows.Count : 0];
+        for (int i = 0; i < gifts.Length; i++)
+        {
+            JSONNode r = rows[i];
+            gifts[i] = new GiftData(r["senderId"].AsInt, r["receiverId"].AsInt, r["itemId"].AsInt, r["itemQuantity"].AsInt, r["friendName"].Value, r["imageUrl"].Value);
+        }
+        return gifts;
     }
 
     // Posts to the backend and hands on its answer, or null on an error.

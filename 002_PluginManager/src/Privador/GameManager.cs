@@ -125,6 +125,20 @@ namespace Privador
             return Enum.TryParse(team, out nation) ? nation : Nation.Team_Unknown;
         }
 
+        // A team as a challenge names it.
+        public string ConvertToStoryNationEnums(Nation team)
+        {
+            return team.ToString();
+        }
+
+        // Any of the available teams but that one.
+        public Nation GetRandomTeamExcept(Nation team)
+        {
+            System.Collections.Generic.List<Nation> teams = SingleTon<DataManager>.Instance.GetAvailableTeams(true);
+            teams.Remove(team);
+            return teams[UnityEngine.Random.Range(0, teams.Count)];
+        }
+
         public void ResetTimerModeTime()
         {
             timerModeTimeLeft = TimerModeTime;

@@ -60,6 +60,7 @@ namespace Sdks.GameServer
             AddContestWeekRoutes();
             AddScoreContestRoutes();
             AddMatchmakingRoutes();
+            AddSocialRoutes();
             listener.Start();
             Task.Run(Serve);
         }

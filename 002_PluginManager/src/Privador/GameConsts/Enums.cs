@@ -165,4 +165,11 @@ namespace Privador.GameConsts.Enums
         Completed,
         Failed
     }
+
+    // What a challenge asks of the player; the contest's data names it.
+    public enum ChallengeType
+    {
+        ScoreRuns,
+        CompleteOvers
+    }
 }

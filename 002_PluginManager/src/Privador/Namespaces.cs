@@ -1,0 +1,3 @@
+// Namespaces the files import that hold none of the types they use.
+namespace Privador.Ads { }
+namespace Privador.Story { }

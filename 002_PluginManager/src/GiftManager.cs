@@ -127,8 +127,6 @@ public class GiftManager : UIScreen
 
             case "SendGift":
                 SendGiftsPopup.SetActive(false);
-                // The flag is set true whether or not a contest task is running.
-                SingleTon<IPLContestManager>.Instance.contestGiftSent = true;
                 if (SingleTon<IPLContestManager>.Instance.isPlayingContestTask && SingleTon<IPLContestManager>.Instance.currentTask.type == IPLContestManager.ContestTaskType.SendGift)
                 {
                     UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.TaskEndScreen, true);

@@ -176,5 +176,34 @@ namespace Game.Tests
             Await(() => StoreManager.Instance.GetCoins() == coins + 500);
             Assert.True(server.SocialState().gifts.Single().accepted);
         }
+        [Fact]
+        public void TheBetIsTakenAndTheChallengeStartsAsASeriesMatchToSend()
+        {
+            StartToMenu();
+            IPLContestManager.UserData ben = As("12,Ben");
+            As("11,Ann");
+            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.ChallengeFriends, true);
+            Play.Program.Execute("click CreateChallenge");
+            GameObject rows = Under("ChallengeFriends", "PlayersContent");
+            Await(() => rows.GetComponentsInChildren<FriendsScrollViewItem>().Length == 1);
+            Tap(rows.GetComponentInChildren<FriendsScrollViewItem>().GetComponentInChildren<Button>().gameObject);
+            Tap(Under("ChallengeFriends", "SendChallenge"));
+            Assert.True(Under("ChallengeFriends", "OverSelection").activeSelf);
+            Host.Step();
+            Tap(Under("ChallengeFriends", "Overs10"));
+            Under("ChallengeFriends", "Bet").GetComponent<InputField>().text = "200";
+            int coins = StoreManager.Instance.GetCoins();
+            Tap(Under("ChallengeFriends", "Play"));
+            Assert.Equal(coins, StoreManager.Instance.GetCoins());
+            Under("ChallengeFriends", "Bet").GetComponent<InputField>().text = "300";
+            Tap(Under("ChallengeFriends", "Play"));
+            Assert.Equal(coins - 300, StoreManager.Instance.GetCoins());
+            ChallengeInboxManager.ChallengeData challenge = ChallengeFriendsManager.Instance.currentChallenge;
+            Assert.Equal(ChallengeFriendsManager.ChallengeStatus.Sending, challenge.status);
+            Assert.Equal(ben.userId, ChallengeFriendsManager.Instance.opponentId);
+            Assert.Equal(10, challenge.targetOvers);
+            Assert.NotEqual(challenge.teamA, challenge.teamB);
+            Assert.Equal(Privador.GameConsts.Enums.GameMode.Series, GameManager.Instance.GameMode);
+        }
     }
 }

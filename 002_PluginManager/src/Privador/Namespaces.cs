@@ -15,3 +15,7 @@ namespace Privador.StatsCalculations
 namespace Privador.Plugins
 {
 }
+
+// Namespaces the files import that hold none of the types they use.
+namespace Privador.Ads { }
+namespace Privador.Story { }

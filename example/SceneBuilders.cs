@@ -18,6 +18,7 @@ namespace Play
             Host.RegisterScene("Menu", () => BuildMenu(serverUrl));
             Host.RegisterScene("Ads", BuildAds);
             Host.RegisterScene("Trivia_scene", () => BuildTrivia(serverUrl));
+            Host.RegisterScene("KeeperMode", BuildKeeperMode);
         }
 
         static void BuildSplash(string serverUrl)
@@ -174,6 +175,7 @@ namespace Play
             Label(ButtonNamed(home.transform, "mailbutton").transform, "recvCount", "");
             ButtonNamed(menu.modesPanels[0].transform, "StoryPlay");
             ButtonNamed(menu.modesPanels[2].transform, "KeepingPlay");
+            Label(menu.modesPanels[2].transform, "BestScoreTxt", "");
             GameObject scroll = Child("Menu_Scroll_panel", menu.modesPanels[1].transform, typeof(CircularScroll));
             menu.Menu = new[] { "spBtnQuickPlay", "spBtnExhibition", "spBtnBeachCricket", "spBtnTournament", "spBtnIPL", "spBtnTestMatch", "seriesBtn",
                 "seriesIndVsNZBtn", "spBtnChallenges", "spBtnLiveEvents", "spBtnMultiplayer", "spBtnDominator", "spbtnSuperSixes", "spBtnChampionMode", "spBtntrivia" }
@@ -477,6 +479,53 @@ namespace Play
             ui.ContestEndScreen = taskEnd.GetComponent<TaskEndScreen>();
             ButtonNamed(taskEnd.transform, "Menu");
             taskEnd.SetActive(false);
+        }
+
+        // The keeper mode: the bowling machine, the round's launcher, and the canvas with the keeper
+        // HUD (its texts, the ten spot buttons, the tutorial layer, pause), the pause screen and the
+        // round's end.
+        static void BuildKeeperMode()
+        {
+            Bm_SoundKeeperMode machine = new GameObject("BowlingMachine", typeof(Animator)).AddComponent<Bm_SoundKeeperMode>();
+            GameObject canvas = new GameObject("KeeperCanvas");
+            GameObject hud = Child("KeeperHUD", canvas.transform);
+            foreach (string name in new[] { "ScoreTxt", "ballsTxt", "levelText", "CountDownTimer" })
+            {
+                Label(hud.transform, name, "");
+            }
+            Label(Child("Message", hud.transform, typeof(Animator)).transform, "timingText", "");
+            Label(Child("InfoPanel", hud.transform).transform, "Infomessage", "");
+            GameObject spots = Child("InputPanel", hud.transform);
+            for (int i = 1; i <= 10; i++)
+            {
+                ButtonNamed(spots.transform, i.ToString());
+            }
+            spots.SetActive(false);
+            Child("TutorialPanel", hud.transform).SetActive(false);
+            ButtonNamed(hud.transform, "Pause");
+            Child("BotScoreboard", hud.transform);
+            KeeperHUD keeperHud = hud.AddComponent<KeeperHUD>();
+            keeperHud.inputPanel = spots;
+
+            MiniGameUI ui = canvas.AddComponent<MiniGameUI>();
+            ui.pauseScreen = Child("PauseScreen", canvas.transform);
+            Label(ui.pauseScreen.transform, "Title", "Paused");
+            ui.gameOverScreen = Child("GameOverScreen", canvas.transform);
+            Label(ui.gameOverScreen.transform, "Title", "Round over");
+            Label(ui.gameOverScreen.transform, "FinalScore", "");
+            Label(ui.gameOverScreen.transform, "FinalBest", "");
+            foreach (string name in new[] { "Resume", "Restart", "Home" })
+            {
+                ButtonNamed(ui.pauseScreen.transform, name);
+            }
+            ButtonNamed(ui.gameOverScreen.transform, "Restart");
+            ButtonNamed(ui.gameOverScreen.transform, "Home");
+            ui.pauseScreen.SetActive(false);
+            ui.gameOverScreen.SetActive(false);
+
+            Launcher launcher = new GameObject("Launcher").AddComponent<Launcher>();
+            launcher.hud = keeperHud;
+            launcher.machine = machine;
         }
 
         static GameObject Screen<T>(Transform parent, string name, UIEnums.UIScreenID id) where T : UIScreen

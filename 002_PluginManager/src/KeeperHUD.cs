@@ -103,6 +103,7 @@ public class KeeperHUD : MonoBehaviour {
     public void TutorialModeDone()
     {
         // The completion message stays for 2 seconds before the counter is hidden.
+        CountDownTimer.gameObject.SetActive(true);
         TextUtils.Set(CountDownTimer, Locale.TUT_COMPLETE_WELL_DONE);
         Invoke("HideCounter", 2);
     }

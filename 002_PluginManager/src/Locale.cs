@@ -11,6 +11,7 @@ public static class Locale
     public const string BOWLING_HELP_TWO = "BOWLING_HELP_TWO";
     public const string BOWLING_HELP_THREE = "BOWLING_HELP_THREE";
     public const string CAREER = "CAREER";
+    public const string CAUGHT = "CAUGHT";
     public const string COMMENTARY_DOWNLOADING_FAILED = "COMMENTARY_DOWNLOADING_FAILED";
     public const string COMMENTARY_DOWNLOADING_IN_PROGRESS = "COMMENTARY_DOWNLOADING_IN_PROGRESS";
     public const string COMPLETED = "COMPLETED";
@@ -22,8 +23,12 @@ public static class Locale
     public const string HGC_COMING_SOON = "HGC_COMING_SOON";
     public const string HGC_COMPLETED = "HGC_COMPLETED";
     public const string INVALID_EMAIL_ID = "INVALID_EMAIL_ID";
+    public const string KEEPER_TUT_IN_SWING = "KEEPER_TUT_IN_SWING";
+    public const string KEEPER_TUT_OUT_SWING = "KEEPER_TUT_OUT_SWING";
+    public const string KEEPER_TUT_STRAIGHT = "KEEPER_TUT_STRAIGHT";
     public const string IN_APP_STORE_REDIRECT_TITLE = "IN_APP_STORE_REDIRECT_TITLE";
     public const string LEFT_ARM = "LEFT_ARM";
+    public const string MISSED = "MISSED";
     public const string NO_COINS_ALERT = "NO_COINS_ALERT";
     public const string NO_INTERNET = "NO_INTERNET";
     public const string OPPONENT = "OPPONENT";

@@ -45,7 +45,7 @@ namespace Game.Tests
             Click("spBtnKeeping");
             Click("KeepingPlay");
             Assert.Equal(GameMode.WicketKeeping, GameManager.Instance.GameMode);
-            Assert.Contains(errors, e => e.Contains("'KeeperMode'"));
+            Assert.Equal("KeeperMode", Host.ActiveScene);
         }
 
         [Fact]

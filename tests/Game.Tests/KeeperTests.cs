@@ -40,6 +40,9 @@ namespace Game.Tests
             Assert.Equal(1, Round.GetBallCounts());
             Assert.True(Round.hud.inputPanel.activeSelf);
             Assert.Equal(Round.roundTime, Round.TimeSpent, 0.5f);
+            // The machine's throw sounds.
+            AudioClip throwSound = Object.FindObjectOfType<Bm_SoundKeeperMode>().machineSound;
+            Assert.Contains(AudioManager.Instance.GetComponents<AudioSource>(), s => s.clip == throwSound && s.isPlaying);
             Pick(Ball);
             Assert.Equal(1, Round.GetScore());
             Assert.Equal("Caught!", Text("timingText"));

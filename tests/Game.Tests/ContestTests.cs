@@ -115,6 +115,7 @@ namespace Game.Tests
             Assert.Equal(1, contest.prevContestWeek);
             Assert.Equal(1 * 3000 + 500 * 7 + 100 * 10, contest.totalPrizeMoney);
             contest.AddCompletedTask(1, 50);
+            Host.RunUntil(() => false, 0.1f, 0.1f);
             IPLContestManager.UserContestLeaderboardData[] top = null, near = null, last = null;
             contest.GetCurrentContestLeaderboard((t, n) => { top = t; near = n; });
             contest.GetPreviousContestLeaderboard((t, n) => last = t);

@@ -289,6 +289,13 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { nameHash = state, normalizedTime = 1f, length = 1f };
         protected internal override void OnCloned() { parameters = new Dictionary<int, object>(parameters); }
     }
+    /// <summary>A behaviour on an animator state; nothing plays states, so only the game calls these.</summary>
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
     public class Animation : Behaviour
     {
         public bool isPlaying { get; private set; }

@@ -17,6 +17,34 @@ namespace Privador
 
         public GameState gameState;
 
+        ProjectConfiguration _projectSettings;
+
+        // The project's settings asset, read once.
+        public ProjectConfiguration ProjectSettings
+        {
+            get
+            {
+                if (_projectSettings == null)
+                {
+                    _projectSettings = Resources.Load<ProjectConfiguration>("ProjectConfiguration");
+                }
+                return _projectSettings;
+            }
+        }
+
+        // The store's items, filled by DataManager.LoadStoreData; an item's id is its index.
+        public System.Collections.Generic.List<DataManager.StoreData> StoreInfo = new System.Collections.Generic.List<DataManager.StoreData>();
+
+        // Ratings run 0 to 100: below 60 is one star, below 80 two, else three.
+        public StarType GetStarsByRating(float rating)
+        {
+            if (rating < 60)
+            {
+                return StarType.OneStar;
+            }
+            return rating < 80 ? StarType.TwoStar : StarType.ThreeStar;
+        }
+
         private void Awake()
         {
             DoNotDestroyOnLoad = true;

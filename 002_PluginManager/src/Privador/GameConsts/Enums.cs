@@ -14,3 +14,77 @@ namespace Privador.GameConsts.Enums
         DragRace = 6
     }
 }
+
+namespace Privador.GameConsts.Enums
+{
+    /// <summary>
+    /// The store's item kinds; StoreData rows carry one.
+    /// </summary>
+    public enum StoreITemType
+    {
+        BAT,
+        BALL,
+        PACKS,
+        COINS
+    }
+
+    /// <summary>
+    /// A player's rating as a zero-based count of lit stars.
+    /// </summary>
+    public enum StarType
+    {
+        OneStar = 0,
+        TwoStar = 1,
+        ThreeStar = 2
+    }
+
+    public enum PlayerType
+    {
+        Batsman,
+        WicketKeeper,
+        AllRounder,
+        Bowler
+    }
+
+    /// <summary>
+    /// The teams. Values 1 to 11 are the nations the world cups are drawn from, 20 to 27 the Big
+    /// Bash sides; team flags are indexed by value - 1.
+    /// </summary>
+    public enum Nation
+    {
+        Team_Unknown = 0,
+        India = 1,
+        Australia = 2,
+        England = 3,
+        Pakistan = 4,
+        SouthAfrica = 5,
+        NewZealand = 6,
+        SriLanka = 7,
+        WestIndies = 8,
+        Bangladesh = 9,
+        Nepal = 10,
+        Kenya = 11,
+        Afghanisthan = 12,
+        Zimbabwe = 13,
+        HongKong = 14,
+        Oman = 15,
+        UnitedArabEmirates = 16,
+        BigBash1 = 20,
+        BigBash2 = 21,
+        BigBash3 = 22,
+        BigBash4 = 23,
+        BigBash5 = 24,
+        BigBash6 = 25,
+        BigBash7 = 26,
+        BigBash8 = 27,
+        ChennaiKings = 28,
+        RoyalRajasthan = 29,
+        BangaloreChallengers = 30,
+        KolkataRiders = 31,
+        MumbaiBlasters = 32,
+        PunjabXIKings = 33,
+        HyderabadSunrisers = 34,
+        DelhiLions = 35,
+        Custom = 36
+    }
+}

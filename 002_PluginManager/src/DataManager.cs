@@ -28,6 +28,16 @@ public class DataManager : SingleTon<DataManager>
         public float bowlingParam1;
         public float battingParam2;
         public float bowlingParam2;
+        // The match: the team, shirt number and styles.
+        public Nation nation;
+        public int jersyNo;
+        public BattingStyle battingStyle;
+        public BowlingStyle bowlingStyle;
+
+        public string GetName()
+        {
+            return name;
+        }
     }
 
     [System.Serializable]
@@ -66,6 +76,10 @@ public class DataManager : SingleTon<DataManager>
     {
         TextAsset file = Resources.Load<TextAsset>("JSONData/Teams");
         _teams = file == null ? new List<TeamData>() : JsonUtility.FromJson<TeamsFile>(file.text).teams;
+        foreach (TeamData team in _teams)
+        {
+            team.players.ForEach(p => p.nation = team.nation);
+        }
         _players = _teams.SelectMany(t => t.players).ToDictionary(p => p.id);
     }
 

@@ -7,7 +7,6 @@ using Privador.GameConsts;
 using Privador.GameEvents;
 using System.Collections.Generic;
 using Privador.UI;
-using UI.MainMenu;
 
 public class HUD : UIScreen
 {
@@ -528,7 +527,7 @@ public class HUD : UIScreen
                 
     }
 
-    public void EnableBatsmanScore(bool isEnable, string name, int score)
+    public void EnableBatsmanScore(bool isEnable, string name = "", int score = 0)
     {
 
         _BatsmanScoreText.SetActive(isEnable);

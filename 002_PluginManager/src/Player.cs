@@ -1,8 +1,10 @@
+// `MyPlayer` is the class in this file.
+global using MyPlayer = Player;
 using UnityEngine;
 using Privador;
 using Privador.GameEvents;
 using Privador.GameConsts.Enums;
-using DataManager;
+using static DataManager;
 
 public class Player : MonoBehaviour
 {
@@ -1131,6 +1133,22 @@ public class Player : MonoBehaviour
 		// through SetStateTo.
 		currentPlayerAction = CurrentPlayerAction;
 
+	}
+
+	public float GetBattingParam()
+	{
+		return Properties.battingParam1;
+	}
+
+	public float GetBowlingParam()
+	{
+		return Properties.bowlingParam1;
+	}
+
+	// Where the model is seen: the hip, which the animation moves away from the root.
+	public Vector3 GetVisualPosition()
+	{
+		return rball.HipTransfrom.transform.position;
 	}
 
 	void ThrowBall()

@@ -3101,7 +3101,7 @@ public class PlayerActionImp
                     // batsmanWentOut is set.
                     if (GameMechanics.Instance.batsmanWentOut)
                     {
-                        HUD.Instance.ShowGrattification("STUMPED", 2.0f);
+                        HUD.Instance.StartCoroutine(HUD.Instance.ShowGrattification("STUMPED", 2.0f));
                         ReplaySystem.RecordCriticalPoint(ReplaySystem.ReplayType.RunOut);
 
                         GameMechanics.Instance.WicketType = WicketType.Stumped;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using MoreMountains.NiceVibrations;
+using Privador.GameConsts.Enums;
 
 /// <summary>
 /// Receives the direction plus the start and end screen points of a swipe.

@@ -17,4 +17,14 @@ public class ProjectConfiguration : ScriptableObject
     }
 
     public GameType gameType;
+
+    // Coins a watched reward video gives.
+    public int WatchVideoRewardCoins;
+
+    // The match: how fast batsmen run and turn between the creases, whether the camera shows idle
+    // shots between balls, and the player id that plays his own bowling action.
+    public float BatsmanRunningSpeed = 6f;
+    public float BatsmanTurningSpeed = 8f;
+    public bool allowIdleCamera = true;
+    public int specificPlayerId = -1;
 }

@@ -192,6 +192,13 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A downloaded bundle of engine scene data: it keeps its bytes; nothing is loaded from it.</summary>
+    public class AssetBundle : Object
+    {
+        public byte[] bytes { get; internal set; }
+        public void Unload(bool unloadAllLoadedObjects) { }
+    }
+
     public class RenderTexture : Texture { public RenderTexture(int w, int h, int d) { width = w; height = h; } }
 
     public class Sprite : Object
@@ -221,6 +228,7 @@ namespace UnityEngine
         public void SetFloat(string n, float f) => props[n] = f;
         public float GetFloat(string n) => props.TryGetValue(n, out object v) && v is float f ? f : 0f;
         public void SetInt(string n, int i) => props[n] = (float)i;
+        public void SetTextureScale(string n, Vector2 scale) => props[n + "_ST"] = scale;
         public bool HasProperty(string n) => true;
     }
 
@@ -257,6 +265,8 @@ namespace UnityEngine
         public bool IsName(string name) => nameHash == Animator.StringToHash(name);
     }
 
+    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+
     /// <summary>Keeps the parameters and the state set on it; no animation is played.</summary>
     public class Animator : Behaviour
     {
@@ -265,6 +275,7 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool applyRootMotion { get; set; }
+        public AnimatorCullingMode cullingMode { get; set; }
         public static int StringToHash(string name)
         {
             unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; }

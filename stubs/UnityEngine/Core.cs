@@ -30,6 +30,20 @@ namespace UnityEngine
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
+    /// <summary>The device: vibration is not run.</summary>
+    public static class Handheld
+    {
+        public static void Vibrate() { }
+    }
+
+    /// <summary>Editor drawing: nothing is drawn.</summary>
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+    }
+
     public static class Debug
     {
         static readonly bool echo = Environment.GetEnvironmentVariable("UNITY_LOG") == "1";

@@ -50,6 +50,8 @@ namespace UnityEngine
         {
             try
             {
+                // "file:///" before an absolute path gives four slashes; Unity reads that as the path.
+                if (address.StartsWith("file:////")) address = "file:///" + address.Substring(9);
                 if (!Uri.TryCreate(MapHost(address), UriKind.Absolute, out Uri uri)) { error = "<url> malformed"; return; }
                 if (uri.IsFile)
                 {
@@ -99,6 +101,7 @@ namespace UnityEngine
                 return _texture;
             }
         }
+        public AssetBundle assetBundle => isDone && error == null && _bytes != null ? new AssetBundle { name = url, bytes = _bytes } : null;
         public void LoadImageIntoTexture(Texture2D tex) { if (isDone && _bytes != null) tex.LoadImage(_bytes); }
         public static string EscapeURL(string s) => Uri.EscapeDataString(s);
         public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);

@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using Privador.GameConsts.Enums;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,6 +18,20 @@ namespace Privador
         }
 
         public GameState gameState;
+
+        // The match being set up: its mode, the user's team (TeamA) and the opponent, its overs, the
+        // stadium; comingToMainmenu while the game returns to the menu.
+        public GameMode GameMode;
+        public Nation TeamA;
+        public Nation TeamB;
+        public int numberOfOvers = 5;
+        public int stadiumType;
+        public bool comingToMainmenu;
+
+        public string GetTeamDisplayName(Nation team)
+        {
+            return SingleTon<DataManager>.Instance.GetTeamDisplayName(team);
+        }
 
         ProjectConfiguration _projectSettings;
 
@@ -45,9 +61,102 @@ namespace Privador
             return rating < 80 ? StarType.TwoStar : StarType.ThreeStar;
         }
 
+        // What the menu chose for the next match, and where it returns to.
+        public MMMode MainMenuMode;
+        public bool IsBeachMode;
+        public bool IsTestMatchContinue;
+        public bool IsTestModePro;
+        public string prefContest = "IsInContest";
+        public bool isInContest;
+        public bool isFirstTimeMenuLoaded;
+        public bool isGameEndInterstitial;
+        public bool isRequiredToShowStoreScreen;
+        public bool isRequiredToShowContestScreen;
+        public string whatToShowOnStoreScreen = string.Empty;
+        public string whatToShowOnTournamentScreen = string.Empty;
+        public bool[] isCommentaryDownloaded = new bool[Enum.GetValues(typeof(Language)).Length];
+
+        // The champion (timer) mode's time left, in seconds.
+        public float timerModeTimeLeft;
+        const float TimerModeTime = 120f;
+
+        // The player's settings, kept between runs.
+        public BattingControlsType BattingControlType
+        {
+            get { return (BattingControlsType)SaveManager.GetInt("BattingControlType", (int)BattingControlsType.Swipe); }
+            set { SaveManager.SetInt("BattingControlType", (int)value); }
+        }
+
+        public GameDiffulty GameDifficulty
+        {
+            get { return (GameDiffulty)SaveManager.GetInt("GameDifficulty", (int)GameDiffulty.Easy); }
+            set { SaveManager.SetInt("GameDifficulty", (int)value); }
+        }
+
+        public CameraView CameraView
+        {
+            get { return (CameraView)SaveManager.GetInt("CameraView", (int)CameraView.Front); }
+            set { SaveManager.SetInt("CameraView", (int)value); }
+        }
+
+        public Language GameLanguage
+        {
+            get { return (Language)SaveManager.GetInt("GameLanguage", (int)Language.English); }
+            set { SaveManager.SetInt("GameLanguage", (int)value); }
+        }
+
+        public bool DeviceVibration
+        {
+            get { return SaveManager.GetBool("DeviceVibration", 1); }
+            set { SaveManager.SetBool("DeviceVibration", value); }
+        }
+
         private void Awake()
         {
             DoNotDestroyOnLoad = true;
+            // English commentary ships with the game; other languages are downloaded.
+            isCommentaryDownloaded[(int)Language.English] = true;
+        }
+
+        public void ResetTimerModeTime()
+        {
+            timerModeTimeLeft = TimerModeTime;
+        }
+
+        // One of the two indoor stadiums, day or night.
+        public Scenes GetRandomStadium()
+        {
+            return UnityEngine.Random.Range(0, 2) == 0 ? Scenes.IndoorsDay : Scenes.IndoorsNight;
+        }
+
+        /// <summary>
+        /// Downloads an asset bundle, reporting progress under key to the listener kept by
+        /// AssetBundleManager; at 1 the bundle is kept and its "url_version" is handed on.
+        /// </summary>
+        public void DownloadAssetBundle(string url, int version, string key, Action<string, string, float> callback)
+        {
+            AssetBundleManager.UpdateCallBack(key, callback);
+            StartCoroutine(DownloadBundle(url, version, key));
+        }
+
+        IEnumerator DownloadBundle(string url, int version, string key)
+        {
+            string prefValue = url + "_" + version;
+            WWW www = new WWW(url);
+            while (!www.isDone)
+            {
+                AssetBundleManager.RaiseProgress(key, prefValue, www.progress * 0.99f);
+                yield return null;
+            }
+            if (string.IsNullOrEmpty(www.error))
+            {
+                AssetBundleManager.AddAssetBundle(url, version, www.assetBundle);
+                AssetBundleManager.RaiseProgress(key, prefValue, 1f);
+            }
+            else
+            {
+                Debug.LogError("GameManager : asset bundle not downloaded, " + www.error);
+            }
         }
 
         public void SetGameState(GameState state)
@@ -82,6 +191,38 @@ namespace Privador
         public void QuitApplication()
         {
             Application.Quit();
+        }
+
+        // The match side: a tutorial running, ads shown, paused play.
+        public bool IsTutorialActive { get; set; }
+        public bool DisplayAds = true;
+        GameState _stateBeforePause;
+
+        // Timer, Dominator and Hit Sixer are played with their own HUDs and rules.
+        public bool IsSpecialMode()
+        {
+            return GameMode == GameMode.TimerMode || GameMode == GameMode.Dominator || GameMode == GameMode.HitSixer;
+        }
+
+        public void Pause(bool pause)
+        {
+            if (pause && gameState != GameState.Paused)
+            {
+                _stateBeforePause = gameState;
+                gameState = GameState.Paused;
+            }
+            else if (!pause && gameState == GameState.Paused)
+            {
+                gameState = _stateBeforePause;
+            }
+            Time.timeScale = pause ? 0f : 1f;
+        }
+
+        // A team's enum name as it is shown.
+        public string ConvertTeamName(string team)
+        {
+            Nation nation;
+            return System.Enum.TryParse(team, out nation) ? GetTeamDisplayName(nation) : team;
         }
     }
 }

@@ -13,6 +13,12 @@ namespace Privador.GameConsts.Enums
         KeeperMode = 5,
         DragRace = 6
     }
+
+    public enum MultiplayerChallengeType
+    {
+        Batting,
+        Bowling
+    }
 }
 
 namespace Privador.GameConsts.Enums
@@ -86,5 +92,69 @@ namespace Privador.GameConsts.Enums
         HyderabadSunrisers = 34,
         DelhiLions = 35,
         Custom = 36
+    }
+
+    /// <summary>
+    /// The main menu's mode panels, in the order of MainMenu.modesPanels; Story is the home panel.
+    /// </summary>
+    public enum MMMode
+    {
+        Story = 0,
+        Cricket,
+        Keeping,
+        BikeMode
+    }
+
+    /// <summary>
+    /// Batting controls; the Options toggle shows Swipe as 0 and Tap as 1, one below these values.
+    /// </summary>
+    public enum BattingControlsType
+    {
+        None = 0,
+        Swipe = 1,
+        Tap = 2
+    }
+
+    public enum GameDiffulty
+    {
+        Easy,
+        Hard
+    }
+
+    public enum CameraView
+    {
+        Front,
+        Back
+    }
+
+    /// <summary>
+    /// Commentary languages; the Options toggle uses the value as its position.
+    /// </summary>
+    public enum Language
+    {
+        English,
+        Hindi
+    }
+}
+
+namespace Privador.GameConsts.Enums
+{
+    public enum GameMode
+    {
+        QuickPlay,
+        Exibition,
+        Tournament,
+        Challenge,
+        DailyChallenge,
+        Dominator,
+        HitSixer,
+        MultiPlayer,
+        MultiPlayerChallenge,
+        Series,
+        Story,
+        TestMatch,
+        TimerMode,
+        WicketKeeping,
+        DragRace
     }
 }

@@ -1,24 +1,5 @@
 namespace Privador.GameConsts.Enums
 {
-    public enum GameMode
-    {
-        QuickPlay,
-        Exibition,
-        Tournament,
-        Series,
-        Story,
-        Challenge,
-        DailyChallenge,
-        TestMatch,
-        MultiPlayer,
-        MultiPlayerChallenge,
-        TimerMode,
-        Dominator,
-        HitSixer,
-        WicketKeeping,
-        DragRace
-    }
-
     /// <summary>
     /// Story teams: values below 11 are the Nation of the same value.
     /// </summary>
@@ -65,12 +46,6 @@ namespace Privador.GameConsts.Enums
         Bowling,
         BattingSwipe,
         BattingTap
-    }
-
-    public enum BattingControlsType
-    {
-        Swipe,
-        Tap
     }
 
     public enum BattingHUDArrangement

@@ -1,0 +1,216 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Privador;
+using Privador.UI;
+using Privador.GameEvents;
+using Privador.GameConsts.Enums;
+
+/// <summary>
+/// The match in the stadium: the toss's outcome starts an innings, each ball's result goes to the
+/// session and the next ball is set up (strike, the new batsman, the next over's bowler), the
+/// cameras follow the phase, and innings end on their overs or wickets.
+/// </summary>
+public class InGameManager : MonoBehaviour
+{
+    public enum InGameStateType
+    {
+        IGS_UI,
+        IGS_GamePlay,
+        IGS_Cheerleaders
+    }
+
+    public static InGameManager Instance { get; private set; }
+
+    public Commentator CommentatorVO;
+    public float cheerleadersTime = 3f;
+
+    public InGameStateType CurrentState { get; private set; }
+    public bool IsFreeHit { get; set; }
+    public bool CanFielderCelebrate { get; set; }
+    public bool StartTimer { get; set; }
+    public bool isPlayerStatsStateNeeded { get; set; }
+    public int isShowPlayerIntro { get; set; }
+    public bool IsJustDayCompleted { get; set; }
+
+    List<UIEnums.UIScreenID> _screensToShow = new List<UIEnums.UIScreenID>();
+
+    void Awake()
+    {
+        Instance = this;
+        CurrentState = InGameStateType.IGS_UI;
+    }
+
+    void OnEnable()
+    {
+        EventManager.Instance.AddListener<TeamSessionComplete>(OnSessionComplete);
+    }
+
+    void OnDisable()
+    {
+        if (EventManager.Instance)
+        {
+            EventManager.Instance.RemoveListener<TeamSessionComplete>(OnSessionComplete);
+        }
+    }
+
+    /// <summary>
+    /// An innings starts: isBatting says whether the user's team (TeamA) bats in it.
+    /// </summary>
+    public void OnTossSelected(bool isBatting, bool isNextSession)
+    {
+        GameManager game = SingleTon<GameManager>.Instance;
+        SingleTon<SessionManager>.Instance.StartSession(isBatting ? game.TeamA : game.TeamB, isBatting ? game.TeamB : game.TeamA);
+        PlayerManagement.Instance.SetUpSides(isBatting);
+        SessionManager session = SingleTon<SessionManager>.Instance;
+        OnBatsmanSelected(session.GetAvailablePlayers(SessionType.Batting)[0], session.GetAvailablePlayers(SessionType.Batting)[1], 0, 0);
+        OnBowlerSelected(session.GetAvailablePlayers(SessionType.Bowling)[0]);
+        CommentatorVO.Play(isNextSession && session.SessionCount > 1 ? Commentator.CommentType.Ing_2 : Commentator.CommentType.Ing_1, true);
+        if (session.GetTargetScore() > 0)
+        {
+            HUD.Instance.ShowTargetDialouge(TextUtils.Get(Locale.Target) + " " + session.GetTargetScore());
+        }
+        UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.HUD);
+        SetStateTo(InGameStateType.IGS_GamePlay);
+    }
+
+    public void OnBatsmanSelected(int strikerId, int runnerId, int strikerScore, int runnerScore)
+    {
+        PlayerManagement.Instance.SetBatsmen(strikerId, runnerId);
+        SingleTon<SessionManager>.Instance.ActiveBatsmanID = strikerId;
+    }
+
+    public void OnBowlerSelected(int bowlerId)
+    {
+        PlayerManagement.Instance.SetBowler(bowlerId);
+    }
+
+    public void SetStateTo(InGameStateType state)
+    {
+        CurrentState = state;
+        switch (state)
+        {
+            case InGameStateType.IGS_GamePlay:
+                CameraManager.Instance.SetCamStateTo(CameraStates.BattingBroadCast);
+                break;
+            case InGameStateType.IGS_Cheerleaders:
+                CameraManager.Instance.SetCamStateTo(CameraStates.CheerleadersCam);
+                Invoke("SkipButton", cheerleadersTime);
+                break;
+        }
+    }
+
+    // The cheerleaders or a replay are skipped: play goes on.
+    public void SkipButton()
+    {
+        CancelInvoke("SkipButton");
+        if (CurrentState == InGameStateType.IGS_Cheerleaders)
+        {
+            SetStateTo(InGameStateType.IGS_GamePlay);
+        }
+    }
+
+    // The AI oversteps now and then; a better bowler less often.
+    public bool IsNoBall(int ballsBowled)
+    {
+        return Random.Range(0f, 100f) < 5f - PlayerManagement.Instance.currentBowler.BowlingRating * 0.04f;
+    }
+
+    public void SetCameraToRunout(float delay)
+    {
+        Invoke("RunoutCamera", delay);
+    }
+
+    void RunoutCamera()
+    {
+        CameraManager.Instance.SetCamStateTo(CameraStates.RunOut);
+    }
+
+    public void SetFielderCelebrationCamera()
+    {
+        CameraManager.Instance.SetCamStateTo(CameraStates.FielderCelebrationsCam);
+    }
+
+    // A new batsman shows his card before he faces.
+    public void CheckForPlayerIntroState()
+    {
+        if (isShowPlayerIntro > 0)
+        {
+            HUD.Instance.EnableBatsmenOutIntroStats(true, isShowPlayerIntro);
+            isShowPlayerIntro = 0;
+        }
+    }
+
+    public void AddScreenToShow(UIEnums.UIScreenID id, bool val)
+    {
+        if (val)
+        {
+            _screensToShow.Add(id);
+        }
+        else
+        {
+            _screensToShow.Remove(id);
+        }
+    }
+
+    public void ShowNextInGameScreen()
+    {
+        if (_screensToShow.Count == 0)
+        {
+            return;
+        }
+        UIEnums.UIScreenID id = _screensToShow[0];
+        _screensToShow.RemoveAt(0);
+        SetStateTo(InGameStateType.IGS_UI);
+        UIScreenManager.Instance.GoToScreen(id);
+    }
+
+    /// <summary>
+    /// A ball is done: the session takes it, then the next ball is set up, or the innings ends.
+    /// </summary>
+    public void OnBallComplete(BallData ball)
+    {
+        SessionManager session = SingleTon<SessionManager>.Instance;
+        PlayerManagement players = PlayerManagement.Instance;
+        session.AddBall(ball, players.currentBatsman.PlayerId);
+        IsFreeHit = !ball.IsLegal && GameMechanics.Instance.BallType == BallType.LegNoBall;
+        GameMechanics.Instance.BallType = BallType.Valid;
+        if (ball.IsBoundary || ball.WicketInfo != null)
+        {
+            ParticleManager.Instance.EnableCelebrationParticles(true);
+        }
+        if (session.IsSessionComplete())
+        {
+            EventManager.Instance.QueueEvent(new TeamSessionComplete());
+            return;
+        }
+        bool overDone = ball.IsLegal && session.GetNumberOfBallsBowled() % 6 == 0;
+        if (ball.Runs % 2 == 1 != overDone)
+        {
+            players.SwapStrike();
+        }
+        if (ball.WicketInfo != null)
+        {
+            List<int> batsmen = session.GetAvailablePlayers(SessionType.Batting);
+            int notOut = ball.WicketInfo.BatsmanID == players.currentBatsman.PlayerId ? players.Runner.PlayerId : players.currentBatsman.PlayerId;
+            int newBatsman = batsmen.Find(id => id != notOut);
+            bool strikerOut = ball.WicketInfo.BatsmanID == players.currentBatsman.PlayerId;
+            OnBatsmanSelected(strikerOut ? newBatsman : notOut, strikerOut ? notOut : newBatsman, 0, 0);
+            isShowPlayerIntro = strikerOut ? 1 : 2;
+        }
+        if (overDone)
+        {
+            OnBowlerSelected(session.GetAvailablePlayers(SessionType.Bowling)[0]);
+        }
+        players.ResetForNextBall();
+        session.ActiveBatsmanID = players.currentBatsman.PlayerId;
+        CheckForPlayerIntroState();
+    }
+
+    // An innings is over: the session-over screen shows it and starts the next or ends the match.
+    void OnSessionComplete(TeamSessionComplete e)
+    {
+        SingleTon<SessionManager>.Instance.ForceEndSession();
+        AddScreenToShow(UIEnums.UIScreenID.SessionOver, true);
+        ShowNextInGameScreen();
+    }
+}

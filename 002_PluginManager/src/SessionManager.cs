@@ -1,0 +1,225 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Privador;
+using Privador.GameEvents;
+using Privador.GameConsts.Enums;
+
+/// <summary>
+/// The match's innings (sessions): who bats and bowls, the score, wickets and balls, each
+/// player's figures, the current over, and the target for the second innings. An innings ends
+/// after its overs, when the batting side is all out, or when the target is passed.
+/// </summary>
+public class SessionManager : SingleTon<SessionManager>
+{
+    public class PlayerSession
+    {
+        public int id;
+        public string name;
+        public int RunsScored;
+        public int BallsFaced;
+        public string WicketInfo = string.Empty;
+        public bool IsOut;
+    }
+
+    class Session
+    {
+        public Nation battingTeam;
+        public Nation bowlingTeam;
+        public List<int> batting;
+        public List<int> bowling;
+        public int score;
+        public int wickets;
+        public int balls;
+        public bool complete;
+        public Dictionary<int, PlayerSession> players = new Dictionary<int, PlayerSession>();
+    }
+
+    public int ActiveBatsmanID { get; set; }
+    public bool IsInningsDeclared { get; set; }
+    public List<string> currentOverInfo = new List<string>();
+
+    List<Session> _sessions = new List<Session>();
+
+    Session Current
+    {
+        get { return _sessions[_sessions.Count - 1]; }
+    }
+
+    /// <summary>
+    /// A new innings: the first eleven of each side, taken from the team data.
+    /// </summary>
+    public void StartSession(Nation battingTeam, Nation bowlingTeam)
+    {
+        DataManager data = SingleTon<DataManager>.Instance;
+        Session s = new Session
+        {
+            battingTeam = battingTeam,
+            bowlingTeam = bowlingTeam,
+            batting = data.GetPlayerIDsInTeam(battingTeam, true),
+            bowling = data.GetPlayerIDsInTeam(bowlingTeam, true)
+        };
+        foreach (KeyValuePair<int, DataManager.PlayerData> p in data.GetPlayersData(s.batting))
+        {
+            s.players[p.Key] = new PlayerSession { id = p.Key, name = p.Value.GetName() };
+        }
+        _sessions.Add(s);
+        IsInningsDeclared = false;
+        currentOverInfo.Clear();
+        RefreshHUD();
+    }
+
+    public int SessionCount
+    {
+        get { return _sessions.Count; }
+    }
+
+    public Nation GetCurrentBattingTeam()
+    {
+        return Current.battingTeam;
+    }
+
+    public Nation GetCurrentBowlingTeam()
+    {
+        return Current.bowlingTeam;
+    }
+
+    public int GetCurrentBattingTeamScore()
+    {
+        return Current.score;
+    }
+
+    public int GetWickets()
+    {
+        return Current.wickets;
+    }
+
+    public int GetNumberOfBallsBowled()
+    {
+        return Current.balls;
+    }
+
+    public string GetNumberOfOvers()
+    {
+        return SingleTon<GameManager>.Instance.numberOfOvers.ToString();
+    }
+
+    // Overs as "overs.balls".
+    public string GetTotalOversBowled()
+    {
+        return (Current.balls / 6) + "." + (Current.balls % 6);
+    }
+
+    // In the second innings, one more than the first innings' score; before it, 0.
+    public int GetTargetScore()
+    {
+        return _sessions.Count > 1 ? _sessions[0].score + 1 : 0;
+    }
+
+    /// <summary>
+    /// The players who can come in: batsmen not out, or the bowlers (all but the wicket-keeper,
+    /// who is the side's fifth player, each taking an over in turn from the last).
+    /// </summary>
+    public List<int> GetAvailablePlayers(SessionType type)
+    {
+        if (type == SessionType.Batting)
+        {
+            return Current.batting.FindAll(id => !GetPlayerSession(id).IsOut);
+        }
+        List<int> bowlers = Current.bowling.FindAll(id => Current.bowling.IndexOf(id) != 4);
+        bowlers.Reverse();
+        int over = Current.balls / 6;
+        List<int> order = new List<int>();
+        for (int i = 0; i < bowlers.Count; i++)
+        {
+            order.Add(bowlers[(over + i) % bowlers.Count]);
+        }
+        return order;
+    }
+
+    public PlayerSession GetPlayerSession(int id)
+    {
+        PlayerSession s;
+        if (!Current.players.TryGetValue(id, out s))
+        {
+            s = new PlayerSession { id = id };
+            Current.players[id] = s;
+        }
+        return s;
+    }
+
+    /// <summary>
+    /// Adds a delivery to the innings; the innings is complete when its overs are bowled, its
+    /// batsmen are out or the target is passed.
+    /// </summary>
+    public void AddBall(BallData ball, int strikerId)
+    {
+        Session s = Current;
+        int runs = ball.Runs + ball.Extras;
+        s.score += runs;
+        PlayerSession striker = GetPlayerSession(strikerId);
+        striker.RunsScored += ball.Runs;
+        if (ball.IsLegal)
+        {
+            s.balls++;
+            striker.BallsFaced++;
+        }
+        string info = ball.IsLegal ? runs.ToString() : (ball.Extras + ball.Runs) + "NB";
+        if (ball.WicketInfo != null)
+        {
+            s.wickets++;
+            PlayerSession outBatsman = GetPlayerSession(ball.WicketInfo.BatsmanID);
+            outBatsman.IsOut = true;
+            outBatsman.WicketInfo = ball.WicketInfo.Type.ToString();
+            info = "W";
+        }
+        if (s.balls % 6 == 1 && ball.IsLegal)
+        {
+            currentOverInfo.Clear();
+        }
+        currentOverInfo.Add(info);
+        int target = GetTargetScore();
+        if (s.balls >= SingleTon<GameManager>.Instance.numberOfOvers * 6 || s.wickets >= s.batting.Count - 1 || (target > 0 && s.score >= target))
+        {
+            s.complete = true;
+        }
+        RefreshHUD();
+    }
+
+    public bool IsSessionComplete()
+    {
+        return Current.complete;
+    }
+
+    public void RefreshHUD()
+    {
+        if (HUD.Instance == null || _sessions.Count == 0)
+        {
+            return;
+        }
+        HUD.Instance.UpdateOversInfo(GetTotalOversBowled());
+        HUD.Instance.UpdateScoreInfo(Current.battingTeam, Current.score + "/" + Current.wickets);
+    }
+
+    public void ForceEndSession()
+    {
+        Current.complete = true;
+    }
+
+    // The innings is ended at once (skipped with coins or a video).
+    public void CompleteCurrentSession(bool byVideo = false)
+    {
+        ForceEndSession();
+        EventManager.Instance.QueueEvent(new TeamSessionComplete());
+    }
+
+    // The match result once both innings are done: the side with more runs, or a tie.
+    public string GetWinningTeamName()
+    {
+        if (_sessions.Count < 2 || _sessions[0].score == _sessions[1].score)
+        {
+            return string.Empty;
+        }
+        Session won = _sessions[1].score > _sessions[0].score ? _sessions[1] : _sessions[0];
+        return SingleTon<GameManager>.Instance.GetTeamDisplayName(won.battingTeam);
+    }
+}

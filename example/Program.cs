@@ -77,6 +77,23 @@ namespace Play
                     float.TryParse(parts.Length > 1 ? parts[1] : "1", NumberStyles.Float, CultureInfo.InvariantCulture, out seconds);
                     Host.Run(seconds, Frame);
                     break;
+                case "tap":
+                    Input.PressKey(KeyCode.Mouse0);
+                    Input.PressMouse(0, Vector3.zero);
+                    Host.Step(Frame);
+                    Input.ReleaseKey(KeyCode.Mouse0);
+                    Input.ReleaseMouse(0, Vector3.zero);
+                    Host.Step(Frame);
+                    return Show();
+                case "swipe":
+                    Vector2 dir;
+                    if (parts.Length < 2 || !Swipes.TryGetValue(parts[1].ToLowerInvariant(), out dir)) return "swipe " + string.Join("|", Swipes.Keys);
+                    Vector3 from = new Vector3(400, 300, 0);
+                    Input.PressMouse(0, from);
+                    Host.Step(Frame);
+                    Input.ReleaseMouse(0, from + (Vector3)(dir * 200));
+                    Host.Step(Frame);
+                    return Show();
                 case "scene":
                     UnityEngine.SceneManagement.SceneManager.LoadScene(parts.Length > 1 ? parts[1] : "");
                     break;
@@ -85,11 +102,18 @@ namespace Play
                 case "quit":
                     return null;
                 default:
-                    return "commands: click NAME, type NAME TEXT, key NAME, wait SECONDS, scene NAME, show, quit";
+                    return "commands: click NAME, type NAME TEXT, key NAME, tap, swipe DIRECTION, wait SECONDS, scene NAME, show, quit";
             }
             Host.Run(0.3f, Frame);
             return Host.QuitRequested ? "(the game quit)" : Show();
         }
+
+        // Screen directions of a swipe (y up).
+        static readonly Dictionary<string, Vector2> Swipes = new Dictionary<string, Vector2>
+        {
+            { "up", new Vector2(0, 1) }, { "down", new Vector2(0, -1) }, { "left", new Vector2(-1, 0) }, { "right", new Vector2(1, 0) },
+            { "upleft", new Vector2(-1, 1) }, { "upright", new Vector2(1, 1) }, { "downleft", new Vector2(-1, -1) }, { "downright", new Vector2(1, -1) }
+        };
 
         // A popup in front takes the click; else the open screens; else anything active.
         static Selectable FindControl(string name)

@@ -275,7 +275,8 @@ public class GameMechanics : MonoBehaviour
         }
         Vector3 stumps = SceneData.Instance.BattingStumpsPos;
         Vector3 ball = bowlingBallObj.transform.position;
-        if (!_shotPlayed && ball.x <= stumps.x && WicketType == WicketType.none)
+        bool swinging = batsman.CurrentPlayerAction == MyPlayer.PlayerAction.PA_Batting && _timing != ShotTiming.MISS;
+        if (!_shotPlayed && !swinging && ball.x <= stumps.x && WicketType == WicketType.none)
         {
             if (Mathf.Abs(ball.z - stumps.z) < 0.12f && ball.y < 0.72f)
             {
@@ -299,6 +300,10 @@ public class GameMechanics : MonoBehaviour
             return;
         }
         _shotPlayed = true;
+        // The bat meets the ball in front of the stumps, however late.
+        Vector3 at = bowlingBallObj.transform.position;
+        at.x = Mathf.Max(at.x, SceneData.Instance.BattingStumpsPos.x + 0.3f);
+        bowlingBallObj.transform.position = at;
         float angle = SwipeAngle(UserSwipeInput);
         float power = Random.Range(24f, 34f) * (0.6f + PlayerManagement.Instance.currentBatsman.BattingSkill * 0.004f);
         if (_timing == ShotTiming.EARLY)
@@ -404,7 +409,7 @@ public class GameMechanics : MonoBehaviour
         _ballData = new BallData();
         _ballData.Runs = _boundaryRuns > 0 ? _boundaryRuns : RunsScoredForTheBall;
         _ballData.IsBoundary = _boundaryRuns > 0;
-        if (BallType == BallType.LegNoBall || _isWide)
+        if (BallType == BallType.LegNoBall || (_isWide && !_shotPlayed))
         {
             _ballData.Extras = 1;
             _ballData.IsLegal = false;

@@ -64,6 +64,7 @@ public class InGameManager : MonoBehaviour
         SessionManager session = SingleTon<SessionManager>.Instance;
         OnBatsmanSelected(session.GetAvailablePlayers(SessionType.Batting)[0], session.GetAvailablePlayers(SessionType.Batting)[1], 0, 0);
         OnBowlerSelected(session.GetAvailablePlayers(SessionType.Bowling)[0]);
+        PlayerManagement.Instance.ResetForNextBall();
         CommentatorVO.Play(isNextSession && session.SessionCount > 1 ? Commentator.CommentType.Ing_2 : Commentator.CommentType.Ing_1, true);
         if (session.GetTargetScore() > 0)
         {

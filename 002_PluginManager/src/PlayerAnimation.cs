@@ -134,6 +134,12 @@ public class PlayerAnimation
     IEnumerator Event(string name, float delay)
     {
         yield return new WaitForSeconds(delay);
+        if (name == "InitBall")
+        {
+            // The run-up clip has carried the bowler to the crease.
+            Transform t = _animator.transform;
+            t.position = new Vector3(SceneData.Instance.BowlingStumpsPos.x + 0.5f, t.position.y, t.position.z);
+        }
         _animator.gameObject.SendMessage(name, SendMessageOptions.DontRequireReceiver);
     }
 }

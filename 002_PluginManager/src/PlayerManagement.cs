@@ -16,20 +16,25 @@ public class PlayerManagement : MonoBehaviour
     public GameObject playerTemplate;
     public Presets.PresetType fieldingPreset = Presets.PresetType.Normal;
 
-    public MyPlayer currentBatsman;
-    public MyPlayer Runner;
-    public MyPlayer currentBowler;
-    public MyPlayer keeper;
-    public MyPlayer SelectedPlayer;
+    public MyPlayer currentBatsman { get; private set; }
+    public MyPlayer Runner { get; private set; }
+    public MyPlayer currentBowler { get; private set; }
+    public MyPlayer keeper { get; private set; }
+    public MyPlayer SelectedPlayer { get; private set; }
     public List<MyPlayer> fielders = new List<MyPlayer>();
 
     public bool EnableRunButton { get; set; } = true;
 
-    bool _userBatting;
 
     void Awake()
     {
         Instance = this;
+    }
+
+    // The players are made when the first innings is set up; their people are given before
+    // they start.
+    void SpawnPlayers()
+    {
         currentBatsman = Spawn("Batsman");
         Runner = Spawn("Runner");
         currentBowler = Spawn("Bowler");
@@ -53,7 +58,10 @@ public class PlayerManagement : MonoBehaviour
     /// </summary>
     public void SetUpSides(bool userBatting)
     {
-        _userBatting = userBatting;
+        if (keeper == null)
+        {
+            SpawnPlayers();
+        }
         Nation bowling = SingleTon<SessionManager>.Instance.GetCurrentBowlingTeam();
         List<int> ids = SingleTon<DataManager>.Instance.GetPlayerIDsInTeam(bowling, true);
         Dictionary<int, DataManager.PlayerData> data = SingleTon<DataManager>.Instance.GetPlayersData(ids);

@@ -39,10 +39,12 @@ public class SessionManager : SingleTon<SessionManager>
     public List<string> currentOverInfo = new List<string>();
 
     List<Session> _sessions = new List<Session>();
+    // Before the toss there is no innings: the HUD reads an empty one.
+    readonly Session _none = new Session { batting = new List<int>(), bowling = new List<int>() };
 
     Session Current
     {
-        get { return _sessions[_sessions.Count - 1]; }
+        get { return _sessions.Count > 0 ? _sessions[_sessions.Count - 1] : _none; }
     }
 
     /// <summary>

@@ -40,6 +40,7 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
+        void OnEnable() { current = this; }
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject g) => currentSelectedGameObject = g;
         public bool IsPointerOverGameObject() => false;

@@ -1,0 +1,125 @@
+using System;
+using Privador.UI;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Play
+{
+    /// <summary>
+    /// The stadium scenes (IndoorsDay, IndoorsNight): the pitch and its marks, the ball, the
+    /// marker, the cameras, the players' template, the match managers and the HUD, as the scene
+    /// holds them. The pitch runs along x: the batsman's stumps at -x, the bowler's at +x.
+    /// </summary>
+    public static class MatchScene
+    {
+        static readonly Vector3 Centre = new Vector3(0, 0, 2.75f);
+
+        public static void Register()
+        {
+            Host.RegisterScene("IndoorsDay", Build);
+            Host.RegisterScene("IndoorsNight", Build);
+        }
+
+        static void Build()
+        {
+            GameObject field = new GameObject("Field");
+            SceneData scene = field.AddComponent<SceneData>();
+            scene.faceTextures = new Texture[] { new Texture2D(4, 4), new Texture2D(4, 4), new Texture2D(4, 4), new Texture2D(4, 4), new Texture2D(4, 4) };
+            Mark(field, "BattingStumps", -10.06f, typeof(Animator));
+            Mark(field, "BowlingStumps", 10.06f, typeof(Animator));
+            Mark(field, "FullLength", -9.8f);
+            Mark(field, "ShortLength", -7f);
+            ScoreManager score = Child("ScoringCenter", field.transform, typeof(ScoreManager)).GetComponent<ScoreManager>();
+            score.transform.position = Centre;
+            score.scoringCenter = score.transform;
+
+            GameObject ball = new GameObject("Ball", typeof(BallMovement));
+            GameMechanics mechanics = new GameObject("GameMechanics").AddComponent<GameMechanics>();
+            mechanics.bowlingBallObj = ball;
+            mechanics._ballMovementScriptObj = ball.GetComponent<BallMovement>();
+            new GameObject("BowlingMarker", typeof(BowlingMarker));
+
+            GameObject cameras = new GameObject("Cameras");
+            CameraManager cameraManager = cameras.AddComponent<CameraManager>();
+            cameraManager.sceneCamerasParant = cameras;
+            foreach (CameraID id in Enum.GetValues(typeof(CameraID)))
+            {
+                GameObject cam = Child(id.ToString(), cameras.transform, typeof(Camera), typeof(Animator), typeof(GameCamera));
+                cam.GetComponent<GameCamera>().camType = id;
+                cam.SetActive(id == CameraID.Default);
+                if (id == CameraID.Default)
+                {
+                    cameraManager.currentCamera = cam.GetComponent<GameCamera>();
+                }
+            }
+
+            GameObject players = new GameObject("Players");
+            GameObject template = Child("PlayerTemplate", players.transform, typeof(Animator), typeof(AIController), typeof(ReleaseTheBall));
+            template.SetActive(false);
+            Player player = template.AddComponent<Player>();
+            player.Faces = new[] { Child("Face0", template.transform, typeof(MeshRenderer)), Child("Face1", template.transform, typeof(MeshRenderer)) };
+            player.bats = new[] { Child("Bat0", template.transform), Child("Bat1", template.transform) };
+            GameObject wrist = Child("Wrist", template.transform);
+            wrist.transform.localPosition = new Vector3(0, 2.1f, 0.3f);
+            template.GetComponent<ReleaseTheBall>().wristPosTransfrom = wrist.transform;
+            PlayerManagement management = players.AddComponent<PlayerManagement>();
+            management.playerTemplate = template;
+
+            GameObject match = new GameObject("InGameManager", typeof(InGameManager));
+            match.GetComponent<InGameManager>().CommentatorVO = Child("Commentator", match.transform, typeof(Commentator)).GetComponent<Commentator>();
+            Child("Particles", match.transform, typeof(ParticleManager));
+
+            BuildHud();
+        }
+
+        static void BuildHud()
+        {
+            new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
+            GameObject canvas = new GameObject("Canvas", typeof(UIScreenManager));
+            GameObject hud = Child("HUD", canvas.transform, typeof(HUD));
+            hud.GetComponent<HUD>().screenID = UIEnums.UIScreenID.HUD;
+            Child("MatchInfoBar", hud.transform, typeof(MatchInfoBarUI));
+            GameObject bowling = Child("BowlingControls", hud.transform, typeof(BowlingControls));
+            BowlingControls controls = bowling.GetComponent<BowlingControls>();
+            controls.leftSide = SceneBuilders.ButtonNamed(bowling.transform, "LeftSide");
+            controls.rightSide = SceneBuilders.ButtonNamed(bowling.transform, "RightSide");
+            GameObject batting = Child("BattingControls", hud.transform, typeof(HUDController));
+            HUDController controller = batting.GetComponent<HUDController>();
+            controller.runButton = SceneBuilders.ButtonNamed(batting.transform, "Run");
+            controller.runButtonHolder = controller.runButton.gameObject.AddComponent<RectTransform>();
+            GameObject swipe = Child("SwipeControls", batting.transform, typeof(SwipeControlSetup));
+            SwipeControlSetup shots = swipe.GetComponent<SwipeControlSetup>();
+            shots.grounded = Child("Grounded", swipe.transform, typeof(Toggle)).GetComponent<Toggle>();
+            shots.loft = Child("Loft", swipe.transform, typeof(Toggle)).GetComponent<Toggle>();
+            controller.SwipeControlSetup = shots;
+            controller.HudControllerTutorial = Child("HudTutorial", batting.transform, typeof(HudControllerTutorial)).GetComponent<HudControllerTutorial>();
+            Child("BattingControlsUI", hud.transform, typeof(BattingControlsUI));
+            Child("Joystick", hud.transform, typeof(JoystickControl));
+            Child("HelpText", hud.transform, typeof(HelpText));
+            Child("MatchStats", hud.transform, typeof(MatchStatsDialouge));
+            Child("ScoreDisplay", hud.transform, typeof(ScoreDisplay));
+            Child("SkipInnings", hud.transform, typeof(Image), typeof(Button), typeof(SkipInningsButton));
+            Child("EarnChances", hud.transform, typeof(Image), typeof(Button), typeof(SkipInningsButton));
+            Child("ChallengeObjectives", hud.transform, typeof(ChallengeInfoHUD));
+            Child("BoundariesHUD", hud.transform, typeof(DisplayBoundaries));
+            Child("TimerModeHUD", hud.transform, typeof(TimerModeHUD)).SetActive(false);
+            Child("DominatorModeHUD", hud.transform, typeof(DominatorModeHUD)).SetActive(false);
+            Child("BatsmenOutIntroStats", hud.transform, typeof(BatsmenOutIntroStats)).SetActive(false);
+            Child("TargetText", Child("TargetDialog", hud.transform).transform, typeof(Text));
+            foreach (string name in new[] { "Pause", "Skip", "SKIP_TUTORIAL", "DeclareInnings" })
+            {
+                SceneBuilders.ButtonNamed(hud.transform, name);
+            }
+        }
+
+        static void Mark(GameObject field, string name, float x, params Type[] components)
+        {
+            Child(name, field.transform, components).transform.position = new Vector3(x, 0, Centre.z);
+        }
+
+        static GameObject Child(string name, Transform parent, params Type[] components)
+        {
+            return SceneBuilders.Child(name, parent, components);
+        }
+    }
+}

@@ -1,0 +1,121 @@
+using Privador;
+using Privador.GameConsts.Enums;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MatchTests : GameTest
+    {
+        static BallMovement Ball => GameMechanics.Instance._ballMovementScriptObj;
+        static PlayerManagement Players => PlayerManagement.Instance;
+        static SessionManager Session => SingleTon<SessionManager>.Instance;
+        static string Do(string command) => Play.Program.Execute(command);
+
+        public MatchTests()
+        {
+            Play.MatchScene.Register();
+        }
+
+        // Quick play of one over, tutorials done, the toss as given.
+        void StartMatch(bool userBats)
+        {
+            StartToMenu();
+            foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
+                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+            GameManager game = SingleTon<GameManager>.Instance;
+            game.GameMode = GameMode.QuickPlay;
+            game.TeamA = Nation.India;
+            game.TeamB = Nation.Australia;
+            game.numberOfOvers = 1;
+            game.LoadLevel(Scenes.IndoorsDay);
+            Host.Run(0.1f);
+            InGameManager.Instance.OnTossSelected(userBats, false);
+            Host.Run(0.1f);
+        }
+
+        // Taps to bowl, and swipes when the ball is a step short of the bat.
+        void BatBall(string swipe)
+        {
+            Do("tap");
+            Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING && Ball.transform.position.x < -1.5f, 10f, 1f / 60f));
+            Do("swipe " + swipe);
+        }
+
+        static string HudText(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+        [Fact]
+        public void TheUserBatsASwipedShotRunsAndTheHudCountsIt()
+        {
+            UnityEngine.Random.InitState(3);
+            StartMatch(true);
+            BatBall("right");
+            Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BAT_HIT, 2f));
+            Assert.True(Ball.velocityVector.z > Mathf.Abs(Ball.velocityVector.x), "a swipe right sends the ball square");
+            Do("click Run");
+            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 15f));
+            Assert.Equal(1, Session.GetCurrentBattingTeamScore());
+            Assert.Equal("1/0", HudText("scoreText"));
+            Assert.Equal("0.1", HudText("oversText"));
+        }
+
+        [Fact]
+        public void WithNoShotTheBallIsBowledOrKeptAndTheInningsEndsAfterItsOverWithATarget()
+        {
+            UnityEngine.Random.InitState(5);
+            StartMatch(true);
+            for (int ball = 1; ball <= 6; ball++)
+            {
+                Host.Run(0.5f);
+                Do("tap");
+                Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == ball || Session.IsSessionComplete(), 15f), "ball " + ball);
+            }
+            Assert.True(Session.IsSessionComplete());
+            Assert.True(Session.GetWickets() > 0, "a straight ball with no shot hits the stumps");
+            int first = Session.GetCurrentBattingTeamScore();
+            Host.Run(0.5f);
+            Assert.Contains(errors, e => e.Contains("SessionOver"));
+
+            InGameManager.Instance.OnTossSelected(false, true);
+            Host.Run(0.5f);
+            Assert.Equal(first + 1, Session.GetTargetScore());
+            Assert.Equal(Nation.Australia, Session.GetCurrentBattingTeam());
+            Assert.True(Players.currentBatsman.IsAIPlayer() && !Players.currentBowler.IsAIPlayer());
+        }
+
+        [Fact]
+        public void TheUserBowlsAtTheMarkerAndTheAiBatsmanPlays()
+        {
+            UnityEngine.Random.InitState(7);
+            StartMatch(false);
+            Do("tap");
+            Assert.Equal(Player.PlayerAction.PA_DirectionSelection, Players.currentBowler.CurrentPlayerAction);
+            Host.Run(0.3f);
+            Do("tap");
+            Assert.Equal(Player.PlayerAction.PA_MarkerPlacement, Players.currentBowler.CurrentPlayerAction);
+            Host.Run(0.4f);
+            Do("tap");
+            Vector3 marker = BowlingMarker.Instance.transform.position;
+            Assert.Equal(BowlingMarker.MarkerState.MS_FREEZE, BowlingMarker.Instance.markerState);
+            Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING, 5f));
+            Assert.Contains(GameMechanics.Instance.pointsArr, p => Vector3.Distance(p.pos, new Vector3(marker.x, p.pos.y, marker.z)) < 0.5f && p.pos.y < 0.1f);
+            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 20f));
+        }
+
+        [Fact]
+        public void TheCamerasFollowThePhase()
+        {
+            StartMatch(true);
+            Assert.Equal(CameraStates.BattingBroadCast, CameraManager.Instance.currentCameraState);
+            Assert.Equal(CameraID.BattingBroadCast, CameraManager.Instance.currentCamera.camType);
+            Assert.True(CameraManager.Instance.currentCamera.gameObject.activeSelf);
+            InGameManager.Instance.SetStateTo(InGameManager.InGameStateType.IGS_Cheerleaders);
+            Host.Run(0.1f);
+            Assert.Equal(CameraID.Cheerleaders, CameraManager.Instance.currentCamera.camType);
+            Assert.False(CameraManager.Instance.prevCamera.gameObject.activeSelf);
+            Host.Run(InGameManager.Instance.cheerleadersTime);
+            Assert.Equal(CameraID.BattingBroadCast, CameraManager.Instance.currentCamera.camType);
+        }
+    }
+}

@@ -76,6 +76,11 @@ namespace Play
         {
             new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem));
             GameObject canvas = new GameObject("Canvas", typeof(UIScreenManager));
+            GameObject toss = Child("Toss", canvas.transform, typeof(TossScreen));
+            toss.GetComponent<TossScreen>().screenID = UIEnums.UIScreenID.Toss;
+            SceneBuilders.ButtonNamed(toss.transform, "Bat");
+            SceneBuilders.ButtonNamed(toss.transform, "Bowl");
+            toss.SetActive(false);
             GameObject hud = Child("HUD", canvas.transform, typeof(HUD));
             hud.GetComponent<HUD>().screenID = UIEnums.UIScreenID.HUD;
             Child("MatchInfoBar", hud.transform, typeof(MatchInfoBarUI));

@@ -40,6 +40,21 @@ public class InGameManager : MonoBehaviour
         CurrentState = InGameStateType.IGS_UI;
     }
 
+    // The match starts as the next innings does: at the toss screen, or with the user batting
+    // when the saved batting choice skips it.
+    void Start()
+    {
+        if (SaveManager.GetInt("battingcontrol", 0) == 0)
+        {
+            AddScreenToShow(UIEnums.UIScreenID.Toss, true);
+            ShowNextInGameScreen();
+        }
+        else
+        {
+            OnTossSelected(true, false);
+        }
+    }
+
     void OnEnable()
     {
         EventManager.Instance.AddListener<TeamSessionComplete>(OnSessionComplete);

@@ -18,7 +18,7 @@ namespace Game.Tests
             Play.MatchScene.Register();
         }
 
-        // Quick play of one over, tutorials done, the toss as given.
+        // Quick play of one over, tutorials done; the user bats or bowls first at the toss.
         void StartMatch(bool userBats)
         {
             StartToMenu();
@@ -31,8 +31,8 @@ namespace Game.Tests
             game.numberOfOvers = 1;
             game.LoadLevel(Scenes.IndoorsDay);
             Host.Run(0.1f);
-            InGameManager.Instance.OnTossSelected(userBats, false);
-            Host.Run(0.1f);
+            Assert.Contains("[Bat] [Bowl]", Do("show"));
+            Do(userBats ? "click Bat" : "click Bowl");
         }
 
         // Taps to bowl, and swipes when the ball is a step short of the bat.

@@ -64,6 +64,9 @@ namespace Play
             template.GetComponent<ReleaseTheBall>().wristPosTransfrom = wrist.transform;
             PlayerManagement management = players.AddComponent<PlayerManagement>();
             management.playerTemplate = template;
+            management.batsmanRating = Rating(players.transform, "BatsmanRating");
+            management.runnerRating = Rating(players.transform, "RunnerRating");
+            management.bowlerRating = Rating(players.transform, "BowlerRating");
 
             GameObject match = new GameObject("InGameManager", typeof(InGameManager));
             match.GetComponent<InGameManager>().CommentatorVO = Child("Commentator", match.transform, typeof(Commentator)).GetComponent<Commentator>();
@@ -115,6 +118,16 @@ namespace Play
             {
                 SceneBuilders.ButtonNamed(hud.transform, name);
             }
+        }
+
+        static PlayerRating Rating(Transform parent, string name)
+        {
+            GameObject rating = Child(name, parent, typeof(PlayerRating));
+            for (int i = 0; i < 3; i++)
+            {
+                Child("star" + i, rating.transform, typeof(SpriteRenderer));
+            }
+            return rating.GetComponent<PlayerRating>();
         }
 
         static void Mark(GameObject field, string name, float x, params Type[] components)

@@ -15,6 +15,10 @@ public class PlayerManagement : MonoBehaviour
 
     public GameObject playerTemplate;
     public Presets.PresetType fieldingPreset = Presets.PresetType.Normal;
+    // The stars shown under the striker, the non-striker and the bowler.
+    public PlayerRating batsmanRating;
+    public PlayerRating runnerRating;
+    public PlayerRating bowlerRating;
 
     public MyPlayer currentBatsman { get; private set; }
     public MyPlayer Runner { get; private set; }
@@ -127,6 +131,10 @@ public class PlayerManagement : MonoBehaviour
         UpdateRunnerPos();
         currentBatsman.SetStateTo(MyPlayer.PlayerAction.PA_BattingIdle);
         currentBowler.SetStateTo(MyPlayer.PlayerAction.PA_BowlingIdle);
+        GameManager game = SingleTon<GameManager>.Instance;
+        batsmanRating.ApplyStarRating(currentBatsman, game.GetStarsByRating(currentBatsman.GetBattingParam()));
+        runnerRating.ApplyStarRating(Runner, game.GetStarsByRating(Runner.GetBattingParam()));
+        bowlerRating.ApplyStarRating(currentBowler, game.GetStarsByRating(currentBowler.GetBowlingParam()));
     }
 
     public void ApplyFieldingPreset(Presets.PresetType type)

@@ -104,6 +104,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StarsShowUnderTheBatsmanWhileTheBowlerWaitsAndANewBatsmanGetsHisCard()
+        {
+            UnityEngine.Random.InitState(5);
+            StartMatch(true);
+            Host.Run(1f);
+            PlayerRating rating = GameObject.Find("BatsmanRating").GetComponent<PlayerRating>();
+            SpriteRenderer[] stars = rating.GetComponentsInChildren<SpriteRenderer>();
+            int lit = (int)SingleTon<GameManager>.Instance.GetStarsByRating(Players.currentBatsman.GetBattingParam()) + 1;
+            Assert.Equal(lit, System.Array.FindAll(stars, s => s.sprite == rating.star_on).Length);
+            Assert.All(stars, s => Assert.Equal(1f, s.color.a));
+            Do("tap");
+            Host.Run(1f);
+            Assert.All(stars, s => Assert.Equal(0f, s.color.a));
+
+            string opener = Players.currentBatsman.Properties.GetName();
+            Assert.True(Host.RunUntil(() => Session.GetWickets() == 1, 15f));
+            Host.Run(0.5f);
+            Assert.NotEqual(opener, Players.currentBatsman.Properties.GetName());
+            Assert.True(GameObject.Find("BatsmenOutIntroStats").activeSelf);
+            Assert.Contains(Players.currentBatsman.Properties.GetName(), Do("show"));
+        }
+
+        [Fact]
         public void TheCamerasFollowThePhase()
         {
             StartMatch(true);

@@ -323,6 +323,8 @@ public class GameMechanics : MonoBehaviour
         }
         else if (SelectedShotType == ShotType.DEFENSIVE || UserSwipeInput == SwipeDirection.Down)
         {
+            // A block drops the ball in front of the bat.
+            angle = 0f;
             power = 4f;
             lift = 0f;
         }
@@ -331,7 +333,12 @@ public class GameMechanics : MonoBehaviour
         _ballMovementScriptObj.Hit(dir * power);
         PlayAudio(1);
         IsCatch = PlayerManagement.Instance.SendFielderToBall();
-        if (PlayerManagement.Instance.currentBatsman.IsAIPlayer() && power > 8f && !IsCatch)
+        // The AI runs when the fielder cannot meet the ball and throw it in before a run is made.
+        MyPlayer fielder = PlayerManagement.Instance.SelectedPlayer;
+        SceneData scene = SceneData.Instance;
+        float runTime = Vector3.Distance(scene.GetBattingSidePos(PlayerSide.None), scene.GetRunnerPos(PlayerSide.None)) / SingleTon<GameManager>.Instance.ProjectSettings.BatsmanRunningSpeed;
+        float fieldTime = fielder.TimeLeft + Vector3.Distance(fielder.FieldingTarget, scene.BattingStumpsPos) / 25f;
+        if (PlayerManagement.Instance.currentBatsman.IsAIPlayer() && !IsCatch && fieldTime > runTime)
         {
             StartRunning();
         }
@@ -345,7 +352,6 @@ public class GameMechanics : MonoBehaviour
             case SwipeDirection.UpRight: return 40f;
             case SwipeDirection.Right: return 90f;
             case SwipeDirection.DownRight: return 135f;
-            case SwipeDirection.Down: return 180f;
             case SwipeDirection.DownLeft: return -135f;
             case SwipeDirection.Left: return -90f;
             case SwipeDirection.Upleft: return -40f;

@@ -101,6 +101,21 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING, 5f));
             Assert.Contains(GameMechanics.Instance.pointsArr, p => Vector3.Distance(p.pos, new Vector3(marker.x, p.pos.y, marker.z)) < 0.5f && p.pos.y < 0.1f);
             Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 20f));
+
+            // Ball after ball until a batsman is out: this seed's next wicket is a catch.
+            for (int ball = 2; Session.GetWickets() == 0 && ball < 12; ball++)
+            {
+                Host.Run(0.5f);
+                Do("tap");
+                Host.Run(0.3f);
+                Do("tap");
+                Host.Run(0.4f);
+                Do("tap");
+                Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING, 5f));
+                Assert.True(Host.RunUntil(() => Players.currentBowler.CurrentPlayerAction == Player.PlayerAction.PA_BowlingIdle, 25f));
+            }
+            Assert.Equal(WicketType.Caught, GameMechanics.Instance._ballData.WicketInfo.Type);
+            Assert.Equal(1, Session.GetWickets());
         }
 
         [Fact]

@@ -364,6 +364,7 @@ public class GameMechanics : MonoBehaviour
     {
         _boundaryRuns = isSix ? 6 : 4;
         EventManager.Instance.QueueEvent(new ScoredRunEvent { Runs = _boundaryRuns, IsBoundary = true });
+        ParticleManager.Instance.EnableCelebrationParticles(true);
         PlayerManagement.Instance.StopActivePlayers();
         _ballMovementScriptObj.InvokeResetSequence(2f);
     }

@@ -190,10 +190,7 @@ public class InGameManager : MonoBehaviour
         session.AddBall(ball, players.currentBatsman.PlayerId);
         IsFreeHit = !ball.IsLegal && GameMechanics.Instance.BallType == BallType.LegNoBall;
         GameMechanics.Instance.BallType = BallType.Valid;
-        if (ball.IsBoundary || ball.WicketInfo != null)
-        {
-            ParticleManager.Instance.EnableCelebrationParticles(true);
-        }
+        ParticleManager.Instance.EnableCelebrationParticles(false);
         if (session.IsSessionComplete())
         {
             EventManager.Instance.QueueEvent(new TeamSessionComplete());
@@ -218,6 +215,10 @@ public class InGameManager : MonoBehaviour
             OnBowlerSelected(session.GetAvailablePlayers(SessionType.Bowling)[0]);
         }
         players.ResetForNextBall();
+        if (CurrentState == InGameStateType.IGS_GamePlay)
+        {
+            CameraManager.Instance.SetCamStateTo(CameraStates.BattingBroadCast);
+        }
         session.ActiveBatsmanID = players.currentBatsman.PlayerId;
         CheckForPlayerIntroState();
     }

@@ -413,6 +413,7 @@ public class GameMechanics : MonoBehaviour
     public void OnDeliveryComplete()
     {
         PlayerManagement.Instance.StopRunning();
+        ReplaySystem.StopRecording();
         _ballData = new BallData();
         _ballData.Runs = _boundaryRuns > 0 ? _boundaryRuns : RunsScoredForTheBall;
         _ballData.IsBoundary = _boundaryRuns > 0;

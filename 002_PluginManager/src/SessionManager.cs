@@ -90,11 +90,6 @@ public class SessionManager : SingleTon<SessionManager>
         return Current.score;
     }
 
-    public int GetWickets()
-    {
-        return Current.wickets;
-    }
-
     public int GetNumberOfBallsBowled()
     {
         return Current.balls;

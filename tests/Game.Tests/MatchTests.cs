@@ -1,7 +1,6 @@
 using Privador;
 using Privador.GameConsts.Enums;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -33,6 +32,7 @@ namespace Game.Tests
             Host.Run(0.1f);
             Assert.Contains("[Bat] [Bowl]", Do("show"));
             Do(userBats ? "click Bat" : "click Bowl");
+            Strip = Object.FindObjectOfType<MatchInfoBarUI>();
         }
 
         // Taps to bowl, and swipes when the ball is a step short of the bat.
@@ -43,7 +43,9 @@ namespace Game.Tests
             Do("swipe " + swipe);
         }
 
-        static string HudText(string name) => GameObject.Find(name).GetComponent<Text>().text;
+        // The HUD's score strip: "runs/wickets" and the overs.
+        MatchInfoBarUI Strip;
+        int Wickets => int.Parse(Strip.scoreText.text.Split('/')[1]);
 
         [Fact]
         public void TheUserBatsASwipedShotRunsAndTheHudCountsIt()
@@ -56,8 +58,8 @@ namespace Game.Tests
             Do("click Run");
             Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 15f));
             Assert.Equal(1, Session.GetCurrentBattingTeamScore());
-            Assert.Equal("1/0", HudText("scoreText"));
-            Assert.Equal("0.1", HudText("oversText"));
+            Assert.Equal("1/0", Strip.scoreText.text);
+            Assert.Equal("0.1", Strip.oversText.text);
         }
 
         [Fact]
@@ -72,7 +74,7 @@ namespace Game.Tests
                 Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == ball || Session.IsSessionComplete(), 15f), "ball " + ball);
             }
             Assert.True(Session.IsSessionComplete());
-            Assert.True(Session.GetWickets() > 0, "a straight ball with no shot hits the stumps");
+            Assert.True(Wickets > 0, "a straight ball with no shot hits the stumps");
             int first = Session.GetCurrentBattingTeamScore();
             Host.Run(0.5f);
             Assert.Contains(errors, e => e.Contains("SessionOver"));
@@ -103,7 +105,7 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 20f));
 
             // Ball after ball until a batsman is out: this seed's next wicket is a catch.
-            for (int ball = 2; Session.GetWickets() == 0 && ball < 12; ball++)
+            for (int ball = 2; Wickets == 0 && ball < 12; ball++)
             {
                 Host.Run(0.5f);
                 Do("tap");
@@ -115,7 +117,7 @@ namespace Game.Tests
                 Assert.True(Host.RunUntil(() => Players.currentBowler.CurrentPlayerAction == Player.PlayerAction.PA_BowlingIdle, 25f));
             }
             Assert.Equal(WicketType.Caught, GameMechanics.Instance._ballData.WicketInfo.Type);
-            Assert.Equal(1, Session.GetWickets());
+            Assert.Equal(1, Wickets);
         }
 
         [Fact]
@@ -134,7 +136,7 @@ namespace Game.Tests
             Assert.All(stars, s => Assert.Equal(0f, s.color.a));
 
             string opener = Players.currentBatsman.Properties.GetName();
-            Assert.True(Host.RunUntil(() => Session.GetWickets() == 1, 15f));
+            Assert.True(Host.RunUntil(() => Wickets == 1, 15f));
             Host.Run(0.5f);
             Assert.NotEqual(opener, Players.currentBatsman.Properties.GetName());
             Assert.True(GameObject.Find("BatsmenOutIntroStats").activeSelf);

@@ -91,13 +91,16 @@ namespace Game.Tests
         {
             UnityEngine.Random.InitState(7);
             StartMatch(false);
+            BowlingControls controls = Object.FindObjectOfType<BowlingControls>();
             Do("tap");
             Assert.Equal(Player.PlayerAction.PA_DirectionSelection, Players.currentBowler.CurrentPlayerAction);
+            Assert.True(controls.swingControl.activeSelf && !controls.speedControl.activeSelf, "the swing meter first");
             Host.Run(0.3f);
             Do("tap");
             Assert.Equal(Player.PlayerAction.PA_MarkerPlacement, Players.currentBowler.CurrentPlayerAction);
             Host.Run(0.4f);
             Do("tap");
+            Assert.True(controls.speedControl.activeSelf, "then the speed meter");
             Vector3 marker = BowlingMarker.Instance.transform.position;
             Assert.Equal(BowlingMarker.MarkerState.MS_FREEZE, BowlingMarker.Instance.markerState);
             Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING, 5f));

@@ -17,6 +17,7 @@ namespace Play
             Host.RegisterScene("Logos", () => BuildSplash(serverUrl));
             Host.RegisterScene("Menu", () => BuildMenu(serverUrl));
             Host.RegisterScene("Ads", BuildAds);
+            MatchScene.Register();
             Host.RegisterScene("Trivia_scene", () => BuildTrivia(serverUrl));
             Host.RegisterScene("KeeperMode", BuildKeeperMode);
         }

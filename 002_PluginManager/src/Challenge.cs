@@ -26,7 +26,15 @@ public class Challenge
         public int boundaries;
         public int keeperCatches;
         public int wickets;
+
+        public int GetTotalBoundariesRequired()
+        {
+            return boundaries;
+        }
     }
+
+    // The bat the challenge recommends, a store item id.
+    public int recommendedBatID;
 
     public int challengeID;
     public ChallengeType challengeType;
@@ -58,6 +66,23 @@ public class Challenge
     public void SetChallengeType(string type)
     {
         Enum.TryParse(type, out challengeType);
+    }
+
+    public int GetCurrentBoundaries()
+    {
+        return SingleTon<SessionManager>.Instance.GetBoundariesScored();
+    }
+
+    // A challenge the player meets with the bat: a score or boundaries to reach.
+    public bool IsBattingChallenge()
+    {
+        return challengeType != ChallengeType.ConcedeScore;
+    }
+
+    // The match was left: the challenge is not met.
+    public void StopCurrentChallenge()
+    {
+        challengeStatus = ChallengeStatus.Failed;
     }
 
     public string GetStory()

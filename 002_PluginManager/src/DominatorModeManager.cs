@@ -16,6 +16,17 @@ public class DominatorModeManager : SingleTon<DominatorModeManager>
         dominatorChallenges = Challenge.ReadList(Challenge.ReadGameData("Challenges")?["Dominator"]);
     }
 
+    /// <summary>
+    /// A revive paid for (true): the challenge goes on; else it is lost.
+    /// </summary>
+    public void SaveChallenge(bool revived)
+    {
+        if (!revived && currentChallenge != null)
+        {
+            currentChallenge.StopCurrentChallenge();
+        }
+    }
+
     public List<Challenge> GetDominatorChallenges()
     {
         return dominatorChallenges;

@@ -11,6 +11,57 @@ using UnityEngine;
 public class NetworkEventManager : SingleTon<NetworkEventManager>
 {
     public const string STADIUM = "STADIUM";
+    public const string QUIT = "QUIT";
+
+    public enum NetEvent
+    {
+        NONE,
+        BALLDATADONE,
+        TAPTOCONTINUE,
+        WAIT_FOR_TURN
+    }
+
+    /// <summary>What the opponent has sent of the coming delivery.</summary>
+    public class Attribs
+    {
+        public bool isReady;
+        public int startBowling;
+        public int preset = -1;
+        public float swing;
+        public float speed;
+    }
+
+    // In a multiplayer match: whether this player bats, the opponent's side of the ball, and the
+    // last event of the exchange.
+    public bool isBatting;
+    public Attribs BattingAttribs = new Attribs();
+    public Attribs BowlingAtrribs = new Attribs();
+    public NetEvent CurentEvent;
+
+    public bool IsSpeedReady()
+    {
+        return BowlingAtrribs.speed > 0f;
+    }
+
+    public bool IsSwingReady()
+    {
+        return BowlingAtrribs.isReady;
+    }
+
+    // The player leaves the match: the opponent is told.
+    public void QuitMatch()
+    {
+        Send(QUIT, string.Empty);
+    }
+
+    public void StopClient()
+    {
+        if (client != null)
+        {
+            client.StopClient();
+        }
+        linkedOpponent = null;
+    }
 
     NClient client;
     MatchMaker.UserDetails linkedOpponent;

@@ -16,6 +16,22 @@ public class SuperSixesModeManager : SingleTon<SuperSixesModeManager>
         superSixesChallenges = Challenge.ReadList(Challenge.ReadGameData("Challenges")?["SuperSixes"]);
     }
 
+    // The chances the player has left in this challenge; a video or coins earn one more.
+    int _chancesLeft = 3;
+
+    public int GetRemainingChance()
+    {
+        return _chancesLeft;
+    }
+
+    public void OnWatchingVideoAd(bool watched)
+    {
+        if (watched)
+        {
+            _chancesLeft++;
+        }
+    }
+
     public int CurrentChallengeindex
     {
         get { return UnityEngine.PlayerPrefs.GetInt("SuperSixesIndex", 0); }

@@ -234,6 +234,7 @@ namespace UnityEngine
         public void SetFloat(string n, float f) => props[n] = f;
         public float GetFloat(string n) => props.TryGetValue(n, out object v) && v is float f ? f : 0f;
         public void SetInt(string n, int i) => props[n] = (float)i;
+        public void SetTextureScale(string n, Vector2 scale) => props[n + "_ST"] = scale;
         public bool HasProperty(string n) => true;
     }
 
@@ -270,6 +271,8 @@ namespace UnityEngine
         public bool IsName(string name) => nameHash == Animator.StringToHash(name);
     }
 
+    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+
     /// <summary>Keeps the parameters and the state set on it; no animation is played.</summary>
     public class Animator : Behaviour
     {
@@ -278,6 +281,7 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool applyRootMotion { get; set; }
+        public AnimatorCullingMode cullingMode { get; set; }
         public static int StringToHash(string name)
         {
             unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; }
@@ -301,6 +305,13 @@ namespace UnityEngine
         public void Rebind() { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { nameHash = state, normalizedTime = 1f, length = 1f };
         protected internal override void OnCloned() { parameters = new Dictionary<int, object>(parameters); }
+    }
+    /// <summary>A behaviour on an animator state; nothing plays states, so only the game calls these.</summary>
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
     public class Animation : Behaviour
     {

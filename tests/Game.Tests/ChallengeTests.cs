@@ -64,8 +64,12 @@ namespace Game.Tests
             Assert.Equal(GameMode.Series, GameManager.Instance.GameMode);
             Assert.Equal(Nation.Australia, GameManager.Instance.TeamB);
             Assert.Equal(3, GameManager.Instance.numberOfOvers);
-            Assert.Contains(errors, e => e.Contains("'Indoors"));
+            Host.Step();
+            Assert.StartsWith("Indoors", Host.ActiveScene);
 
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.LiveChallenges, true);
+            Click("seriesBtn");
             Click("NewGame");
             Click("Yes");
             Assert.Equal(0, SeriesModeManager.Instance.SeriesModeCurrentIndex);

@@ -79,7 +79,8 @@ namespace Game.Tests
             Assert.Equal(Nation.Australia, GameManager.Instance.TeamB);
             Assert.Equal(10, GameManager.Instance.numberOfOvers);
             Assert.True(contest.isPlayingContestTask);
-            Assert.Contains(errors, e => e.Contains("Indoors"));
+            Host.Step();
+            Assert.StartsWith("Indoors", Host.ActiveScene);
         }
 
         [Fact]

@@ -22,17 +22,23 @@ namespace Game.Tests
             Assert.Equal(GameMode.QuickPlay, GameManager.Instance.GameMode);
             Assert.Equal(3, GameManager.Instance.numberOfOvers);
             Assert.NotEqual(GameManager.Instance.TeamA, GameManager.Instance.TeamB);
-            Assert.Contains(errors, e => e.Contains("IndoorsDay") || e.Contains("IndoorsNight"));
+            Host.Step();
+            Assert.StartsWith("Indoors", Host.ActiveScene);
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+            Host.Step();
 
             Click("spBtnExhibition");
             Assert.Equal(UIEnums.UIScreenID.Exibition, Open());
-            Click("Five_Overs");
-            Assert.Equal(20, GameManager.Instance.numberOfOvers);
             Click("Difficulty_Block");
             Assert.Equal(UIEnums.UIScreenID.EX_Exibition, Open());
             Click("Legend");
             Assert.Equal("Legend", InGameManager.GameDifficulty);
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.MainMenu);
+            Assert.Equal(UIEnums.UIScreenID.Exibition, Open());
+            Click("Five_Overs");
+            Assert.Equal(20, GameManager.Instance.numberOfOvers);
+            Assert.StartsWith("Indoors", Host.ActiveScene);
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+            Host.Step();
 
             Click("spBtnCricket");
             Click("spBtnTournament");

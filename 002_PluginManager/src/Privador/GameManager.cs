@@ -213,5 +213,37 @@ namespace Privador
         {
             Application.Quit();
         }
+
+        // The match side: a tutorial running, ads shown, paused play.
+        public bool IsTutorialActive { get; set; }
+        public bool DisplayAds = true;
+        GameState _stateBeforePause;
+
+        // Timer, Dominator and Hit Sixer are played with their own HUDs and rules.
+        public bool IsSpecialMode()
+        {
+            return GameMode == GameMode.TimerMode || GameMode == GameMode.Dominator || GameMode == GameMode.HitSixer;
+        }
+
+        public void Pause(bool pause)
+        {
+            if (pause && gameState != GameState.Paused)
+            {
+                _stateBeforePause = gameState;
+                gameState = GameState.Paused;
+            }
+            else if (!pause && gameState == GameState.Paused)
+            {
+                gameState = _stateBeforePause;
+            }
+            Time.timeScale = pause ? 0f : 1f;
+        }
+
+        // A team's enum name as it is shown.
+        public string ConvertTeamName(string team)
+        {
+            Nation nation;
+            return System.Enum.TryParse(team, out nation) ? GetTeamDisplayName(nation) : team;
+        }
     }
 }

@@ -118,6 +118,15 @@ namespace Play
             {
                 SceneBuilders.ButtonNamed(hud.transform, name);
             }
+
+            // The in-game settings: the AI toggles and the batting controls.
+            GameObject settings = Child("Settings", canvas.transform, typeof(SettingsUI));
+            foreach (string name in new[] { "BowlingAI", "BattingAI", "Swipe", "Tap" })
+            {
+                Child(name, settings.transform, typeof(Toggle));
+            }
+            SceneBuilders.ButtonNamed(settings.transform, "SettingsBack");
+            settings.SetActive(false);
         }
 
         static PlayerRating Rating(Transform parent, string name)

@@ -280,4 +280,16 @@ public class PlayerManagement : MonoBehaviour
             keeper.SetStateTo(MyPlayer.PlayerAction.PA_FielderAppealing);
         }
     }
+
+    // The in-game settings hand a side to the AI, or back to the player.
+    public void EnableBatsmanAI(bool isAI)
+    {
+        currentBatsman.SetAsAIPlayer(isAI);
+        Runner.SetAsAIPlayer(isAI);
+    }
+
+    public void EnableBowlerAI(bool isAI)
+    {
+        currentBowler.SetAsAIPlayer(isAI);
+    }
 }

@@ -160,5 +160,18 @@ namespace Game.Tests
             Host.Run(InGameManager.Instance.cheerleadersTime);
             Assert.Equal(CameraID.BattingBroadCast, CameraManager.Instance.currentCamera.camType);
         }
-    }
+    
+        [Fact]
+        public void InGameSettingsHandASideToTheAiAndSetTheControls()
+        {
+            StartMatch(true);
+            GameObject settings = GameObject.Find("Canvas").transform.Find("Settings").gameObject;
+            settings.SetActive(true);
+            Host.Step();
+            Do("click BattingAI");
+            Assert.True(Players.currentBatsman.IsAIPlayer());
+            Do("click Tap");
+            Assert.Equal(BattingControlsType.Tap, GameManager.Instance.BattingControlType);
+        }
+}
 }

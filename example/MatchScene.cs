@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using Privador.UI;
 using UnityEngine;
@@ -71,6 +72,9 @@ namespace Play
             GameObject match = new GameObject("InGameManager", typeof(InGameManager));
             match.GetComponent<InGameManager>().CommentatorVO = Child("Commentator", match.transform, typeof(Commentator)).GetComponent<Commentator>();
             Child("Particles", match.transform, typeof(ParticleManager));
+            // The stands' flags wave a playing team's flag (blank art, one per team).
+            match.GetComponent<InGameManager>().nationTextures = Enumerable.Range(1, 40).Select(i => new Texture2D(2, 2) { name = "flag" + i }).ToArray<Texture>();
+            Child("flag", Child("StandFlag", match.transform, typeof(FlagAnimation)).transform, typeof(MeshRenderer));
 
             BuildHud();
         }

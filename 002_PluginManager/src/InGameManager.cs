@@ -22,6 +22,8 @@ public class InGameManager : MonoBehaviour
     public static InGameManager Instance { get; private set; }
 
     public Commentator CommentatorVO;
+    // The teams' flag textures, by team value - 1.
+    public Texture[] nationTextures;
     public float cheerleadersTime = 3f;
 
     public InGameStateType CurrentState { get; private set; }

@@ -126,7 +126,7 @@ namespace Game.Tests
         [Fact]
         public void StarsShowUnderTheBatsmanWhileTheBowlerWaitsAndANewBatsmanGetsHisCard()
         {
-            UnityEngine.Random.InitState(5);
+            UnityEngine.Random.InitState(8);
             StartMatch(true);
             Host.Run(1f);
             PlayerRating rating = GameObject.Find("BatsmanRating").GetComponent<PlayerRating>();
@@ -172,6 +172,14 @@ namespace Game.Tests
             Assert.True(Players.currentBatsman.IsAIPlayer());
             Do("click Tap");
             Assert.Equal(BattingControlsType.Tap, GameManager.Instance.BattingControlType);
+        }
+
+        [Fact]
+        public void TheStandsWaveAPlayingTeamsFlag()
+        {
+            StartMatch(true);
+            string flag = GameObject.Find("flag").GetComponent<Renderer>().material.mainTexture.name;
+            Assert.Contains(flag, new[] { "flag" + (int)Nation.India, "flag" + (int)Nation.Australia });
         }
 }
 }

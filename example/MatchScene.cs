@@ -127,6 +127,7 @@ namespace Play
             }
             SceneBuilders.ButtonNamed(settings.transform, "SettingsBack");
             settings.SetActive(false);
+            SceneBuilders.BuildTaskEnd(canvas.transform);
         }
 
         static PlayerRating Rating(Transform parent, string name)

@@ -322,6 +322,7 @@ namespace Play
             contest.LeaderBoardToggle = Child("LeaderBoardsORREwards", hub.transform, typeof(Toggle)).GetComponent<Toggle>();
             contest.ChallengesBody = Child("ChallengesBody", hub.transform);
             contest.LeaderBoardBody = Child("LeaderBoardBody", hub.transform);
+            BuildLeaderboard(contest.LeaderBoardBody, canvas);
             contest.contestTasksParent = Child("Tasks", contest.ChallengesBody.transform);
             contest.playerProfilePic = Child("ProfilePic", hub.transform, typeof(Image)).GetComponent<Image>();
             contest.playerScore = Label(hub.transform, "Score", "").GetComponent<Text>();
@@ -342,7 +343,6 @@ namespace Play
             contest.poorConnectionPanel = Label(hub.transform, "PoorConnection", TextUtils.Get(Locale.NO_INTERNET));
             contest.counterLimit = 10;
             ButtonNamed(hub.transform, "Close");
-            ButtonNamed(hub.transform, "LastWeeksWinners");
             GameObject email = Child("AskEmailPopup", hub.transform);
             Child("EmailInput", email.transform, typeof(InputField));
             Label(email.transform, "ErrorNoEmail", TextUtils.Get(Locale.INVALID_EMAIL_ID)).SetActive(false);
@@ -408,6 +408,69 @@ namespace Play
             Label(scores.transform, "PrizePopP", "Win prizes with the day's best score");
             ButtonNamed(scores.transform, "Back");
             scores.SetActive(false);
+
+            GameObject highScores = Screen<ContestHighScoresUI>(canvas, "ContestHighScores", UIEnums.UIScreenID.ContestHighScores);
+            Child("DAILY", highScores.transform, typeof(Toggle));
+            Child("AllTime", highScores.transform, typeof(Toggle));
+            for (int i = 0; i <= 10; i++)
+            {
+                GameObject user = Child("user" + i, highScores.transform);
+                foreach (string column in new[] { "RANK", "Item0", "Item1" })
+                {
+                    Label(user.transform, column, "");
+                }
+            }
+            ButtonNamed(highScores.transform, "Back");
+            highScores.SetActive(false);
+            BuildTaskEnd(canvas);
+        }
+
+        // The hub's leaderboard tab: this week's top and nearby rows, the prize texts, the pool, the
+        // last-week button, whose rows go to the last week's winners screen; the row a prefab.
+        static void BuildLeaderboard(GameObject body, Transform canvas)
+        {
+            ContestLeaderboardUI board = body.AddComponent<ContestLeaderboardUI>();
+            board.leaderboardContent = Child("TopRanks", body.transform);
+            board.nearByLeaderboardContent = Child("NearbyRanks", body.transform);
+            board.prevLeaderboardContent = Child("PrevRanks", canvas.Find("LastWeeksWinnerScreen"));
+            board.LastWeekButton = ButtonNamed(body.transform, "LastWeeksWinners").gameObject;
+            board.participantTxt = Label(body.transform, "Participants", "").GetComponent<Text>();
+            board.poolAmt = Label(body.transform, "PrizePool", "").GetComponent<Text>();
+            board.rewardTexts = new System.Collections.Generic.List<Text>();
+            for (int i = 1; i <= 3; i++)
+            {
+                board.rewardTexts.Add(Label(body.transform, "Prize" + i, "").GetComponent<Text>());
+            }
+            GameObject prefabs = new GameObject("LeaderboardPrefabs");
+            prefabs.SetActive(false);
+            GameObject row = Child("LeaderboardRow", prefabs.transform, typeof(Image));
+            LeaderboardPlayerItem item = row.AddComponent<LeaderboardPlayerItem>();
+            item.rank = Label(row.transform, "Rank", "").GetComponent<Text>();
+            item.profileImage = Child("Avatar", row.transform, typeof(Image)).GetComponent<Image>();
+            item.Name = Label(row.transform, "Name", "").GetComponent<Text>();
+            item.Score = Label(row.transform, "Points", "").GetComponent<Text>();
+            item.reward = Label(row.transform, "Reward", "").GetComponent<Text>();
+            board.leaderBoardPlayerItem = row;
+            body.SetActive(false);
+        }
+
+        // A contest task's end: completed or failed, the points, the share offers, the way back.
+        public static TaskEndScreen BuildTaskEnd(Transform canvas)
+        {
+            GameObject go = Screen<TaskEndScreen>(canvas, "TaskEndScreen", UIEnums.UIScreenID.TaskEndScreen);
+            TaskEndScreen end = go.GetComponent<TaskEndScreen>();
+            end.Completed = Label(go.transform, "Completed", "Task completed");
+            end.Failed = Label(go.transform, "Failed", "Task failed");
+            end.pointsEarned = Label(go.transform, "PointsEarned", "").GetComponent<Text>();
+            end.totalpointsText = Label(go.transform, "TotalPoints", "").GetComponent<Text>();
+            end.fbShare = Child("FBSharePanel", go.transform);
+            Label(end.fbShare.transform, "ShareInfo", "Share the game on Facebook to complete the task");
+            ButtonNamed(end.fbShare.transform, "Share");
+            end.shareButton = ButtonNamed(end.Completed.transform, "Share").gameObject;
+            end.ShareText = Label(end.Completed.transform, "ShareText", "Share to double your points").GetComponent<Text>();
+            ButtonNamed(go.transform, "Menu");
+            go.SetActive(false);
+            return end;
         }
 
         // The challenge screens: the live challenges hub with its continue-or-new popup, the daily
@@ -691,10 +754,7 @@ namespace Play
             ButtonNamed(ui.GameOverPanel.transform, "PlayAgain").onClick.AddListener(ui.PlayAgainBtnClick);
             ButtonNamed(ui.GameOverPanel.transform, "Menu").onClick.AddListener(ui.MainMenuButtonClickFromGameOver);
 
-            GameObject taskEnd = Child("TaskEndScreen", canvas.transform, typeof(TaskEndScreen));
-            ui.ContestEndScreen = taskEnd.GetComponent<TaskEndScreen>();
-            ButtonNamed(taskEnd.transform, "Menu");
-            taskEnd.SetActive(false);
+            ui.ContestEndScreen = BuildTaskEnd(canvas.transform);
         }
 
         // The keeper mode: the bowling machine, the round's launcher, and the canvas with the keeper

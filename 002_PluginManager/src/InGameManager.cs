@@ -40,12 +40,6 @@ public class InGameManager : MonoBehaviour
     // Set by the bot scoreboard: the player leads it.
     public bool isTopInLeaderboards;
 
-    // The score contest under the scene's screens.
-    public CustomScores ContestScores
-    {
-        get { return Privador.UI.UIScreenManager.Instance.transform.GetComponentInChildren<CustomScores>(); }
-    }
-
     void Awake()
     {
         Instance = this;
@@ -235,11 +229,33 @@ public class InGameManager : MonoBehaviour
         CheckForPlayerIntroState();
     }
 
-    // An innings is over: the session-over screen shows it and starts the next or ends the match.
+    // An innings is over: the session-over screen shows it and starts the next or ends the match;
+    // a contest task's match that is over ends on the task end screen.
     void OnSessionComplete(TeamSessionComplete e)
     {
         SingleTon<SessionManager>.Instance.ForceEndSession();
-        AddScreenToShow(UIEnums.UIScreenID.SessionOver, true);
+        AddScreenToShow(IsContestMatchOver() ? UIEnums.UIScreenID.TaskEndScreen : UIEnums.UIScreenID.SessionOver, true);
         ShowNextInGameScreen();
+    }
+
+    bool IsContestMatchOver()
+    {
+        int innings = SingleTon<GameManager>.Instance.GameMode == GameMode.TestMatch ? 4 : 2;
+        return SingleTon<IPLContestManager>.Instance.isPlayingContestTask && SingleTon<SessionManager>.Instance.SessionCount >= innings;
+    }
+}
+
+/// <summary>
+/// The score contest under the scene's screens, reached through InGameManager.Instance.ContestScores
+/// also where no match runs (the menu's score contest screen).
+/// </summary>
+public static class InGameManagerContestScores
+{
+    extension(InGameManager game)
+    {
+        public CustomScores ContestScores
+        {
+            get { return Privador.UI.UIScreenManager.Instance.transform.GetComponentInChildren<CustomScores>(); }
+        }
     }
 }

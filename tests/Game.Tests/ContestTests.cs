@@ -84,6 +84,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AContestMatchThatEndsIsReportedWonOnTheTaskEndScreenPaysOnceAndReturnsToTheHub()
+        {
+            IPLContestManager contest = LogIn();
+            foreach (TutorialType t in Enum.GetValues(typeof(TutorialType)))
+                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.IPLContest, true);
+            GameObject loading = Under("IPLContest", "Loading");
+            Assert.True(Host.RunUntil(() => !loading.activeSelf, 5f, 0.1f));
+            Under("IPLContest", "Tasks").GetComponentsInChildren<Button>()[2].onClick.Invoke();
+            Host.Run(0.1f);
+            UnityEngine.Random.InitState(3);
+            Click("Bat");
+
+            // One run off the first ball, the rest of the innings skipped; the side that chases is skipped too.
+            BallMovement ball = GameMechanics.Instance._ballMovementScriptObj;
+            Play.Program.Execute("tap");
+            Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BOWLING && ball.transform.position.x < -1.5f, 10f, 1f / 60f));
+            Play.Program.Execute("swipe right");
+            Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BAT_HIT, 2f));
+            Click("Run");
+            SessionManager session = SingleTon<SessionManager>.Instance;
+            Assert.True(Host.RunUntil(() => session.GetNumberOfBallsBowled() == 1, 15f));
+            Assert.Equal(1, session.GetCurrentBattingTeamScore());
+            session.CompleteCurrentSession();
+            Host.Run(0.5f);
+            InGameManager.Instance.OnTossSelected(false, true);
+            session.CompleteCurrentSession();
+            Host.Run(0.5f);
+
+            TaskEndScreen end = UnityEngine.Object.FindObjectOfType<TaskEndScreen>();
+            Assert.True(end.Completed.activeSelf && !end.Failed.activeSelf);
+            Assert.Equal("Points Earned : 20", end.pointsEarned.text);
+            Assert.True(Host.RunUntil(() => contest.totalContestPointsEarned == 20, 5f, 0.1f));
+            Click("Menu");
+            Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu", 5f, 0.1f));
+            Host.Run(0.5f, 0.1f);
+            Assert.True(Under("Canvas", "IPLContest").activeSelf);
+            Assert.Equal(new[] { 3 }, server.ContestState().records.Select(r => r.taskId));
+        }
+
+        [Fact]
         public void AWonTaskEarnsItsPointsOnceAWeekAndABonusEachTime()
         {
             IPLContestManager contest = LogIn();

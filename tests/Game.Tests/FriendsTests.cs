@@ -159,10 +159,13 @@ namespace Game.Tests
             Host.Step();
             Tap(Under("GiftScreen", "SendGift"));
             Assert.False(IPLContestManager.Instance.contestGiftSent);
+            Assert.True(Under("TaskEndScreen", "Failed").activeSelf);
+            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.GiftScreen, true);
             GameObject content = Under("GiftScreen", "GiftContent");
             Await(() => content.GetComponentsInChildren<FriendListItem>().Length == 1);
             Tap(content.GetComponentInChildren<FriendListItem>().GetComponentInChildren<Button>().gameObject);
             Await(() => IPLContestManager.Instance.contestGiftSent);
+            Assert.True(Under("TaskEndScreen", "Completed").activeSelf);
             IPLContestManager.Instance.isPlayingContestTask = false;
 
             As("12,Ben");

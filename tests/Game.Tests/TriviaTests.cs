@@ -33,6 +33,7 @@ namespace Game.Tests
             StartToMenu();
             IPLContestManager.Instance.isPlayingContestTask = contestQuestions > 0;
             IPLContestManager.Instance.triviaQuestionCount = contestQuestions;
+            IPLContestManager.Instance.currentTask = new IPLContestManager.ContestTaskData { taskId = 6, type = IPLContestManager.ContestTaskType.Trivia, reward = 10 };
             UnityEngine.SceneManagement.SceneManager.LoadScene("Trivia_scene");
             Host.Step();
             Assert.True(Ui.FetchingDataPanel.activeSelf);
@@ -163,7 +164,6 @@ namespace Game.Tests
             Assert.Equal("Menu", Host.ActiveScene);
         }
 
-        // The contest's side (the task end screen reporting to IPLContestManager) comes with issue 12.
         [Fact]
         public void ContestGivesOneLifeAndTheTasksQuestionsAndEndsOnTheTaskEndScreenWonOrLost()
         {
@@ -178,7 +178,9 @@ namespace Game.Tests
             }
             Assert.True(Ui.ContestEndScreen.gameObject.activeSelf);
             Assert.True(Ui.ContestEndScreen.triviaWon);
+            Assert.True(Ui.ContestEndScreen.Completed.activeSelf);
             Assert.False(Ui.QuestionPopup_panel.activeSelf);
+            Assert.True(Host.RunUntil(() => IPLContestManager.Instance.totalContestPointsEarned == 10, 5f, 0.05f));
 
             UnityEngine.SceneManagement.SceneManager.LoadScene("Trivia_scene");
             Assert.True(Host.RunUntil(() => Ui.StartBtn_panel.activeSelf, 10f, 0.05f));
@@ -189,7 +191,10 @@ namespace Game.Tests
             Click(Ui.Continue_panel, "Cancel");
             Assert.True(Ui.ContestEndScreen.gameObject.activeSelf);
             Assert.False(Ui.ContestEndScreen.triviaWon);
+            Assert.True(Ui.ContestEndScreen.Failed.activeSelf);
             Assert.False(Ui.GameOverPanel.activeSelf);
+            Host.Run(0.5f, 0.05f);
+            Assert.Single(server.ContestState().records);
         }
     }
 }

@@ -180,6 +180,17 @@ namespace Game.Tests
             Host.Step();
             Assert.StartsWith("Contest ends in: \n", Under("IPLContest", "WeekTimer").GetComponent<Text>().text);
             Assert.EndsWith("M", Under("IPLContest", "DayTimer").GetComponent<Text>().text);
+
+            // The hub's leaderboard tab: this week's rows with the own row marked, the prizes, last week's button.
+            Click("LeaderBoardsORREwards");
+            GameObject rows = Under("LeaderBoardBody", "TopRanks");
+            Assert.True(Host.RunUntil(() => rows.transform.childCount == 2, 5f, 0.1f));
+            LeaderboardPlayerItem[] items = rows.GetComponentsInChildren<LeaderboardPlayerItem>();
+            Assert.Equal(new[] { "P5", "Player" }, items.Select(i => i.Name.text));
+            Assert.True(items[1].GetComponent<Image>().color == items[1].highlightColor && items[0].GetComponent<Image>().color == items[0].defaultColor);
+            Assert.Equal("Rs 1000", items[1].reward.text);
+            Assert.Equal(new[] { "1000", "500", "100" }, new[] { 1, 2, 3 }.Select(i => Under("LeaderBoardBody", "Prize" + i).GetComponent<Text>().text));
+            Assert.True(Under("LeaderBoardBody", "LastWeeksWinners").activeSelf);
         }
 
         [Fact]
@@ -212,15 +223,18 @@ namespace Game.Tests
             Click("Btn_Confirm");
             Assert.True(GameManager.Instance.isInContest);
 
+            // The lists from the settings: today's best scores, then all time's, the own row in red.
+            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Options, true);
+            Click("ContestHighScores");
+            Text Cell(int row, string item) => Under("user" + row, item).GetComponent<Text>();
+            Assert.True(Host.RunUntil(() => Cell(0, "Item0").text == "Player", 5f, 0.1f));
+            Assert.Equal(new[] { "70", "Ravi", "50", "" }, new[] { Cell(0, "Item1").text, Cell(1, "Item0").text, Cell(1, "Item1").text, Cell(2, "Item0").text });
+            Assert.True(Cell(0, "Item0").color == Color.red && Cell(1, "Item0").color == Color.white);
+            Click("AllTime");
+            Assert.True(Host.RunUntil(() => Cell(0, "Item0").text == "Asha", 5f, 0.1f));
+            Assert.Equal(new[] { "Player", "Ravi", "2" }, new[] { Cell(1, "Item0").text, Cell(2, "Item0").text, Cell(1, "RANK").text });
+            Assert.True(Cell(1, "Item1").color == Color.red && Cell(0, "Item1").color == Color.white);
             CustomScores contestScores = UIScreenManager.Instance.GetComponentInChildren<CustomScores>();
-            bool? daily = null, allTime = null;
-            contestScores.GetDailyTimeScore(ok => daily = ok);
-            contestScores.GetAllTimeScore(ok => allTime = ok);
-            Assert.True(Host.RunUntil(() => daily != null && allTime != null, 5f, 0.1f));
-            Assert.Equal(new[] { "Player", "Ravi" }, contestScores.DailyUsers.Select(u => u.username));
-            Assert.Equal(70, contestScores.DailyUsers[0].score);
-            Assert.Equal(new[] { "Asha", "Player", "Ravi" }, contestScores.Users.Select(u => u.username));
-            Assert.Equal("Player", contestScores.Username);
 
             // A closed contest shows its message instead.
             scores.end = DateTime.UtcNow.AddHours(-1);

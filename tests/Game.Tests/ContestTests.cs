@@ -84,6 +84,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AContestMatchThatEndsIsReportedWonOnTheTaskEndScreenPaysOnceAndReturnsToTheHub()
+        {
+            IPLContestManager contest = LogIn();
+            foreach (TutorialType t in Enum.GetValues(typeof(TutorialType)))
+                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.IPLContest, true);
+            GameObject loading = Under("IPLContest", "Loading");
+            Assert.True(Host.RunUntil(() => !loading.activeSelf, 5f, 0.1f));
+            Under("IPLContest", "Tasks").GetComponentsInChildren<Button>()[2].onClick.Invoke();
+            Host.Run(0.1f);
+            UnityEngine.Random.InitState(3);
+            Click("Bat");
+
+            // One run off the first ball, the rest of the innings skipped; the side that chases is skipped too.
+            BallMovement ball = GameMechanics.Instance._ballMovementScriptObj;
+            Play.Program.Execute("tap");
+            Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BOWLING && ball.transform.position.x < -1.5f, 10f, 1f / 60f));
+            Play.Program.Execute("swipe right");
+            Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BAT_HIT, 2f));
+            Click("Run");
+            SessionManager session = SingleTon<SessionManager>.Instance;
+            Assert.True(Host.RunUntil(() => session.GetNumberOfBallsBowled() == 1, 15f));
+            Assert.Equal(1, session.GetCurrentBattingTeamScore());
+            session.CompleteCurrentSession();
+            Host.Run(0.5f);
+            InGameManager.Instance.OnTossSelected(false, true);
+            session.CompleteCurrentSession();
+            Host.Run(0.5f);
+
+            TaskEndScreen end = UnityEngine.Object.FindObjectOfType<TaskEndScreen>();
+            Assert.True(end.Completed.activeSelf && !end.Failed.activeSelf);
+            Assert.Equal("Points Earned : 20", end.pointsEarned.text);
+            Assert.True(Host.RunUntil(() => contest.totalContestPointsEarned == 20, 5f, 0.1f));
+            Click("Menu");
+            Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu", 5f, 0.1f));
+            Host.Run(0.5f, 0.1f);
+            Assert.True(Under("Canvas", "IPLContest").activeSelf);
+            Assert.Equal(new[] { 3 }, server.ContestState().records.Select(r => r.taskId));
+        }
+
+        [Fact]
         public void AWonTaskEarnsItsPointsOnceAWeekAndABonusEachTime()
         {
             IPLContestManager contest = LogIn();
@@ -139,6 +180,17 @@ namespace Game.Tests
             Host.Step();
             Assert.StartsWith("Contest ends in: \n", Under("IPLContest", "WeekTimer").GetComponent<Text>().text);
             Assert.EndsWith("M", Under("IPLContest", "DayTimer").GetComponent<Text>().text);
+
+            // The hub's leaderboard tab: this week's rows with the own row marked, the prizes, last week's button.
+            Click("LeaderBoardsORREwards");
+            GameObject rows = Under("LeaderBoardBody", "TopRanks");
+            Assert.True(Host.RunUntil(() => rows.transform.childCount == 2, 5f, 0.1f));
+            LeaderboardPlayerItem[] items = rows.GetComponentsInChildren<LeaderboardPlayerItem>();
+            Assert.Equal(new[] { "P5", "Player" }, items.Select(i => i.Name.text));
+            Assert.True(items[1].GetComponent<Image>().color == items[1].highlightColor && items[0].GetComponent<Image>().color == items[0].defaultColor);
+            Assert.Equal("Rs 1000", items[1].reward.text);
+            Assert.Equal(new[] { "1000", "500", "100" }, new[] { 1, 2, 3 }.Select(i => Under("LeaderBoardBody", "Prize" + i).GetComponent<Text>().text));
+            Assert.True(Under("LeaderBoardBody", "LastWeeksWinners").activeSelf);
         }
 
         [Fact]
@@ -171,15 +223,18 @@ namespace Game.Tests
             Click("Btn_Confirm");
             Assert.True(GameManager.Instance.isInContest);
 
+            // The lists from the settings: today's best scores, then all time's, the own row in red.
+            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Options, true);
+            Click("ContestHighScores");
+            Text Cell(int row, string item) => Under("user" + row, item).GetComponent<Text>();
+            Assert.True(Host.RunUntil(() => Cell(0, "Item0").text == "Player", 5f, 0.1f));
+            Assert.Equal(new[] { "70", "Ravi", "50", "" }, new[] { Cell(0, "Item1").text, Cell(1, "Item0").text, Cell(1, "Item1").text, Cell(2, "Item0").text });
+            Assert.True(Cell(0, "Item0").color == Color.red && Cell(1, "Item0").color == Color.white);
+            Click("AllTime");
+            Assert.True(Host.RunUntil(() => Cell(0, "Item0").text == "Asha", 5f, 0.1f));
+            Assert.Equal(new[] { "Player", "Ravi", "2" }, new[] { Cell(1, "Item0").text, Cell(2, "Item0").text, Cell(1, "RANK").text });
+            Assert.True(Cell(1, "Item1").color == Color.red && Cell(0, "Item1").color == Color.white);
             CustomScores contestScores = UIScreenManager.Instance.GetComponentInChildren<CustomScores>();
-            bool? daily = null, allTime = null;
-            contestScores.GetDailyTimeScore(ok => daily = ok);
-            contestScores.GetAllTimeScore(ok => allTime = ok);
-            Assert.True(Host.RunUntil(() => daily != null && allTime != null, 5f, 0.1f));
-            Assert.Equal(new[] { "Player", "Ravi" }, contestScores.DailyUsers.Select(u => u.username));
-            Assert.Equal(70, contestScores.DailyUsers[0].score);
-            Assert.Equal(new[] { "Asha", "Player", "Ravi" }, contestScores.Users.Select(u => u.username));
-            Assert.Equal("Player", contestScores.Username);
 
             // A closed contest shows its message instead.
             scores.end = DateTime.UtcNow.AddHours(-1);

@@ -38,6 +38,9 @@ namespace Play
             mechanics.bowlingBallObj = ball;
             mechanics._ballMovementScriptObj = ball.GetComponent<BallMovement>();
             new GameObject("BowlingMarker", typeof(BowlingMarker));
+            Child("BowlingMachine", field.transform, typeof(Animator), typeof(Bm_sound));
+            GameObject words = new GameObject("Text3D", typeof(Text3D));
+            words.GetComponent<Text3D>().text3dObjects = Array.ConvertAll(Enum.GetNames(typeof(Text3D.Text3DType)), n => Child(n, words.transform, typeof(MeshRenderer)));
 
             GameObject cameras = new GameObject("Cameras");
             CameraManager cameraManager = cameras.AddComponent<CameraManager>();
@@ -118,6 +121,59 @@ namespace Play
             {
                 SceneBuilders.ButtonNamed(hud.transform, name);
             }
+            hud.transform.Find("DeclareInnings").gameObject.SetActive(false);
+            // Copied rows: the over's ball chips and the scorecard lines.
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            GameObject chip = Child("BallChip", prefabs.transform, typeof(RectTransform), typeof(Text));
+            GameObject row = Child("ScoreRow", prefabs.transform);
+            foreach (string name in new[] { "Name", "Info", "Runs", "Balls" })
+            {
+                Child(name, row.transform, typeof(Text));
+            }
+            GameObject over = Child("CurrentOverInfo", hud.transform, typeof(CurrentOverInfoUI));
+            over.GetComponent<CurrentOverInfoUI>().itemPrefab = chip;
+            Child("LayoutParent", over.transform);
+
+            // The revive window after the user's wicket, with the out batsman's figures.
+            GameObject revive = Child("ReviveWindow", hud.transform, typeof(SaveWicket));
+            foreach (string name in new[] { "UseRevive", "ReviveByCoins", "RevivieByVideo", "cancelRevive" })
+            {
+                SceneBuilders.ButtonNamed(revive.transform, name);
+            }
+            Child("CoinsRequired", revive.transform.Find("ReviveByCoins"), typeof(Text));
+            Child("revcnt", revive.transform, typeof(Text));
+            Child("InitialMsg", revive.transform, typeof(Text));
+            GameObject outStats = Child("BatsmenOutStats", revive.transform, typeof(BatsmenOutStats));
+            foreach (string name in new[] { "BatsmenName", "Runs", "WicketInfo", "FallOfWicket", "BallsFaced" })
+            {
+                Child(name, outStats.transform, typeof(Text));
+            }
+            revive.SetActive(false);
+
+            // The pause menu from the HUD's Pause button.
+            GameObject pause = Child("PauseMenu", canvas.transform, typeof(PauseUI));
+            pause.GetComponent<PauseUI>().screenID = UIEnums.UIScreenID.PauseMenu;
+            foreach (string name in new[] { "Resume", "Settings", "menuDiscBtn" })
+            {
+                SceneBuilders.ButtonNamed(pause.transform, name);
+            }
+            hud.GetComponent<HUD>().PauseUIObject = pause;
+            pause.SetActive(false);
+
+            // The innings' summary: the scorecard lists, the score, the target or the test's day.
+            GameObject summary = Child("SessionOver", canvas.transform, typeof(SessionOverScreen));
+            SessionOverScreen sessionOver = summary.GetComponent<SessionOverScreen>();
+            sessionOver.screenID = UIEnums.UIScreenID.SessionOver;
+            sessionOver.BatsmanList = ScoreList(summary.transform, "BatsmanList", row);
+            sessionOver.BowlersList = ScoreList(summary.transform, "BowlersList", row);
+            Child("WinTxt", summary.transform, typeof(Text));
+            Child("TargetScoreTxt", summary.transform, typeof(Text));
+            foreach (string name in new[] { "GO_Continue", "GO_FollowOn", "MAIN_MENU", "CHALLENGE_FRND" })
+            {
+                SceneBuilders.ButtonNamed(summary.transform, name);
+            }
+            summary.SetActive(false);
 
             // The in-game settings: the AI toggles and the batting controls.
             GameObject settings = Child("Settings", canvas.transform, typeof(SettingsUI));
@@ -127,6 +183,13 @@ namespace Play
             }
             SceneBuilders.ButtonNamed(settings.transform, "SettingsBack");
             settings.SetActive(false);
+        }
+
+        static GameObject ScoreList(Transform parent, string name, GameObject row)
+        {
+            GameObject list = Child(name, Child(name + "Scroll", parent, typeof(ScrollRect)).transform, typeof(ListItem));
+            list.GetComponent<ListItem>().itemPrefab = row;
+            return list;
         }
 
         static PlayerRating Rating(Transform parent, string name)

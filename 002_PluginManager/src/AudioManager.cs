@@ -61,4 +61,10 @@ public class AudioManager : SingleTon<AudioManager>
         _music.Pause();
         _commentary.Pause();
     }
+
+    public void ResumeAudio()
+    {
+        _music.UnPause();
+        _commentary.UnPause();
+    }
 }

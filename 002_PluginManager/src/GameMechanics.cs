@@ -365,6 +365,17 @@ public class GameMechanics : MonoBehaviour
         _boundaryRuns = isSix ? 6 : 4;
         EventManager.Instance.QueueEvent(new ScoredRunEvent { Runs = _boundaryRuns, IsBoundary = true });
         ParticleManager.Instance.EnableCelebrationParticles(true);
+        if (Text3D.Instance)
+        {
+            if (isSix)
+            {
+                Text3D.Instance.ShowRandomSix();
+            }
+            else
+            {
+                Text3D.Instance.ShowRandomFourMessage();
+            }
+        }
         PlayerManagement.Instance.StopActivePlayers();
         _ballMovementScriptObj.InvokeResetSequence(2f);
     }
@@ -432,6 +443,13 @@ public class GameMechanics : MonoBehaviour
             };
         }
         _pendingBall = _ballData;
+        // The user's batsman is out: the HUD offers a revive first, and hands the ball on when it
+        // closes.
+        if (_ballData.WicketInfo != null && !PlayerManagement.Instance.currentBatsman.IsAIPlayer() && !SingleTon<GameManager>.Instance.IsTutorialActive && !SingleTon<GameManager>.Instance.IsSpecialMode())
+        {
+            HUD.Instance.EnableReviveWindow(true);
+            return;
+        }
         RaiseBallData();
     }
 

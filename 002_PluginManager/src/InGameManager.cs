@@ -56,7 +56,12 @@ public class InGameManager : MonoBehaviour
     // when the saved batting choice skips it.
     void Start()
     {
-        if (SaveManager.GetInt("battingcontrol", 0) == 0)
+        GameManager game = SingleTon<GameManager>.Instance;
+        if (game.GameMode == GameMode.TestMatch && game.IsTestMatchContinue && SingleTon<TestMatchData>.Instance.innings.Count > 0)
+        {
+            OnTossSelected(SingleTon<TestMatchData>.Instance.IsUserBattingNext(), true);
+        }
+        else if (SaveManager.GetInt("battingcontrol", 0) == 0)
         {
             AddScreenToShow(UIEnums.UIScreenID.Toss, true);
             ShowNextInGameScreen();
@@ -93,11 +98,12 @@ public class InGameManager : MonoBehaviour
         OnBowlerSelected(session.GetAvailablePlayers(SessionType.Bowling)[0]);
         PlayerManagement.Instance.ResetForNextBall();
         CommentatorVO.Play(isNextSession && session.SessionCount > 1 ? Commentator.CommentType.Ing_2 : Commentator.CommentType.Ing_1, true);
+        // The HUD opens first: its target dialog is filled while it shows.
+        UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.HUD);
         if (session.GetTargetScore() > 0)
         {
             HUD.Instance.ShowTargetDialouge(TextUtils.Get(Locale.Target) + " " + session.GetTargetScore());
         }
-        UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.HUD);
         SetStateTo(InGameStateType.IGS_GamePlay);
     }
 
@@ -168,6 +174,18 @@ public class InGameManager : MonoBehaviour
         }
     }
 
+    // The innings' scorecard: each batsman's runs, balls and how he was out; each bowler's overs,
+    // runs and wickets.
+    public void UpdateSessionBatsmanScreen(ListItem list)
+    {
+        list.SetItems(SingleTon<SessionManager>.Instance.GetPlayerSessions(SessionType.Batting).ConvertAll(p => new[] { p.name, p.IsOut ? p.WicketInfo : "not out", p.RunsScored.ToString(), p.BallsFaced.ToString() }));
+    }
+
+    public void UpdateSessionBowlerScreen(ListItem list)
+    {
+        list.SetItems(SingleTon<SessionManager>.Instance.GetPlayerSessions(SessionType.Bowling).ConvertAll(p => new[] { p.name, p.BallsBowled / 6 + "." + p.BallsBowled % 6, p.RunsGiven.ToString(), p.Wickets.ToString() }));
+    }
+
     public void AddScreenToShow(UIEnums.UIScreenID id, bool val)
     {
         if (val)
@@ -199,7 +217,7 @@ public class InGameManager : MonoBehaviour
     {
         SessionManager session = SingleTon<SessionManager>.Instance;
         PlayerManagement players = PlayerManagement.Instance;
-        session.AddBall(ball, players.currentBatsman.PlayerId);
+        session.AddBall(ball, players.currentBatsman.PlayerId, players.currentBowler.PlayerId);
         IsFreeHit = !ball.IsLegal && GameMechanics.Instance.BallType == BallType.LegNoBall;
         GameMechanics.Instance.BallType = BallType.Valid;
         ParticleManager.Instance.EnableCelebrationParticles(false);

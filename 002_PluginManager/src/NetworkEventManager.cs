@@ -12,13 +12,16 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
 {
     public const string STADIUM = "STADIUM";
     public const string QUIT = "QUIT";
+    public const string SESSION_OVER = "SESSION_OVER";
 
     public enum NetEvent
     {
         NONE,
         BALLDATADONE,
         TAPTOCONTINUE,
-        WAIT_FOR_TURN
+        WAIT_FOR_TURN,
+        WAIT_FOR_MY_SESSION_END,
+        WAIT_FOR_OTHER_SESSION_END
     }
 
     /// <summary>What the opponent has sent of the coming delivery.</summary>
@@ -37,6 +40,40 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
     public Attribs BattingAttribs = new Attribs();
     public Attribs BowlingAtrribs = new Attribs();
     public NetEvent CurentEvent;
+    // Each player's innings of the turn is over; the opponent is told of this player's.
+    public bool IsOtherSessionOver;
+    bool _isMySessionOver;
+    public bool IsMySessionOver
+    {
+        get { return _isMySessionOver; }
+        set
+        {
+            _isMySessionOver = value;
+            if (value)
+            {
+                Send(SESSION_OVER, string.Empty);
+            }
+        }
+    }
+
+    public void SetEventState(NetEvent state)
+    {
+        CurentEvent = state;
+    }
+
+    public void SetBattingDecision(bool batting)
+    {
+        isBatting = batting;
+    }
+
+    // A new turn: nothing of the last one is kept.
+    public void Reset()
+    {
+        _isMySessionOver = false;
+        IsOtherSessionOver = false;
+        BattingAttribs = new Attribs();
+        BowlingAtrribs = new Attribs();
+    }
 
     public bool IsSpeedReady()
     {
@@ -168,6 +205,10 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
                 {
                     stadium = (Scenes)value;
                 }
+            }
+            else if (message.Key == SESSION_OVER)
+            {
+                IsOtherSessionOver = true;
             }
             received.Add(message);
         }

@@ -4,6 +4,7 @@ using UnityEngine;
 using Privador;
 using Privador.GameEvents;
 using Privador.GameConsts.Enums;
+using Sessions;
 
 /// <summary>
 /// The match's innings (sessions): who bats and bowls, the score, wickets and balls, each
@@ -12,16 +13,6 @@ using Privador.GameConsts.Enums;
 /// </summary>
 public class SessionManager : SingleTon<SessionManager>
 {
-    public class PlayerSession
-    {
-        public int id;
-        public string name;
-        public int RunsScored;
-        public int BallsFaced;
-        public string WicketInfo = string.Empty;
-        public bool IsOut;
-    }
-
     class Session
     {
         public Nation battingTeam;
@@ -38,6 +29,7 @@ public class SessionManager : SingleTon<SessionManager>
 
     public int ActiveBatsmanID { get; set; }
     public bool IsInningsDeclared { get; set; }
+    public bool IsSessionCompletedByWatchingVideo { get; private set; }
     public List<string> currentOverInfo = new List<string>();
 
     List<Session> _sessions = new List<Session>();
@@ -55,6 +47,15 @@ public class SessionManager : SingleTon<SessionManager>
     public void StartSession(Nation battingTeam, Nation bowlingTeam)
     {
         DataManager data = SingleTon<DataManager>.Instance;
+        GameManager game = SingleTon<GameManager>.Instance;
+        // A test match goes on in a stadium loaded again: its finished innings come back first.
+        if (_sessions.Count == 0 && game.GameMode == GameMode.TestMatch && game.IsTestMatchContinue)
+        {
+            foreach (TestMatchData.Innings i in SingleTon<TestMatchData>.Instance.innings)
+            {
+                _sessions.Add(new Session { battingTeam = i.team, score = i.score, wickets = i.wickets, balls = i.balls, complete = true, batting = new List<int>(), bowling = new List<int>() });
+            }
+        }
         Session s = new Session
         {
             battingTeam = battingTeam,
@@ -62,13 +63,14 @@ public class SessionManager : SingleTon<SessionManager>
             batting = data.GetPlayerIDsInTeam(battingTeam, true),
             bowling = data.GetPlayerIDsInTeam(bowlingTeam, true)
         };
-        foreach (KeyValuePair<int, DataManager.PlayerData> p in data.GetPlayersData(s.batting))
+        foreach (KeyValuePair<int, DataManager.PlayerData> p in data.GetPlayersData(s.batting.Concat(s.bowling).ToList()))
         {
             s.players[p.Key] = new PlayerSession { id = p.Key, name = p.Value.GetName() };
         }
         _sessions.Add(s);
         IsInningsDeclared = false;
-        currentOverInfo.Clear();
+        IsSessionCompletedByWatchingVideo = false;
+        ResetCurrentOverData();
         RefreshHUD();
     }
 
@@ -166,11 +168,13 @@ public class SessionManager : SingleTon<SessionManager>
     /// Adds a delivery to the innings; the innings is complete when its overs are bowled, its
     /// batsmen are out or the target is passed.
     /// </summary>
-    public void AddBall(BallData ball, int strikerId)
+    public void AddBall(BallData ball, int strikerId, int bowlerId)
     {
         Session s = Current;
         int runs = ball.Runs + ball.Extras;
         s.score += runs;
+        PlayerSession bowler = GetPlayerSession(bowlerId);
+        bowler.RunsGiven += runs;
         PlayerSession striker = GetPlayerSession(strikerId);
         striker.RunsScored += ball.Runs;
         if (ball.IsBoundary)
@@ -181,6 +185,7 @@ public class SessionManager : SingleTon<SessionManager>
         {
             s.balls++;
             striker.BallsFaced++;
+            bowler.BallsBowled++;
         }
         string info = ball.IsLegal ? runs.ToString() : (ball.Extras + ball.Runs) + "NB";
         if (ball.WicketInfo != null)
@@ -189,19 +194,61 @@ public class SessionManager : SingleTon<SessionManager>
             PlayerSession outBatsman = GetPlayerSession(ball.WicketInfo.BatsmanID);
             outBatsman.IsOut = true;
             outBatsman.WicketInfo = ball.WicketInfo.Type.ToString();
+            if (ball.WicketInfo.Type != WicketType.Runout)
+            {
+                bowler.Wickets++;
+            }
             info = "W";
         }
         if (s.balls % 6 == 1 && ball.IsLegal)
         {
-            currentOverInfo.Clear();
+            ResetCurrentOverData();
         }
         currentOverInfo.Add(info);
+        if (CurrentOverInfoUI.Instance)
+        {
+            CurrentOverInfoUI.Instance.ShowBallData(info);
+        }
         int target = GetTargetScore();
         if (s.balls >= SingleTon<GameManager>.Instance.numberOfOvers * 6 || s.wickets >= s.batting.Count - 1 || (target > 0 && s.score >= target))
         {
             s.complete = true;
         }
         RefreshHUD();
+    }
+
+    // The over's ball chips start again.
+    public void ResetCurrentOverData()
+    {
+        currentOverInfo.Clear();
+        if (CurrentOverInfoUI.Instance)
+        {
+            CurrentOverInfoUI.Instance.Reset();
+        }
+    }
+
+    // The scorecard: the batsmen who came in, or the bowlers who bowled.
+    public List<PlayerSession> GetPlayerSessions(SessionType type)
+    {
+        List<int> ids = type == SessionType.Batting ? Current.batting : Current.bowling;
+        return ids.Select(GetPlayerSession).Where(p => type == SessionType.Batting ? p.BallsFaced > 0 || p.IsOut : p.BallsBowled > 0).ToList();
+    }
+
+    // A test's innings that is over goes to the match's record, kept for the next stadium.
+    public void ClearLastSession()
+    {
+        SingleTon<TestMatchData>.Instance.SetInnings(_sessions.Where(x => x.complete).Select(x => new TestMatchData.Innings { team = x.battingTeam, score = x.score, wickets = x.wickets, balls = x.balls }).ToList());
+    }
+
+    // The user's side has finished batting, or bowling, in this innings.
+    public bool IsBattingSessionDone()
+    {
+        return Current.complete && Current.battingTeam == SingleTon<GameManager>.Instance.TeamA;
+    }
+
+    public bool IsBowlingSessionDone()
+    {
+        return Current.complete && Current.bowlingTeam == SingleTon<GameManager>.Instance.TeamA;
     }
 
     public bool IsSessionComplete()
@@ -228,6 +275,7 @@ public class SessionManager : SingleTon<SessionManager>
     public void CompleteCurrentSession(bool byVideo = false)
     {
         ForceEndSession();
+        IsSessionCompletedByWatchingVideo = byVideo;
         EventManager.Instance.QueueEvent(new TeamSessionComplete());
     }
 
@@ -240,5 +288,22 @@ public class SessionManager : SingleTon<SessionManager>
         }
         Session won = _sessions[1].score > _sessions[0].score ? _sessions[1] : _sessions[0];
         return SingleTon<GameManager>.Instance.GetTeamDisplayName(won.battingTeam);
+    }
+}
+
+namespace Sessions
+{
+    // A player's figures in one innings: batting, and bowling for the fielding side.
+    public class PlayerSession
+    {
+        public int id;
+        public string name;
+        public int RunsScored;
+        public int BallsFaced;
+        public string WicketInfo = string.Empty;
+        public bool IsOut;
+        public int BallsBowled;
+        public int RunsGiven;
+        public int Wickets;
     }
 }

@@ -1,10 +1,12 @@
 using UnityEngine;
 using Privador.GameConsts.Enums;
 using System.Linq;
+using System.Collections.Generic;
 using Privador;
 
 /// <summary>
-/// The test match being played: its result once decided.
+/// The test match being played: its finished innings (kept while the stadium is loaded again for
+/// the next one), the follow-on, and its result once decided.
 /// </summary>
 public class TestMatchData : SingleTon<TestMatchData>
 {
@@ -20,12 +22,24 @@ public class TestMatchData : SingleTon<TestMatchData>
 
     public enum DayType
     {
-        Day1,
-        Day2,
-        Day3,
-        Day4,
-        Day5
+        First,
+        Second,
+        Third,
+        Fourth,
+        Fifth
     }
+
+    public class Innings
+    {
+        public Nation team;
+        public int score;
+        public int wickets;
+        public int balls;
+    }
+
+    public List<Innings> innings = new List<Innings>();
+    public bool IsFollowON { get; private set; }
+    bool _followOn;
 
     // The day of the test: 90 overs a day.
     public DayType Day
@@ -37,7 +51,7 @@ public class TestMatchData : SingleTon<TestMatchData>
             {
                 overs += balls / 6;
             }
-            return (DayType)Mathf.Min(overs / 90, (int)DayType.Day5);
+            return (DayType)Mathf.Min(overs / 90, (int)DayType.Fifth);
         }
     }
 
@@ -73,6 +87,44 @@ public class TestMatchData : SingleTon<TestMatchData>
     {
         int lead = Lead();
         return lead >= 0 ? "Lead by " + lead : "Trail by " + (-lead);
+    }
+
+    /// <summary>
+    /// The innings finished so far. After the second, a side that trails by 200 or more may
+    /// follow on; after the fourth the match is decided.
+    /// </summary>
+    public void SetInnings(List<Innings> done)
+    {
+        innings = done;
+        _followOn = _followOn && done.Count == 2;
+        IsFollowON = done.Count == 2 && done[1].team == SingleTon<GameManager>.Instance.TeamA && Lead() <= -200;
+        if (done.Count == 4)
+        {
+            int lead = Lead();
+            Result = lead > 0 ? WinningCondition.WON : lead < 0 ? WinningCondition.LOST : WinningCondition.DRAW;
+        }
+    }
+
+    // The user's side bats again.
+    public void SetFollowOn()
+    {
+        _followOn = true;
+    }
+
+    // Who bats in the next innings: the side that did not bat last, unless it follows on.
+    public bool IsUserBattingNext()
+    {
+        bool userBattedLast = innings[innings.Count - 1].team == SingleTon<GameManager>.Instance.TeamA;
+        return _followOn ? userBattedLast : !userBattedLast;
+    }
+
+    // The start of a day's play or the next innings.
+    public void PlayTestMatchCommentry(DayType day, bool isNextSession)
+    {
+        if (InGameManager.Instance != null)
+        {
+            InGameManager.Instance.CommentatorVO.Play(isNextSession ? Commentator.CommentType.Ing_2 : Commentator.CommentType.Ing_1, true);
+        }
     }
 
     void Awake()

@@ -43,6 +43,14 @@ namespace Game.Tests
             Do("swipe " + swipe);
         }
 
+        // The user's wicket opens the revive window: it is declined, and the ball counts.
+        static bool DeclineRevive()
+        {
+            if (HUD.Instance.IsReviveActive())
+                Do("click cancelRevive");
+            return false;
+        }
+
         // The HUD's score strip: "runs/wickets" and the overs.
         MatchInfoBarUI Strip;
         int Wickets => int.Parse(Strip.scoreText.text.Split('/')[1]);
@@ -71,13 +79,13 @@ namespace Game.Tests
             {
                 Host.Run(0.5f);
                 Do("tap");
-                Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == ball || Session.IsSessionComplete(), 15f), "ball " + ball);
+                Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == ball || Session.IsSessionComplete() || DeclineRevive(), 15f), "ball " + ball);
             }
             Assert.True(Session.IsSessionComplete());
             Assert.True(Wickets > 0, "a straight ball with no shot hits the stumps");
             int first = Session.GetCurrentBattingTeamScore();
             Host.Run(0.5f);
-            Assert.Contains(errors, e => e.Contains("SessionOver"));
+            Assert.Contains("[GO_Continue]", Do("show"));
 
             InGameManager.Instance.OnTossSelected(false, true);
             Host.Run(0.5f);
@@ -139,7 +147,7 @@ namespace Game.Tests
             Assert.All(stars, s => Assert.Equal(0f, s.color.a));
 
             string opener = Players.currentBatsman.Properties.GetName();
-            Assert.True(Host.RunUntil(() => Wickets == 1, 15f));
+            Assert.True(Host.RunUntil(() => Wickets == 1 || DeclineRevive(), 15f));
             Host.Run(0.5f);
             Assert.NotEqual(opener, Players.currentBatsman.Properties.GetName());
             Assert.True(GameObject.Find("BatsmenOutIntroStats").activeSelf);

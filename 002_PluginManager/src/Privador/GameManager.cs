@@ -65,6 +65,8 @@ namespace Privador
         public MMMode MainMenuMode;
         public bool IsBeachMode;
         public bool IsTestMatchContinue;
+        // The kind of friend challenge a finished innings offers.
+        public MultiplayerChallengeType multiPlayerChallengeType;
         public bool IsTestModePro;
         public string prefContest = "IsInContest";
         public bool isInContest;
@@ -188,6 +190,12 @@ namespace Privador
         public void LoadLevel(Scenes scene)
         {
             SceneManager.LoadScene(GetSceneName(scene));
+        }
+
+        // The stadium again, for the test match's next innings.
+        public void RestartLevel()
+        {
+            LoadLevel(GetCurrentScene());
         }
 
         // The main menu's scene is named "Menu"; every other scene goes by its enum name.

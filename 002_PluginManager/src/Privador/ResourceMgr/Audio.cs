@@ -5,5 +5,7 @@ namespace Privador.ResourceMgr
     /// </summary>
     public static class Audio
     {
+        // The bowling machine's release sound, the clip ReleaseTheBall plays.
+        public const int Related = 22;
     }
 }

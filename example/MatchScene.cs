@@ -119,6 +119,17 @@ namespace Play
                 SceneBuilders.ButtonNamed(hud.transform, name);
             }
 
+            // The challenges' screens: the super sixes challenge, the rewards, the challenge's end
+            // and a friend challenge's result.
+            GameObject sixer = Screen("HitSixerChallenge", canvas.transform, typeof(HitSixerChallengeScreen), UIEnums.UIScreenID.HitSixerChallengeScreen, "StartBtn");
+            foreach (string name in new[] { "levelTxt", "InfoText", "challengeInfoText" })
+            {
+                Child(name, sixer.transform, typeof(Text));
+            }
+            Screen("ChallengesRewards", canvas.transform, typeof(ChallengesRewards), UIEnums.UIScreenID.ClaimRewards, "ClaimReward");
+            Screen("ChallengeComplete", canvas.transform, typeof(UIScreen), UIEnums.UIScreenID.ChallengeComplete);
+            Screen("ChallengeFriendGameOver", canvas.transform, typeof(ChallengeFriendGameOver), UIEnums.UIScreenID.ChallengeFriendGameOver, "Menu");
+
             // The in-game settings: the AI toggles and the batting controls.
             GameObject settings = Child("Settings", canvas.transform, typeof(SettingsUI));
             foreach (string name in new[] { "BowlingAI", "BattingAI", "Swipe", "Tap" })
@@ -127,6 +138,19 @@ namespace Play
             }
             SceneBuilders.ButtonNamed(settings.transform, "SettingsBack");
             settings.SetActive(false);
+        }
+
+        // A screen closed until the match opens it, with the buttons it handles by name.
+        static GameObject Screen(string name, Transform parent, Type type, UIEnums.UIScreenID id, params string[] buttons)
+        {
+            GameObject screen = Child(name, parent, type);
+            screen.GetComponent<UIScreen>().screenID = id;
+            foreach (string button in buttons)
+            {
+                SceneBuilders.ButtonNamed(screen.transform, button);
+            }
+            screen.SetActive(false);
+            return screen;
         }
 
         static PlayerRating Rating(Transform parent, string name)

@@ -27,9 +27,10 @@ public class Challenge
         public int keeperCatches;
         public int wickets;
 
+        // The boundaries to hit: those of any kind, or the fours and sixes asked for.
         public int GetTotalBoundariesRequired()
         {
-            return boundaries;
+            return boundaries + fours + sixes;
         }
     }
 
@@ -55,6 +56,9 @@ public class Challenge
     // Null when the challenge starts from a new match.
     public MatchData matchData;
     public Conditions primaryConditions = new Conditions();
+    // The fours and sixes hit in its match so far.
+    public int fours;
+    public int sixes;
 
     // The callers' flags; only the contest's task loader sets one (the third). What they switch is
     // not known from the files.
@@ -79,10 +83,50 @@ public class Challenge
         return challengeType != ChallengeType.ConcedeScore;
     }
 
-    // The match was left: the challenge is not met.
+    // The challenge is given up (a revive refused): it is failed, and its match ends.
     public void StopCurrentChallenge()
     {
         challengeStatus = ChallengeStatus.Failed;
+        if (InGameManager.Instance != null)
+        {
+            SingleTon<ChallengeManager>.Instance.EndMatch();
+        }
+    }
+
+    /// <summary>
+    /// A ball of its match: the fours and sixes are counted and the challenge is decided once the
+    /// innings' score, boundaries or end settle it. The user bats to reach the target score and
+    /// the boundaries asked for; bowls to keep the score under the target (ConcedeScore); or bats
+    /// out the overs (CompleteOvers). True once decided.
+    /// </summary>
+    public bool Decide(BallData ball, bool inningsOver)
+    {
+        SessionManager session = SingleTon<SessionManager>.Instance;
+        if (ball.IsBoundary)
+        {
+            if (ball.Runs == 6) sixes++; else fours++;
+        }
+        int score = session.GetCurrentBattingTeamScore();
+        bool reached = primaryConditions.targetScore > 0 && score >= primaryConditions.targetScore;
+        if (challengeType == ChallengeType.ConcedeScore)
+        {
+            challengeStatus = reached ? ChallengeStatus.Failed : inningsOver ? ChallengeStatus.Completed : challengeStatus;
+        }
+        else if (challengeType == ChallengeType.CompleteOvers)
+        {
+            bool oversDone = session.GetNumberOfBallsBowled() >= primaryConditions.oversLimit * 6;
+            challengeStatus = inningsOver ? (oversDone ? ChallengeStatus.Completed : ChallengeStatus.Failed) : challengeStatus;
+        }
+        else if ((reached || primaryConditions.targetScore == 0) && GetCurrentBoundaries() >= primaryConditions.boundaries
+            && fours >= primaryConditions.fours && sixes >= primaryConditions.sixes)
+        {
+            challengeStatus = ChallengeStatus.Completed;
+        }
+        else if (inningsOver)
+        {
+            challengeStatus = ChallengeStatus.Failed;
+        }
+        return challengeStatus != ChallengeStatus.InProgress;
     }
 
     public string GetStory()
@@ -152,6 +196,8 @@ public class Challenge
     public void Init()
     {
         challengeStatus = ChallengeStatus.InProgress;
+        fours = 0;
+        sixes = 0;
     }
 
     /// <summary>
@@ -174,6 +220,12 @@ public class Challenge
         c.InitMatchData((string)node["M_DATA"]);
         c.primaryConditions.targetScore = node["TS"].AsInt;
         c.primaryConditions.oversLimit = node["OL"].AsInt;
+        // The overs and a target count on from the match data, as the contest's tasks do.
+        if (c.matchData != null)
+        {
+            c.primaryConditions.oversLimit += c.matchData.oversBowled;
+            c.primaryConditions.targetScore += c.primaryConditions.targetScore > 0 ? c.matchData.teamScore : 0;
+        }
         c.primaryConditions.playerScore = node["PS"].AsInt;
         c.primaryConditions.fours = node["F"].AsInt;
         c.primaryConditions.sixes = node["SX"].AsInt;

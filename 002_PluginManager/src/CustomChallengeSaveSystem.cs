@@ -41,6 +41,15 @@ public class CustomChallengeSaveSystem
         return iplChallengesDone;
     }
 
+    public void SetIPLChallengeComplete(int id)
+    {
+        if (!iplChallengesDone.Contains(id))
+        {
+            iplChallengesDone.Add(id);
+            PlayerPrefs.SetString(IPLDoneKey, string.Join(",", iplChallengesDone));
+        }
+    }
+
     // No challenge offered yet gives -1.
     public int GetIPLLatestChallengeID()
     {

@@ -64,6 +64,15 @@ public class DailyTaskManager : SingleTon<DailyTaskManager>
         return ("," + PlayerPrefs.GetString(DoneKey, string.Empty) + ",").Contains("," + challengeID + ",");
     }
 
+    public void SetChallengeComplete(int challengeID)
+    {
+        if (!IsChallengeComplete(challengeID))
+        {
+            string done = PlayerPrefs.GetString(DoneKey, string.Empty);
+            PlayerPrefs.SetString(DoneKey, done.Length > 0 ? done + "," + challengeID : challengeID.ToString());
+        }
+    }
+
     public void StartDailyChallenge(Challenge challenge)
     {
         challenge.Play(GameMode.DailyChallenge);

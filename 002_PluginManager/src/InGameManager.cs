@@ -56,6 +56,10 @@ public class InGameManager : MonoBehaviour
     // when the saved batting choice skips it.
     void Start()
     {
+        if (SingleTon<ChallengeManager>.Instance.StartMatch())
+        {
+            return;
+        }
         if (SaveManager.GetInt("battingcontrol", 0) == 0)
         {
             AddScreenToShow(UIEnums.UIScreenID.Toss, true);
@@ -203,6 +207,10 @@ public class InGameManager : MonoBehaviour
         IsFreeHit = !ball.IsLegal && GameMechanics.Instance.BallType == BallType.LegNoBall;
         GameMechanics.Instance.BallType = BallType.Valid;
         ParticleManager.Instance.EnableCelebrationParticles(false);
+        if (SingleTon<ChallengeManager>.Instance.OnBallComplete(ball, session.IsSessionComplete()))
+        {
+            return;
+        }
         if (session.IsSessionComplete())
         {
             EventManager.Instance.QueueEvent(new TeamSessionComplete());

@@ -39,6 +39,12 @@ public class SeriesModeManager : SingleTon<SeriesModeManager>
         set { PlayerPrefs.SetInt("SeriesModeIndex_" + currentSeries, value); }
     }
 
+    // The chosen series.
+    public SeriesModeConfig.SeriesName CurrentSeries
+    {
+        get { return currentSeries; }
+    }
+
     public void SetSeriesMode(SeriesModeConfig.SeriesName name)
     {
         currentSeries = name;

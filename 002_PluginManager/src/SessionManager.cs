@@ -204,6 +204,14 @@ public class SessionManager : SingleTon<SessionManager>
         RefreshHUD();
     }
 
+    // A challenge's innings starts from its match data: the score and the overs already bowled.
+    public void StartFrom(int score, int overs)
+    {
+        Current.score = score;
+        Current.balls = overs * 6;
+        RefreshHUD();
+    }
+
     public bool IsSessionComplete()
     {
         return Current.complete;

@@ -177,9 +177,11 @@ namespace Game.Tests
             Assert.True(server.SocialState().gifts.Single().accepted);
         }
         [Fact]
-        public void TheBetIsTakenAndTheChallengeStartsAsASeriesMatchToSend()
+        public void TheBetIsTakenAndTheSeriesMatchIsPlayedAndSentWithItsScore()
         {
             StartToMenu();
+            foreach (Privador.GameConsts.Enums.TutorialType t in Enum.GetValues(typeof(Privador.GameConsts.Enums.TutorialType)))
+                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
             IPLContestManager.UserData ben = As("12,Ben");
             As("11,Ann");
             UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.ChallengeFriends, true);
@@ -204,6 +206,18 @@ namespace Game.Tests
             Assert.Equal(10, challenge.targetOvers);
             Assert.NotEqual(challenge.teamA, challenge.teamB);
             Assert.Equal(Privador.GameConsts.Enums.GameMode.Series, GameManager.Instance.GameMode);
+
+            // The match's overs are batted out, a run now and then: the result screen sends the score.
+            Host.Run(0.2f);
+            for (int ball = 0; ball < 60; ball++)
+                InGameManager.Instance.OnBallComplete(new BallData { Runs = ball % 3 });
+            Assert.Equal("Challenge Successfully sent", Under("Canvas", "ChallengeFriendGameOver").GetComponent<ChallengeFriendGameOver>().status.text);
+            Host.RunUntil(() => false, 0.3f, 0.1f);
+            As("12,Ben");
+            System.Collections.Generic.List<ChallengeInboxManager.ChallengeData> received = null;
+            IPLContestManager.Instance.GetChallengeList((s, r) => received = r);
+            Await(() => received != null);
+            Assert.Equal(60, received.Single().targetScore);
         }
     }
 }

@@ -52,6 +52,10 @@ public class InGameManager : MonoBehaviour
     // when the saved batting choice skips it.
     void Start()
     {
+        if (SingleTon<ChallengeManager>.Instance.StartMatch())
+        {
+            return;
+        }
         GameManager game = SingleTon<GameManager>.Instance;
         if (game.GameMode == GameMode.TestMatch && game.IsTestMatchContinue && SingleTon<TestMatchData>.Instance.innings.Count > 0)
         {
@@ -217,6 +221,10 @@ public class InGameManager : MonoBehaviour
         IsFreeHit = !ball.IsLegal && GameMechanics.Instance.BallType == BallType.LegNoBall;
         GameMechanics.Instance.BallType = BallType.Valid;
         ParticleManager.Instance.EnableCelebrationParticles(false);
+        if (SingleTon<ChallengeManager>.Instance.OnBallComplete(ball, session.IsSessionComplete()))
+        {
+            return;
+        }
         if (session.IsSessionComplete())
         {
             EventManager.Instance.QueueEvent(new TeamSessionComplete());

@@ -268,10 +268,12 @@ public class GameMechanics : MonoBehaviour
             return;
         }
         MyPlayer batsman = PlayerManagement.Instance.currentBatsman;
-        if (_decided && _timing != ShotTiming.MISS && !_shotPlayed && batsman.CurrentPlayerAction == MyPlayer.PlayerAction.PA_ReadyToBat
+        if (_decided && !_shotPlayed && batsman.CurrentPlayerAction == MyPlayer.PlayerAction.PA_ReadyToBat
             && _ballMovementScriptObj.TotalTimeElapsed >= _arrivalTime - PlayerActionImp.FrameTimeToPlayBattingAnim)
         {
+            // A missed shot is swung too, and misses.
             batsman.SetStateTo(MyPlayer.PlayerAction.PA_Batting);
+            batsman.SetBattingAnimParams();
         }
         Vector3 stumps = SceneData.Instance.BattingStumpsPos;
         Vector3 ball = bowlingBallObj.transform.position;

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using Privador.GameConsts.Enums;
 
 /// <summary>
 /// Sets the player animator's parameters that the player states drive.
@@ -35,6 +36,12 @@ public class PlayerAnimation
         else if (state == MyPlayer.PlayerAction.PA_FieldingThrow)
         {
             SendEvent("ThrowBall", 0.5f);
+        }
+        else if (state == MyPlayer.PlayerAction.PA_Batting && GameMechanics.Instance.UserSwipeInput == SwipeDirection.Down)
+        {
+            // The forward stride takes the batsman out of his crease, and back 1.5 s later.
+            SendEvent("StartStump", 0f);
+            SendEvent("RunOutTime", 0.2f);
         }
         if (state != MyPlayer.PlayerAction.PA_BattingIdle && state != MyPlayer.PlayerAction.PA_Spawned)
         {

@@ -1,5 +1,6 @@
 using Privador;
 using Privador.GameConsts.Enums;
+using Privador.GameEvents;
 using UnityEngine;
 using Xunit;
 
@@ -120,6 +121,30 @@ namespace Game.Tests
                 Assert.True(Host.RunUntil(() => Players.currentBowler.CurrentPlayerAction == Player.PlayerAction.PA_BowlingIdle, 25f));
             }
             Assert.Equal(WicketType.Caught, GameMechanics.Instance._ballData.WicketInfo.Type);
+            Assert.Equal(1, Wickets);
+        }
+
+        // The user's three taps: swing, marker, speed.
+        void BowlBall()
+        {
+            Do("tap");
+            Host.Run(0.3f);
+            Do("tap");
+            Host.Run(0.4f);
+            Do("tap");
+        }
+
+        [Fact]
+        public void ASpinnersBallMissedByTheBatsmansForwardStrideIsStumped()
+        {
+            StartMatch(false);
+            Players.currentBowler.Properties.bowlingStyle = BowlingStyle.RightArmOffSpin;
+            BowlBall();
+            BowlingMarker.Instance.transform.position = SceneData.Instance.BattingStumpsPos + new Vector3(2f, 0f, 0.5f);
+            Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING, 5f));
+            GameMechanics.Instance.BattingDecision(new BatsmanSwipeEvent(SwipeDirection.Down), GameMechanics.ShotTiming.MISS);
+            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 20f));
+            Assert.Equal(WicketType.Stumped, GameMechanics.Instance._ballData.WicketInfo?.Type);
             Assert.Equal(1, Wickets);
         }
 

@@ -148,6 +148,22 @@ namespace Game.Tests
             Assert.Equal(1, Wickets);
         }
 
+        [Theory]
+        [InlineData(GameMode.TimerMode, "TimerModeHUD")]
+        [InlineData(GameMode.Dominator, "DominatorModeHUD")]
+        [InlineData(GameMode.QuickPlay, "TapControl")]
+        public void EachModeShowsItsControls(GameMode mode, string controls)
+        {
+            StartToMenu();
+            GameManager game = SingleTon<GameManager>.Instance;
+            game.GameMode = mode;
+            game.BattingControlType = BattingControlsType.Tap;
+            game.numberOfOvers = 1;
+            game.LoadLevel(Scenes.IndoorsDay);
+            Host.Run(0.5f);
+            Assert.True(GlobalHelper.FindChildGameObject(HUD.Instance.transform, controls, true).activeInHierarchy);
+        }
+
         [Fact]
         public void StarsShowUnderTheBatsmanWhileTheBowlerWaitsAndANewBatsmanGetsHisCard()
         {

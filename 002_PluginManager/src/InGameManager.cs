@@ -72,6 +72,21 @@ public class InGameManager : MonoBehaviour
         }
     }
 
+    // The timer modes' clock runs while play is on and the HUD shows it; at 0 the innings ends.
+    void Update()
+    {
+        GameManager game = SingleTon<GameManager>.Instance;
+        if ((StartTimer || game.GameMode == GameMode.TimerMode) && CurrentState == InGameStateType.IGS_GamePlay && game.timerModeTimeLeft > 0f)
+        {
+            game.timerModeTimeLeft = Mathf.Max(0f, game.timerModeTimeLeft - Time.deltaTime);
+            HUD.Instance.UpdateTimer(game.timerModeTimeLeft);
+            if (game.timerModeTimeLeft <= 0f)
+            {
+                SingleTon<SessionManager>.Instance.CompleteCurrentSession();
+            }
+        }
+    }
+
     void OnEnable()
     {
         EventManager.Instance.AddListener<TeamSessionComplete>(OnSessionComplete);

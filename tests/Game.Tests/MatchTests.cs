@@ -173,6 +173,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheChampionModesClockRunsDownAndEndsTheInnings()
+        {
+            StartToMenu();
+            foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
+                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+            Do("click spBtnCricket");
+            Do("click spBtnChampionMode");
+            Assert.Equal(GameMode.TimerMode, SingleTon<GameManager>.Instance.GameMode);
+            Do("click Bat");
+            Host.Run(60f, 0.5f);
+            Assert.Equal("1:00", HUD.Instance.TimerHUD.timerText.text);
+            Assert.True(Host.RunUntil(() => Session.SessionCount == 2 || Object.FindObjectOfType<SessionOverScreen>() != null, 80f, 0.5f));
+        }
+
+        [Fact]
         public void StarsShowUnderTheBatsmanWhileTheBowlerWaitsAndANewBatsmanGetsHisCard()
         {
             UnityEngine.Random.InitState(8);

@@ -93,6 +93,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheOversBallChipsFollowTheBallsAndABoundaryShowsItsWord()
+        {
+            StartMatch(GameMode.QuickPlay);
+            InGameManager.Instance.OnBallComplete(new BallData { Runs = 2 });
+            Host.Run(0.5f);
+            InGameManager.Instance.OnBallComplete(new BallData { Runs = 4, IsBoundary = true });
+            Host.Run(0.5f);
+            Text[] chips = CurrentOverInfoUI.Instance.GetComponentsInChildren<Text>();
+            Assert.Equal(new[] { "2", "4" }, System.Array.ConvertAll(chips, t => t.text));
+
+            GameMechanics.Instance.OnBoundary(true);
+            Assert.Single(Text3D.Instance.text3dObjects, o => o.activeSelf);
+        }
+
+        [Fact]
         public void TheUserDeclaresInATestAndTheStadiumLoadsAgainForTheNextInnings()
         {
             UnityEngine.Random.InitState(3);

@@ -156,6 +156,24 @@ namespace Game.Tests
             Assert.Equal(1, Wickets);
         }
 
+        // A block to a fielder placed close in: he throws at the batting stumps while the batsmen run.
+        [Fact]
+        public void TheAiBatsmenRunAndAFielderCloseInThrowsDownTheStumps()
+        {
+            StartMatch(false);
+            BowlBall();
+            Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING, 5f));
+            Players.fielders[4].transform.position = SceneData.Instance.BattingStumpsPos + new Vector3(6f, 0f, 0f);
+            GameMechanics.Instance.BattingDecision(new BatsmanSwipeEvent(SwipeDirection.Down), GameMechanics.ShotTiming.PERFECT);
+            Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BAT_HIT, 5f));
+            // The AI batsmen take the run, as the run button would send them.
+            EventManager.Instance.QueueEvent(new RunButtonClickedEvent(true));
+            Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.DIRECT_TROW, 5f), "a direct throw from close in");
+            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 10f));
+            Assert.Equal(WicketType.Runout, GameMechanics.Instance._ballData.WicketInfo?.Type);
+            Assert.Equal(1, Wickets);
+        }
+
         [Theory]
         [InlineData(GameMode.TimerMode, "TimerModeHUD")]
         [InlineData(GameMode.Dominator, "DominatorModeHUD")]

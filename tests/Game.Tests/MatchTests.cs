@@ -160,6 +160,7 @@ namespace Game.Tests
         [Fact]
         public void TheAiBatsmenRunAndAFielderCloseInThrowsDownTheStumps()
         {
+            UnityEngine.Random.InitState(1);
             StartMatch(false);
             BowlBall();
             Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING, 5f));

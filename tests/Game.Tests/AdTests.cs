@@ -52,6 +52,11 @@ namespace Game.Tests
             AdManager.Instance.ShowInterstitial();
             Assert.Equal(new[] { "[IronSource] interstitial shown" }, shown);
             Assert.Equal(1, closed);
+
+            // The next interstitial, requested again after the close, reports its close once.
+            Host.Run(0.2f);
+            AdManager.Instance.ShowInterstitial();
+            Assert.Equal(2, closed);
         }
 
         [Fact]

@@ -70,6 +70,8 @@ namespace PluginManager
         {
         }
 
+        bool bannerListenersAdded, interstitialListenersAdded;
+
         public void RequestBanner()
         {
             if(!isInitialized)
@@ -78,14 +80,17 @@ namespace PluginManager
                 return;
             }
             
-            // Listeners are added on every call, so each repeated request adds another copy of
-            // every handler and events fire once per prior request.
+            // The listeners are added on the first request only, so each event reaches them once.
+            if (!bannerListenersAdded)
+            {
+            bannerListenersAdded = true;
             IronSourceEvents.onBannerAdLoadedEvent += BannerAdLoadedEvent;
             IronSourceEvents.onBannerAdLoadFailedEvent += BannerAdLoadFailedEvent;
             IronSourceEvents.onBannerAdClickedEvent += BannerAdClickedEvent;
             IronSourceEvents.onBannerAdScreenPresentedEvent += BannerAdScreenPresentedEvent;
             IronSourceEvents.onBannerAdScreenDismissedEvent += BannerAdScreenDismissedEvent;
             IronSourceEvents.onBannerAdLeftApplicationEvent += BannerAdLeftApplicationEvent;
+            }
 
 
             IronSource.Agent.loadBanner(IronSourceBannerSize.BANNER, IronSourceBannerPosition.TOP);
@@ -118,8 +123,10 @@ namespace PluginManager
                 return;
             }
             
-            // Same as for banners: every request adds the listeners again, so failure and display
-            // callbacks to the game repeat.
+            // As for banners, the listeners are added on the first request only.
+            if (!interstitialListenersAdded)
+            {
+            interstitialListenersAdded = true;
             IronSourceEvents.onInterstitialAdReadyEvent += InterstitialAdReadyEvent;
             IronSourceEvents.onInterstitialAdLoadFailedEvent += InterstitialAdLoadFailedEvent;
             IronSourceEvents.onInterstitialAdShowSucceededEvent += InterstitialAdShowSucceededEvent;
@@ -127,6 +134,7 @@ namespace PluginManager
             IronSourceEvents.onInterstitialAdClickedEvent += InterstitialAdClickedEvent;
             IronSourceEvents.onInterstitialAdOpenedEvent += InterstitialAdOpenedEvent;
             IronSourceEvents.onInterstitialAdClosedEvent += InterstitialAdClosedEvent;
+            }
             Debug.Log("Ironsource Requesting interstitial");
             IronSource.Agent.loadInterstitial();
         }

@@ -158,8 +158,15 @@ namespace Play
             {
                 lines.Add("    " + text.text.Replace("\n", " / "));
             }
-            string buttons = string.Join(" ", panel.GetComponentsInChildren<Selectable>().Where(s => s is Button || s is Toggle).Select(s => "[" + s.name + (s.IsInteractable() ? "" : " (off)") + "]"));
+            string buttons = string.Join(" ", panel.GetComponentsInChildren<Selectable>().Where(s => s is Button || s is Toggle).Select(s => "[" + s.name + Label(s) + (s.IsInteractable() ? "" : " (off)") + "]"));
             if (buttons.Length > 0) lines.Add("    " + buttons);
+        }
+
+        // The texts a button holds (its label, a row's name, hours or reward), beside its name.
+        static string Label(Selectable control)
+        {
+            string label = string.Join(" / ", control.GetComponentsInChildren<Text>().Where(t => t.GetComponentInParent<Button>() == control && t.text.Length > 0 && t.text != control.name).Select(t => t.text.Replace("\n", " / ")));
+            return label.Length > 0 ? " \"" + label + "\"" : "";
         }
     }
 }

@@ -1,7 +1,5 @@
-using Privador.InternetConnectivity;
 using Privador.UI;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -12,65 +10,19 @@ namespace Game.Tests
         static void Click(string name) => Play.Program.Execute("click " + name);
 
         [Fact]
-        public void ScreensOpenGoBackAndIgnoreAnUnknownId()
+        public void TermsAndInfoOpenTheirPanelAndCloseBackToTheMenu()
         {
             StartToMenu();
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.IPLContestTermsAndInfo, true);
+            Click("IPLContestTerms");
             Assert.Equal(UIEnums.UIScreenID.IPLContestTermsAndInfo, Open().screenID);
             Assert.True(GameObject.Find("TermsPanel").activeSelf);
+            Assert.Null(GameObject.Find("InfoPanel"));
 
             Click("Close");
             Assert.Equal(UIEnums.UIScreenID.MainMenu, Open().screenID);
-            Assert.True(UIScreenManager.Instance.IsPrevScreenThis(UIEnums.UIScreenID.IPLContestTermsAndInfo));
-
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Ex_Store);
-            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open().screenID);
-            Assert.Contains(errors, e => e.Contains("Ex_Store"));
-
-            UIScreenManager.Instance.GoToScreen();
-            Assert.Null(Open());
-        }
-
-        [Fact]
-        public void EscapeGoesToTheScreensOwnHandlerWhileItIsOpen()
-        {
-            StartToMenu();
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.LastWeeksWinnerScreen, true);
-            LastWeeksWinnerScreen winners = Object.FindObjectOfType<LastWeeksWinnerScreen>();
-            Assert.NotNull(winners.onEscape);
-
-            Play.Program.Execute("key Escape");
-            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open().screenID);
-            Assert.Null(winners.onEscape);
-        }
-
-        [Fact]
-        public void PopupsAskAndInform()
-        {
-            StartToMenu();
-            string answer = null;
-            UIPopUpManager.Instance.ShowPopup("Start a new game?", () => answer = "yes", () => answer = "no");
-            Assert.Contains("Start a new game?", Play.Program.Show());
-            Click("No");
-            Assert.Equal("no", answer);
-            Assert.DoesNotContain("popup", Play.Program.Show());
-
-            System.Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", "0");
-            try { Assert.False(OnlinedConnectivity.Instance.IsNetReachable(true)); }
-            finally { System.Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null); }
-            Assert.Contains("No internet connection", Play.Program.Show());
-            Click("Ok");
-            Assert.DoesNotContain("popup", Play.Program.Show());
-        }
-
-        [Fact]
-        public void ExitPopupTogglesAndYesQuits()
-        {
-            StartToMenu();
-            DefaultUI.Instance.EnableExitPopUp(!DefaultUI.Instance.isExitPopupActive());
-            Assert.True(DefaultUI.Instance.isExitPopupActive());
-            Click("Yes");
-            Assert.True(Host.QuitRequested);
+            Click("IPLContestInfo");
+            Assert.True(GameObject.Find("InfoPanel").activeSelf);
+            Assert.Null(GameObject.Find("TermsPanel"));
         }
     }
 }

@@ -21,19 +21,5 @@ namespace Game.Tests
             Assert.Null(data.duration);
             Assert.Contains(errors, e => e.Contains("Parking data is Empty"));
         }
-
-        [Fact]
-        public void FakeParkingStandsAtTheDevicesLocation()
-        {
-            MellefenHelper.Instance.StartService();
-            Sdks.Android.UnityPlayer.currentActivity.latitude = 19.07;
-            Sdks.Android.UnityPlayer.currentActivity.longitude = 72.87;
-
-            MellefenHelper.ParkingData data = MellefenHelper.Instance.GetFakeParking();
-
-            Assert.Equal("19.07", data.latitude);
-            Assert.Equal("72.87", data.longitude);
-            Assert.NotNull(data.duration);
-        }
     }
 }

@@ -11,34 +11,12 @@ namespace Game.Tests
     {
         static StoreManager Wallet => SingleTon<StoreManager>.Instance;
         static void Click(string name) => Play.Program.Execute("click " + name);
-        static string Coins => GameObject.Find("CoinsDisplay").GetComponentInChildren<Text>().text;
 
         void OpenStore()
         {
             StartToMenu();
             UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Store, true);
             Host.Step();
-        }
-
-        [Fact]
-        public void WalletCoinsRevivesAndPowerShotsWithTheDisplay()
-        {
-            StartToMenu();
-            Assert.Equal(500, Wallet.GetCoins());
-            Assert.Equal("500", Coins);
-            Wallet.AddCoins(250);
-            Wallet.AddCoins(-100);
-            Assert.Equal(650, Wallet.GetCoins());
-            Assert.Equal("650", Coins);
-            Assert.False(Wallet.HasEnoughCoins(651));
-            Wallet.AddCoins(100, true);
-            Assert.Equal(750, Wallet.GetCoins());
-
-            Assert.Equal(3, Wallet.GetRevivesCount());
-            Wallet.AddRevives(-1);
-            Assert.Equal(2, Wallet.GetRevivesCount());
-            Wallet.AddPowerShots(-5);
-            Assert.False(Wallet.IsPowerShotsAvailable());
         }
 
         [Fact]

@@ -78,6 +78,11 @@ namespace Play
             // The stands' flags wave a playing team's flag (blank art, one per team).
             match.GetComponent<InGameManager>().nationTextures = Enumerable.Range(1, 40).Select(i => new Texture2D(2, 2) { name = "flag" + i }).ToArray<Texture>();
             Child("flag", Child("StandFlag", match.transform, typeof(FlagAnimation)).transform, typeof(MeshRenderer));
+            // The sponsor's boards (world-space images) on the boundary and the hoarding, from the branding data.
+            foreach (Branding.BrandPlacement placement in new[] { Branding.BrandPlacement.Boundary, Branding.BrandPlacement.Hoarding })
+            {
+                Child(placement + "Board", field.transform, typeof(Image), typeof(Brandeditem)).GetComponent<Brandeditem>().itemType = placement;
+            }
 
             BuildHud();
         }
@@ -139,7 +144,7 @@ namespace Play
             over.GetComponent<CurrentOverInfoUI>().itemPrefab = chip;
             Child("LayoutParent", over.transform);
 
-            // The revive window after the user's wicket, with the out batsman's figures.
+            // The revive window after the user's wicket; the out batsman's card once his ball counts.
             GameObject revive = Child("ReviveWindow", hud.transform, typeof(SaveWicket));
             foreach (string name in new[] { "UseRevive", "ReviveByCoins", "RevivieByVideo", "cancelRevive" })
             {
@@ -148,21 +153,25 @@ namespace Play
             Child("CoinsRequired", revive.transform.Find("ReviveByCoins"), typeof(Text));
             Child("revcnt", revive.transform, typeof(Text));
             Child("InitialMsg", revive.transform, typeof(Text));
-            GameObject outStats = Child("BatsmenOutStats", revive.transform, typeof(BatsmenOutStats));
+            GameObject outStats = Child("BatsmenOutStats", hud.transform, typeof(BatsmenOutStats));
             foreach (string name in new[] { "BatsmenName", "Runs", "WicketInfo", "FallOfWicket", "BallsFaced" })
             {
                 Child(name, outStats.transform, typeof(Text));
             }
             revive.SetActive(false);
+            outStats.SetActive(false);
 
-            // The pause menu from the HUD's Pause button.
+            // The pause menu from the HUD's Pause button: its buttons in its first window.
             GameObject pause = Child("PauseMenu", canvas.transform, typeof(PauseUI));
             pause.GetComponent<PauseUI>().screenID = UIEnums.UIScreenID.PauseMenu;
+            GameObject pauseWindow = Child("PauseWindow", pause.transform);
             foreach (string name in new[] { "Resume", "Settings", "menuDiscBtn" })
             {
-                SceneBuilders.ButtonNamed(pause.transform, name);
+                SceneBuilders.ButtonNamed(pauseWindow.transform, name);
             }
             hud.GetComponent<HUD>().PauseUIObject = pause;
+            // The action replay's frame over the HUD while the replay camera plays.
+            Child("ReplayMask", hud.transform, typeof(Image)).SetActive(false);
             pause.SetActive(false);
 
             // The innings' summary: the scorecard lists, the score, the target or the test's day.
@@ -192,6 +201,7 @@ namespace Play
 
             // The in-game settings: the AI toggles and the batting controls.
             GameObject settings = Child("Settings", canvas.transform, typeof(SettingsUI));
+            settings.GetComponent<SettingsUI>().screenID = UIEnums.UIScreenID.Settings;
             foreach (string name in new[] { "BowlingAI", "BattingAI", "Swipe", "Tap" })
             {
                 Child(name, settings.transform, typeof(Toggle));

@@ -190,6 +190,8 @@ namespace Play
                 .Select(name => ButtonNamed(scroll.transform, name)).ToArray();
 
             menu.BGPanel = Child("BGPanel", home.transform);
+            // The sponsor's banner, its image from the branding data.
+            Child("SponsorBanner", home.transform, typeof(Image), typeof(Brandeditem)).GetComponent<Brandeditem>().itemType = Branding.BrandPlacement.MainMenu;
             menu.ExitPoup = Child("ExitPopUp", home.transform);
             Label(menu.ExitPoup.transform, "Message_Txt", "");
             menu.ExitPopUpButtons = new[] { ButtonNamed(menu.ExitPoup.transform, "Yes"), ButtonNamed(menu.ExitPoup.transform, "No") };

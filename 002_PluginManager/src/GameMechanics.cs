@@ -183,6 +183,7 @@ public class GameMechanics : MonoBehaviour
             _swing = Random.Range(-1f, 1f);
         }
         ShowFakeBall(false);
+        HUD.Instance.EnableBatsmenOutStats(false);
         Vector3 pitch = BowlingMarker.Instance.transform.position;
         pitch.y = 0;
         SetBallLengthAndLine(pitch);
@@ -445,6 +446,17 @@ public class GameMechanics : MonoBehaviour
             };
         }
         _pendingBall = _ballData;
+        // A wicket or a boundary is replayed first; the replay's end or its skip goes on.
+        if ((_ballData.WicketInfo != null || _ballData.IsBoundary) && !SingleTon<GameManager>.Instance.IsTutorialActive && SingleTon<GameManager>.Instance.GameMode != GameMode.MultiPlayer)
+        {
+            InGameManager.Instance.SetStateTo(InGameManager.InGameStateType.IGS_Replay);
+            return;
+        }
+        OnReplayComplete();
+    }
+
+    public void OnReplayComplete()
+    {
         // The user's batsman is out: the HUD offers a revive first, and hands the ball on when it
         // closes.
         if (_ballData.WicketInfo != null && !PlayerManagement.Instance.currentBatsman.IsAIPlayer() && !SingleTon<GameManager>.Instance.IsTutorialActive && !SingleTon<GameManager>.Instance.IsSpecialMode())

@@ -16,7 +16,8 @@ public class InGameManager : MonoBehaviour
     {
         IGS_UI,
         IGS_GamePlay,
-        IGS_Cheerleaders
+        IGS_Cheerleaders,
+        IGS_Replay
     }
 
     public static InGameManager Instance { get; private set; }
@@ -25,6 +26,7 @@ public class InGameManager : MonoBehaviour
     // The teams' flag textures, by team value - 1.
     public Texture[] nationTextures;
     public float cheerleadersTime = 3f;
+    public float replayTime = 3f;
 
     public InGameStateType CurrentState { get; private set; }
     public bool IsFreeHit { get; set; }
@@ -145,6 +147,17 @@ public class InGameManager : MonoBehaviour
                 CameraManager.Instance.SetCamStateTo(CameraStates.CheerleadersCam);
                 Invoke("SkipButton", cheerleadersTime);
                 break;
+            case InGameStateType.IGS_Replay:
+                // The replay camera looks where the delivery was decided: its last critical point.
+                CameraManager.Instance.SetCamStateTo(CameraStates.ReplayCam);
+                if (ReplaySystem.points.Count > 0)
+                {
+                    CameraManager.Instance.currentCamera.transform.LookAt(ReplaySystem.points[ReplaySystem.points.Count - 1].ballPosition);
+                }
+                HUD.Instance.EnableActionReplayMask(true);
+                HUD.Instance.EnableSkip(true);
+                Invoke("SkipButton", replayTime);
+                break;
         }
     }
 
@@ -155,6 +168,13 @@ public class InGameManager : MonoBehaviour
         if (CurrentState == InGameStateType.IGS_Cheerleaders)
         {
             SetStateTo(InGameStateType.IGS_GamePlay);
+        }
+        else if (CurrentState == InGameStateType.IGS_Replay)
+        {
+            HUD.Instance.EnableActionReplayMask(false);
+            HUD.Instance.EnableSkip(false);
+            SetStateTo(InGameStateType.IGS_GamePlay);
+            GameMechanics.Instance.OnReplayComplete();
         }
     }
 
@@ -233,6 +253,11 @@ public class InGameManager : MonoBehaviour
         SessionManager session = SingleTon<SessionManager>.Instance;
         PlayerManagement players = PlayerManagement.Instance;
         session.AddBall(ball, players.currentBatsman.PlayerId, players.currentBowler.PlayerId);
+        // The out batsman's card, with this ball in his figures, until the next ball.
+        if (ball.WicketInfo != null)
+        {
+            HUD.Instance.EnableBatsmenOutStats(true);
+        }
         IsFreeHit = !ball.IsLegal && GameMechanics.Instance.BallType == BallType.LegNoBall;
         GameMechanics.Instance.BallType = BallType.Valid;
         ParticleManager.Instance.EnableCelebrationParticles(false);

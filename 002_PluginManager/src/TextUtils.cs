@@ -10,12 +10,12 @@ public static class TextUtils
     static readonly Dictionary<string, string> english = new Dictionary<string, string>
     {
         { Locale.BALLS, "Balls" },
-        { Locale.BALLS_FACED, "Balls Faced" },
+        { Locale.BALLS_FACED, "Balls Faced: {0}" },
         { Locale.BEST, "Best" },
         { Locale.BOWLER, "Bowler" },
-        { Locale.BOWLING_HELP_ONE, "Tap where the ball should pitch" },
-        { Locale.BOWLING_HELP_TWO, "Choose the swing of the delivery" },
-        { Locale.BOWLING_HELP_THREE, "Release at the right moment for pace" },
+        { Locale.BOWLING_HELP_ONE, "Choose the swing of the delivery" },
+        { Locale.BOWLING_HELP_TWO, "Release at the right moment for pace" },
+        { Locale.BOWLING_HELP_THREE, "Tap where the ball should pitch" },
         { Locale.CAREER, "Career" },
         { Locale.CAUGHT, "Caught!" },
         { Locale.COMMENTARY_DOWNLOADING_FAILED, "Commentary download failed" },

@@ -42,7 +42,6 @@ namespace Game.Tests
             Do("tap");
             Assert.True(Host.RunUntil(() => HUD.Instance.IsReviveActive(), 15f));
             Assert.Equal(0f, Time.timeScale);
-            Assert.Contains(GameObject.Find("BatsmenName").GetComponent<Text>().text, Do("show"));
             Assert.True(Interactable("UseRevive") && Interactable("ReviveByCoins"));
             Do("click UseRevive");
             Assert.Equal(2, Store.GetRevivesCount());
@@ -128,6 +127,69 @@ namespace Game.Tests
             Assert.Equal(2, Session.SessionCount);
             Assert.Equal(Nation.Australia, Session.GetCurrentBattingTeam());
             Assert.Contains("India 1", TestMatchData.Instance.PrepareScoreText(true));
+        }
+
+        // A quick match from the menu, tutorials done as earlier play leaves them; the user bats.
+        static void StartQuickMatch(int seed)
+        {
+            UnityEngine.Random.InitState(seed);
+            foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
+                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+            Do("click spBtnCricket");
+            Do("click spBtnQuickPlay");
+            Host.Run(0.5f);
+            Do("click Bat");
+        }
+
+        [Fact]
+        public void PauseOpensTheSettingsWhoseToggleHandsTheBattingToTheAi()
+        {
+            StartToMenu();
+            StartQuickMatch(3);
+            Do("click Pause");
+            Do("click Settings");
+            Do("click BattingAI");
+            Do("click Tap");
+            Assert.Equal(BattingControlsType.Tap, GameManager.Instance.BattingControlType);
+            Do("click SettingsBack");
+            Assert.Contains("[Resume] [Settings]", Do("show"));
+            Do("click Resume");
+            Do("tap");
+            Assert.True(Host.RunUntil(() => GameMechanics.Instance._ballMovementScriptObj.curBallState == BallMovement.BallState.BAT_HIT, 10f), "the AI plays the shot");
+        }
+
+        [Fact]
+        public void AWicketIsReplayedUntilSkipThenTheOutBatsmansCardShowsHisBallsAndHowHeWasOut()
+        {
+            StartToMenu();
+            StartQuickMatch(5);
+            for (int ball = 1; ball < 12 && InGameManager.Instance.CurrentState != InGameManager.InGameStateType.IGS_Replay; ball++)
+            {
+                Do("tap");
+                Host.RunUntil(() => InGameManager.Instance.CurrentState == InGameManager.InGameStateType.IGS_Replay || Session.GetNumberOfBallsBowled() == ball, 15f);
+                Host.Run(0.5f);
+            }
+            Assert.Equal(CameraID.Replay, CameraManager.Instance.currentCamera.camType);
+            Assert.True(GameObject.Find("ReplayMask").activeSelf);
+            Do("click Skip");
+            Assert.Equal(CameraID.BattingBroadCast, CameraManager.Instance.currentCamera.camType);
+            Assert.Null(GameObject.Find("ReplayMask"));
+            Assert.True(HUD.Instance.IsReviveActive());
+            Do("click cancelRevive");
+            Sessions.PlayerSession outBatsman = Session.GetPlayerSessions(SessionType.Batting).Find(p => p.IsOut);
+            string shown = Do("show");
+            Assert.Contains(outBatsman.WicketInfo, shown);
+            Assert.Contains("Balls Faced: " + outBatsman.BallsFaced, shown);
+        }
+
+        [Fact]
+        public void TheMenuAndTheStadiumShowTheSponsorsImages()
+        {
+            StartToMenu();
+            Assert.Equal(4, GameObject.Find("SponsorBanner").GetComponent<Image>().sprite.texture.width);
+            StartQuickMatch(3);
+            Assert.NotNull(GameObject.Find("BoundaryBoard").GetComponent<Image>().sprite);
+            Assert.NotNull(GameObject.Find("HoardingBoard").GetComponent<Image>().sprite);
         }
 
         [Fact]

@@ -101,14 +101,14 @@ namespace Game.Tests
             UnityEngine.Random.InitState(7);
             StartMatch(false);
             BowlingControls controls = Object.FindObjectOfType<BowlingControls>();
-            Do("tap");
+            Assert.Contains("Choose the swing", Do("tap"));
             Assert.Equal(Player.PlayerAction.PA_DirectionSelection, Players.currentBowler.CurrentPlayerAction);
             Assert.True(controls.swingControl.activeSelf && !controls.speedControl.activeSelf, "the swing meter first");
             Host.Run(0.3f);
-            Do("tap");
+            Assert.Contains("Tap where the ball should pitch", Do("tap"));
             Assert.Equal(Player.PlayerAction.PA_MarkerPlacement, Players.currentBowler.CurrentPlayerAction);
             Host.Run(0.4f);
-            Do("tap");
+            Assert.Contains("Release at the right moment", Do("tap"));
             Assert.True(controls.speedControl.activeSelf, "then the speed meter");
             Vector3 marker = BowlingMarker.Instance.transform.position;
             Assert.Equal(BowlingMarker.MarkerState.MS_FREEZE, BowlingMarker.Instance.markerState);
@@ -244,19 +244,6 @@ namespace Game.Tests
             Assert.Equal(CameraID.BattingBroadCast, CameraManager.Instance.currentCamera.camType);
         }
     
-        [Fact]
-        public void InGameSettingsHandASideToTheAiAndSetTheControls()
-        {
-            StartMatch(true);
-            GameObject settings = GameObject.Find("Canvas").transform.Find("Settings").gameObject;
-            settings.SetActive(true);
-            Host.Step();
-            Do("click BattingAI");
-            Assert.True(Players.currentBatsman.IsAIPlayer());
-            Do("click Tap");
-            Assert.Equal(BattingControlsType.Tap, GameManager.Instance.BattingControlType);
-        }
-
         [Fact]
         public void TheStandsWaveAPlayingTeamsFlag()
         {

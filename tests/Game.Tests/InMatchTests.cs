@@ -171,7 +171,8 @@ namespace Game.Tests
             }
             Assert.Equal(CameraID.Replay, CameraManager.Instance.currentCamera.camType);
             Assert.True(GameObject.Find("ReplayMask").activeSelf);
-            Do("click Skip");
+            Assert.Contains("[Skip]", Do("show"));
+            Assert.DoesNotContain("[Skip]", Do("click Skip"));
             Assert.Equal(CameraID.BattingBroadCast, CameraManager.Instance.currentCamera.camType);
             Assert.Null(GameObject.Find("ReplayMask"));
             Assert.True(HUD.Instance.IsReviveActive());

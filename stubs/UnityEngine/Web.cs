@@ -96,8 +96,9 @@ namespace UnityEngine
         {
             get
             {
-                if (!isDone || error != null) return null;
-                if (_texture == null) { _texture = new Texture2D(2, 2); if (!_texture.LoadImage(_bytes)) _texture = null; }
+                // Data that is no image (or none) gives Unity's small placeholder texture, 8x8.
+                if (!isDone) return null;
+                if (_texture == null) { _texture = new Texture2D(2, 2); if (error != null || !_texture.LoadImage(_bytes)) _texture = new Texture2D(8, 8); }
                 return _texture;
             }
         }

@@ -81,7 +81,7 @@ namespace Facebook.Unity
                 callback?.Invoke(new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
                 return;
             }
-            string[] user = (Environment.GetEnvironmentVariable("FB_USER") ?? "100" + (uint)SystemInfo.deviceUniqueIdentifier.GetHashCode() + ",Player").Split(',');
+            string[] user = (Environment.GetEnvironmentVariable("FB_USER") ?? "100" + BitConverter.ToUInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(SystemInfo.deviceUniqueIdentifier)), 0) + ",Player").Split(',');
             users[user[0]] = user.Length > 1 ? user[1] : user[0];
             AccessToken.CurrentAccessToken = new AccessToken(user[0]);
             callback?.Invoke(Result.Of(new Dictionary<string, object> { { "user_id", user[0] }, { "granted_permissions", string.Join(",", permissions ?? new string[0]) } }));

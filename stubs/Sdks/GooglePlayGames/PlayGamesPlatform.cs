@@ -30,7 +30,7 @@ namespace GooglePlayGames
         {
             if (Environment.GetEnvironmentVariable("GPGS_SIGN_IN") != "0")
             {
-                string[] player = (Environment.GetEnvironmentVariable("GPGS_PLAYER") ?? "g" + (uint)SystemInfo.deviceUniqueIdentifier.GetHashCode() + ",Player").Split(',');
+                string[] player = (Environment.GetEnvironmentVariable("GPGS_PLAYER") ?? "g" + BitConverter.ToUInt32(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(SystemInfo.deviceUniqueIdentifier)), 0) + ",Player").Split(',');
                 playerId = player[0];
                 playerName = player.Length > 1 ? player[1] : player[0];
             }

@@ -409,6 +409,14 @@ public class GiftScreenItem : MonoBehaviour
 
     public bool isRewardAvailable;
 
+    void Awake()
+    {
+        if (claimButton != null)
+        {
+            claimButton.GetComponent<Button>().onClick.AddListener(ClaimGift);
+        }
+    }
+
     public void UpdateData(IPLContestManager.GiftData Data)
     {
         data = Data;

@@ -175,7 +175,7 @@ namespace Game.Tests
             GiftScreenItem gift = content.GetComponentInChildren<GiftScreenItem>();
             Assert.Equal("Ann has sent you 500 Coins", gift.description.text);
             int coins = StoreManager.Instance.GetCoins();
-            gift.ClaimGift();
+            Play.Program.Execute("click Claim");
             Await(() => StoreManager.Instance.GetCoins() == coins + 500);
             Assert.True(server.SocialState().gifts.Single().accepted);
         }

@@ -193,6 +193,11 @@ public class IPLContestManager : SingleTon<IPLContestManager>
             SingleTon<NetworkManager>.Instance.isGuest = false;
             yield return GetContestWeek();
             LoadContestTasks();
+            MainMenu menu = FindObjectOfType<MainMenu>();
+            if (menu != null)
+            {
+                menu.OnMenuSceneEntered();
+            }
         }
         else
         {

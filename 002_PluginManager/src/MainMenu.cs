@@ -496,6 +496,7 @@ public class MainMenu : UIScreen
         {
             MatchMaker.Instance.ResetPreviousInvitations();
         }
+        OnMenuSceneEntered();
     }
     private void CheckDailyRewards() {
     }

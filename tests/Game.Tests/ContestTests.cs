@@ -194,6 +194,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APlayerSignedInOnThisDeviceBeforeKeepsThePointsAndSeesLastWeeksPopupOnce()
+        {
+            // Earlier play on this device left a contest player with this week's points.
+            Environment.SetEnvironmentVariable("UNITY_DEVICE_ID", "contest-device");
+            Directory.CreateDirectory(Environment.GetEnvironmentVariable("GAME_SERVER_STATE"));
+            File.WriteAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_SERVER_STATE"), "contest-users.json"),
+                JsonSerializer.Serialize(new[] { new GameServer.ContestUser { userId = 1, googleId = "g561246681", name = "Player" } }));
+            GameServer.ContestWeeks state = Weeks(1);
+            state.records.Add(new GameServer.ContestRecord { userId = 1, week = 2, taskId = 1, points = 40 });
+            server.SaveContestState(state);
+            try
+            {
+                StartToMenu();
+                Click("Options");
+                Click("G_SignIn");
+                Play.Program.Execute("key Escape");
+                Click("IPLContestJoin");
+                GameObject loading = Under("IPLContest", "Loading");
+                Assert.True(Host.RunUntil(() => UIScreenManager.Instance.GetComponentsInChildren<ContestUIScreen>().Any() && !loading.activeSelf, 10f, 0.1f));
+                Assert.Equal("Score: 40", Under("IPLContest", "Score").GetComponent<Text>().text);
+                Assert.Single(server.ContestUsers());
+                Assert.True(Under("Canvas", "IPLContestWeekEndPopUp").activeSelf);
+                Assert.Empty(errors);
+
+                Under("IPLContestWeekEndPopUp", "Close").GetComponent<Button>().onClick.Invoke();
+                Play.Program.Execute("scene Menu");
+                Host.Step();
+                Assert.False(Under("Canvas", "IPLContestWeekEndPopUp").activeSelf);
+            }
+            finally { Environment.SetEnvironmentVariable("UNITY_DEVICE_ID", null); }
+        }
+
+        [Fact]
         public void TheScoreContestsStatusDecidesItsScreenAndItsListsRankTheBestScores()
         {
             GameServer.ScoreContest scores = new GameServer.ScoreContest { start = DateTime.UtcNow.AddDays(-1) };

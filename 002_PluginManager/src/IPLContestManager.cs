@@ -274,6 +274,7 @@ public class IPLContestManager : SingleTon<IPLContestManager>
                     totalContestPointsEarned += points[i];
                 }
                 rank = node["rank"].AsInt;
+                SingleTon<LeaderboardTracker>.Instance.TrackLeaderBoard("Contest Points", totalContestPointsEarned);
             }
             callback(done, points, rank);
         }));
@@ -351,6 +352,7 @@ public class IPLContestManager : SingleTon<IPLContestManager>
             if (node != null)
             {
                 totalContestPointsEarned = node["total"].AsInt;
+                SingleTon<LeaderboardTracker>.Instance.TrackLeaderBoard("Contest Points", totalContestPointsEarned);
             }
         }));
     }

@@ -277,6 +277,10 @@ public class SessionManager : SingleTon<SessionManager>
     public void ForceEndSession()
     {
         Current.complete = true;
+        if (IsBattingSessionDone())
+        {
+            SingleTon<LeaderboardTracker>.Instance.TrackLeaderBoard("Highest Score", Current.score);
+        }
     }
 
     // The innings is ended at once (skipped with coins or a video).

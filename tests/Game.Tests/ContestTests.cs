@@ -215,6 +215,7 @@ namespace Game.Tests
                 Assert.True(Host.RunUntil(() => UIScreenManager.Instance.GetComponentsInChildren<ContestUIScreen>().Any() && !loading.activeSelf, 10f, 0.1f));
                 Assert.Equal("Score: 40", Under("IPLContest", "Score").GetComponent<Text>().text);
                 Assert.Single(server.ContestUsers());
+                Assert.Equal(40, GooglePlayGames.PlayGamesPlatform.Instance.scores["leaderboard_contest_points"]);
                 Assert.True(Under("Canvas", "IPLContestWeekEndPopUp").activeSelf);
                 Assert.Empty(errors);
 

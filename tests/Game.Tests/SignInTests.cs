@@ -85,6 +85,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASignedInPlayersInningsScoreGoesToTheHighestScoreBoard()
+        {
+            UnityEngine.Random.InitState(3);
+            Play.MatchScene.Register();
+            StartToMenu();
+            foreach (Privador.GameConsts.Enums.TutorialType t in Enum.GetValues(typeof(Privador.GameConsts.Enums.TutorialType)))
+                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+            Play.Program.Execute("click Options");
+            Play.Program.Execute("click G_SignIn");
+            Play.Program.Execute("key Escape");
+            Play.Program.Execute("click spBtnCricket");
+            Play.Program.Execute("click spBtnQuickPlay");
+            Host.Run(1f);
+            Play.Program.Execute("click Bat");
+            SingleTon<Privador.GameManager>.Instance.DisplayAds = false;
+            Play.Program.Execute("tap");
+            Assert.True(Host.RunUntil(() => SingleTon<SessionManager>.Instance.GetNumberOfBallsBowled() == 1 || HUD.Instance.IsReviveActive(), 15f));
+            if (HUD.Instance.IsReviveActive())
+                Play.Program.Execute("click cancelRevive");
+            Assert.True(Host.RunUntil(() => GameObject.Find("SkipInnings") != null, 5f));
+            Play.Program.Execute("click SkipInnings");
+            Host.Run(0.5f);
+            Assert.Equal(SingleTon<SessionManager>.Instance.GetTeamScores(SingleTon<Privador.GameManager>.Instance.TeamA)[0], PlayGamesPlatform.Instance.scores["leaderboard_highest_score"]);
+        }
+
+        [Fact]
         public void VideoIsRecordedOnceTheOverlayIsDismissed()
         {
             StartToMenu();

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace Play
 {
     /// <summary>
-    /// The stadium scenes (IndoorsDay, IndoorsNight): the pitch and its marks, the ball, the
+    /// The stadium scenes (IndoorsDay, IndoorsNight, Demo): the pitch and its marks, the ball, the
     /// marker, the cameras, the players' template, the match managers and the HUD, as the scene
     /// holds them. The pitch runs along x: the batsman's stumps at -x, the bowler's at +x.
     /// </summary>
@@ -19,6 +19,8 @@ namespace Play
         {
             Host.RegisterScene("IndoorsDay", Build);
             Host.RegisterScene("IndoorsNight", Build);
+            // The stadium a Facebook friend's challenge is played in.
+            Host.RegisterScene("Demo", Build);
         }
 
         static void Build()

@@ -23,7 +23,7 @@ public class ChallengeManager : SingleTon<ChallengeManager>
         GameMode mode = SingleTon<GameManager>.Instance.GameMode;
         return currentChallenge != null && currentChallenge.challengeStatus == ChallengeStatus.InProgress
             && (mode == GameMode.Series || mode == GameMode.DailyChallenge || mode == GameMode.Story || mode == GameMode.Challenge
-            || mode == GameMode.Dominator || mode == GameMode.HitSixer);
+            || mode == GameMode.Dominator || mode == GameMode.HitSixer || mode == GameMode.MultiPlayerChallenge);
     }
 
     /// <summary>

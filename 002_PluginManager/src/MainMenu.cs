@@ -1383,7 +1383,7 @@ case "ChampionMode":
         SetRandomTeams();
     }
 
-    static void SetRandomTeams()
+    public static void SetRandomTeams()
     {
         List<GameConsts.Enums.Nation> tempTeamsList = SingleTon<DataManager>.Instance.GetAvailableTeams(true);
         // Afghanistan is excluded only from the TeamA pick. The list is fetched again for TeamB,

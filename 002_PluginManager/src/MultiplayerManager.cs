@@ -38,6 +38,8 @@ public class MultiplayerManager : SingleTon<MultiplayerManager>
     {
         GameManager.Instance.GameMode = Enums.GameMode.MultiPlayerChallenge;
         ChallengeManager.Instance.currentChallenge = AvailableRequests[index].challenge;
+        GameManager.Instance.numberOfOvers = AvailableRequests[index].challenge.primaryConditions.oversLimit;
+        MainMenu.SetRandomTeams();
         GameManager.Instance.LoadLevel(Enums.Scenes.Demo);
 
         DeleteRequest(index);

@@ -136,7 +136,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFacebookChallengeIsSentListedForTheFriendAcceptedAndDeleted()
+        public void AFacebookChallengeIsSentListedForTheFriendAcceptedAndPlayedAsAChallenge()
         {
             StartToMenu();
             Environment.SetEnvironmentVariable("FB_USER", "200,Friend");
@@ -158,13 +158,20 @@ namespace Game.Tests
             Assert.Equal(ChallengeType.ScoreRuns, challenge.challengeType);
             Assert.Equal(4, challenge.primaryConditions.oversLimit);
 
-            errors.Clear();
+            foreach (TutorialType t in Enum.GetValues(typeof(TutorialType)))
+                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
             Click("Accept");
             Assert.Same(challenge, ChallengeManager.Instance.currentChallenge);
             Assert.Equal(GameMode.MultiPlayerChallenge, GameManager.Instance.GameMode);
-            Assert.Contains(errors, e => e.Contains("'Demo'"));
             MultiplayerManager.Instance.GetPendingRequests();
             Assert.Empty(MultiplayerManager.Instance.AvailableRequests);
+            Host.Run(0.2f);
+            Assert.Equal("Demo", Host.ActiveScene);
+            Assert.Equal(UIEnums.UIScreenID.HUD, Open());
+            Assert.Equal(GameManager.Instance.TeamA, SessionManager.Instance.GetCurrentBattingTeam());
+            for (int i = 0; i < 9; i++) Ball(6);
+            Assert.Equal(ChallengeStatus.Completed, challenge.challengeStatus);
+            Assert.Equal(UIEnums.UIScreenID.ClaimRewards, Open());
         }
 
         // A challenge's match in the stadium, tutorials done; balls end as the game hands them on.

@@ -19,10 +19,14 @@ namespace Play
 
         public static void Main(string[] args)
         {
-            using (GameServer server = new GameServer())
+            // With GAME_SERVER_URL set, the game server of another process is used instead of a new one.
+            string url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+            using (GameServer server = url == null ? new GameServer() : null)
             {
-                Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(server.Url).Authority + ",graph.facebook.com=" + new Uri(server.Url).Authority + ",static.example=" + new Uri(server.Url).Authority);
-                SceneBuilders.Register(server.Url);
+                url = url ?? server.Url;
+                Console.Error.WriteLine("game server: " + url);
+                Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "gameserver=" + new Uri(url).Authority + ",graph.facebook.com=" + new Uri(url).Authority + ",static.example=" + new Uri(url).Authority);
+                SceneBuilders.Register(url);
                 UnityEngine.SceneManagement.SceneManager.LoadScene("Logos");
                 Host.Step(Frame);
                 Console.WriteLine(Show());

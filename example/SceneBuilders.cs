@@ -83,6 +83,7 @@ namespace Play
             BuildContests(canvas.transform, signIn);
             BuildChallenges(canvas.transform, serverUrl);
             BuildFriends(canvas.transform, signIn);
+            BuildMultiplayer(canvas.transform, signIn);
             BuildMainMenu(canvas.transform);
 
             GameObject popups = Child("PopUps", canvas.transform);
@@ -802,6 +803,31 @@ namespace Play
             Launcher launcher = new GameObject("Launcher").AddComponent<Launcher>();
             launcher.hud = keeperHud;
             launcher.machine = machine;
+        }
+
+        // The multiplayer lobby: its status, the players' and requests' lists and their rows.
+        static void BuildMultiplayer(Transform canvas, GameObject signIn)
+        {
+            GameObject lobby = Screen<MultiplayerScreen>(canvas, "Multiplayer", UIEnums.UIScreenID.Multiplayer);
+            MultiplayerScreen screen = lobby.GetComponent<MultiplayerScreen>();
+            screen.signInPopUp = signIn;
+            screen.status = Label(lobby.transform, "Status", "").GetComponent<Text>();
+            screen.playersContent = Child("Players", lobby.transform).transform;
+            screen.requestsContent = Child("Requests", lobby.transform).transform;
+            foreach (string name in new[] { "Refresh", "Random", "Retry", "Back" })
+            {
+                ButtonNamed(lobby.transform, name);
+            }
+            GameObject prefabs = Child("LobbyRows", lobby.transform);
+            prefabs.SetActive(false);
+            screen.playerPrefab = Child("Player", prefabs.transform);
+            Label(screen.playerPrefab.transform, "Name", "");
+            ButtonNamed(screen.playerPrefab.transform, "Join");
+            screen.requestPrefab = Child("Request", prefabs.transform);
+            Label(screen.requestPrefab.transform, "Name", "");
+            ButtonNamed(screen.requestPrefab.transform, "Accept");
+            ButtonNamed(screen.requestPrefab.transform, "Reject");
+            lobby.SetActive(false);
         }
 
         static GameObject Screen<T>(Transform parent, string name, UIEnums.UIScreenID id) where T : UIScreen

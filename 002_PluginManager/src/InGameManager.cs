@@ -61,6 +61,11 @@ public class InGameManager : MonoBehaviour
         {
             OnTossSelected(SingleTon<TestMatchData>.Instance.IsUserBattingNext(), true);
         }
+        else if (game.GameMode == GameMode.MultiPlayer)
+        {
+            // No toss: the lobby decided who bats first.
+            OnTossSelected(SingleTon<NetworkEventManager>.Instance.isBatting, false);
+        }
         else if (SaveManager.GetInt("battingcontrol", 0) == 0)
         {
             AddScreenToShow(UIEnums.UIScreenID.Toss, true);

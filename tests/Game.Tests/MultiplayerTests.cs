@@ -70,6 +70,45 @@ namespace Game.Tests
             Assert.True(cat.IsBot());
         }
 
+        // The lobby, opened from the menu by a new player who signs in with Facebook there.
+        static void OpenLobby(string facebookUser)
+        {
+            Setting("FB_USER", facebookUser);
+            Play.Program.Execute("click spBtnCricket");
+            Play.Program.Execute("click spBtnMultiplayer");
+            Play.Program.Execute("click Facebook");
+            Await(() => Play.Program.Show().Contains("Online as"), "the lobby's login");
+        }
+
+        [Fact]
+        public void TwoPlayersMeetInTheLobbyAndTheMatchLoadsWithTheAcceptedPlayerBatting()
+        {
+            StartToMenu();
+            MatchMaker mine = MatchMaker.Instance;
+            MatchMaker ben = Player("12,Ben");
+            typeof(MatchMaker).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, mine);
+            PrivadorFb.GetInstance().LogOut();
+            OpenLobby("11,Ann");
+            Await(() => Play.Program.Show().Contains("[Ben]"), "Ben in the list");
+            Play.Program.Execute("click Ben");
+            Await(() => Play.Program.Show().Contains("Waiting for an answer"), "the request");
+            ben.PingServer();
+            Await(() => ben.ReceivedDetails.Count == 1, "Ben's request");
+            ben.RespondToRequest(int.Parse(mine.MyDetails.serverId), true);
+            Await(() => Host.ActiveScene.StartsWith("Indoors") && InGameManager.Instance != null && InGameManager.Instance.CurrentState == InGameManager.InGameStateType.IGS_GamePlay, "the match");
+            Assert.Equal(GameManager.Instance.TeamA, SingleTon<SessionManager>.Instance.GetCurrentBattingTeam());
+        }
+
+        [Fact]
+        public void WithNobodyAnsweringRandomPlaysTheBot()
+        {
+            StartToMenu();
+            OpenLobby("11,Ann");
+            Play.Program.Execute("click Random");
+            Await(() => Host.ActiveScene.StartsWith("Indoors"), "the match");
+            Assert.True(MatchMaker.Instance.IsBot());
+        }
+
         [Fact]
         public void TwoPeerLinksExchangeAMessageOverUdp()
         {

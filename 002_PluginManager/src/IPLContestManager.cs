@@ -193,6 +193,11 @@ public class IPLContestManager : SingleTon<IPLContestManager>
             SingleTon<NetworkManager>.Instance.isGuest = false;
             yield return GetContestWeek();
             LoadContestTasks();
+            MainMenu menu = FindObjectOfType<MainMenu>();
+            if (menu != null)
+            {
+                menu.OnMenuSceneEntered();
+            }
         }
         else
         {
@@ -269,6 +274,7 @@ public class IPLContestManager : SingleTon<IPLContestManager>
                     totalContestPointsEarned += points[i];
                 }
                 rank = node["rank"].AsInt;
+                SingleTon<LeaderboardTracker>.Instance.TrackLeaderBoard("Contest Points", totalContestPointsEarned);
             }
             callback(done, points, rank);
         }));
@@ -346,6 +352,7 @@ public class IPLContestManager : SingleTon<IPLContestManager>
             if (node != null)
             {
                 totalContestPointsEarned = node["total"].AsInt;
+                SingleTon<LeaderboardTracker>.Instance.TrackLeaderBoard("Contest Points", totalContestPointsEarned);
             }
         }));
     }

@@ -496,6 +496,7 @@ public class MainMenu : UIScreen
         {
             MatchMaker.Instance.ResetPreviousInvitations();
         }
+        OnMenuSceneEntered();
     }
     private void CheckDailyRewards() {
     }
@@ -1382,7 +1383,7 @@ case "ChampionMode":
         SetRandomTeams();
     }
 
-    static void SetRandomTeams()
+    public static void SetRandomTeams()
     {
         List<GameConsts.Enums.Nation> tempTeamsList = SingleTon<DataManager>.Instance.GetAvailableTeams(true);
         // Afghanistan is excluded only from the TeamA pick. The list is fetched again for TeamB,

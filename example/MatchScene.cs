@@ -119,6 +119,13 @@ namespace Play
             Child("BoundariesHUD", hud.transform, typeof(DisplayBoundaries));
             Child("TimerModeHUD", hud.transform, typeof(TimerModeHUD)).SetActive(false);
             Child("DominatorModeHUD", hud.transform, typeof(DominatorModeHUD)).SetActive(false);
+            // Super sixes: the chances left, an icon each.
+            GameObject sixesHud = Child("HitSixerHUD", hud.transform);
+            LivesDisplay lives = Child("Lives", sixesHud.transform, typeof(LivesDisplay)).GetComponent<LivesDisplay>();
+            lives.lives = Enumerable.Range(1, 5).Select(i => Child("Life" + i, lives.transform, typeof(Image))).ToArray();
+            hud.GetComponent<HUD>()._hitSixerModeParent = sixesHud;
+            hud.GetComponent<HUD>()._livesDisplay = lives;
+            sixesHud.SetActive(false);
             Child("BatsmenOutIntroStats", hud.transform, typeof(BatsmenOutIntroStats)).SetActive(false);
             Child("TargetText", Child("TargetDialog", hud.transform).transform, typeof(Text));
             foreach (string name in new[] { "Pause", "Skip", "SKIP_TUTORIAL", "DeclareInnings" })
@@ -187,7 +194,9 @@ namespace Play
                 Child(name, sixer.transform, typeof(Text));
             }
             Screen("ChallengesRewards", canvas.transform, typeof(ChallengesRewards), UIEnums.UIScreenID.ClaimRewards, "ClaimReward");
-            Screen("ChallengeComplete", canvas.transform, typeof(UIScreen), UIEnums.UIScreenID.ChallengeComplete);
+            GameObject end = Screen("ChallengeComplete", canvas.transform, typeof(ChallengeComplete), UIEnums.UIScreenID.ChallengeComplete, "Menu");
+            end.GetComponent<ChallengeComplete>().status = Child("Status", end.transform, typeof(Text)).GetComponent<Text>();
+            end.GetComponent<ChallengeComplete>().reward = Child("Reward", end.transform, typeof(Text)).GetComponent<Text>();
             Screen("ChallengeFriendGameOver", canvas.transform, typeof(ChallengeFriendGameOver), UIEnums.UIScreenID.ChallengeFriendGameOver, "Menu");
 
             // The in-game settings: the AI toggles and the batting controls.

@@ -530,6 +530,18 @@ namespace Play
             ipl.GetComponent<IPLChallengeScreen>().taskPrefab = iplRow;
             ipl.SetActive(false);
 
+            // The super sixes levels, from the cricket panel's spbtnSuperSixes.
+            GameObject sixes = Screen<SuperSixesScreen>(canvas, "SuperSixesScreen", UIEnums.UIScreenID.SuperSixesScreen);
+            Child("TasksHolder", sixes.transform);
+            ButtonNamed(sixes.transform, "Back");
+            GameObject level = ButtonNamed(prefabs.transform, "Level").gameObject;
+            Label(level.transform, "Title", "");
+            Label(level.transform, "Desc", "");
+            Child("Tick", level.transform);
+            Child("lock", level.transform);
+            sixes.GetComponent<SuperSixesScreen>().taskPrefab = level;
+            sixes.SetActive(false);
+
             GameObject offer = Child("IPLChallengePopUp", canvas);
             GameObject panel = Child("IPLChallengePopup", offer.transform);
             Label(panel.transform, "gameplay", "");

@@ -68,6 +68,10 @@ public class ChallengeManager : SingleTon<ChallengeManager>
             return false;
         }
         bool decided = currentChallenge.Decide(ball, inningsOver);
+        if (!decided && SingleTon<GameManager>.Instance.GameMode == GameMode.HitSixer)
+        {
+            decided = SingleTon<SuperSixesModeManager>.Instance.SpendChance(ball);
+        }
         if (currentChallenge.challengeType == ChallengeType.ScoreBoundaries || currentChallenge.challengeType == ChallengeType.ScoreFoursAndSixes)
         {
             HUD.Instance.UpdatingCHallengeInfo();
@@ -81,6 +85,20 @@ public class ChallengeManager : SingleTon<ChallengeManager>
             SaveProgress();
         }
         EndMatch();
+        return true;
+    }
+
+    /// <summary>
+    /// The innings ended before a ball decided the challenge (super sixes' clock ran out, an
+    /// innings skipped): the challenge is failed and its match ends. False when no challenge's.
+    /// </summary>
+    public bool OnSessionComplete()
+    {
+        if (!IsChallengeMatch())
+        {
+            return false;
+        }
+        currentChallenge.StopCurrentChallenge();
         return true;
     }
 

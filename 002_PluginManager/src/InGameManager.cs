@@ -221,7 +221,8 @@ public class InGameManager : MonoBehaviour
         }
         UIEnums.UIScreenID id = _screensToShow[0];
         _screensToShow.RemoveAt(0);
-        SetStateTo(InGameStateType.IGS_UI);
+        // The HUD is play: it resumes (super sixes' HUD after their challenge screen).
+        SetStateTo(id == UIEnums.UIScreenID.HUD ? InGameStateType.IGS_GamePlay : InGameStateType.IGS_UI);
         UIScreenManager.Instance.GoToScreen(id);
     }
 
@@ -277,6 +278,7 @@ public class InGameManager : MonoBehaviour
     void OnSessionComplete(TeamSessionComplete e)
     {
         SingleTon<SessionManager>.Instance.ForceEndSession();
+        if (SingleTon<ChallengeManager>.Instance.OnSessionComplete()) return;
         AddScreenToShow(IsContestMatchOver() ? UIEnums.UIScreenID.TaskEndScreen : UIEnums.UIScreenID.SessionOver, true);
         ShowNextInGameScreen();
     }

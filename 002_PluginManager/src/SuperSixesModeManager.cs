@@ -17,11 +17,32 @@ public class SuperSixesModeManager : SingleTon<SuperSixesModeManager>
     }
 
     // The chances the player has left in this challenge; a video or coins earn one more.
-    int _chancesLeft = 3;
+    const int Chances = 3;
+    int _chancesLeft = Chances;
 
     public int GetRemainingChance()
     {
         return _chancesLeft;
+    }
+
+    /// <summary>
+    /// A ball of the challenge that was no six spends a chance; with none left the challenge is
+    /// failed. True then.
+    /// </summary>
+    public bool SpendChance(BallData ball)
+    {
+        if (ball.IsBoundary && ball.Runs == 6)
+        {
+            return false;
+        }
+        _chancesLeft--;
+        HUD.Instance.RefreshSuperSixesHUD();
+        if (_chancesLeft > 0)
+        {
+            return false;
+        }
+        currentChallenge.challengeStatus = ChallengeStatus.Failed;
+        return true;
     }
 
     public void OnWatchingVideoAd(bool watched)
@@ -38,10 +59,21 @@ public class SuperSixesModeManager : SingleTon<SuperSixesModeManager>
         set { UnityEngine.PlayerPrefs.SetInt("SuperSixesIndex", value); }
     }
 
-    // A contest task plays its own challenge in this mode.
+    // Plays the player's level; past the last one nothing starts.
+    public void StartSuperSixesMode()
+    {
+        if (CurrentChallengeindex < superSixesChallenges.Count)
+        {
+            StartSuperSixerModeAsAContestChallenge(superSixesChallenges[CurrentChallengeindex]);
+        }
+    }
+
+    // Plays a challenge in this mode (a contest task plays its own): full chances, the clock set.
     public void StartSuperSixerModeAsAContestChallenge(Challenge challenge)
     {
         currentChallenge = challenge;
+        _chancesLeft = Chances;
+        SingleTon<Privador.GameManager>.Instance.ResetTimerModeTime();
         challenge.Play(GameMode.HitSixer);
     }
 }

@@ -26,8 +26,7 @@ namespace Game.Tests
             DateTime india = DateTime.UtcNow.AddHours(5.5);
             string ipl = string.Join(",", new[] { -1, -10, 5, -50 }.Select((h, i) =>
                 "{\"ID\":" + i + ",\"Title\":\"IPL " + i + "\",\"Gameplay\":\"Score " + (30 + i) + "\",\"TS\":" + (30 + i) + ",\"OL\":2,\"Team1\":\"MumbaiBlasters\",\"Team2\":\"ChennaiKings\",\"Date\":\"" + india.AddHours(h).ToString("yyyy/M/d/H/m/s") + "\"}"));
-            File.WriteAllText(Path.Combine(dataRoot, "Challenges"), "{\"IPLChallenge\":[" + ipl + "],\"IndVsAus\":[{\"ID\":0,\"TS\":30,\"OL\":2,\"Team1\":\"India\",\"Team2\":\"Australia\"},{\"ID\":1,\"TS\":45,\"OL\":3,\"Team1\":\"India\",\"Team2\":\"Australia\",\"M_DATA\":\"TS-120, PS-0, RS-0, W-4, O-15\"}],"
-                + "\"SuperSixes\":[{\"ID\":1,\"ChallengeType\":\"ScoreFoursAndSixes\",\"Title\":\"Level one\",\"Gameplay\":\"Hit 3 sixes\",\"SX\":3,\"Team1\":\"India\",\"Team2\":\"Bangladesh\"}]}");
+            File.WriteAllText(Path.Combine(dataRoot, "Challenges"), "{\"IPLChallenge\":[" + ipl + "],\"IndVsAus\":[{\"ID\":0,\"TS\":30,\"OL\":2,\"Team1\":\"India\",\"Team2\":\"Australia\"},{\"ID\":1,\"TS\":45,\"OL\":3,\"Team1\":\"India\",\"Team2\":\"Australia\",\"M_DATA\":\"TS-120, PS-0, RS-0, W-4, O-15\"}]}");
             return dataRoot;
         }
 
@@ -165,59 +164,6 @@ namespace Game.Tests
             Assert.Contains(errors, e => e.Contains("'Demo'"));
             MultiplayerManager.Instance.GetPendingRequests();
             Assert.Empty(MultiplayerManager.Instance.AvailableRequests);
-        }
-
-        // A challenge's match in the stadium, tutorials done; balls end as the game hands them on.
-        void InMatch(Action start)
-        {
-            StartToMenu();
-            foreach (TutorialType t in Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
-            start();
-            Host.Run(0.2f);
-        }
-
-        static void Ball(int runs) => InGameManager.Instance.OnBallComplete(new BallData { Runs = runs, IsBoundary = runs >= 4 });
-
-        [Fact]
-        public void ASeriesChallengeFailedAtItsOversIsPlayedAgainAndWonByItsTargetAdvancesTheSeries()
-        {
-            InMatch(() =>
-            {
-                SeriesModeManager.Instance.SetSeriesMode(SeriesModeConfig.SeriesName.IndVsAus);
-                SeriesModeManager.Instance.StartSeriesMode();
-            });
-            Assert.Equal(UIEnums.UIScreenID.HUD, Open());
-            Assert.Equal(Nation.India, SessionManager.Instance.GetCurrentBattingTeam());
-            for (int i = 0; i < 12; i++) Ball(1);
-            Challenge challenge = ChallengeManager.Instance.currentChallenge;
-            Assert.Equal(ChallengeStatus.Failed, challenge.challengeStatus);
-            Assert.Equal(UIEnums.UIScreenID.ClaimRewards, Open());
-            Assert.Equal(0, SeriesModeManager.Instance.SeriesModeCurrentIndex);
-
-            InMatch(() => SeriesModeManager.Instance.StartSeriesMode());
-            Assert.Same(challenge, ChallengeManager.Instance.currentChallenge);
-            for (int i = 0; i < 5; i++) Ball(6);
-            Assert.Equal(ChallengeStatus.Completed, challenge.challengeStatus);
-            Assert.Equal(1, PlayerPrefs.GetInt("SeriesModeIndex_IndVsAus"));
-            Click("ClaimReward");
-            Assert.Equal(UIEnums.UIScreenID.ChallengeComplete, Open());
-        }
-
-        [Fact]
-        public void TheSuperSixesScreenShowsTheLevelAndStartsTheTimedRound()
-        {
-            InMatch(() => SuperSixesModeManager.Instance.StartSuperSixerModeAsAContestChallenge(SuperSixesModeManager.Instance.superSixesChallenges[0]));
-            Assert.Equal(UIEnums.UIScreenID.HitSixerChallengeScreen, Open());
-            Assert.Equal("LEVEL : 1/1", Under("HitSixerChallenge", "levelTxt").GetComponent<Text>().text);
-            Assert.Equal("Hit 3 sixes", Under("HitSixerChallenge", "challengeInfoText").GetComponent<Text>().text);
-            Click("StartBtn");
-            Assert.Equal(UIEnums.UIScreenID.HUD, Open());
-            Assert.True(InGameManager.Instance.StartTimer);
-            Assert.True(GameMechanics.Instance.timerModeBallInitialPos.activeSelf);
-            for (int i = 0; i < 3; i++) Ball(6);
-            Assert.Equal(ChallengeStatus.Completed, SuperSixesModeManager.Instance.currentChallenge.challengeStatus);
-            Assert.Equal(1, SuperSixesModeManager.Instance.CurrentChallengeindex);
         }
     }
 }

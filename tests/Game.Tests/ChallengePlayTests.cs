@@ -1,9 +1,7 @@
 using System;
 using System.IO;
-using System.Linq;
 using Privador;
 using Privador.GameConsts.Enums;
-using Privador.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -34,7 +32,6 @@ namespace Game.Tests
         static string Do(string command) => Play.Program.Execute(command);
         static BallMovement Ball => GameMechanics.Instance._ballMovementScriptObj;
         static SessionManager Session => SingleTon<SessionManager>.Instance;
-        static UIEnums.UIScreenID Open() => UnityEngine.Object.FindObjectsOfType<UIScreen>().First(s => s.gameObject.activeInHierarchy).screenID;
 
         void StartToMenuTutorialsDone()
         {
@@ -51,13 +48,13 @@ namespace Game.Tests
             Do("tap");
             Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING && Ball.transform.position.x < -1.5f, 10f, 1f / 60f));
             if (swipe != null) Do("swipe " + swipe);
-            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() > balls || Decided || Revive(), 20f));
+            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() > balls || Decided || RunOrDeclineRevive(), 20f));
         }
 
         static bool Decided => SingleTon<ChallengeManager>.Instance.currentChallenge.challengeStatus != ChallengeStatus.InProgress;
 
         // The run button is pressed while it shows; the revive after a wicket is declined.
-        static bool Revive()
+        static bool RunOrDeclineRevive()
         {
             if (HUD.Instance.IsReviveActive()) Do("click cancelRevive");
             else if (Ball.curBallState == BallMovement.BallState.BAT_HIT && Do("show").Contains("[Run]")) Do("click Run");
@@ -93,6 +90,30 @@ namespace Game.Tests
             Do("key Escape");
             Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu", 5f));
             Assert.Equal(coins + 200, StoreManager.Instance.GetCoins());
+        }
+
+        [Fact]
+        public void ASeriesChallengeFailedAtItsOversPaysNothingAndIsPlayedAgain()
+        {
+            UnityEngine.Random.InitState(5);
+            StartToMenuTutorialsDone();
+            int coins = StoreManager.Instance.GetCoins();
+            Do("click spBtnCricket");
+            Do("click seriesIndVsNZBtn");
+            Host.Run(0.5f);
+            Challenge challenge = SingleTon<ChallengeManager>.Instance.currentChallenge;
+            while (!Decided)
+                PlayBall(null);
+            Assert.Equal(ChallengeStatus.Failed, challenge.challengeStatus);
+            Assert.Equal(6, Session.GetNumberOfBallsBowled());
+            Host.Run(1f);
+            Assert.DoesNotContain("REWARD", Do("click ClaimReward"));
+            Do("click Menu");
+            Assert.Equal(coins, StoreManager.Instance.GetCoins());
+            Do("click spBtnCricket");
+            Do("click seriesIndVsNZBtn");
+            Assert.Same(challenge, SingleTon<ChallengeManager>.Instance.currentChallenge);
+            Assert.Equal(ChallengeStatus.InProgress, challenge.challengeStatus);
         }
 
         static int Chances => GameObject.Find("Lives").GetComponentsInChildren<Image>().Length;

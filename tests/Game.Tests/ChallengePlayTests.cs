@@ -40,15 +40,15 @@ namespace Game.Tests
                 PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
         }
 
-        // A tap bowls; the swipe comes as the ball nears the bat, then a run is taken if the shot allows.
-        void PlayBall(string swipe)
+        // A tap bowls; the swipe comes as the ball nears the bat, then a run is taken if the shot allows, until the ball is dead.
+        void PlayBall(string swipe, float at = -1.5f)
         {
-            int balls = Session.GetNumberOfBallsBowled();
             Host.Run(0.5f);
+            RunOrDeclineRevive();
             Do("tap");
-            Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING && Ball.transform.position.x < -1.5f, 10f, 1f / 60f));
+            Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING && Ball.transform.position.x < at, 10f, 1f / 60f));
             if (swipe != null) Do("swipe " + swipe);
-            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() > balls || Decided || RunOrDeclineRevive(), 20f));
+            Assert.True(Host.RunUntil(() => RunOrDeclineRevive() || Ball.curBallState == BallMovement.BallState.NONE || Decided, 20f));
         }
 
         static bool Decided => SingleTon<ChallengeManager>.Instance.currentChallenge.challengeStatus != ChallengeStatus.InProgress;
@@ -145,6 +145,27 @@ namespace Game.Tests
             Do("click Menu");
             Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu", 5f));
             Assert.Equal(0, SuperSixesModeManager.Instance.CurrentChallengeindex);
+        }
+
+        [Fact]
+        public void ASuperSixesLevelWonByLoftedSixesOpensTheNextLevel()
+        {
+            UnityEngine.Random.InitState(4);
+            StartToMenuTutorialsDone();
+            Do("click spBtnCricket");
+            Do("click spbtnSuperSixes");
+            Do("click Level1");
+            Host.Run(0.5f);
+            Do("click StartBtn");
+            Do("click Loft");
+            while (!Decided)
+                PlayBall("upright", -2f);
+            Assert.Equal(ChallengeStatus.Completed, SuperSixesModeManager.Instance.currentChallenge.challengeStatus);
+            Host.Run(1f);
+            Assert.Contains("Challenge Completed", Do("click ClaimReward"));
+            Do("click Menu");
+            Do("click spBtnCricket");
+            Assert.Contains("[Level1 (off)] [Level2]", Do("click spbtnSuperSixes"));
         }
 
         [Fact]

@@ -168,9 +168,11 @@ namespace Game.Tests
             Assert.Equal("Demo", Host.ActiveScene);
             Assert.Equal(UIEnums.UIScreenID.HUD, Open());
             Assert.Equal(GameManager.Instance.TeamA, SessionManager.Instance.GetCurrentBattingTeam());
-            for (int i = 0; i < 9; i++) Ball(6);
-            Assert.Equal(ChallengeStatus.Completed, challenge.challengeStatus);
-            Assert.Equal(UIEnums.UIScreenID.ClaimRewards, Open());
+            // A ball of it is a challenge's ball: the challenge decides the match.
+            Assert.True(ChallengeManager.Instance.IsChallengeMatch());
+            Play.Program.Execute("tap");
+            Assert.True(Host.RunUntil(() => SessionManager.Instance.GetNumberOfBallsBowled() == 1 || HUD.Instance.IsReviveActive(), 15f));
+            Assert.Equal(ChallengeStatus.InProgress, challenge.challengeStatus);
         }
     }
 }

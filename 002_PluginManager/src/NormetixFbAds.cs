@@ -62,7 +62,7 @@ public class NormetixFbAds : MonoBehaviour, IAdBase
 				// Availability is cleared before notifying. AdManager then calls RequestVideoAd,
 				// which reuses this object to load the next ad.
 				IsVideoAvailable = false;
-				OnVideoAdDismissed(this);
+				if (OnVideoAdDismissed != null) OnVideoAdDismissed(this);
 			};
 
 		}
@@ -114,7 +114,7 @@ public class NormetixFbAds : MonoBehaviour, IAdBase
 			interstitialAd.InterstitialAdDidClose = delegate () {
 				Debug.Log("Interstitial ad Closed.");
 				IsInterstitialAvailable = false;
-				OnInterstitialAdDisplayed(this);
+				if (OnInterstitialAdDisplayed != null) OnInterstitialAdDisplayed(this);
 			};
 
 			

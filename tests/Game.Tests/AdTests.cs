@@ -143,5 +143,22 @@ namespace Game.Tests
             }
             Assert.Equal(new[] { "[IronSource] banner shown", "[IronSource] banner hidden", "[IronSource] interstitial shown", "[IronSource] rewarded video shown" }, shown);
         }
+
+        [Fact]
+        public void TheTestScreenClosesEachInMobiAndFacebookAdWithoutAnError()
+        {
+            StartToMenu();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Ads");
+            shown.Clear();
+            foreach (string network in new[] { "InMobi", "FacebookAds" })
+            {
+                foreach (string button in new[] { network, "RequestInterstitial", "ShowInterstitial", "RequestVideo", "ShowVideo", network })
+                {
+                    Play.Program.Execute("click " + button);
+                }
+            }
+            Assert.Equal(4, shown.Count);
+            Assert.Empty(errors);
+        }
     }
 }

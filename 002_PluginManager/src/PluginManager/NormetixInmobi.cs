@@ -283,8 +283,8 @@ namespace PluginManager
             // nothing here, and the reward path reports instead.
             if (sender.GetType() == typeof(InMobiAds.Api.InterstitialAd))
             {
-                // Invoked without a null check, so it throws if the game has not subscribed.
-                OnInterstitialAdDisplayed(this);
+                // Raised only when the game has subscribed.
+                if (OnInterstitialAdDisplayed != null) OnInterstitialAdDisplayed(this);
             }
         }
         public void HandleAdInteraction(object sender, AdInteractionEventArgs args)
@@ -313,9 +313,8 @@ namespace PluginManager
         {
             Debug.Log("InMobi reward video complete");
             SetAdAvailable(sender, false);
-            // The game learns of the reward through OnVideoAdDismissed; invoked without a null
-            // check.
-            OnVideoAdDismissed(this);
+            // The game learns of the reward through OnVideoAdDismissed, when it has subscribed.
+            if (OnVideoAdDismissed != null) OnVideoAdDismissed(this);
 
             Debug.Log("HandleRewardActionCompleted event received for " + args.Rewards);
             

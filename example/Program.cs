@@ -108,7 +108,7 @@ namespace Play
                 default:
                     return "commands: click NAME, type NAME TEXT, key NAME, tap, swipe DIRECTION, wait SECONDS, scene NAME, show, quit";
             }
-            Host.Run(0.3f, Frame);
+            for (float t = 0; t < 0.3f && !Host.QuitRequested; t += Frame) Host.Run(Frame, Frame);
             return Host.QuitRequested ? "(the game quit)" : Show();
         }
 

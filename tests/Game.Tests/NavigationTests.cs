@@ -71,6 +71,7 @@ namespace Game.Tests
             Assert.True(DefaultUI.Instance.isExitPopupActive());
             Click("Yes");
             Assert.True(Host.QuitRequested);
+            Assert.Empty(errors);
         }
     }
 }

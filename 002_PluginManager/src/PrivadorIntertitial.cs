@@ -15,12 +15,17 @@ public class PrivadorIntertitial
     }
 
     /// <summary>
-    /// Reports whether a video was watched to the end. No ad network is joined to the build yet
-    /// (the ad manager comes with the ads step), so none is shown.
+    /// Shows the rewarded video through the ad manager and reports whether it was watched to the
+    /// end; with no video ready it reports false at once.
     /// </summary>
     public void Show_InterstitialRewardVideoAd(System.Action<bool> onComplete)
     {
-        if (onComplete != null)
+        if (PluginManager.AdManager.Instance.IsVideoAdAvailable())
+        {
+            PluginManager.AdManager.Instance.OnVideoComplete = onComplete;
+            PluginManager.AdManager.Instance.ShowVideoAd();
+        }
+        else if (onComplete != null)
         {
             onComplete(false);
         }

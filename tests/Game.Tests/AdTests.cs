@@ -160,5 +160,16 @@ namespace Game.Tests
             Assert.Equal(4, shown.Count);
             Assert.Empty(errors);
         }
+
+        [Fact]
+        public void TheRewardedInterstitialShowsTheVideoAndReportsItWatched()
+        {
+            StartToMenu();
+            shown.Clear();
+            bool? watched = null;
+            PrivadorIntertitial.GetInstance().Show_InterstitialRewardVideoAd(w => watched = w);
+            Assert.Equal(new[] { "[IronSource] rewarded video shown" }, shown);
+            Assert.True(watched);
+        }
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// At start-up, asks the game-data server for its version and, when it differs from the one kept,
 /// downloads the game-data files into persistentDataPath/GameData. An unreachable server is asked
-/// again until it answers.
+/// again until it answers, unless game data downloaded before are at hand.
 /// </summary>
 public class BundleVersionChecker : MonoBehaviour
 {
@@ -56,6 +56,12 @@ public class BundleVersionChecker : MonoBehaviour
                     BundleVersionInfo.Instance.IsFilesVersionCheckDone = true;
                     yield break;
                 }
+            }
+            // Offline, the game data downloaded at an earlier start is played on.
+            if (PlayerPrefs.HasKey(VersionKey) && Directory.Exists(GameDataPath()))
+            {
+                BundleVersionInfo.Instance.IsFilesVersionCheckDone = true;
+                yield break;
             }
             Debug.Log("BundleVersionChecker : game data not reached, " + www.error);
             yield return new WaitForSeconds(retryTime);

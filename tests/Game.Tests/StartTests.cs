@@ -36,5 +36,18 @@ namespace Game.Tests
             server.GameDataOnline = true;
             Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu", 20f, 0.1f));
         }
+
+        [Fact]
+        public void WithTheGameDataDownloadedBeforeAStartWithTheServerDownOpensTheMenu()
+        {
+            StartToMenu();
+            Play.Program.Execute("key Escape");
+            Play.Program.Execute("click Yes");
+            Host.Reset();
+            ResetChecks();
+            server.GameDataOnline = false;
+            StartToMenu();
+            Assert.Equal(UIEnums.UIScreenID.MainMenu, Object.FindObjectsOfType<UIScreen>().Single().screenID);
+        }
     }
 }

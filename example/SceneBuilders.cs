@@ -47,12 +47,6 @@ namespace Play
             canvas.AddComponent<UIScreenManager>();
             new GameObject("UIHelper").AddComponent<Privador.UI.UIHelper>();
 
-            GameObject credits = Screen<CreditsUI>(canvas.transform, "Credits", UIEnums.UIScreenID.Credits);
-            Credits scroller = credits.AddComponent<Credits>();
-            scroller.m_CreditsTextFile = Resources.Load<TextAsset>("Credits");
-            scroller.m_CreditsDisplay = Label(credits.transform, "CreditsText", "").GetComponent<Text>();
-            credits.SetActive(false);
-
             GameObject terms = Screen<IplContestTermsUI>(canvas.transform, "IPLContestTermsAndInfo", UIEnums.UIScreenID.IPLContestTermsAndInfo);
             IplContestTermsUI termsUI = terms.GetComponent<IplContestTermsUI>();
             termsUI.termsPanel = Child("TermsPanel", terms.transform);
@@ -273,6 +267,9 @@ namespace Play
             }
             GameObject creditsPanel = Child("Credits_Panel", options.transform);
             ButtonNamed(creditsPanel.transform, "Credits_B");
+            Credits scroller = creditsPanel.AddComponent<Credits>();
+            scroller.m_CreditsTextFile = Resources.Load<TextAsset>("Credits");
+            scroller.m_CreditsDisplay = Label(creditsPanel.transform, "CreditsText", "").GetComponent<Text>();
             creditsPanel.SetActive(false);
             options.SetActive(false);
         }

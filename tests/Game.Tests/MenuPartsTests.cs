@@ -26,16 +26,18 @@ namespace Game.Tests
         void SceneBuilders() => Play.SceneBuilders.Register(server.Url);
 
         [Fact]
-        public void CreditsScreenScrollsTheCreditsFileAndTermsShowTheChosenPanel()
+        public void OptionsCreditsScrollTheCreditsFileAndTermsShowTheChosenPanel()
         {
             StartToMenu();
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Credits);
-            Host.Step();
+            Play.Program.Execute("click Options");
+            Play.Program.Execute("click Credits");
             Text credits = GameObject.Find("CreditsText").GetComponent<Text>();
             Assert.StartsWith("CREDITS", credits.text);
             float y = credits.rectTransform.anchoredPosition.y;
             Host.Run(1f);
             Assert.True(credits.rectTransform.anchoredPosition.y > y);
+            Play.Program.Execute("click Credits_B");
+            Assert.Null(GameObject.Find("CreditsText"));
 
             IplContestTermsUI.showTerms = false;
             UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.IPLContestTermsAndInfo);

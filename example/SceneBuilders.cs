@@ -202,11 +202,24 @@ namespace Play
                 popup.SetActive(false);
             }
 
+            BuildPlayGames(canvas, home.transform);
             BuildBikesMenu(menu.modesPanels[3].transform);
             foreach (GameObject panel in menu.modesPanels)
             {
                 panel.SetActive(false);
             }
+        }
+
+        // The home screen's Play Games panel (slid open by its Animator) with its three buttons, and
+        // the Play Games screen its first button opens (no code of its own).
+        static void BuildPlayGames(Transform canvas, Transform home)
+        {
+            GameObject panel = Child("Gpgs_Selection", home, typeof(Animator));
+            foreach (string name in new[] { "GPGSBtn", "AcheivementsBtn", "LeaderBaordBtn" })
+            {
+                ButtonNamed(panel.transform, name);
+            }
+            Screen<UIScreen>(canvas, "GPGSScreen", UIEnums.UIScreenID.GPGSScreen).SetActive(false);
         }
 
         // Exhibition set-up: the overs screen and the difficulty screen, each leading to the other.

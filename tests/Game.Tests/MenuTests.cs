@@ -143,5 +143,20 @@ namespace Game.Tests
             Input.ReleaseMouse(0, new Vector3(400, 300));
             Host.Run(0.2f);
         }
+
+        [Fact]
+        public void PlayGamesPanelOpensAchievementsLeaderboardsAndItsScreen()
+        {
+            StartToMenu();
+            Click("GPGS");
+            Assert.True(GameObject.Find("Gpgs_Selection").GetComponent<Animator>().GetBool("IsOpen"));
+            Click("AcheivementsBtn");
+            Assert.Equal("achievements", GooglePlayGames.PlayGamesPlatform.Instance.openUI);
+            Click("LeaderBaordBtn");
+            Assert.Equal("leaderboards", GooglePlayGames.PlayGamesPlatform.Instance.openUI);
+            Click("GPGSBtn");
+            Assert.Equal(UIEnums.UIScreenID.GPGSScreen, Open());
+            Assert.True(MeldeLia.PrivadorGPGS.GetInstance().isLoggedIn());
+        }
     }
 }

@@ -71,6 +71,7 @@ namespace Play
             signIn.SetActive(false);
             ButtonNamed(Child("InviteFriends", canvas.transform, typeof(InviteFriendsManager)).transform, "Invite");
             BuildExhibition(canvas.transform);
+            BuildCoinsRewardsAndBeach(canvas.transform);
             GameObject matchMaker = new GameObject("MatchMaker", typeof(HttpWebHelper));
             matchMaker.AddComponent<MatchMaker>().rootUrl = serverUrl + "/matchmaking";
             BuildTournaments(canvas.transform);
@@ -241,6 +242,22 @@ namespace Play
                 ButtonNamed(difficulty.transform, name);
             }
             difficulty.SetActive(false);
+        }
+
+        // The coin-pack store (a button a pack, holding the pack it sells), the rewards screen (no code
+        // of its own), and the beach exhibition: the exhibition screen as built, under its own id.
+        static void BuildCoinsRewardsAndBeach(Transform canvas)
+        {
+            GameObject coins = Screen<StoreCoinsScreen>(canvas, "StoreCoinsScreen", UIEnums.UIScreenID.StoreCoinsScreen);
+            foreach (string pack in new[] { "AlphaPack", "UmpteenPack", "JumboPack", "MammothPack", "ColossalPack" })
+            {
+                ButtonNamed(coins.transform, pack).gameObject.AddComponent<StoreCoinItem>().itemID = Enum.Parse<Privador.StoreManager.StoreItems>(pack);
+            }
+            coins.SetActive(false);
+            Screen<UIScreen>(canvas, "RewardsScreen", UIEnums.UIScreenID.RewardsScreen).SetActive(false);
+            GameObject beach = UnityEngine.Object.Instantiate(canvas.Find("Overs").gameObject, canvas);
+            beach.name = "BeachExhibition";
+            beach.GetComponent<Overs>().screenID = UIEnums.UIScreenID.BeachExhibition;
         }
 
         static void BuildBikesMenu(Transform panel)

@@ -90,7 +90,8 @@ namespace Game.Tests
             Assert.Equal(coins + GameManager.Instance.ProjectSettings.WatchVideoRewardCoins, StoreManager.Instance.GetCoins());
 
             Click("Coins");
-            Assert.Contains(errors, e => e.Contains("StoreCoinsScreen"));
+            Assert.Equal(UIEnums.UIScreenID.StoreCoinsScreen, Open());
+            Play.Program.Execute("key Escape");
             Click("spBtnCricket");
             Click("spBtnBowlStore");
             Assert.Equal(UIEnums.UIScreenID.Store, Open());
@@ -132,7 +133,7 @@ namespace Game.Tests
             Click("BikeBuy");
             Assert.Contains("Not enough coins", Play.Program.Show());
             Click("Yes");
-            Assert.Contains(errors, e => e.Contains("StoreCoinsScreen"));
+            Assert.Equal(UIEnums.UIScreenID.StoreCoinsScreen, Open());
         }
 
         // A drag to the left across the carousel.
@@ -157,6 +158,25 @@ namespace Game.Tests
             Click("GPGSBtn");
             Assert.Equal(UIEnums.UIScreenID.GPGSScreen, Open());
             Assert.True(MeldeLia.PrivadorGPGS.GetInstance().isLoggedIn());
+        }
+
+        [Fact]
+        public void RewardsAndBeachCricketOpenTheirScreensAndTheBeachMatchStarts()
+        {
+            StartToMenu();
+            Click("Rewards");
+            Assert.Equal(UIEnums.UIScreenID.RewardsScreen, Open());
+            Play.Program.Execute("key Escape");
+            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open());
+
+            Click("spBtnCricket");
+            Click("spBtnBeachCricket");
+            Assert.Equal(UIEnums.UIScreenID.BeachExhibition, Open());
+            Assert.True(GameManager.Instance.IsBeachMode);
+            Click("One_Over");
+            Assert.Equal(GameMode.Exibition, GameManager.Instance.GameMode);
+            Assert.Equal(3, GameManager.Instance.numberOfOvers);
+            Assert.StartsWith("Indoors", Host.ActiveScene);
         }
     }
 }

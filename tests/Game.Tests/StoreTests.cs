@@ -146,5 +146,30 @@ namespace Game.Tests
             Assert.False(paid);
             Assert.Equal(PayType.Real, type);
         }
+
+        [Fact]
+        public void TheMenuCoinsScreenAsksTheStoreForAPackRefusedUnpaidAndGrantedWhenTheTestPays()
+        {
+            StartToMenu();
+            Click("Coins");
+            Assert.Equal(UIEnums.UIScreenID.StoreCoinsScreen, Object.FindObjectOfType<UIScreen>().screenID);
+            Click("JumboPack");
+            Assert.Equal(500, Wallet.GetCoins());
+
+            UnityPurchasing.AnswerPaid = true;
+            try
+            {
+                Host.Reset();
+                ResetChecks();
+                StartToMenu();
+                Click("Coins");
+                Click("JumboPack");
+                Assert.Equal(50500, Wallet.GetCoins());
+            }
+            finally
+            {
+                UnityPurchasing.AnswerPaid = false;
+            }
+        }
     }
 }

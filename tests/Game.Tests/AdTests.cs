@@ -171,5 +171,38 @@ namespace Game.Tests
             Assert.Equal(new[] { "[IronSource] rewarded video shown" }, shown);
             Assert.True(watched);
         }
+
+        [Fact]
+        public void RemoveAdsStopsTheAdsWhenGrantedAndAtTheNextStart()
+        {
+            UnityEngine.Purchasing.UnityPurchasing.AnswerPaid = true;
+            try
+            {
+                StartToMenu();
+                Assert.Contains(shown, s => s.Contains("banner shown"));
+                foreach (string command in new[] { "click Store", "click COINS", "click RemoveAds" })
+                    Play.Program.Execute(command);
+                Assert.Contains("banner hidden", shown.Last());
+            }
+            finally
+            {
+                UnityEngine.Purchasing.UnityPurchasing.AnswerPaid = false;
+            }
+            shown.Clear();
+            Play.Program.Execute("key Escape");
+            for (int i = 0; i < 4; i++)
+            {
+                Play.Program.Execute("click Options");
+                Play.Program.Execute("key Escape");
+            }
+            Assert.Empty(shown);
+
+            Host.Reset();
+            ResetChecks();
+            StartToMenu();
+            Assert.DoesNotContain(shown, s => s.Contains("interstitial"));
+            Assert.Contains("banner hidden", shown.Last());
+            Assert.False(Privador.GameManager.Instance.DisplayAds);
+        }
     }
 }

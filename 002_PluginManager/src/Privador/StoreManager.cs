@@ -207,6 +207,14 @@ namespace Privador
         private void Awake()
         {
             DoNotDestroyOnLoad = true;
+            // Remove-ads owned: no ad is shown from the start (a banner the scene's first screen
+            // asked for is taken down).
+            if (IsAlreadyPurchased(StoreItems.RemoveAds))
+            {
+                PluginManager.AdManager.Instance.StopShowingAds = true;
+                SingleTon<GameManager>.Instance.DisplayAds = false;
+                PluginManager.AdManager.Instance.HideBanner();
+            }
             for (int i = 10; i <= 22; i++)
             {
                 newItemsID.Add(i);
@@ -801,6 +809,9 @@ namespace Privador
             if (item == StoreItems.RemoveAds)
             {
                 SaveManager.SetInt(removeAdsPrefsKey, 1);
+                PluginManager.AdManager.Instance.StopShowingAds = true;
+                SingleTon<GameManager>.Instance.DisplayAds = false;
+                PluginManager.AdManager.Instance.HideBanner();
             }
             else if (item == StoreItems.NovicePack || item == StoreItems.MasterPack || item == StoreItems.LegendPack)
             {

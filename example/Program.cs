@@ -61,6 +61,7 @@ namespace Play
                     Input.ReleaseMouse(0, Input.mousePosition);
                     if (target is Button button) button.OnPointerClick(null);
                     else if (target is Toggle toggle) toggle.OnPointerClick(null);
+                    else if (GUI.Drawn.Contains("[" + line.Substring(Math.Min(6, line.Length)) + "]")) GUI.PressButton(line.Substring(6));
                     else return "no button or toggle '" + line.Substring(Math.Min(6, line.Length)) + "' on the screen";
                     break;
                 case "type":
@@ -148,6 +149,7 @@ namespace Play
                     Describe(lines, root, root.name + " (" + string.Join(", ", root.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name)) + ")");
                 }
             }
+            if (GUI.Drawn.Count > 0) lines.Add("  immediate-mode screen:" + Environment.NewLine + "    " + string.Join(" ", GUI.Drawn));
             return string.Join(Environment.NewLine, lines);
         }
 

@@ -17,6 +17,8 @@ namespace Play
             Host.RegisterScene("Logos", () => BuildSplash(serverUrl));
             Host.RegisterScene("Menu", () => BuildMenu(serverUrl));
             Host.RegisterScene("Ads", BuildAds);
+            // The 9Apps payment test screens (immediate-mode) and the SDK's callback listener.
+            Host.RegisterScene("NineApps", () => new GameObject("SDKUnityCallbackListener", typeof(SDKUnityCallbackListener), typeof(TestingWrapper), typeof(Demo)));
             MatchScene.Register();
             Host.RegisterScene("Trivia_scene", () => BuildTrivia(serverUrl));
             Host.RegisterScene("KeeperMode", BuildKeeperMode);

@@ -325,17 +325,21 @@ namespace UnityEngine
             pressed = null;
             return true;
         }
-        internal static void EndFrame() => pressed = null;
+        // The texts of the last OnGUI pass, a button's in brackets, for the example's show.
+        static List<string> drawing = new List<string>();
+        public static IReadOnlyList<string> Drawn { get; private set; } = new List<string>();
+        internal static void Draw(string text) { if (!string.IsNullOrEmpty(text)) drawing.Add(text); }
+        internal static void EndFrame() { pressed = null; Drawn = drawing; drawing = new List<string>(); }
     }
 
     public sealed class GUILayoutOption { }
-    /// <summary>Immediate-mode layout: nothing is drawn; a button answers a press set by GUI.PressButton.</summary>
+    /// <summary>Immediate-mode layout: nothing is drawn but the texts are kept (GUI.Drawn); a button answers a press set by GUI.PressButton.</summary>
     public static class GUILayout
     {
         public static GUILayoutOption Width(float w) => new GUILayoutOption();
         public static GUILayoutOption Height(float h) => new GUILayoutOption();
-        public static bool Button(string text, params GUILayoutOption[] options) => GUI.TakePress(text);
-        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static bool Button(string text, params GUILayoutOption[] options) { GUI.Draw("[" + text + "]"); return GUI.TakePress(text); }
+        public static void Label(string text, params GUILayoutOption[] options) => GUI.Draw(text);
         public static void Space(float pixels) { }
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void EndVertical() { }

@@ -132,19 +132,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NineAppsInitsThenAPaymentComesBackUnpaid()
+        public void TheNineAppsScreenListsTheGamesProductsAfterInitAndAPaymentComesBackUnpaid()
         {
-            GameObject sdk = new GameObject("SDKUnityCallbackListener", typeof(SDKUnityCallbackListener), typeof(TestingWrapper));
-            Host.Step();
-            GUI.PressButton("Init");
-            Host.Step();
-            Assert.True(Helper_9Apps.Instance.IsSDKInitilized);
-
-            bool? paid = null;
-            PayType type = PayType.None;
-            Helper_9Apps.Instance.PaymentRequest(ProductName.AlphaPack, (ok, payType, name, data) => { paid = ok; type = payType; });
-            Assert.False(paid);
-            Assert.Equal(PayType.Real, type);
+            var logs = new System.Collections.Generic.List<string>();
+            Application.LogCallback onLog = (text, stack, type) => logs.Add(text);
+            Application.logMessageReceived += onLog;
+            try
+            {
+                Assert.DoesNotContain("[Alpha Pack]", Play.Program.Execute("scene NineApps"));
+                Assert.Contains("[Alpha Pack] [Umpteen Pack]", Play.Program.Execute("click Init"));
+                Assert.True(Helper_9Apps.Instance.IsSDKInitilized);
+                Play.Program.Execute("click Alpha Pack");
+                Assert.Contains(logs, l => l.Contains("\\\"pro_name\\\":\\\"Alpha Pack\\\""));
+                Assert.Contains("Payment Failed, hip-hip", logs);
+                Assert.Equal(string.Empty, TestingWrapper.purchased);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
         }
 
         [Fact]

@@ -17,6 +17,8 @@ namespace Play
             Host.RegisterScene("Logos", () => BuildSplash(serverUrl));
             Host.RegisterScene("Menu", () => BuildMenu(serverUrl));
             Host.RegisterScene("Ads", BuildAds);
+            // The 9Apps payment test screens (immediate-mode) and the SDK's callback listener.
+            Host.RegisterScene("NineApps", () => new GameObject("SDKUnityCallbackListener", typeof(SDKUnityCallbackListener), typeof(TestingWrapper), typeof(Demo)));
             MatchScene.Register();
             Host.RegisterScene("Trivia_scene", () => BuildTrivia(serverUrl));
             Host.RegisterScene("KeeperMode", BuildKeeperMode);
@@ -47,12 +49,6 @@ namespace Play
             canvas.AddComponent<UIScreenManager>();
             new GameObject("UIHelper").AddComponent<Privador.UI.UIHelper>();
 
-            GameObject credits = Screen<CreditsUI>(canvas.transform, "Credits", UIEnums.UIScreenID.Credits);
-            Credits scroller = credits.AddComponent<Credits>();
-            scroller.m_CreditsTextFile = Resources.Load<TextAsset>("Credits");
-            scroller.m_CreditsDisplay = Label(credits.transform, "CreditsText", "").GetComponent<Text>();
-            credits.SetActive(false);
-
             GameObject terms = Screen<IplContestTermsUI>(canvas.transform, "IPLContestTermsAndInfo", UIEnums.UIScreenID.IPLContestTermsAndInfo);
             IplContestTermsUI termsUI = terms.GetComponent<IplContestTermsUI>();
             termsUI.termsPanel = Child("TermsPanel", terms.transform);
@@ -77,6 +73,7 @@ namespace Play
             signIn.SetActive(false);
             ButtonNamed(Child("InviteFriends", canvas.transform, typeof(InviteFriendsManager)).transform, "Invite");
             BuildExhibition(canvas.transform);
+            BuildCoinsRewardsAndBeach(canvas.transform);
             GameObject matchMaker = new GameObject("MatchMaker", typeof(HttpWebHelper));
             matchMaker.AddComponent<MatchMaker>().rootUrl = serverUrl + "/matchmaking";
             BuildTournaments(canvas.transform);
@@ -211,11 +208,24 @@ namespace Play
                 popup.SetActive(false);
             }
 
+            BuildPlayGames(canvas, home.transform);
             BuildBikesMenu(menu.modesPanels[3].transform);
             foreach (GameObject panel in menu.modesPanels)
             {
                 panel.SetActive(false);
             }
+        }
+
+        // The home screen's Play Games panel (slid open by its Animator) with its three buttons, and
+        // the Play Games screen its first button opens (no code of its own).
+        static void BuildPlayGames(Transform canvas, Transform home)
+        {
+            GameObject panel = Child("Gpgs_Selection", home, typeof(Animator));
+            foreach (string name in new[] { "GPGSBtn", "AcheivementsBtn", "LeaderBaordBtn" })
+            {
+                ButtonNamed(panel.transform, name);
+            }
+            Screen<UIScreen>(canvas, "GPGSScreen", UIEnums.UIScreenID.GPGSScreen).SetActive(false);
         }
 
         // Exhibition set-up: the overs screen and the difficulty screen, each leading to the other.
@@ -237,6 +247,22 @@ namespace Play
                 ButtonNamed(difficulty.transform, name);
             }
             difficulty.SetActive(false);
+        }
+
+        // The coin-pack store (a button a pack, holding the pack it sells), the rewards screen (no code
+        // of its own), and the beach exhibition: the exhibition screen as built, under its own id.
+        static void BuildCoinsRewardsAndBeach(Transform canvas)
+        {
+            GameObject coins = Screen<StoreCoinsScreen>(canvas, "StoreCoinsScreen", UIEnums.UIScreenID.StoreCoinsScreen);
+            foreach (string pack in new[] { "AlphaPack", "UmpteenPack", "JumboPack", "MammothPack", "ColossalPack" })
+            {
+                ButtonNamed(coins.transform, pack).gameObject.AddComponent<StoreCoinItem>().itemID = Enum.Parse<Privador.StoreManager.StoreItems>(pack);
+            }
+            coins.SetActive(false);
+            Screen<UIScreen>(canvas, "RewardsScreen", UIEnums.UIScreenID.RewardsScreen).SetActive(false);
+            GameObject beach = UnityEngine.Object.Instantiate(canvas.Find("Overs").gameObject, canvas);
+            beach.name = "BeachExhibition";
+            beach.GetComponent<Overs>().screenID = UIEnums.UIScreenID.BeachExhibition;
         }
 
         static void BuildBikesMenu(Transform panel)
@@ -276,6 +302,9 @@ namespace Play
             }
             GameObject creditsPanel = Child("Credits_Panel", options.transform);
             ButtonNamed(creditsPanel.transform, "Credits_B");
+            Credits scroller = creditsPanel.AddComponent<Credits>();
+            scroller.m_CreditsTextFile = Resources.Load<TextAsset>("Credits");
+            scroller.m_CreditsDisplay = Label(creditsPanel.transform, "CreditsText", "").GetComponent<Text>();
             creditsPanel.SetActive(false);
             options.SetActive(false);
         }

@@ -143,5 +143,66 @@ namespace Game.Tests
             }
             Assert.Equal(new[] { "[IronSource] banner shown", "[IronSource] banner hidden", "[IronSource] interstitial shown", "[IronSource] rewarded video shown" }, shown);
         }
+
+        [Fact]
+        public void TheTestScreenClosesEachInMobiAndFacebookAdWithoutAnError()
+        {
+            StartToMenu();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Ads");
+            shown.Clear();
+            foreach (string network in new[] { "InMobi", "FacebookAds" })
+            {
+                foreach (string button in new[] { network, "RequestInterstitial", "ShowInterstitial", "RequestVideo", "ShowVideo", network })
+                {
+                    Play.Program.Execute("click " + button);
+                }
+            }
+            Assert.Equal(4, shown.Count);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void TheRewardedInterstitialShowsTheVideoAndReportsItWatched()
+        {
+            StartToMenu();
+            shown.Clear();
+            bool? watched = null;
+            PrivadorIntertitial.GetInstance().Show_InterstitialRewardVideoAd(w => watched = w);
+            Assert.Equal(new[] { "[IronSource] rewarded video shown" }, shown);
+            Assert.True(watched);
+        }
+
+        [Fact]
+        public void RemoveAdsStopsTheAdsWhenGrantedAndAtTheNextStart()
+        {
+            UnityEngine.Purchasing.UnityPurchasing.AnswerPaid = true;
+            try
+            {
+                StartToMenu();
+                Assert.Contains(shown, s => s.Contains("banner shown"));
+                foreach (string command in new[] { "click Store", "click COINS", "click RemoveAds" })
+                    Play.Program.Execute(command);
+                Assert.Contains("banner hidden", shown.Last());
+            }
+            finally
+            {
+                UnityEngine.Purchasing.UnityPurchasing.AnswerPaid = false;
+            }
+            shown.Clear();
+            Play.Program.Execute("key Escape");
+            for (int i = 0; i < 4; i++)
+            {
+                Play.Program.Execute("click Options");
+                Play.Program.Execute("key Escape");
+            }
+            Assert.Empty(shown);
+
+            Host.Reset();
+            ResetChecks();
+            StartToMenu();
+            Assert.DoesNotContain(shown, s => s.Contains("interstitial"));
+            Assert.Contains("banner hidden", shown.Last());
+            Assert.False(Privador.GameManager.Instance.DisplayAds);
+        }
     }
 }

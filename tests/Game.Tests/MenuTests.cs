@@ -82,30 +82,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StoreCoinsVideoRewardAndTheExitPromptOnEscape()
+        public void TheVideoButtonPaysItsCoinsOnTheDisplay()
         {
             StartToMenu();
-            int coins = StoreManager.Instance.GetCoins();
+            int coins = StoreManager.Instance.GetCoins() + GameManager.Instance.ProjectSettings.WatchVideoRewardCoins;
             Click("WatchVideoBtn");
-            Assert.Equal(coins + GameManager.Instance.ProjectSettings.WatchVideoRewardCoins, StoreManager.Instance.GetCoins());
+            Assert.Contains("CoinsDisplay (Coins):" + Environment.NewLine + "    " + coins, Play.Program.Show());
+        }
 
-            Click("Coins");
-            Assert.Contains(errors, e => e.Contains("StoreCoinsScreen"));
+        [Fact]
+        public void TheBowlStoreOpensOnItsTabAndEscapeReturnsToTheMenu()
+        {
+            StartToMenu();
             Click("spBtnCricket");
             Click("spBtnBowlStore");
             Assert.Equal(UIEnums.UIScreenID.Store, Open());
             Assert.Equal(StoreITemType.BALL, UnityEngine.Object.FindObjectOfType<Store>().curStoreType);
             Play.Program.Execute("key Escape");
             Assert.Equal(UIEnums.UIScreenID.MainMenu, Open());
-
-            Play.Program.Execute("key Escape");
-            Play.Program.Execute("key Escape");
-            Assert.Contains("Do you want to exit?", Play.Program.Show());
-            Click("No");
-            Assert.DoesNotContain("Do you want to exit?", Play.Program.Show());
-            Play.Program.Execute("key Escape");
-            Click("Yes");
-            Assert.True(Host.QuitRequested);
         }
 
         [Fact]
@@ -132,7 +126,7 @@ namespace Game.Tests
             Click("BikeBuy");
             Assert.Contains("Not enough coins", Play.Program.Show());
             Click("Yes");
-            Assert.Contains(errors, e => e.Contains("StoreCoinsScreen"));
+            Assert.Equal(UIEnums.UIScreenID.StoreCoinsScreen, Open());
         }
 
         // A drag to the left across the carousel.
@@ -142,6 +136,40 @@ namespace Game.Tests
             Host.Step();
             Input.ReleaseMouse(0, new Vector3(400, 300));
             Host.Run(0.2f);
+        }
+
+        [Fact]
+        public void PlayGamesPanelOpensAchievementsLeaderboardsAndItsScreen()
+        {
+            StartToMenu();
+            Click("GPGS");
+            Assert.True(GameObject.Find("Gpgs_Selection").GetComponent<Animator>().GetBool("IsOpen"));
+            Click("AcheivementsBtn");
+            Assert.Equal("achievements", GooglePlayGames.PlayGamesPlatform.Instance.openUI);
+            Click("LeaderBaordBtn");
+            Assert.Equal("leaderboards", GooglePlayGames.PlayGamesPlatform.Instance.openUI);
+            Click("GPGSBtn");
+            Assert.Equal(UIEnums.UIScreenID.GPGSScreen, Open());
+            Assert.True(MeldeLia.PrivadorGPGS.GetInstance().isLoggedIn());
+        }
+
+        [Fact]
+        public void RewardsAndBeachCricketOpenTheirScreensAndTheBeachMatchStarts()
+        {
+            StartToMenu();
+            Click("Rewards");
+            Assert.Equal(UIEnums.UIScreenID.RewardsScreen, Open());
+            Play.Program.Execute("key Escape");
+            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open());
+
+            Click("spBtnCricket");
+            Click("spBtnBeachCricket");
+            Assert.Equal(UIEnums.UIScreenID.BeachExhibition, Open());
+            Assert.True(GameManager.Instance.IsBeachMode);
+            Click("One_Over");
+            Assert.Equal(GameMode.Exibition, GameManager.Instance.GameMode);
+            Assert.Equal(3, GameManager.Instance.numberOfOvers);
+            Assert.StartsWith("Indoors", Host.ActiveScene);
         }
     }
 }

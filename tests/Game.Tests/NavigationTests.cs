@@ -24,5 +24,19 @@ namespace Game.Tests
             Assert.True(GameObject.Find("InfoPanel").activeSelf);
             Assert.Null(GameObject.Find("TermsPanel"));
         }
+
+        [Fact]
+        public void EscapeOnTheMenuAsksToExitAndYesQuitsWithoutAnotherFrame()
+        {
+            StartToMenu();
+            Play.Program.Execute("key Escape");
+            Assert.Contains("Do you want to exit?", Play.Program.Show());
+            Click("No");
+            Assert.DoesNotContain("Do you want to exit?", Play.Program.Show());
+            Play.Program.Execute("key Escape");
+            Click("Yes");
+            Assert.True(Host.QuitRequested);
+            Assert.Empty(errors);
+        }
     }
 }

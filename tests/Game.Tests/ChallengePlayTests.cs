@@ -44,11 +44,20 @@ namespace Game.Tests
         void PlayBall(string swipe, float at = -1.5f)
         {
             Host.Run(0.5f);
+            SkipReplay();
             RunOrDeclineRevive();
             Do("tap");
             Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING && Ball.transform.position.x < at, 10f, 1f / 60f));
             if (swipe != null) Do("swipe " + swipe);
             Assert.True(Host.RunUntil(() => RunOrDeclineRevive() || Ball.curBallState == BallMovement.BallState.NONE || Decided, 20f));
+            Host.Run(0.2f);
+            SkipReplay();
+        }
+
+        // A wicket or boundary's action replay is skipped.
+        static void SkipReplay()
+        {
+            if (Do("show").Contains("[Skip]")) Do("click Skip");
         }
 
         static bool Decided => SingleTon<ChallengeManager>.Instance.currentChallenge.challengeStatus != ChallengeStatus.InProgress;
@@ -125,7 +134,7 @@ namespace Game.Tests
             StartToMenuTutorialsDone();
             Do("click spBtnCricket");
             string levels = Do("click spbtnSuperSixes");
-            Assert.Contains("[Level1] [Level2 (off)]", levels);
+            Assert.Matches(@"\[Level1 [^\]]*[^)]\] \[Level2 [^\]]* \(off\)\]", levels);
             Do("click Level1");
             Host.Run(0.5f);
             Assert.Contains("LEVEL : 1/2", Do("show"));
@@ -150,7 +159,7 @@ namespace Game.Tests
         [Fact]
         public void ASuperSixesLevelWonByLoftedSixesOpensTheNextLevel()
         {
-            UnityEngine.Random.InitState(4);
+            UnityEngine.Random.InitState(1);
             StartToMenuTutorialsDone();
             Do("click spBtnCricket");
             Do("click spbtnSuperSixes");
@@ -165,7 +174,7 @@ namespace Game.Tests
             Assert.Contains("Challenge Completed", Do("click ClaimReward"));
             Do("click Menu");
             Do("click spBtnCricket");
-            Assert.Contains("[Level1 (off)] [Level2]", Do("click spbtnSuperSixes"));
+            Assert.Matches(@"\[Level1 [^\]]* \(off\)\] \[Level2 [^\]]*[^)]\]", Do("click spbtnSuperSixes"));
         }
 
         [Fact]

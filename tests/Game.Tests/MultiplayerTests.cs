@@ -89,7 +89,7 @@ namespace Game.Tests
             typeof(MatchMaker).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, mine);
             PrivadorFb.GetInstance().LogOut();
             OpenLobby("11,Ann");
-            Await(() => Play.Program.Show().Contains("[Ben]"), "Ben in the list");
+            Await(() => Play.Program.Show().Contains("[Ben"), "Ben in the list");
             Play.Program.Execute("click Ben");
             Await(() => Play.Program.Show().Contains("Waiting for an answer"), "the request");
             ben.PingServer();

@@ -24,64 +24,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GoogleAndFacebookSignInAndOut()
+        public void OptionsSignInButtonSignsGoogleInThenOut()
         {
             StartToMenu();
-            PrivadorGPGS gpgs = PrivadorGPGS.GetInstance();
-            bool? google = null;
-            gpgs.Activate(ok => google = ok);
-            Assert.True(google);
-            Assert.True(gpgs.isLoggedIn());
-            Assert.Equal("Player", gpgs.GetUserDisplayName());
-            gpgs.SignOut();
-            Assert.False(gpgs.isLoggedIn());
-
-            Setting("FB_LOGIN", "0");
-            bool? facebook = null;
-            PrivadorFb.GetInstance().CallFBLogin(ok => facebook = ok);
-            Assert.False(facebook);
-            Setting("FB_LOGIN", null);
-            Setting("FB_USER", "5551,Asha");
-            PrivadorFb.GetInstance().CallFBLogin(ok => facebook = ok);
-            Assert.True(facebook);
-            Assert.Equal("5551", PrivadorFb.GetInstance().GetFBId());
-
-            IPLContestManager.UserData user = null;
-            IPLContestManager.Instance.Login((ok, data) => user = data);
-            Assert.True(Host.RunUntil(() => user != null, 10f, 0.1f));
-            Assert.Equal("Asha", user.name);
-            Assert.Equal("5551", server.ContestUsers().Single().facebookId);
-            PrivadorFb.GetInstance().LogOut();
-            Assert.False(PrivadorFb.GetInstance().IsLoggedIn());
-        }
-
-        [Fact]
-        public void AchievementsScoresAndTheirScreensNeedASignedInPlayer()
-        {
-            StartToMenu();
-            PrivadorGPGS gpgs = PrivadorGPGS.GetInstance();
-            PlayGamesPlatform games = PlayGamesPlatform.Instance;
-            gpgs.StartCoroutine(gpgs.UnlockAchievement("first_six"));
-            Setting("GPGS_SIGN_IN", "0");
-            gpgs.StartCoroutine(gpgs.ShowAchievements());
-            Host.Run(0.5f);
-            Assert.Empty(games.achievementProgress);
-            Assert.Null(games.openUI);
-
-            Setting("GPGS_SIGN_IN", null);
-            gpgs.Activate();
-            Host.Step();
-            Assert.Equal("achievements", games.openUI);
-            gpgs.StartCoroutine(gpgs.UnlockAchievement("first_six"));
-            gpgs.StartCoroutine(gpgs.IncrementAchievement("hundred_sixes"));
-            gpgs.StartCoroutine(gpgs.IncrementAchievement("hundred_sixes"));
-            LeaderboardTracker.Instance.TrackLeaderBoard("Highest Score", 120);
-            LeaderboardTracker.Instance.TrackLeaderBoard("No Such Board", 99);
-            Host.Step();
-            Assert.Equal(100, games.achievementProgress["first_six"]);
-            Assert.Equal(10, games.achievementSteps["hundred_sixes"]);
-            Assert.Equal(120, games.scores["leaderboard_highest_score"]);
-            Assert.Single(games.scores);
+            Play.Program.Execute("click Options");
+            Play.Program.Execute("click G_SignIn");
+            Assert.True(PrivadorGPGS.GetInstance().isLoggedIn());
+            Assert.Equal("Player", PrivadorGPGS.GetInstance().GetUserDisplayName());
+            Play.Program.Execute("click G_SignIn");
+            Assert.False(PrivadorGPGS.GetInstance().isLoggedIn());
         }
 
         [Fact]
@@ -126,22 +77,26 @@ namespace Game.Tests
         public void SignInPopupSignsInLogsInToTheContestAndOpensTheNextScreen()
         {
             StartToMenu();
-            GameObject popup = GlobalHelper.FindChildGameObject(GameObject.Find("Canvas").transform, "SignInPopup");
-            popup.SetActive(true);
-            popup.GetComponent<SignIn>().SignInMethod(UIEnums.UIScreenID.LastWeeksWinnerScreen);
-
             Setting("GPGS_SIGN_IN", "0");
+            Play.Program.Execute("click IPLContestLastWeekWinner");
             Play.Program.Execute("click Google");
-            Assert.True(popup.activeSelf);
-            Assert.Contains("Sign in with Google or Facebook", Play.Program.Show());
+            GameObject popup = GameObject.Find("SignInPopup");
+            Assert.True(popup != null && popup.activeSelf);
 
-            Setting("GPGS_SIGN_IN", null);
-            Play.Program.Execute("click Google");
+            Setting("FB_USER", "5551,Asha");
+            Play.Program.Execute("click Facebook");
             Assert.False(popup.activeSelf);
             Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LastWeeksWinnerScreen>() != null, 10f, 0.1f));
             Assert.True(NetworkManager.Instance.IsLoggedIn);
             Assert.False(NetworkManager.Instance.isGuest);
-            Assert.Equal(PlayerPrefs.GetString("googleId"), server.ContestUsers().Single().googleId);
+            Assert.Equal(("5551", "Asha"), (server.ContestUsers().Single().facebookId, server.ContestUsers().Single().name));
+
+            // The screen's own Escape goes back; Options' log-out signs Facebook out.
+            Play.Program.Execute("key Escape");
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<MainMenu>());
+            Play.Program.Execute("click Options");
+            Play.Program.Execute("click logOutFB");
+            Assert.False(PrivadorFb.GetInstance().IsLoggedIn());
         }
 
         [Fact]

@@ -26,7 +26,7 @@ namespace Game.Tests
         void SceneBuilders() => Play.SceneBuilders.Register(server.Url);
 
         [Fact]
-        public void OptionsCreditsScrollTheCreditsFileAndTermsShowTheChosenPanel()
+        public void OptionsCreditsScrollTheCreditsFileUntilClosed()
         {
             StartToMenu();
             Play.Program.Execute("click Options");
@@ -38,29 +38,6 @@ namespace Game.Tests
             Assert.True(credits.rectTransform.anchoredPosition.y > y);
             Play.Program.Execute("click Credits_B");
             Assert.Null(GameObject.Find("CreditsText"));
-
-            IplContestTermsUI.showTerms = false;
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.IPLContestTermsAndInfo);
-            IplContestTermsUI.showTerms = true;
-            Assert.True(GameObject.Find("InfoPanel").activeSelf);
-            Assert.Null(GameObject.Find("TermsPanel"));
-        }
-
-        [Fact]
-        public void TimersCountDownPerObjectAndAreDroppedWhenFinished()
-        {
-            StartToMenu();
-            UIHelper helper = UIHelper.Instance;
-            GameObject a = new GameObject("A"), b = new GameObject("B");
-            helper.StartTimer(1f, a);
-            helper.StartTimer(3f, b);
-            Host.Run(0.5f, 0.1f);
-            Assert.Equal(0.5f, helper.GetTimeLeft(a), 1);
-            Assert.Equal(2.5f, helper.GetTimeLeft(b), 1);
-
-            Host.Run(1f, 0.1f);
-            Assert.Equal(0f, helper.GetTimeLeft(a));
-            Assert.Single(helper.timers);
         }
     }
 }

@@ -108,6 +108,10 @@ namespace Play
             shots.loft = Child("Loft", swipe.transform, typeof(Toggle)).GetComponent<Toggle>();
             controller.SwipeControlSetup = shots;
             controller.HudControllerTutorial = Child("HudTutorial", batting.transform, typeof(HudControllerTutorial)).GetComponent<HudControllerTutorial>();
+            controller.powerShotDescription = Child("PowerShotDescription", batting.transform);
+            controller.powerShotDescription.SetActive(false);
+            controller.stumpingPreview = Child("StumpingPreview", batting.transform);
+            controller.stumpingPreview.SetActive(false);
             Child("BattingControlsUI", hud.transform, typeof(BattingControlsUI));
             Child("Joystick", hud.transform, typeof(JoystickControl));
             Child("HelpText", hud.transform, typeof(HelpText));

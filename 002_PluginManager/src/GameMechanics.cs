@@ -278,7 +278,8 @@ public class GameMechanics : MonoBehaviour
         Vector3 stumps = SceneData.Instance.BattingStumpsPos;
         Vector3 ball = bowlingBallObj.transform.position;
         bool swinging = batsman.CurrentPlayerAction == MyPlayer.PlayerAction.PA_Batting && _timing != ShotTiming.MISS;
-        if (!_shotPlayed && !swinging && ball.x <= stumps.x && WicketType == WicketType.none)
+        // Off a no-ball or a free hit the ball that hits the stumps is not out.
+        if (!_shotPlayed && !swinging && ball.x <= stumps.x && WicketType == WicketType.none && BallType != BallType.LegNoBall && !InGameManager.Instance.IsFreeHit)
         {
             if (Mathf.Abs(ball.z - stumps.z) < 0.12f && ball.y < 0.72f)
             {

@@ -795,7 +795,7 @@ public class HUD : UIScreen
             case "SKIP_TUTORIAL":
                 if (TutorialManager.Instance && GameManager.Instance.IsTutorialActive)
                 {
-                    TutorialManager.Instance.SetStateTo(Enums.TutorialStates.Default);
+                    TutorialManager.Instance.SetStateTo(Enums.TutorialStates.TutorialComplete);
                     InGameManager.Instance.SetStateTo(InGameManager.InGameStateType.IGS_UI);
                     EnableSkipTutorialButton(false);
 

@@ -76,6 +76,11 @@ public class InGameManager : MonoBehaviour
     void Update()
     {
         GameManager game = SingleTon<GameManager>.Instance;
+        // A tutorial step or its skip leaves the UI state with the HUD still open: play goes on.
+        if (CurrentState == InGameStateType.IGS_UI && HUD.Instance && HUD.Instance.IsOpen)
+        {
+            CurrentState = InGameStateType.IGS_GamePlay;
+        }
         if ((StartTimer || game.GameMode == GameMode.TimerMode) && CurrentState == InGameStateType.IGS_GamePlay && game.timerModeTimeLeft > 0f)
         {
             game.timerModeTimeLeft = Mathf.Max(0f, game.timerModeTimeLeft - Time.deltaTime);
@@ -236,6 +241,7 @@ public class InGameManager : MonoBehaviour
         IsFreeHit = !ball.IsLegal && GameMechanics.Instance.BallType == BallType.LegNoBall;
         GameMechanics.Instance.BallType = BallType.Valid;
         ParticleManager.Instance.EnableCelebrationParticles(false);
+        SingleTon<TutorialManager>.Instance.OnBallComplete();
         if (SingleTon<ChallengeManager>.Instance.OnBallComplete(ball, session.IsSessionComplete()))
         {
             return;

@@ -935,6 +935,9 @@ public class PlayerActionImp
 
         public override void DoBeforeEntering()
         {
+            // The tutorial's swipe steps stop the meter on the user's swipe.
+            inputSwipe = SwipeDirection.None;
+            EventManager.Instance.AddListener<InputManager.SwipeEvent>(OnSwipe);
             float initialDelay = 0;
             MyPlayer.BowlingAIBallType type = MyPlayer.BowlingAIBallType.NO_BALL;
 
@@ -1142,6 +1145,12 @@ public class PlayerActionImp
 
         public override void DoBeforeLeaving()
         {
+            EventManager.Instance.RemoveListener<InputManager.SwipeEvent>(OnSwipe);
+        }
+
+        void OnSwipe(InputManager.SwipeEvent e)
+        {
+            inputSwipe = e.direction;
         }
 
         #region Animation State

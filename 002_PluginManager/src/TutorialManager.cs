@@ -5,11 +5,12 @@ using Privador.GameConsts.Enums;
 
 /// <summary>
 /// Runs one tutorial (bowling, or batting by swipe or tap) through its TutorialStates, counts the
-/// visits of each state, and keeps which tutorials are finished.
+/// visits of each state, and keeps which tutorials are finished (one bit a TutorialType under
+/// TutorialStatus, which Options' tutorial reset deletes).
 /// </summary>
 public class TutorialManager : SingleTon<TutorialManager>
 {
-    const string FinishedKey = "TutorialFinished_";
+    const string FinishedKey = "TutorialStatus";
 
     public TutorialType activeTutorial;
     public TutorialStates currentState = TutorialStates.Default;
@@ -39,11 +40,16 @@ public class TutorialManager : SingleTon<TutorialManager>
 
     public bool IsTutorialFinished(TutorialType type)
     {
-        return PlayerPrefs.GetInt(FinishedKey + type, 0) == 1;
+        return (PlayerPrefs.GetInt(FinishedKey, 0) & (1 << (int)type)) != 0;
     }
 
     public void StartTutorial(TutorialType type)
     {
+        // Each ball's start asks again; a tutorial under way goes on.
+        if (IsTutorialActive() && activeTutorial == type)
+        {
+            return;
+        }
         activeTutorial = type;
         _visits.Clear();
         _bowling = new TutorialStatesImpl.BowlingTutorial();
@@ -74,8 +80,40 @@ public class TutorialManager : SingleTon<TutorialManager>
         _visits[state] = n + 1;
         if (state == TutorialStates.TutorialComplete)
         {
-            PlayerPrefs.SetInt(FinishedKey + activeTutorial, 1);
+            PlayerPrefs.SetInt(FinishedKey, PlayerPrefs.GetInt(FinishedKey, 0) | (1 << (int)activeTutorial));
             SingleTon<GameManager>.Instance.IsTutorialActive = false;
+        }
+    }
+
+    /// <summary>
+    /// A ball is done: the tutorial moves on. Batting: after the second shot-type ball the
+    /// stumping ball, then a trial ball, then it is complete. Bowling: after the full-length ball
+    /// the in-swinger, then the leg-spinner, whose swipe completes it.
+    /// </summary>
+    public void OnBallComplete()
+    {
+        if (!IsTutorialActive() || _states == null)
+        {
+            return;
+        }
+        if (activeTutorial == TutorialType.Bowling)
+        {
+            if (_bowling.subState == TutorialStatesImpl.BowlingTutorial.BowlingTutorialStates.FULL_LENGTH || _bowling.subState == TutorialStatesImpl.BowlingTutorial.BowlingTutorialStates.INSWINGER)
+            {
+                SetStateTo(TutorialStates.BowlingTutorial);
+            }
+        }
+        else if (currentState == TutorialStates.TrailABall)
+        {
+            SetStateTo(TutorialStates.TutorialComplete);
+        }
+        else if (IsStateVisited(TutorialStates.Stumping))
+        {
+            SetStateTo(TutorialStates.TrailABall);
+        }
+        else if (GetNoOfTimesStateVisited(TutorialStates.ShotTypeTutorial) >= 2)
+        {
+            SetStateTo(TutorialStates.Stumping);
         }
     }
 

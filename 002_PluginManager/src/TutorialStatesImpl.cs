@@ -23,8 +23,8 @@ public class TutorialStatesImpl
         {
             PRESETS,
             MARKER,
-            BOWLING_METER,
             BOWLING_WAIT,
+            BOWLING_METER,
             FULL_LENGTH,
             INSWINGER,
             LEGSPIN

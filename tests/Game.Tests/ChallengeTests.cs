@@ -172,7 +172,7 @@ namespace Game.Tests
         {
             StartToMenu();
             foreach (TutorialType t in Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             start();
             Host.Run(0.2f);
         }

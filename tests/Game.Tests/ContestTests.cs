@@ -88,7 +88,7 @@ namespace Game.Tests
         {
             IPLContestManager contest = LogIn();
             foreach (TutorialType t in Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.IPLContest, true);
             GameObject loading = Under("IPLContest", "Loading");
             Assert.True(Host.RunUntil(() => !loading.activeSelf, 5f, 0.1f));

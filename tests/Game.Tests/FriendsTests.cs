@@ -184,7 +184,7 @@ namespace Game.Tests
         {
             StartToMenu();
             foreach (Privador.GameConsts.Enums.TutorialType t in Enum.GetValues(typeof(Privador.GameConsts.Enums.TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             IPLContestManager.UserData ben = As("12,Ben");
             As("11,Ann");
             UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.ChallengeFriends, true);

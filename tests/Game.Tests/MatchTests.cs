@@ -23,7 +23,7 @@ namespace Game.Tests
         {
             StartToMenu();
             foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             GameManager game = SingleTon<GameManager>.Instance;
             game.GameMode = GameMode.QuickPlay;
             game.TeamA = Nation.India;
@@ -196,7 +196,7 @@ namespace Game.Tests
         {
             StartToMenu();
             foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             Do("click spBtnCricket");
             Do("click spBtnChampionMode");
             Assert.Equal(GameMode.TimerMode, SingleTon<GameManager>.Instance.GameMode);

@@ -203,6 +203,27 @@ namespace Play
             SceneBuilders.ButtonNamed(settings.transform, "SettingsBack");
             settings.SetActive(false);
             SceneBuilders.BuildTaskEnd(canvas.transform);
+            BuildGameOver(canvas.transform);
+        }
+
+        // The match's end with its result, and the score contest's lists it opens.
+        static void BuildGameOver(Transform canvas)
+        {
+            GameObject gameOver = Screen("GameOver", canvas, typeof(GameOverScreen), UIEnums.UIScreenID.GameOver, "ContestHighScores", "MAIN_MENU");
+            Child("ResultTxt", gameOver.transform, typeof(Text));
+            Child("ScoresTxt", gameOver.transform, typeof(Text));
+            Child("CustomScores", canvas, typeof(CustomScores));
+            GameObject highScores = Screen("ContestHighScores", canvas, typeof(ContestHighScoresUI), UIEnums.UIScreenID.ContestHighScores, "Back");
+            Child("DAILY", highScores.transform, typeof(Toggle));
+            Child("AllTime", highScores.transform, typeof(Toggle));
+            for (int i = 0; i <= 10; i++)
+            {
+                GameObject user = Child("user" + i, highScores.transform);
+                foreach (string column in new[] { "RANK", "Item0", "Item1" })
+                {
+                    Child(column, user.transform, typeof(Text));
+                }
+            }
         }
 
         static GameObject ScoreList(Transform parent, string name, GameObject row)

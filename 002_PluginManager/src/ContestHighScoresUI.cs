@@ -52,7 +52,7 @@ public class ContestHighScoresUI : UIScreen
         switch (button.name)
         {
             case "Back":
-                UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.GameOver, true);
+                UIScreenManager.Instance.GoBack();
                 break;
         }
     }

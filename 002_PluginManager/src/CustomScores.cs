@@ -85,6 +85,21 @@ public class CustomScores : MonoBehaviour
         }));
     }
 
+    // A participant's champion-mode score goes to the contest's lists under the player's name.
+    public void SendScore(int score)
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("username", Username);
+        form.AddField("score", score);
+        StartCoroutine(Post("send", form));
+    }
+
+    IEnumerator Post(string route, WWWForm form)
+    {
+        WWW www = new WWW(rootUrl + route, form);
+        yield return www;
+    }
+
     // Replies that arrive later reach no one.
     public void ResetCallbacks()
     {

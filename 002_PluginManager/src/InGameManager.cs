@@ -118,8 +118,12 @@ public class InGameManager : MonoBehaviour
         OnBowlerSelected(session.GetAvailablePlayers(SessionType.Bowling)[0]);
         PlayerManagement.Instance.ResetForNextBall();
         CommentatorVO.Play(isNextSession && session.SessionCount > 1 ? Commentator.CommentType.Ing_2 : Commentator.CommentType.Ing_1, true);
-        // The HUD opens first: its target dialog is filled while it shows.
+        // The HUD opens first: its target dialog is filled while it shows. The last innings'
+        // new-batsman card, target and the AI bowler's marker go.
         UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.HUD);
+        HUD.Instance.EnableBatsmenOutIntroStats(false);
+        GlobalHelper.FindChildGameObject(HUD.Instance.transform, "TargetDialog", true).SetActive(false);
+        BowlingMarker.Instance.ShowMarker(false);
         if (session.GetTargetScore() > 0)
         {
             HUD.Instance.ShowTargetDialouge(TextUtils.Get(Locale.Target) + " " + session.GetTargetScore());
@@ -285,6 +289,14 @@ public class InGameManager : MonoBehaviour
         SingleTon<SessionManager>.Instance.ForceEndSession();
         AddScreenToShow(IsContestMatchOver() ? UIEnums.UIScreenID.TaskEndScreen : UIEnums.UIScreenID.SessionOver, true);
         ShowNextInGameScreen();
+    }
+
+    // The match's innings are played: two, four in a test match, one against the champion
+    // mode's clock (a chase that passes its target ends the last innings).
+    public bool IsMatchOver()
+    {
+        GameMode mode = SingleTon<GameManager>.Instance.GameMode;
+        return SingleTon<SessionManager>.Instance.SessionCount >= (mode == GameMode.TestMatch ? 4 : mode == GameMode.TimerMode ? 1 : 2);
     }
 
     bool IsContestMatchOver()

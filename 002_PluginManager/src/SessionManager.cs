@@ -287,15 +287,20 @@ public class SessionManager : SingleTon<SessionManager>
         EventManager.Instance.QueueEvent(new TeamSessionComplete());
     }
 
-    // The match result once both innings are done: the side with more runs, or a tie.
+    // The match result once both sides have batted: the side with more runs in all its innings,
+    // or a tie.
     public string GetWinningTeamName()
     {
-        if (_sessions.Count < 2 || _sessions[0].score == _sessions[1].score)
+        if (_sessions.Count < 2)
         {
             return string.Empty;
         }
-        Session won = _sessions[1].score > _sessions[0].score ? _sessions[1] : _sessions[0];
-        return SingleTon<GameManager>.Instance.GetTeamDisplayName(won.battingTeam);
+        int first = GetTeamScores(_sessions[0].battingTeam).Sum(), second = GetTeamScores(_sessions[1].battingTeam).Sum();
+        if (first == second)
+        {
+            return string.Empty;
+        }
+        return SingleTon<GameManager>.Instance.GetTeamDisplayName(_sessions[first > second ? 0 : 1].battingTeam);
     }
 }
 

@@ -301,6 +301,10 @@ public class SessionOverScreen : UIScreen
                         }
                     }
                 }
+                else if (InGameManager.Instance.IsMatchOver())
+                {
+                    EndMatch();
+                }
                 else if (GameManager.Instance.GameMode == GameMode.TestMatch)
                 {
                     UnityEngine.Debug.Log("Continue : 11111");
@@ -346,6 +350,12 @@ public class SessionOverScreen : UIScreen
                 }
                 break;
         }
+    }
+
+    // The match is over: it ends on its result.
+    void EndMatch()
+    {
+        UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.GameOver);
     }
 
     // Use this for initialization

@@ -6,6 +6,12 @@ using UnityEngine.UI;
 /// </summary>
 public class TossScreen : UIScreen
 {
+    // Between innings the toss only hands the bat to the user: Bowl is for the match's start.
+    void OnEnable()
+    {
+        GlobalHelper.FindChildGameObject(transform, "Bowl").SetActive(SingleTon<SessionManager>.Instance.SessionCount == 0);
+    }
+
     public override void OnClick(Button button)
     {
         base.OnClick(button);

@@ -1,12 +1,13 @@
 // Stand-in for the score contest's server: the contest's dates and winners' message, and the
 // scores sent by the players, kept in score-contest.json in GAME_SERVER_STATE. The status comes
 // from the dates (COMINGSOON before the start or with none set, CLOSED after the end); the lists
-// rank each player's best score of today (UTC) or of all time.
+// rank each player's best score of today (UTC) or of all time; a score sent while it runs is kept.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Web;
 
 namespace Sdks.GameServer
 {
@@ -53,6 +54,20 @@ namespace Sdks.GameServer
             });
             Route("/scores/daily", req => Response.Json(Ranked(ScoreContestState().scores.Where(s => s.time.Date == DateTime.UtcNow.Date))));
             Route("/scores/alltime", req => Response.Json(Ranked(ScoreContestState().scores)));
+            // A player's score, taken while the contest runs.
+            Route("/scores/send", req =>
+            {
+                var form = HttpUtility.ParseQueryString(req.BodyText);
+                ScoreContest state = ScoreContestState();
+                DateTime now = DateTime.UtcNow;
+                if (state.start == null || now < state.start || (state.end != null && now >= state.end) || !int.TryParse(form["score"], out int score) || string.IsNullOrEmpty(form["username"]))
+                {
+                    return Response.Json(new { accepted = false });
+                }
+                state.scores.Add(new ScoreEntry { username = form["username"], score = score, time = now });
+                SaveScoreContest(state);
+                return Response.Json(new { accepted = true });
+            });
         }
     }
 }

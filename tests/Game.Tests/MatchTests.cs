@@ -95,6 +95,24 @@ namespace Game.Tests
             Assert.True(Players.currentBatsman.IsAIPlayer() && !Players.currentBowler.IsAIPlayer());
         }
 
+        // The same straight balls with no shot, each a no-ball: none is out bowled.
+        [Fact]
+        public void ANoBallThatHitsTheStumpsIsNotOut()
+        {
+            UnityEngine.Random.InitState(5);
+            StartMatch(true);
+            for (int ball = 1; ball <= 6; ball++)
+            {
+                Host.Run(0.5f);
+                Do("tap");
+                Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING, 10f));
+                GameMechanics.Instance.BallType = BallType.LegNoBall;
+                Assert.True(Host.RunUntil(() => Session.currentOverInfo.Count == ball, 15f), "ball " + ball);
+            }
+            Assert.Equal(0, Wickets);
+            Assert.Equal(6, Session.GetCurrentBattingTeamScore());
+        }
+
         [Fact]
         public void TheUserBowlsAtTheMarkerAndTheAiBatsmanPlays()
         {

@@ -82,6 +82,8 @@ public class TutorialManager : SingleTon<TutorialManager>
         {
             PlayerPrefs.SetInt(FinishedKey, PlayerPrefs.GetInt(FinishedKey, 0) | (1 << (int)activeTutorial));
             SingleTon<GameManager>.Instance.IsTutorialActive = false;
+            // Skipped while a step held the game, play goes on.
+            SingleTon<GameManager>.Instance.Pause(false);
         }
     }
 

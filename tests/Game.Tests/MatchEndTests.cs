@@ -115,6 +115,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SkipTutorialHandsTheFirstMatchBackToPlay()
+        {
+            StartToMenu();
+            Do("click spBtnCricket");
+            Do("click spBtnQuickPlay");
+            Do("click Bat");
+            BatBall();
+            Assert.True(GameManager.Instance.IsTutorialActive);
+            Assert.DoesNotContain("[SKIP_TUTORIAL]", Do("click SKIP_TUTORIAL"));
+            Assert.False(GameManager.Instance.IsTutorialActive);
+            BatBall();
+            Assert.Equal(2, Session.currentOverInfo.Count);
+        }
+
+        [Fact]
         public void AfterTheAiBatsFirstTheTossOnlyHandsTheBatToTheUserWithANewTarget()
         {
             StartToMenu();

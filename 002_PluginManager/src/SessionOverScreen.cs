@@ -301,7 +301,7 @@ public class SessionOverScreen : UIScreen
                         }
                     }
                 }
-                else if (InGameManager.Instance.IsMatchOver())
+                else if (InGameManager.Instance.IsMatchOver() && !SingleTon<IPLContestManager>.Instance.isPlayingContestTask)
                 {
                     EndMatch();
                 }

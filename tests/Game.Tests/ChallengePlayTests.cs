@@ -37,7 +37,7 @@ namespace Game.Tests
         {
             StartToMenu();
             foreach (TutorialType t in Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
         }
 
         // A tap bowls; the swipe comes as the ball nears the bat, then a run is taken if the shot allows, until the ball is dead.

@@ -158,7 +158,7 @@ namespace Game.Tests
             Assert.Equal(4, challenge.primaryConditions.oversLimit);
 
             foreach (TutorialType t in Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             Click("Accept");
             Assert.Same(challenge, ChallengeManager.Instance.currentChallenge);
             Assert.Equal(GameMode.MultiPlayerChallenge, GameManager.Instance.GameMode);

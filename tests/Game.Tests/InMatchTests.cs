@@ -23,7 +23,7 @@ namespace Game.Tests
         {
             StartToMenu();
             foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             GameManager game = SingleTon<GameManager>.Instance;
             game.GameMode = mode;
             game.TeamA = Nation.India;
@@ -134,7 +134,7 @@ namespace Game.Tests
         {
             UnityEngine.Random.InitState(seed);
             foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             Do("click spBtnCricket");
             Do("click spBtnQuickPlay");
             Host.Run(0.5f);

@@ -23,7 +23,7 @@ namespace Game.Tests
         {
             StartToMenu();
             foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             GameManager game = SingleTon<GameManager>.Instance;
             game.GameMode = GameMode.QuickPlay;
             game.TeamA = Nation.India;
@@ -93,6 +93,24 @@ namespace Game.Tests
             Assert.Equal(first + 1, Session.GetTargetScore());
             Assert.Equal(Nation.Australia, Session.GetCurrentBattingTeam());
             Assert.True(Players.currentBatsman.IsAIPlayer() && !Players.currentBowler.IsAIPlayer());
+        }
+
+        // The same straight balls with no shot, each a no-ball: none is out bowled.
+        [Fact]
+        public void ANoBallThatHitsTheStumpsIsNotOut()
+        {
+            UnityEngine.Random.InitState(5);
+            StartMatch(true);
+            for (int ball = 1; ball <= 6; ball++)
+            {
+                Host.Run(0.5f);
+                Do("tap");
+                Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING, 10f));
+                GameMechanics.Instance.BallType = BallType.LegNoBall;
+                Assert.True(Host.RunUntil(() => Session.currentOverInfo.Count == ball, 15f), "ball " + ball);
+            }
+            Assert.Equal(0, Wickets);
+            Assert.Equal(6, Session.GetCurrentBattingTeamScore());
         }
 
         [Fact]
@@ -196,7 +214,7 @@ namespace Game.Tests
         {
             StartToMenu();
             foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             Do("click spBtnCricket");
             Do("click spBtnChampionMode");
             Assert.Equal(GameMode.TimerMode, SingleTon<GameManager>.Instance.GameMode);

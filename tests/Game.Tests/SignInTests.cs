@@ -42,7 +42,7 @@ namespace Game.Tests
             Play.MatchScene.Register();
             StartToMenu();
             foreach (Privador.GameConsts.Enums.TutorialType t in Enum.GetValues(typeof(Privador.GameConsts.Enums.TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             Play.Program.Execute("click Options");
             Play.Program.Execute("click G_SignIn");
             Play.Program.Execute("key Escape");

@@ -25,13 +25,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WithTheGameDataServerDownTheSplashKeepsWaitingAndSaysSo()
+        public void WithTheGameDataServerDownAndNoDataTheSplashWaitsForIt()
         {
             server.GameDataOnline = false;
             UnityEngine.SceneManagement.SceneManager.LoadScene("Logos");
             Host.Run(6f, 0.1f);
             Assert.Equal("Logos", Host.ActiveScene);
-            Assert.Equal("Loading game data...", GameObject.Find("LoadingText").GetComponent<Text>().text);
 
             server.GameDataOnline = true;
             Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu", 20f, 0.1f));

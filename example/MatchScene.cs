@@ -80,6 +80,18 @@ namespace Play
             Child("flag", Child("StandFlag", match.transform, typeof(FlagAnimation)).transform, typeof(MeshRenderer));
 
             BuildHud();
+            BuildTeamsBanner(GameObject.Find("Canvas").transform.Find("Toss"));
+        }
+
+        // The teams' banner that opens the match, on the toss screen: each team's flag and name.
+        static void BuildTeamsBanner(Transform toss)
+        {
+            GameObject banner = Child("TeamsBanner", toss, typeof(CanvasGroup), typeof(Animator));
+            foreach (string side in new[] { "TeamA", "TeamB" })
+            {
+                Child("TeamName", Child(side, banner.transform, typeof(Image)).transform, typeof(Text));
+            }
+            banner.AddComponent<DisplayTeams>().resourceItems = SceneBuilders.TeamFlags();
         }
 
         static void BuildHud()

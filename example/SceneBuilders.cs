@@ -277,8 +277,8 @@ namespace Play
             options.SetActive(false);
         }
 
-        // The tournament screens: the team picker, the semi-finals, the match centre (a screen with
-        // no code of its own), and the scene's team flags.
+        // The tournament screens: the team picker, the semi-finals, the match centre (the next
+        // fixture, the pool table's rows, Play), and the scene's team flags.
         static void BuildTournaments(Transform canvas)
         {
             GameObject tournament = Screen<Privador.Tournaments.Tournament>(canvas, "Tournaments", UIEnums.UIScreenID.Tournaments);
@@ -301,15 +301,30 @@ namespace Play
             ButtonNamed(semis.transform, "Next");
             semis.SetActive(false);
 
-            Screen<UIScreen>(canvas, "MatchCenter", UIEnums.UIScreenID.Tournaments_MatchCenter).SetActive(false);
+            GameObject centre = Screen<Privador.Tournaments.MatchCenter>(canvas, "MatchCenter", UIEnums.UIScreenID.Tournaments_MatchCenter);
+            Label(centre.transform, "FixtureTxt", "");
+            GameObject prefabs = new GameObject("TournamentPrefabs");
+            prefabs.SetActive(false);
+            GameObject row = Child("TableRow", prefabs.transform);
+            Label(row.transform, "Team", "");
+            Label(row.transform, "Stats", "");
+            Child("PoolTable", centre.transform, typeof(ListItem)).GetComponent<ListItem>().itemPrefab = row;
+            ButtonNamed(centre.transform, "Play");
+            centre.SetActive(false);
 
+            TeamFlags();
+        }
+
+        // The scene's team flags: a blank flag a team, named after it, at the team's value - 1.
+        public static ResourceItems TeamFlags()
+        {
             ResourceItems flags = new GameObject("Resources").AddComponent<ResourceItems>();
-            // A blank flag a team, named after it, at the team's value - 1.
             flags.TeamImages_Edge = new Sprite[(int)Privador.GameConsts.Enums.Nation.Custom];
             for (int i = 0; i < flags.TeamImages_Edge.Length; i++)
             {
                 flags.TeamImages_Edge[i] = new Sprite { name = ((Privador.GameConsts.Enums.Nation)(i + 1)).ToString() };
             }
+            return flags;
         }
 
         // The IPL contest hub with its task row, e-mail popup, rules panel and timers; the week-end

@@ -292,6 +292,7 @@ public class MainMenu : UIScreen
         // after this screen finishes activating; both flags are consumed on first use.
         Invoke("CheckForStore", 0.2f);
         Invoke("CheckForContestScreen", 0.2f);
+        Invoke("CheckForTournamentScreen", 0.2f);
 
         // This value is computed but never read afterwards.
         bool isDailyRewardManagerInitialized = false;
@@ -364,6 +365,15 @@ public class MainMenu : UIScreen
                 signInPopUp.SetActive(true);
                 signInPopUp.gameObject.GetComponent<SignIn>().SignInMethod(UIEnums.UIScreenID.IPLContest);
             }
+        }
+    }
+
+    public void CheckForTournamentScreen()
+    {
+        if (SingleTon<GameManager>.Instance.isRequiredToShowTournamentScreen)
+        {
+            SingleTon<GameManager>.Instance.isRequiredToShowTournamentScreen = false;
+            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Tournaments_MatchCenter, true);
         }
     }
 

@@ -43,7 +43,7 @@ public class SemiFinalsDisplay : UIScreen {
     /// </summary>
     public void ChangeTeamData(string objectname,int id,bool userteam)
     {
-        if (WorldCup.Instance.CurrentState == WorldCup.Stage.SemiFinals)
+        if (WorldCup.Instance.CurrentState == WorldCup.Stage.SemiFinals && id < WorldCup.Instance.Leauges.Count)
         {
           WorldCup.League Leauges = WorldCup.Instance.Leauges[id];
             if(userteam)

@@ -297,6 +297,19 @@ public class SessionManager : SingleTon<SessionManager>
         Session won = _sessions[1].score > _sessions[0].score ? _sessions[1] : _sessions[0];
         return SingleTon<GameManager>.Instance.GetTeamDisplayName(won.battingTeam);
     }
+
+    // The match's result for its tournament: the side with more runs won (level scores are a tie);
+    // the side batting second was chasing.
+    public WorldCup.MatchResult GetMatchResult()
+    {
+        Session first = _sessions[0], second = _sessions[1];
+        Session won = second.score > first.score ? second : first;
+        Session lost = won == first ? second : first;
+        WorldCup.MatchResult result = new WorldCup.MatchResult();
+        result.SetWinnerDetails(won.battingTeam, won.score, won.wickets, won.balls, won == second);
+        result.SetLooserDetails(lost.battingTeam, lost.score, lost.wickets, lost.balls, lost == second);
+        return result;
+    }
 }
 
 namespace Sessions

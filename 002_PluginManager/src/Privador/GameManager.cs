@@ -76,6 +76,8 @@ namespace Privador
         public bool isRequiredToShowContestScreen;
         public string whatToShowOnStoreScreen = string.Empty;
         public string whatToShowOnTournamentScreen = string.Empty;
+        // A tournament's match is over: the menu opens on the tournament's match centre.
+        public bool isRequiredToShowTournamentScreen;
         public bool[] isCommentaryDownloaded = new bool[Enum.GetValues(typeof(Language)).Length];
 
         // The champion (timer) mode's time left, in seconds.

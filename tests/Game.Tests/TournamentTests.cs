@@ -12,6 +12,12 @@ namespace Game.Tests
     public class TournamentTests : GameTest
     {
         static GameManager Game => SingleTon<GameManager>.Instance;
+        static SessionManager Session => SingleTon<SessionManager>.Instance;
+        static string Do(string command) => global::Play.Program.Execute(command);
+        static UIEnums.UIScreenID Open => Object.FindObjectOfType<UIScreen>().screenID;
+        static string Fixture => GameObject.Find("FixtureTxt").GetComponent<Text>().text;
+        // The matches played in the user's pool table, as the match centre shows them.
+        static int Played => GameObject.Find("PoolTable").GetComponentsInChildren<Text>().Where(t => t.name == "Stats").Sum(t => int.Parse(t.text.Split(' ')[1]));
 
         // A new run of the program: the tournaments are read again from the saves.
         static void Restart() => typeof(WorldCup).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -25,14 +31,126 @@ namespace Game.Tests
             return WorldCup.Instance;
         }
 
-        // The user's current fixture ends; the user wins it or not.
-        static void Play(bool userWins)
+        // The program starts, tutorials done and coins saved to skip innings with, and the menu's
+        // route opens the tournament screen.
+        void StartToTournament(string route)
         {
-            WorldCup.MatchResult result = new WorldCup.MatchResult();
-            Nation winner = userWins ? Game.TeamA : Game.TeamB, loser = userWins ? Game.TeamB : Game.TeamA;
-            result.SetWinnerDetails(winner, 60, 3, 30, false);
-            result.SetLooserDetails(loser, 40, 10, 28, true);
-            WorldCup.Instance.OnMatchComplete(result);
+            StartToMenu();
+            foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
+                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+            StoreManager.Instance.AddCoins(2000 - StoreManager.Instance.GetCoins());
+            Do("click spBtnCricket");
+            Do("click " + route);
+        }
+
+        // From the match centre the user's match: the user bats until 7 runs are scored and skips
+        // the rest of the innings, then bowls one ball and skips that innings (or the chase is
+        // passed); the match's end returns to the menu.
+        static void PlayMatch()
+        {
+            Do("click Play");
+            Assert.Equal(GameMode.Tournament, Game.GameMode);
+            Assert.Equal(Game.GetTeamDisplayName(Game.TeamB), GameObject.Find("TeamsBanner").transform.Find("TeamB/TeamName").GetComponent<Text>().text);
+            Do("click Bat");
+            BallMovement ball = GameMechanics.Instance._ballMovementScriptObj;
+            while (!Session.IsSessionComplete() && Session.GetCurrentBattingTeamScore() < 7)
+            {
+                int balls = Session.GetNumberOfBallsBowled(), score = Session.GetCurrentBattingTeamScore();
+                Host.Run(0.5f);
+                Do("tap");
+                Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BOWLING && ball.transform.position.x < -1.5f, 10f, 1f / 60f));
+                Do("swipe right");
+                if (Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BAT_HIT, 2f))
+                    Do("click Run");
+                Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() != balls || Session.GetCurrentBattingTeamScore() != score || Session.IsSessionComplete() || HUD.Instance.IsReviveActive(), 20f, 0.05f));
+                if (HUD.Instance.IsReviveActive())
+                    Do("click cancelRevive");
+            }
+            SkipTheInnings();
+            Do("tap"); Host.Run(0.3f); Do("tap"); Host.Run(0.4f); Do("tap");
+            Assert.True(Host.RunUntil(() => Session.IsSessionComplete() || Session.GetNumberOfBallsBowled() >= 1, 30f));
+            SkipTheInnings();
+            Host.Run(0.5f);
+            Assert.Equal("Menu", Host.ActiveScene);
+        }
+
+        // Skipped with coins, unless it is over; then on from its summary.
+        static void SkipTheInnings()
+        {
+            Assert.True(Host.RunUntil(() => Session.IsSessionComplete() || GameObject.Find("SkipInnings")?.GetComponent<Button>().interactable == true, 15f));
+            if (!Session.IsSessionComplete())
+                Do("click SkipInnings");
+            Assert.True(Host.RunUntil(() => GameObject.Find("GO_Continue") != null, 5f));
+            Do("click GO_Continue");
+        }
+
+        [Fact]
+        public void AWorldCupIsPlayedFromTheMenuContinuedAfterARestartThroughTheSemiFinalsToItsEnd()
+        {
+            UnityEngine.Random.InitState(2);
+            StartToTournament("spBtnTournament");
+            Do("swipe left");
+            Nation team = Game.TeamA;
+            Assert.Equal(SingleTon<DataManager>.Instance.GetAvailableTeams(true)[1], team);
+            Do("click Play");
+            Assert.StartsWith("World Cup League match: " + Game.GetTeamDisplayName(team) + " v ", Fixture);
+            int played = Played;
+            PlayMatch();
+            Assert.True(Played > played, "the table moves");
+            string next = Fixture;
+
+            RestartToTournament("spBtnTournament");
+            Assert.Equal(UIEnums.UIScreenID.Tournaments_MatchCenter, Open);
+            Assert.Equal(next, Fixture);
+
+            bool semis = false;
+            for (int match = 0; match < 12; match++)
+            {
+                if (Open == UIEnums.UIScreenID.Tournaments_SemiFinal)
+                {
+                    semis = true;
+                    Assert.Equal(WorldCup.Instance.Leauges[1].teamB.ToString(), GameObject.Find("Flag_4").GetComponent<Image>().sprite.name);
+                    Do("click Next");
+                }
+                if (Fixture.Contains(" the World Cup"))
+                    break;
+                PlayMatch();
+            }
+            Assert.True(semis, "the semi-finals show");
+            Assert.Matches(Game.GetTeamDisplayName(team) + " (won|are out of) the World Cup", Fixture);
+            Assert.DoesNotContain("[Play]", Do("show"));
+
+            // The saved tournament is cleared: the route offers a new one.
+            RestartToTournament("spBtnTournament");
+            Assert.Equal(UIEnums.UIScreenID.Tournaments, Open);
+        }
+
+        void RestartToTournament(string route)
+        {
+            Host.Reset();
+            ResetChecks();
+            Restart();
+            StartToTournament(route);
+        }
+
+        [Fact]
+        public void TheIplRoutePlaysAnIplSeasonApartFromTheWorldCup()
+        {
+            UnityEngine.Random.InitState(4);
+            StartToTournament("spBtnIPL");
+            Assert.Equal(SingleTon<DataManager>.Instance.GetIPLTeams()[0], Game.TeamA);
+            Do("click Play");
+            Assert.StartsWith("IPL League match: ", Fixture);
+            Assert.Equal(8, GameObject.Find("PoolTable").transform.childCount);
+            int played = Played;
+            PlayMatch();
+            Assert.True(Played > played, "the table moves");
+
+            RestartToTournament("spBtnTournament");
+            Assert.Equal(UIEnums.UIScreenID.Tournaments, Open);
+            Do("key Escape");
+            Do("click spBtnIPL");
+            Assert.Equal(UIEnums.UIScreenID.Tournaments_MatchCenter, Open);
         }
 
         [Fact]
@@ -54,115 +172,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ResultsMoveThroughTheTableAndTheKnockouts()
+        public void ACorruptSaveStartsAFreshTournament()
         {
-            WorldCup cup = Begin(WorldCup.TournamentType.WorldCup, Nation.India);
-            for (int i = 0; i < 10 && cup.CurrentState == WorldCup.Stage.Leauges; i++) Play(true);
-            Assert.Equal(WorldCup.Stage.SemiFinals, cup.CurrentState);
-            Assert.Equal(cup.PoolATable.ContainsKey(Nation.India) ? 1 : 0, cup.GetUserPositionInPool());
-            Assert.Contains(Nation.India, cup.Semifinals);
-            Assert.Equal(8, cup.PoolATable.ContainsKey(Nation.India) ? cup.PoolATable[Nation.India].points : cup.PoolBTable[Nation.India].points);
-            Assert.All(cup.PoolATable.Values.Concat(cup.PoolBTable.Values), s => Assert.True(s.matchesPlayed >= 4));
-            Assert.True(cup.IsUserInWorldCup());
-            Play(false);
-            Assert.Equal(WorldCup.Stage.None, cup.CurrentState);
-            Assert.False(cup.IsUserInWorldCup());
-
-            cup = Begin(WorldCup.TournamentType.IPL, Nation.MumbaiBlasters);
-            for (int i = 0; i < 20 && cup.CurrentState == WorldCup.Stage.Leauges; i++) Play(true);
-            Assert.Equal(WorldCup.Stage.Quarters, cup.CurrentState);
-            Assert.Equal(Nation.MumbaiBlasters, cup.Quarters[0]);
-            Play(true);
-            Assert.Equal(WorldCup.Stage.Finals, cup.CurrentState);
-            Assert.Equal(Nation.MumbaiBlasters, Game.TeamA);
-            Play(true);
-            Assert.Equal(WorldCup.Stage.None, cup.CurrentState);
-        }
-
-        [Fact]
-        public void ATournamentContinuesAfterARestartAndACorruptSaveStartsFresh()
-        {
-            WorldCup cup = Begin(WorldCup.TournamentType.AsiaCup, Nation.Pakistan);
-            Play(true);
-            Play(false);
-            Nation opponent = Game.TeamB;
-            int played = cup.Results.Count;
-            Game.TeamA = Nation.Team_Unknown;
-
-            Restart();
-            Assert.Equal(WorldCup.Stage.Leauges, WorldCup.Instance.CurrentState);
-            Assert.Equal(Nation.Pakistan, Game.TeamA);
-            Assert.Equal(opponent, Game.TeamB);
-            Assert.Equal(played, WorldCup.Instance.Results.Count);
-            Assert.Equal(2, WorldCup.Instance.PoolATable[Nation.Pakistan].points);
-
-            string key = ((string[])typeof(WorldCup).GetField("TAGS", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cup))[(int)WorldCup.TournamentType.AsiaCup];
-            PlayerPrefs.SetString(key, PlayerPrefs.GetString(key).Replace("#A#", "#A#x"));
-            Restart();
+            PlayerPrefs.SetString("@s1aCup_", "C#0#U#4#O#5#S#1#W# #A#x4@0_0_0_0_0_0.000#B##L#4_7#I##Q#0@0@0@0#F#0@0@0@0");
             Assert.Equal(WorldCup.Stage.Leauges, Begin(WorldCup.TournamentType.AsiaCup, Nation.India).CurrentState);
             Assert.Equal(Nation.India, Game.TeamA);
-        }
-
-        [Fact]
-        public void TheCarouselPicksTheTeamAndPlayStartsTheTournament()
-        {
-            StartToMenu();
-            WorldCup.currentTournament = WorldCup.TournamentType.WorldCup;
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Tournaments, true);
-            Host.Step();
-            Input.PressMouse(0, new Vector3(900, 300));
-            Host.Step();
-            Input.ReleaseMouse(0, new Vector3(200, 300));
-            Host.Step();
-            Assert.Equal(SingleTon<DataManager>.Instance.GetAvailableTeams(true)[1], Game.TeamA);
-            Assert.True(GameObject.Find("Prev").activeSelf);
-
-            global::Play.Program.Execute("click Play");
-            Assert.Equal(Game.TeamA, WorldCup.Instance.UserNation);
-            Assert.Equal(WorldCup.Stage.Leauges, WorldCup.Instance.CurrentState);
-            Assert.Equal(UIEnums.UIScreenID.Tournaments_MatchCenter, Object.FindObjectOfType<UIScreen>().screenID);
-        }
-
-        [Fact]
-        public void SemiFinalsShowTheFixturesFlagsAndGoOnToTheMatchCentre()
-        {
-            StartToMenu();
-            WorldCup cup = Begin(WorldCup.TournamentType.WorldCup, Nation.England);
-            for (int i = 0; i < 10 && cup.CurrentState == WorldCup.Stage.Leauges; i++) Play(true);
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Tournaments_SemiFinal, true);
-            Host.Step();
-            Assert.Equal(cup.Leauges[0].teamA.ToString(), GameObject.Find("Flag_1").GetComponent<Image>().sprite.name);
-            Assert.Equal(cup.Leauges[1].teamB.ToString(), GameObject.Find("Flag_4").GetComponent<Image>().sprite.name);
-
-            global::Play.Program.Execute("click Next");
-            Assert.Equal(UIEnums.UIScreenID.Tournaments_MatchCenter, Object.FindObjectOfType<UIScreen>().screenID);
-        }
-
-        [Fact]
-        public void TheTeamBannerShowsTheChosenTeams()
-        {
-            Game.GameMode = GameMode.Tournament;
-            Game.TeamA = Nation.NewZealand;
-            Game.TeamB = Nation.KolkataRiders;
-            ResourceItems flags = Make<ResourceItems>("Resources");
-            flags.TeamImages_Edge = new Sprite[(int)Nation.Custom];
-            flags.TeamImages_Edge[(int)Nation.NewZealand - 1] = new Sprite { name = "nz" };
-            flags.TeamImages_Edge[(int)Nation.KolkataRiders - 1] = new Sprite { name = "kolkata" };
-            DisplayTeams banner = Make<DisplayTeams>("Banner", b =>
-            {
-                b.gameObject.AddComponent<CanvasGroup>();
-                foreach (string side in new[] { "TeamA", "TeamB" })
-                {
-                    GameObject flag = new GameObject(side, typeof(Image));
-                    flag.transform.SetParent(b.transform, false);
-                    new GameObject("TeamName", typeof(Text)).transform.SetParent(flag.transform, false);
-                }
-                b.resourceItems = flags;
-            });
-            Host.Step();
-            Assert.Equal(1, banner.GetComponent<CanvasGroup>().alpha);
-            Assert.Equal("nz", banner.transform.Find("TeamA").GetComponent<Image>().sprite.name);
-            Assert.Equal("Kolkata Riders", banner.transform.Find("TeamB/TeamName").GetComponent<Text>().text);
         }
     }
 }

@@ -111,6 +111,12 @@ namespace Game.Tests
                     semis = true;
                     Assert.Equal(WorldCup.Instance.Leauges[1].teamB.ToString(), GameObject.Find("Flag_4").GetComponent<Image>().sprite.name);
                     Do("click Next");
+                    // Back leaves the match centre for the menu, whose route shows the semi-finals again.
+                    Do("key Escape");
+                    Assert.Equal(UIEnums.UIScreenID.MainMenu, Open);
+                    Do("click spBtnTournament");
+                    Assert.Equal(UIEnums.UIScreenID.Tournaments_SemiFinal, Open);
+                    Do("click Next");
                 }
                 if (Fixture.Contains(" the World Cup"))
                     break;

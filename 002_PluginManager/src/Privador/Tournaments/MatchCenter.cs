@@ -36,7 +36,12 @@ namespace Privador.Tournaments
             cup.ContinueTournament();
             fixture.text = tournament + " " + StageNames[(int)cup.CurrentState] + ": " + game.GetTeamDisplayName(game.TeamA) + " v " + game.GetTeamDisplayName(game.TeamB)
                 + ", " + game.numberOfOvers + " " + TextUtils.Get(Locale.OVERS);
-            if (cup.CurrentState == WorldCup.Stage.SemiFinals && !UIScreenManager.Instance.IsPrevScreenThis(UIEnums.UIScreenID.Tournaments_SemiFinal))
+            if (UIScreenManager.Instance.IsPrevScreenThis(UIEnums.UIScreenID.Tournaments_SemiFinal))
+            {
+                // Back from here goes where the semi-finals were opened from, not to them.
+                UIScreenManager.Instance.SwapScreens();
+            }
+            else if (cup.CurrentState == WorldCup.Stage.SemiFinals)
             {
                 Invoke("ShowSemiFinals", 0f);
             }

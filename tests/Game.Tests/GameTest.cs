@@ -20,10 +20,11 @@ namespace Game.Tests
             ResetChecks();
         }
 
-        // The start-up checks are plain statics that outlive a scene; each start begins anew.
+        // The start-up checks and the tournaments read from the saves are plain statics that outlive
+        // a scene; each start begins anew.
         protected static void ResetChecks()
         {
-            foreach (Type t in new[] { typeof(BundleVersionInfo), typeof(ServerTimerInfo) })
+            foreach (Type t in new[] { typeof(BundleVersionInfo), typeof(ServerTimerInfo), typeof(WorldCup) })
                 t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(PluginManager.AdManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             // A test that quit the game leaves every SingleTon refusing; a new run has not quit.

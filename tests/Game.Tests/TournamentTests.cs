@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Privador;
 using Privador.GameConsts.Enums;
 using Privador.UI;
@@ -18,11 +17,6 @@ namespace Game.Tests
         static string Fixture => GameObject.Find("FixtureTxt").GetComponent<Text>().text;
         // The matches played in the user's pool table, as the match centre shows them.
         static int Played => GameObject.Find("PoolTable").GetComponentsInChildren<Text>().Where(t => t.name == "Stats").Sum(t => int.Parse(t.text.Split(' ')[1]));
-
-        // A new run of the program: the tournaments are read again from the saves.
-        static void Restart() => typeof(WorldCup).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-
-        public TournamentTests() => Restart();
 
         static WorldCup Begin(WorldCup.TournamentType type, Nation team)
         {
@@ -135,7 +129,6 @@ namespace Game.Tests
         {
             Host.Reset();
             ResetChecks();
-            Restart();
             StartToTournament(route);
         }
 

@@ -306,6 +306,19 @@ public class SessionManager : SingleTon<SessionManager>
         }
         return SingleTon<GameManager>.Instance.GetTeamDisplayName(_sessions[first > second ? 0 : 1].battingTeam);
     }
+
+    // The match's result for its tournament: the side with more runs won (level scores are a tie);
+    // the side batting second was chasing.
+    public WorldCup.MatchResult GetMatchResult()
+    {
+        Session first = _sessions[0], second = _sessions[1];
+        Session won = second.score > first.score ? second : first;
+        Session lost = won == first ? second : first;
+        WorldCup.MatchResult result = new WorldCup.MatchResult();
+        result.SetWinnerDetails(won.battingTeam, won.score, won.wickets, won.balls, won == second);
+        result.SetLooserDetails(lost.battingTeam, lost.score, lost.wickets, lost.balls, lost == second);
+        return result;
+    }
 }
 
 namespace Sessions

@@ -301,6 +301,14 @@ public class SessionOverScreen : UIScreen
                         }
                     }
                 }
+                else if (GameManager.Instance.GameMode == GameMode.Tournament && SessionManager.Instance.SessionCount >= 2)
+                {
+                    // A tournament's match is over: its result goes to the tournament, and the menu
+                    // opens on the match centre.
+                    WorldCup.Instance.OnMatchComplete(SessionManager.Instance.GetMatchResult());
+                    GameManager.Instance.isRequiredToShowTournamentScreen = true;
+                    GameManager.Instance.LoadLevel(GameConsts.Enums.Scenes.MainMenu);
+                }
                 else if (InGameManager.Instance.IsMatchOver() && !SingleTon<IPLContestManager>.Instance.isPlayingContestTask)
                 {
                     EndMatch();
@@ -330,14 +338,6 @@ public class SessionOverScreen : UIScreen
                         TestMatchData.Instance.PlayTestMatchCommentry(TestMatchData.Instance.Day, true);
                         InGameManager.Instance.ShowNextInGameScreen();
                     }
-                }
-                else if (GameManager.Instance.GameMode == GameMode.Tournament && SessionManager.Instance.SessionCount >= 2)
-                {
-                    // A tournament's match is over: its result goes to the tournament, and the menu
-                    // opens on the match centre.
-                    WorldCup.Instance.OnMatchComplete(SessionManager.Instance.GetMatchResult());
-                    GameManager.Instance.isRequiredToShowTournamentScreen = true;
-                    GameManager.Instance.LoadLevel(GameConsts.Enums.Scenes.MainMenu);
                 }
                 else if (SessionManager.Instance.GetCurrentBattingTeam() == GameManager.Instance.TeamA)
                 {

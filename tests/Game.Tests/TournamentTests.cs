@@ -31,7 +31,7 @@ namespace Game.Tests
         {
             StartToMenu();
             foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             StoreManager.Instance.AddCoins(2000 - StoreManager.Instance.GetCoins());
             Do("click spBtnCricket");
             Do("click " + route);

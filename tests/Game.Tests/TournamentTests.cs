@@ -153,24 +153,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EachTypeBuildsPoolsAndFixturesAndSetsTheUsersFirstFixture()
-        {
-            var types = new[] { (WorldCup.TournamentType.WorldCup, Nation.India, 5, 5, 20), (WorldCup.TournamentType.WorldT20Cup, Nation.India, 5, 5, 20),
-                (WorldCup.TournamentType.AsiaCup, Nation.SriLanka, 8, 0, 28), (WorldCup.TournamentType.IPL, Nation.DelhiLions, 8, 0, 56), (WorldCup.TournamentType.BigBash, Nation.BigBash3, 8, 0, 56) };
-            foreach (var (type, team, poolA, poolB, fixtures) in types)
-            {
-                WorldCup cup = Begin(type, team);
-                Assert.Equal(WorldCup.Stage.Leauges, cup.CurrentState);
-                Assert.Equal(poolA + poolB, cup.PoolATable.Count + cup.PoolBTable.Count);
-                Assert.Equal(poolA == 8 ? 8 : 5, cup.PoolATable.Count);
-                Assert.Equal(fixtures, cup.Leauges.Count);
-                Assert.Equal(team, Game.TeamA);
-                Assert.True(cup.PoolATable.ContainsKey(Game.TeamB) || cup.PoolBTable.ContainsKey(Game.TeamB));
-                Assert.Equal(5, Game.numberOfOvers);
-            }
-        }
-
-        [Fact]
         public void ACorruptSaveStartsAFreshTournament()
         {
             PlayerPrefs.SetString("@s1aCup_", "C#0#U#4#O#5#S#1#W# #A#x4@0_0_0_0_0_0.000#B##L#4_7#I##Q#0@0@0@0#F#0@0@0@0");

@@ -227,6 +227,7 @@ namespace Play
             {
                 ButtonNamed(overs.transform, name);
             }
+            BuildTeamCarousels(overs);
             overs.SetActive(false);
             GameObject difficulty = Screen<Diffuculty>(canvas, "Difficulty", UIEnums.UIScreenID.EX_Exibition);
             foreach (string name in new[] { "Easy", "Medium", "Legend", "Settings", "Overs_Block" })
@@ -234,6 +235,31 @@ namespace Play
                 ButtonNamed(difficulty.transform, name);
             }
             difficulty.SetActive(false);
+        }
+
+        // An exhibition screen's two team carousels, the user's team and the opponent, a page a team
+        // (the opponent's opens on the second), each with its Prev and Next buttons: the sixteen
+        // international teams.
+        public static void BuildTeamCarousels(GameObject screen)
+        {
+            foreach (string side in new[] { "PlayerTeam", "OpponentTeam" })
+            {
+                ScrollViewCanvas carousel = Child(side, screen.transform).AddComponent<ScrollViewCanvas>();
+                carousel.SeletedMode = ScrollViewCanvas.SelectionMode.TeamSelectionMode;
+                carousel.Playerswipe = side == "PlayerTeam";
+                carousel.DisableSwipe = true;
+                carousel.moveVal = 800;
+                carousel.SwapScreen = (RectTransform)Child("Content", carousel.transform).transform;
+                carousel.SwapScreen.sizeDelta = new Vector2(800 * 16, 480);
+                carousel.i = carousel.Playerswipe ? 0 : 1;
+                carousel.SwapScreen.localPosition = new Vector3(-800 * carousel.i, 0, 0);
+                Button prev = ButtonNamed(carousel.transform, side + "Prev");
+                prev.onClick.AddListener(carousel.MoveRight);
+                Button next = ButtonNamed(carousel.transform, side + "Next");
+                next.onClick.AddListener(carousel.MoveLeft);
+                carousel.PrevBtn = prev.gameObject;
+                carousel.NextBtn = next.gameObject;
+            }
         }
 
         static void BuildBikesMenu(Transform panel)

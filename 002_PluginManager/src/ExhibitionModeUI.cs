@@ -7,6 +7,15 @@ using Privador.UI;
 /// </summary>
 public class ExhibitionModeUI : UIScreen
 {
+    // Opening the screen sets the teams of the carousels' current pages.
+    protected virtual void OnEnable()
+    {
+        foreach (ScrollViewCanvas carousel in GetComponentsInChildren<ScrollViewCanvas>(true))
+        {
+            SetTeam(carousel.i, carousel.Playerswipe);
+        }
+    }
+
     public void SetTeam(int index, bool isPlayerTeam)
     {
         Nation team = SingleTon<DataManager>.Instance.GetAvailableTeams(true)[index];

@@ -10,7 +10,7 @@ using Privador.InternetConnectivity;
 /// Overs selection screen. Each button sets the match length on Button_Click and then loads the
 /// match scene.
 /// </summary>
-public class Overs : UIScreen {
+public class Overs : ExhibitionModeUI {
 
     public override void Awake() {
         base.Awake();

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using Privador;
+using Privador.GameConsts.Enums;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The match modes and choices (issue 19), each from the menu, on a profile whose tutorials are done.
+    public class MatchModeTests : GameTest
+    {
+        static SessionManager Session => SingleTon<SessionManager>.Instance;
+        static string Do(string command) => Play.Program.Execute(command);
+
+        void StartWithTutorialsDone()
+        {
+            foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
+                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+            StartToMenu();
+            Do("click spBtnCricket");
+        }
+
+        [Theory]
+        [InlineData("spBtnExhibition")]
+        [InlineData("spBtnTestMatch")]
+        public void TheCarouselsTeamsPlayTheMatch(string route)
+        {
+            Random.InitState(4);
+            StartWithTutorialsDone();
+            Do("click " + route);
+            Do("click PlayerTeamNext");
+            Do("click OpponentTeamNext");
+            Do("click Three_Overs");
+            Assert.Contains("[Bat] [Bowl]", Do("show"));
+            string hud = Do("click Bat");
+            List<Nation> teams = SingleTon<DataManager>.Instance.GetAvailableTeams(true);
+            Assert.Equal(teams[1], Session.GetCurrentBattingTeam());
+            Assert.Equal(teams[2], SingleTon<GameManager>.Instance.TeamB);
+            Assert.True(hud.Contains(route == "spBtnExhibition" ? "Overs: 0.0 / 10.0" : "Overs: 0.0 [ First ]"), hud);
+            Do("tap");
+            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1 || HUD.Instance.IsReviveActive(), 15f));
+        }
+    }
+}

@@ -76,7 +76,7 @@ public class InGameManager : MonoBehaviour
     void Update()
     {
         GameManager game = SingleTon<GameManager>.Instance;
-        if ((StartTimer || game.GameMode == GameMode.TimerMode) && CurrentState == InGameStateType.IGS_GamePlay && game.timerModeTimeLeft > 0f)
+        if (StartTimer && CurrentState == InGameStateType.IGS_GamePlay && game.timerModeTimeLeft > 0f)
         {
             game.timerModeTimeLeft = Mathf.Max(0f, game.timerModeTimeLeft - Time.deltaTime);
             HUD.Instance.UpdateTimer(game.timerModeTimeLeft);
@@ -120,6 +120,25 @@ public class InGameManager : MonoBehaviour
             HUD.Instance.ShowTargetDialouge(TextUtils.Get(Locale.Target) + " " + session.GetTargetScore());
         }
         SetStateTo(InGameStateType.IGS_GamePlay);
+        if (game.IsSpecialMode() && game.GameMode != GameMode.HitSixer && !StartTimer)
+        {
+            StartCoroutine(CountDown());
+        }
+    }
+
+    // The timer modes count 3, 2, 1, GO on the HUD; then the clock runs and the machine bowls.
+    System.Collections.IEnumerator CountDown()
+    {
+        for (int i = 3; i > 0; i--)
+        {
+            HUD.Instance.DisplayCountDownTime(i.ToString());
+            yield return new WaitForSeconds(1f);
+        }
+        HUD.Instance.DisplayCountDownTime(TextUtils.Get(Locale.GO_));
+        yield return new WaitForSeconds(1f);
+        HUD.Instance.DisplayCountDownTime(string.Empty);
+        GameMechanics.Instance.EnableTimerModeElements(true);
+        StartTimer = true;
     }
 
     public void OnBatsmanSelected(int strikerId, int runnerId, int strikerScore, int runnerScore)

@@ -201,9 +201,11 @@ namespace Game.Tests
             Do("click spBtnChampionMode");
             Assert.Equal(GameMode.TimerMode, SingleTon<GameManager>.Instance.GameMode);
             Do("click Bat");
-            Host.Run(60f, 0.5f);
-            Assert.Equal("1:00", HUD.Instance.TimerHUD.timerText.text);
-            Assert.True(Host.RunUntil(() => Session.SessionCount == 2 || Object.FindObjectOfType<SessionOverScreen>() != null, 80f, 0.5f));
+            Assert.Equal("3", HUD.Instance.TimerHUD.countDownText.text);
+            Host.Run(64f, 0.1f);
+            Assert.StartsWith("1:0", HUD.Instance.TimerHUD.timerText.text);
+            Assert.True(Session.GetNumberOfBallsBowled() > 5, "the machine bowls once the countdown ends");
+            Assert.True(Host.RunUntil(() => Session.SessionCount == 2 || Object.FindObjectOfType<SessionOverScreen>() != null, 80f, 0.1f));
         }
 
         [Fact]

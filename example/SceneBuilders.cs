@@ -556,6 +556,15 @@ namespace Play
             ipl.GetComponent<IPLChallengeScreen>().taskPrefab = iplRow;
             ipl.SetActive(false);
 
+            GameObject dominator = Screen<DominatorScreen>(canvas, "Dominator", UIEnums.UIScreenID.Dominator);
+            Child("TasksHolder", dominator.transform);
+            GameObject dominatorRow = Child("DominatorChallenge", prefabs.transform);
+            Label(dominatorRow.transform, "Title", "");
+            Label(dominatorRow.transform, "Desc", "");
+            ButtonNamed(dominatorRow.transform, "Play");
+            dominator.GetComponent<DominatorScreen>().taskPrefab = dominatorRow;
+            dominator.SetActive(false);
+
             GameObject offer = Child("IPLChallengePopUp", canvas);
             GameObject panel = Child("IPLChallengePopup", offer.transform);
             Label(panel.transform, "gameplay", "");

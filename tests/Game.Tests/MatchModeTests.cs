@@ -40,5 +40,17 @@ namespace Game.Tests
             Do("tap");
             Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1 || HUD.Instance.IsReviveActive(), 15f));
         }
+
+        [Fact]
+        public void TheDominatorScreenListsItsChallengesAndPlaysOne()
+        {
+            StartWithTutorialsDone();
+            Assert.Contains("Hit 8 boundaries in 3 overs", Do("click spBtnDominator"));
+            Do("click 2");
+            Assert.Equal(GameMode.Dominator, SingleTon<GameManager>.Instance.GameMode);
+            Assert.Equal(2, SingleTon<DominatorModeManager>.Instance.currentChallenge.challengeID);
+            Assert.Contains("Overs: 0.0 / 3.0", Do("show"));
+            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 15f));
+        }
     }
 }

@@ -108,7 +108,16 @@ namespace Play
             shots.loft = Child("Loft", swipe.transform, typeof(Toggle)).GetComponent<Toggle>();
             controller.SwipeControlSetup = shots;
             controller.HudControllerTutorial = Child("HudTutorial", batting.transform, typeof(HudControllerTutorial)).GetComponent<HudControllerTutorial>();
-            Child("BattingControlsUI", hud.transform, typeof(BattingControlsUI));
+            BattingControlsUI schemes = Child("BattingControlsUI", hud.transform, typeof(BattingControlsUI)).GetComponent<BattingControlsUI>();
+            schemes.SwipeControl = swipe;
+            // The tap scheme: a tap plays the shot; its direction toggles (Down blocks) pick where.
+            schemes.TapControl = Child("TapControl", schemes.transform);
+            TapDirectionControlGroup directions = Child("TapDirection", schemes.TapControl.transform, typeof(TapDirectionControlGroup), typeof(ToggleGroup)).GetComponent<TapDirectionControlGroup>();
+            foreach (string name in new[] { "Upleft", "Up", "UpRight", "Left", "Right", "Down" })
+            {
+                Child("TAP_Dir_" + name, directions.transform, typeof(Toggle)).GetComponent<Toggle>().group = directions.GetComponent<ToggleGroup>();
+            }
+            schemes.TapControl.AddComponent<TapInputControl>().directionControl = directions;
             Child("Joystick", hud.transform, typeof(JoystickControl));
             Child("HelpText", hud.transform, typeof(HelpText));
             Child("MatchStats", hud.transform, typeof(MatchStatsDialouge));

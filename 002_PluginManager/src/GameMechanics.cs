@@ -227,8 +227,14 @@ public class GameMechanics : MonoBehaviour
         _decided = true;
     }
 
-    // A human batsman's swipe, timed against when the ball will reach the bat.
     void OnSwipe(InputManager.SwipeEvent e)
+    {
+        PlayShot(e.direction);
+    }
+
+    // A human batsman's shot (a swipe, or a tap in its direction), timed against when the ball will
+    // reach the bat.
+    public void PlayShot(SwipeDirection direction)
     {
         MyPlayer batsman = PlayerManagement.Instance.currentBatsman;
         if (_decided || batsman.IsAIPlayer() || batsman.CurrentPlayerAction != MyPlayer.PlayerAction.PA_ReadyToBat
@@ -239,11 +245,11 @@ public class GameMechanics : MonoBehaviour
         float early = _arrivalTime - _ballMovementScriptObj.TotalTimeElapsed - PlayerActionImp.FrameTimeToPlayBattingAnim;
         ShotTiming timing = Mathf.Abs(early) < 0.1f ? ShotTiming.PERFECT : early > 0 && early < 0.4f ? ShotTiming.EARLY
             : early < 0 && early > -0.2f ? ShotTiming.LATE : ShotTiming.MISS;
-        if (e.direction == SwipeDirection.Down)
+        if (direction == SwipeDirection.Down)
         {
             SelectedShotType = ShotType.DEFENSIVE;
         }
-        BattingDecision(new BatsmanSwipeEvent(e.direction), timing);
+        BattingDecision(new BatsmanSwipeEvent(direction), timing);
     }
 
     // The first tap of the run button after a hit sends both batsmen running.

@@ -962,6 +962,7 @@ public class HUD : UIScreen
         ShowBanner();
 
         _battingControlsUI = GetComponentInChildren<BattingControlsUI>();
+        BattingControlType = GameManager.Instance.BattingControlType;
 
         // The target dialog is shown only when a target is set (above 0), and never in Test
         // matches, which show their targets in the score texts instead.

@@ -52,5 +52,24 @@ namespace Game.Tests
             Assert.Contains("Overs: 0.0 / 3.0", Do("show"));
             Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 15f));
         }
+    
+        [Fact]
+        public void WithTapInputATapOnTheDirectionControlPlaysTheShot()
+        {
+            Random.InitState(3);
+            StartWithTutorialsDone();
+            Do("click Options");
+            Do("click Tap_Input");
+            Do("key Escape");
+            Do("click spBtnQuickPlay");
+            Do("click Bat");
+            BallMovement ball = GameMechanics.Instance._ballMovementScriptObj;
+            Assert.Null(GameObject.Find("SwipeControls"));
+            Do("tap");
+            Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BOWLING && ball.transform.position.x < -1.5f, 10f, 1f / 60f));
+            Do("click TAP_Dir_Right");
+            Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BAT_HIT, 2f));
+            Assert.True(ball.velocityVector.z > Mathf.Abs(ball.velocityVector.x), "the right direction sends the ball square");
+        }
     }
 }

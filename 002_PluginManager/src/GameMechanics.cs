@@ -423,7 +423,8 @@ public class GameMechanics : MonoBehaviour
 
     public void InitiateDeviceVibration()
     {
-        Handheld.Vibrate();
+        if (SingleTon<GameManager>.Instance.DeviceVibration)
+            Handheld.Vibrate();
     }
 
     /// <summary>

@@ -30,10 +30,11 @@ namespace UnityEngine
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
-    /// <summary>The device: vibration is not run.</summary>
+    /// <summary>The device: vibration is not run, only counted for a test to read.</summary>
     public static class Handheld
     {
-        public static void Vibrate() { }
+        public static int Vibrations { get; set; }
+        public static void Vibrate() { Vibrations++; }
     }
 
     /// <summary>Editor drawing: nothing is drawn.</summary>

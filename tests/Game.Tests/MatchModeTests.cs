@@ -71,5 +71,20 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BAT_HIT, 2f));
             Assert.True(ball.velocityVector.z > Mathf.Abs(ball.velocityVector.x), "the right direction sends the ball square");
         }
+    
+        [Fact]
+        public void VibrationOffInOptionsKeepsTheDeviceStill()
+        {
+            StartWithTutorialsDone();
+            Do("click Options");
+            Do("click Vibration_Off");
+            Handheld.Vibrations = 0;
+            GameMechanics mechanics = new GameObject("Mechanics").AddComponent<GameMechanics>();
+            mechanics.InitiateDeviceVibration();
+            Assert.Equal(0, Handheld.Vibrations);
+            Do("click Vibration_On");
+            mechanics.InitiateDeviceVibration();
+            Assert.Equal(1, Handheld.Vibrations);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Privador;
 using Privador.GameConsts.Enums;
 
 /// <summary>
@@ -20,6 +21,18 @@ public class AIController : MonoBehaviour
     public BattingSkill battingSkill = new BattingSkill();
     public BowlingSkill bowlingSkill = new BowlingSkill();
 
+    // The chosen level, added to an AI player's rating where he chooses: an exhibition or test
+    // match's Easy 0, Normal 15 or Legend 30, else Options' Easy 0 or Hard 30.
+    public static float LevelBonus()
+    {
+        GameMode mode = SingleTon<GameManager>.Instance.GameMode;
+        if ((mode == GameMode.Exibition || mode == GameMode.TestMatch) && !string.IsNullOrEmpty(InGameManager.GameDifficulty))
+        {
+            return 15f * (int)System.Enum.Parse<Privador.UI.UIEnums.DifficultyLevel>(InGameManager.GameDifficulty);
+        }
+        return SingleTon<GameManager>.Instance.GameDifficulty == GameDiffulty.Hard ? 30f : 0f;
+    }
+
     public class BattingSkill
     {
         public float Rating;
@@ -33,11 +46,12 @@ public class AIController : MonoBehaviour
         public GameMechanics.ShotTiming PickTiming()
         {
             float roll = Random.Range(0f, 100f);
-            if (roll < 30f - Rating * 0.25f)
+            float rating = Rating + LevelBonus();
+            if (roll < 30f - rating * 0.25f)
             {
                 return GameMechanics.ShotTiming.MISS;
             }
-            if (roll < 30f + Rating * 0.5f)
+            if (roll < 30f + rating * 0.5f)
             {
                 return GameMechanics.ShotTiming.PERFECT;
             }
@@ -69,7 +83,7 @@ public class AIController : MonoBehaviour
         public MyPlayer.BowlingAIBallType BallType()
         {
             float roll = Random.Range(0f, 100f);
-            float extras = 10f - Rating * 0.08f;
+            float extras = 10f - (Rating + LevelBonus()) * 0.08f;
             if (roll < extras * 0.5f)
             {
                 return MyPlayer.BowlingAIBallType.NO_BALL;

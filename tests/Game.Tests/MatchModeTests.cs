@@ -86,5 +86,69 @@ namespace Game.Tests
             mechanics.InitiateDeviceVibration();
             Assert.Equal(1, Handheld.Vibrations);
         }
+    
+        // The opening bowler of the team data is a spinner: a batsman who strides out and misses
+        // (a late swipe down) is stumped, ball after ball until it happens.
+        [Fact]
+        public void TheBatsmanWhoStridesOutToASpinnerAndMissesIsStumped()
+        {
+            StartWithTutorialsDone();
+            Do("click spBtnExhibition");
+            Do("click One_Over");
+            Do("click Bat");
+            Assert.Contains("Spin", PlayerManagement.Instance.currentBowler.Properties.bowlingStyle.ToString());
+            BallMovement ball = GameMechanics.Instance._ballMovementScriptObj;
+            for (int b = 0; b < 12 && GameMechanics.Instance._ballData?.WicketInfo?.Type != WicketType.Stumped; b++)
+            {
+                if (HUD.Instance.IsReviveActive())
+                    Do("click cancelRevive");
+                int bowled = Session.GetNumberOfBallsBowled();
+                Host.Run(0.5f);
+                Do("tap");
+                if (Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BOWLING && ball.transform.position.x < SceneData.Instance.BattingStumpsPos.x - 0.5f, 10f, 1f / 60f))
+                    Do("swipe down");
+                Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() != bowled || HUD.Instance.IsReviveActive(), 20f));
+            }
+            Assert.Equal(WicketType.Stumped, GameMechanics.Instance._ballData.WicketInfo?.Type);
+        }
+
+        // Seeded: the perfectly timed shots of an AI batsman and the extras of an AI bowler, both rated 60.
+        static (int perfect, int extras) AiPlay()
+        {
+            Random.InitState(1);
+            AIController.BattingSkill batsman = new AIController.BattingSkill();
+            batsman.BuildStats(60f);
+            AIController.BowlingSkill bowler = new AIController.BowlingSkill();
+            bowler.BuildStats(60f);
+            int perfect = 0, extras = 0;
+            for (int i = 0; i < 300; i++)
+            {
+                if (batsman.PickTiming() == GameMechanics.ShotTiming.PERFECT) perfect++;
+                if (bowler.BallType() != global::Player.BowlingAIBallType.VALID) extras++;
+            }
+            return (perfect, extras);
+        }
+
+        [Fact]
+        public void AHarderLevelMakesTheAiPlayBetter()
+        {
+            StartWithTutorialsDone();
+            Do("click Options");
+            Do("click EasyBTN");
+            var easy = AiPlay();
+            Do("click HardBTN");
+            var hard = AiPlay();
+            Assert.True(hard.perfect > easy.perfect && hard.extras < easy.extras, easy + " " + hard);
+            // The exhibition's own level wins over Options' in its match.
+            Do("key Escape");
+            Do("click spBtnExhibition");
+            Do("click Difficulty_Block");
+            Do("click Medium");
+            var normal = AiPlay();
+            Assert.True(normal.perfect > easy.perfect && normal.perfect < hard.perfect, normal.ToString());
+            Do("click Difficulty_Block");
+            Do("click Easy");
+            Assert.Equal(easy, AiPlay());
+        }
     }
 }

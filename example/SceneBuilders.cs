@@ -240,6 +240,7 @@ namespace Play
             {
                 ButtonNamed(overs.transform, name);
             }
+            BuildTeamCarousels(overs);
             overs.SetActive(false);
             GameObject difficulty = Screen<Diffuculty>(canvas, "Difficulty", UIEnums.UIScreenID.EX_Exibition);
             foreach (string name in new[] { "Easy", "Medium", "Legend", "Settings", "Overs_Block" })
@@ -263,6 +264,37 @@ namespace Play
             GameObject beach = UnityEngine.Object.Instantiate(canvas.Find("Overs").gameObject, canvas);
             beach.name = "BeachExhibition";
             beach.GetComponent<Overs>().screenID = UIEnums.UIScreenID.BeachExhibition;
+            // The copy's carousel buttons page its own carousels, as the editor's listeners would.
+            foreach (ScrollViewCanvas carousel in beach.GetComponentsInChildren<ScrollViewCanvas>(true))
+            {
+                carousel.PrevBtn.GetComponent<Button>().onClick.AddListener(carousel.MoveRight);
+                carousel.NextBtn.GetComponent<Button>().onClick.AddListener(carousel.MoveLeft);
+            }
+        }
+
+        // An exhibition screen's two team carousels, the user's team and the opponent, a page a team
+        // (the opponent's opens on the second), each with its Prev and Next buttons: the sixteen
+        // international teams.
+        public static void BuildTeamCarousels(GameObject screen)
+        {
+            foreach (string side in new[] { "PlayerTeam", "OpponentTeam" })
+            {
+                ScrollViewCanvas carousel = Child(side, screen.transform).AddComponent<ScrollViewCanvas>();
+                carousel.SeletedMode = ScrollViewCanvas.SelectionMode.TeamSelectionMode;
+                carousel.Playerswipe = side == "PlayerTeam";
+                carousel.DisableSwipe = true;
+                carousel.moveVal = 800;
+                carousel.SwapScreen = (RectTransform)Child("Content", carousel.transform).transform;
+                carousel.SwapScreen.sizeDelta = new Vector2(800 * 16, 480);
+                carousel.i = carousel.Playerswipe ? 0 : 1;
+                carousel.SwapScreen.localPosition = new Vector3(-800 * carousel.i, 0, 0);
+                Button prev = ButtonNamed(carousel.transform, side + "Prev");
+                prev.onClick.AddListener(carousel.MoveRight);
+                Button next = ButtonNamed(carousel.transform, side + "Next");
+                next.onClick.AddListener(carousel.MoveLeft);
+                carousel.PrevBtn = prev.gameObject;
+                carousel.NextBtn = next.gameObject;
+            }
         }
 
         static void BuildBikesMenu(Transform panel)
@@ -588,6 +620,16 @@ namespace Play
             Child("lock", level.transform);
             sixes.GetComponent<SuperSixesScreen>().taskPrefab = level;
             sixes.SetActive(false);
+        }
+
+            GameObject dominator = Screen<DominatorScreen>(canvas, "Dominator", UIEnums.UIScreenID.Dominator);
+            Child("TasksHolder", dominator.transform);
+            GameObject dominatorRow = Child("DominatorChallenge", prefabs.transform);
+            Label(dominatorRow.transform, "Title", "");
+            Label(dominatorRow.transform, "Desc", "");
+            ButtonNamed(dominatorRow.transform, "Play");
+            dominator.GetComponent<DominatorScreen>().taskPrefab = dominatorRow;
+            dominator.SetActive(false);
 
             GameObject offer = Child("IPLChallengePopUp", canvas);
             GameObject panel = Child("IPLChallengePopup", offer.transform);

@@ -620,8 +620,7 @@ namespace Play
             Child("lock", level.transform);
             sixes.GetComponent<SuperSixesScreen>().taskPrefab = level;
             sixes.SetActive(false);
-        }
-
+            // The dominator challenges, from the cricket panel's spBtnDominator.
             GameObject dominator = Screen<DominatorScreen>(canvas, "Dominator", UIEnums.UIScreenID.Dominator);
             Child("TasksHolder", dominator.transform);
             GameObject dominatorRow = Child("DominatorChallenge", prefabs.transform);

@@ -50,6 +50,7 @@ namespace Game.Tests
             Assert.Equal(GameMode.Dominator, SingleTon<GameManager>.Instance.GameMode);
             Assert.Equal(2, SingleTon<DominatorModeManager>.Instance.currentChallenge.challengeID);
             Assert.Contains("Overs: 0.0 / 3.0", Do("show"));
+            Assert.True(GlobalHelper.FindChildGameObject(HUD.Instance.transform, "DominatorModeHUD", true).activeInHierarchy);
             Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 15f));
         }
     

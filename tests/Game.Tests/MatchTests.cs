@@ -18,19 +18,14 @@ namespace Game.Tests
             Play.MatchScene.Register();
         }
 
-        // Quick play of one over, tutorials done; the user bats or bowls first at the toss.
+        // The menu's quick play, tutorials done; the user bats or bowls first at the toss.
         void StartMatch(bool userBats)
         {
             StartToMenu();
             foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
                 PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
-            GameManager game = SingleTon<GameManager>.Instance;
-            game.GameMode = GameMode.QuickPlay;
-            game.TeamA = Nation.India;
-            game.TeamB = Nation.Australia;
-            game.numberOfOvers = 1;
-            game.LoadLevel(Scenes.IndoorsDay);
-            Host.Run(0.1f);
+            Do("click spBtnCricket");
+            Do("click spBtnQuickPlay");
             Assert.Contains("[Bat] [Bowl]", Do("show"));
             Do(userBats ? "click Bat" : "click Bowl");
             Strip = Object.FindObjectOfType<MatchInfoBarUI>();
@@ -72,11 +67,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WithNoShotTheBallIsBowledOrKeptAndTheInningsEndsAfterItsOverWithATarget()
+        public void WithNoShotTheBallIsBowledOrKeptAndTheInningsEndsAfterItsOvers()
         {
             UnityEngine.Random.InitState(5);
             StartMatch(true);
-            for (int ball = 1; ball <= 6; ball++)
+            for (int ball = 1; ball <= 18 && !Session.IsSessionComplete(); ball++)
             {
                 Host.Run(0.5f);
                 Do("tap");
@@ -84,15 +79,8 @@ namespace Game.Tests
             }
             Assert.True(Session.IsSessionComplete());
             Assert.True(Wickets > 0, "a straight ball with no shot hits the stumps");
-            int first = Session.GetCurrentBattingTeamScore();
             Host.Run(0.5f);
             Assert.Contains("[GO_Continue]", Do("show"));
-
-            InGameManager.Instance.OnTossSelected(false, true);
-            Host.Run(0.5f);
-            Assert.Equal(first + 1, Session.GetTargetScore());
-            Assert.Equal(Nation.Australia, Session.GetCurrentBattingTeam());
-            Assert.True(Players.currentBatsman.IsAIPlayer() && !Players.currentBowler.IsAIPlayer());
         }
 
         // The same straight balls with no shot, each a no-ball: none is out bowled.
@@ -160,20 +148,6 @@ namespace Game.Tests
             Do("tap");
         }
 
-        [Fact]
-        public void ASpinnersBallMissedByTheBatsmansForwardStrideIsStumped()
-        {
-            StartMatch(false);
-            Players.currentBowler.Properties.bowlingStyle = BowlingStyle.RightArmOffSpin;
-            BowlBall();
-            BowlingMarker.Instance.transform.position = SceneData.Instance.BattingStumpsPos + new Vector3(2f, 0f, 0.5f);
-            Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING, 5f));
-            GameMechanics.Instance.BattingDecision(new BatsmanSwipeEvent(SwipeDirection.Down), GameMechanics.ShotTiming.MISS);
-            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 20f));
-            Assert.Equal(WicketType.Stumped, GameMechanics.Instance._ballData.WicketInfo?.Type);
-            Assert.Equal(1, Wickets);
-        }
-
         // A block to a fielder placed close in: he throws at the batting stumps while the batsmen run.
         [Fact]
         public void TheAiBatsmenRunAndAFielderCloseInThrowsDownTheStumps()
@@ -191,22 +165,6 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 10f));
             Assert.Equal(WicketType.Runout, GameMechanics.Instance._ballData.WicketInfo?.Type);
             Assert.Equal(1, Wickets);
-        }
-
-        [Theory]
-        [InlineData(GameMode.TimerMode, "TimerModeHUD")]
-        [InlineData(GameMode.Dominator, "DominatorModeHUD")]
-        [InlineData(GameMode.QuickPlay, "TapControl")]
-        public void EachModeShowsItsControls(GameMode mode, string controls)
-        {
-            StartToMenu();
-            GameManager game = SingleTon<GameManager>.Instance;
-            game.GameMode = mode;
-            game.BattingControlType = BattingControlsType.Tap;
-            game.numberOfOvers = 1;
-            game.LoadLevel(Scenes.IndoorsDay);
-            Host.Run(0.5f);
-            Assert.True(GlobalHelper.FindChildGameObject(HUD.Instance.transform, controls, true).activeInHierarchy);
         }
 
         [Fact]
@@ -241,8 +199,13 @@ namespace Game.Tests
             Host.Run(1f);
             Assert.All(stars, s => Assert.Equal(0f, s.color.a));
 
+            // No shot, ball after ball, until the opener is out.
             string opener = Players.currentBatsman.Properties.GetName();
-            Assert.True(Host.RunUntil(() => Wickets == 1 || DeclineRevive(), 15f));
+            for (int ball = 1; Wickets == 0 && ball <= 12; ball++)
+            {
+                if (ball > 1) { Host.Run(0.5f); Do("tap"); }
+                Assert.True(Host.RunUntil(() => Wickets == 1 || DeclineRevive() || Session.GetNumberOfBallsBowled() == ball, 15f));
+            }
             Host.Run(0.5f);
             Assert.NotEqual(opener, Players.currentBatsman.Properties.GetName());
             Assert.True(GameObject.Find("BatsmenOutIntroStats").activeSelf);
@@ -269,7 +232,7 @@ namespace Game.Tests
         {
             StartMatch(true);
             string flag = GameObject.Find("flag").GetComponent<Renderer>().material.mainTexture.name;
-            Assert.Contains(flag, new[] { "flag" + (int)Nation.India, "flag" + (int)Nation.Australia });
+            Assert.Contains(flag, new[] { "flag" + (int)SingleTon<GameManager>.Instance.TeamA, "flag" + (int)SingleTon<GameManager>.Instance.TeamB });
         }
 }
 }

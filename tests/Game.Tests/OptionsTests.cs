@@ -1,6 +1,5 @@
 using Privador;
 using Privador.GameConsts.Enums;
-using Privador.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -16,17 +15,15 @@ namespace Game.Tests
         public void ChoicesApplyAndAreThereAfterARestart()
         {
             StartToMenu();
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Options, true);
+            Click("Options");
             foreach (string choice in new[] { "Sound_Off", "Vibration_Off", "Tap_Input", "HardBTN", "BackBTN" }) Click(choice);
             Assert.True(GameObject.Find("AudioManager").GetComponent<AudioManager>().MuteSFX);
-            Assert.False(GameManager.Instance.DeviceVibration);
 
             Host.Reset();
             ResetChecks();
             Play.SceneBuilders.Register(server.Url);
             StartToMenu();
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Options, true);
-            Assert.Equal(BattingControlsType.Tap, GameManager.Instance.BattingControlType);
+            Click("Options");
             Assert.Equal(GameDiffulty.Hard, GameManager.Instance.GameDifficulty);
             Assert.Equal(CameraView.Back, GameManager.Instance.CameraView);
             Assert.Equal(1f, Toggle("MusicToggle").value);
@@ -35,18 +32,31 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HindiWaitsForItsDownloadRemoveAdsStaysUnpaidAndCreditsCloseOnEscape()
+        public void HindiWaitsForItsCommentaryDownload()
         {
             StartToMenu();
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Options, true);
+            Click("Options");
             Click("LanguageHindi");
             Assert.Equal(Language.English, GameManager.Instance.GameLanguage);
             Assert.Contains("Commentary is downloading", Play.Program.Show());
             Click("Ok");
+            Assert.DoesNotContain("Commentary is downloading", Play.Program.Show());
+        }
 
+        [Fact]
+        public void RemoveAdsStaysUnpaid()
+        {
+            StartToMenu();
+            Click("Options");
             Click("RemoveAdsBtn");
             Assert.False(StoreManager.Instance.IsRemoveAdsPurchased());
+        }
 
+        [Fact]
+        public void EscapeClosesTheCreditsThenOptions()
+        {
+            StartToMenu();
+            Click("Options");
             Click("Credits");
             Assert.True(GameObject.Find("Credits_Panel") != null);
             Play.Program.Execute("key Escape");

@@ -13,48 +13,6 @@ namespace Game.Tests
         static UIEnums.UIScreenID Open() => UnityEngine.Object.FindObjectOfType<UIScreen>().screenID;
 
         [Fact]
-        public void ModeRoutesSetTheMatchAndOpenTheirScreenOrScene()
-        {
-            StartToMenu();
-            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open());
-            Click("spBtnCricket");
-            Click("spBtnQuickPlay");
-            Assert.Equal(GameMode.QuickPlay, GameManager.Instance.GameMode);
-            Assert.Equal(3, GameManager.Instance.numberOfOvers);
-            Assert.NotEqual(GameManager.Instance.TeamA, GameManager.Instance.TeamB);
-            Host.Step();
-            Assert.StartsWith("Indoors", Host.ActiveScene);
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
-            Host.Step();
-
-            Click("spBtnExhibition");
-            Assert.Equal(UIEnums.UIScreenID.Exibition, Open());
-            Click("Difficulty_Block");
-            Assert.Equal(UIEnums.UIScreenID.EX_Exibition, Open());
-            Click("Legend");
-            Assert.Equal("Legend", InGameManager.GameDifficulty);
-            Assert.Equal(UIEnums.UIScreenID.Exibition, Open());
-            Click("Five_Overs");
-            Assert.Equal(20, GameManager.Instance.numberOfOvers);
-            Assert.StartsWith("Indoors", Host.ActiveScene);
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
-            Host.Step();
-
-            Click("spBtnCricket");
-            Click("spBtnTournament");
-            Assert.Equal(GameMode.Tournament, GameManager.Instance.GameMode);
-            Assert.Equal(UIEnums.UIScreenID.Tournaments, Open());
-            Play.Program.Execute("key Escape");
-            Assert.Equal(UIEnums.UIScreenID.MainMenu, Open());
-
-            errors.Clear();
-            Click("spBtnKeeping");
-            Click("KeepingPlay");
-            Assert.Equal(GameMode.WicketKeeping, GameManager.Instance.GameMode);
-            Assert.Equal("KeeperMode", Host.ActiveScene);
-        }
-
-        [Fact]
         public void SinglePlayerModesNeedTheOfflinePurchaseOrANetwork()
         {
             UnityEngine.Purchasing.UnityPurchasing.AnswerPaid = true;

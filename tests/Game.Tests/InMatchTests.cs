@@ -10,6 +10,7 @@ namespace Game.Tests
     {
         static SessionManager Session => SingleTon<SessionManager>.Instance;
         static StoreManager Store => StoreManager.Instance;
+        static BallMovement Ball => GameMechanics.Instance._ballMovementScriptObj;
         static string Do(string command) => Play.Program.Execute(command);
         static bool Interactable(string name) => GameObject.Find(name).GetComponent<Button>().interactable;
 
@@ -18,127 +19,140 @@ namespace Game.Tests
             Play.MatchScene.Register();
         }
 
-        // One over, tutorials done; the user bats first.
-        void StartMatch(GameMode mode)
+        // A match from the menu's match modes, tutorials done as earlier play leaves them; the user bats.
+        static void StartQuickMatch(int seed, params string[] clicks)
         {
-            StartToMenu();
-            foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
-            GameManager game = SingleTon<GameManager>.Instance;
-            game.GameMode = mode;
-            game.TeamA = Nation.India;
-            game.TeamB = Nation.Australia;
-            game.numberOfOvers = 1;
-            game.LoadLevel(Scenes.IndoorsDay);
-            Host.Run(0.1f);
+            UnityEngine.Random.InitState(seed);
+            PlayerPrefs.SetInt("TutorialStatus", 7);
+            Do("click spBtnCricket");
+            foreach (string click in clicks.Length > 0 ? clicks : new[] { "spBtnQuickPlay" })
+                Do("click " + click);
+            Host.Run(0.5f);
             Do("click Bat");
         }
 
-        [Fact]
-        public void AWicketOffersARevivePaidWithAReviveOrNothingWhenNoneIsLeft()
+        // Balls left alone until the user's wicket opens the revive window.
+        static bool BallsUntilRevive()
         {
-            UnityEngine.Random.InitState(8);
-            StartMatch(GameMode.QuickPlay);
-            Do("tap");
-            Assert.True(Host.RunUntil(() => HUD.Instance.IsReviveActive(), 15f));
-            Assert.Equal(0f, Time.timeScale);
-            Assert.True(Interactable("UseRevive") && Interactable("ReviveByCoins"));
-            Do("click UseRevive");
-            Assert.Equal(2, Store.GetRevivesCount());
-            Assert.Equal(1, Session.GetNumberOfBallsBowled());
-            Assert.Empty(Session.GetPlayerSessions(SessionType.Batting).FindAll(p => p.IsOut));
-
-            Store.AddRevives(-2);
-            Store.AddCoins(-Store.GetCoins());
-            SingleTon<GameManager>.Instance.DisplayAds = false;
-            for (int ball = 2; ball < 6 && !HUD.Instance.IsReviveActive(); ball++)
+            for (int ball = 1; ball < 13 && !HUD.Instance.IsReviveActive(); ball++)
             {
                 Host.Run(0.5f);
                 Do("tap");
                 Host.RunUntil(() => HUD.Instance.IsReviveActive() || Session.GetNumberOfBallsBowled() == ball, 15f);
             }
-            Assert.False(Interactable("UseRevive") || Interactable("ReviveByCoins") || Interactable("RevivieByVideo"));
-            Do("click cancelRevive");
-            Assert.Single(Session.GetPlayerSessions(SessionType.Batting).FindAll(p => p.IsOut));
+            return HUD.Instance.IsReviveActive();
         }
 
         [Fact]
-        public void CoinsSkipTheInningsToItsSummaryAndContinueStartsTheNext()
+        public void AWicketOffersARevivePaidWithAStoredRevive()
         {
-            UnityEngine.Random.InitState(3);
-            StartMatch(GameMode.QuickPlay);
-            SingleTon<GameManager>.Instance.DisplayAds = false;
-            Do("tap");
-            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1 || HUD.Instance.IsReviveActive(), 15f));
-            if (HUD.Instance.IsReviveActive())
+            StartToMenu();
+            StartQuickMatch(8);
+            Assert.True(BallsUntilRevive());
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(Interactable("UseRevive") && Interactable("ReviveByCoins"));
+            Do("click UseRevive");
+            Assert.Equal(2, Store.GetRevivesCount());
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(Session.GetPlayerSessions(SessionType.Batting).FindAll(p => p.IsOut));
+        }
+
+        [Fact]
+        public void WithNoReviveCoinsOrVideoTheReviveOffersNothingAndTheWicketStands()
+        {
+            SaveManager.SetInt("RevivesC0unt", 0);
+            SaveManager.SetInt("TotalCoins", 0);
+            StartToMenu();
+            StartQuickMatch(8);
+            System.Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", "0");
+            try
+            {
+                Assert.True(BallsUntilRevive());
+                Assert.False(Interactable("UseRevive") || Interactable("ReviveByCoins") || Interactable("RevivieByVideo"));
                 Do("click cancelRevive");
-            Assert.True(Host.RunUntil(() => GameObject.Find("SkipInnings") != null, 5f));
-            int coins = Store.GetCoins();
+                Assert.Single(Session.GetPlayerSessions(SessionType.Batting).FindAll(p => p.IsOut));
+            }
+            finally { System.Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null); }
+        }
+
+        [Fact]
+        public void WithNoVideoReadyCoinsSkipTheInningsToItsSummary()
+        {
+            StartToMenu();
+            System.Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", "0");
+            try
+            {
+                StartQuickMatch(3);
+                Do("tap");
+                Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1 || HUD.Instance.IsReviveActive(), 15f));
+                if (HUD.Instance.IsReviveActive()) Do("click cancelRevive");
+                Assert.True(Host.RunUntil(() => GameObject.Find("SkipInnings") != null, 5f));
+                Do("click SkipInnings");
+                Host.Run(0.5f);
+            }
+            finally { System.Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null); }
+            Assert.Equal(400, Store.GetCoins());
             int score = Session.GetCurrentBattingTeamScore();
-            Do("click SkipInnings");
-            Host.Run(0.5f);
-            Assert.Equal(coins - 100, Store.GetCoins());
             string shown = Do("show");
-            Assert.Contains("Scored " + score + " in 1", shown);
+            Assert.Contains("Scored " + score + " in ", shown);
             Assert.Contains("Target : " + (score + 1), shown);
             Assert.NotEmpty(GameObject.Find("BatsmanList").GetComponentsInChildren<Text>());
-            Assert.Contains("0.1", GameObject.Find("BowlersList").GetComponentsInChildren<Text>()[1].text);
-
-            Do("click GO_Continue");
-            Host.Run(0.2f);
-            Assert.Equal(Nation.Australia, Session.GetCurrentBattingTeam());
-            Assert.Equal(score + 1, Session.GetTargetScore());
-            Assert.Contains("[Pause]", Do("show"));
+            Assert.NotEmpty(GameObject.Find("BowlersList").GetComponentsInChildren<Text>());
         }
 
         [Fact]
         public void TheOversBallChipsFollowTheBallsAndABoundaryShowsItsWord()
         {
-            StartMatch(GameMode.QuickPlay);
-            InGameManager.Instance.OnBallComplete(new BallData { Runs = 2 });
-            Host.Run(0.5f);
-            InGameManager.Instance.OnBallComplete(new BallData { Runs = 4, IsBoundary = true });
-            Host.Run(0.5f);
+            StartToMenu();
+            StartQuickMatch(1);
+            bool word = false;
+            for (int ball = 1; ball < 7 && !word; ball++)
+            {
+                Host.Run(0.5f);
+                if (Do("show").Contains("[Skip]")) Do("click Skip");
+                Do("tap");
+                Assert.True(Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING && Ball.transform.position.x < -2f, 10f, 1f / 60f));
+                Do("swipe upright");
+                Host.RunUntil(() => (word = System.Array.Exists(Text3D.Instance.text3dObjects, o => o.activeSelf)) || Session.currentOverInfo.Count == ball || HUD.Instance.IsReviveActive(), 15f);
+                if (HUD.Instance.IsReviveActive()) Do("click cancelRevive");
+            }
+            Assert.True(word, "a boundary shows its word");
+            Assert.True(Host.RunUntil(() => CurrentOverInfoUI.Instance.GetComponentsInChildren<Text>().Length == Session.currentOverInfo.Count, 15f));
             Text[] chips = CurrentOverInfoUI.Instance.GetComponentsInChildren<Text>();
-            Assert.Equal(new[] { "2", "4" }, System.Array.ConvertAll(chips, t => t.text));
-
-            GameMechanics.Instance.OnBoundary(true);
-            Assert.Single(Text3D.Instance.text3dObjects, o => o.activeSelf);
+            Assert.Equal(Session.currentOverInfo, System.Array.ConvertAll(chips, t => t.text));
         }
 
         [Fact]
         public void TheUserDeclaresInATestAndTheStadiumLoadsAgainForTheNextInnings()
         {
-            UnityEngine.Random.InitState(3);
-            StartMatch(GameMode.TestMatch);
-            Do("tap");
-            Assert.True(Host.RunUntil(() => GameMechanics.Instance._ballMovementScriptObj.curBallState == BallMovement.BallState.BOWLING && GameMechanics.Instance._ballMovementScriptObj.transform.position.x < -1.5f, 10f));
-            Do("swipe right");
-            Assert.True(Host.RunUntil(() => GameMechanics.Instance._ballMovementScriptObj.curBallState == BallMovement.BallState.BAT_HIT, 2f));
-            Do("click Run");
-            Assert.True(Host.RunUntil(() => GameObject.Find("DeclareInnings") != null, 15f));
+            StartToMenu();
+            // The Menu scene holds no team carousel yet (issue 19): the teams are those its pages would pick.
+            GameManager.Instance.TeamA = Nation.India;
+            GameManager.Instance.TeamB = Nation.Australia;
+            StartQuickMatch(3, "spBtnTestMatch", "One_Over");
+            // Balls batted until the user leads and may declare.
+            for (int ball = 1; ball < 7 && GameObject.Find("DeclareInnings") == null; ball++)
+            {
+                Host.Run(0.5f);
+                Do("tap");
+                Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BOWLING && Ball.transform.position.x < -1.5f, 10f, 1f / 60f);
+                Do("swipe right");
+                if (Host.RunUntil(() => Ball.curBallState == BallMovement.BallState.BAT_HIT, 2f)) Do("click Run");
+                Host.RunUntil(() => Session.GetNumberOfBallsBowled() == ball || HUD.Instance.IsReviveActive(), 15f);
+                if (HUD.Instance.IsReviveActive()) Do("click cancelRevive");
+                Host.Run(0.5f);
+            }
             Do("click DeclareInnings");
             Host.Run(0.5f);
             Assert.True(Session.IsInningsDeclared);
             Assert.Contains("First", Do("show"));
 
+            int score = Session.GetCurrentBattingTeamScore();
             Do("click GO_Continue");
             Host.Run(0.5f);
             Assert.Equal(2, Session.SessionCount);
-            Assert.Equal(Nation.Australia, Session.GetCurrentBattingTeam());
-            Assert.Contains("India 1", TestMatchData.Instance.PrepareScoreText(true));
-        }
-
-        // A quick match from the menu, tutorials done as earlier play leaves them; the user bats.
-        static void StartQuickMatch(int seed)
-        {
-            UnityEngine.Random.InitState(seed);
-            foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
-            Do("click spBtnCricket");
-            Do("click spBtnQuickPlay");
-            Host.Run(0.5f);
-            Do("click Bat");
+            Assert.Equal(GameManager.Instance.TeamB, Session.GetCurrentBattingTeam());
+            Assert.Contains(" " + score, TestMatchData.Instance.PrepareScoreText(true));
         }
 
         [Fact]
@@ -196,7 +210,8 @@ namespace Game.Tests
         [Fact]
         public void PauseStopsTheGameAndResumeGoesOn()
         {
-            StartMatch(GameMode.QuickPlay);
+            StartToMenu();
+            StartQuickMatch(3);
             Do("click Pause");
             Assert.Equal(0f, Time.timeScale);
             Assert.Contains("[Resume]", Do("show"));

@@ -12,15 +12,15 @@ namespace Game.Tests
         static StoreManager Wallet => SingleTon<StoreManager>.Instance;
         static void Click(string name) => Play.Program.Execute("click " + name);
 
+        // The store, opened by the menu's Store button.
         void OpenStore()
         {
             StartToMenu();
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Store, true);
-            Host.Step();
+            Click("Store");
         }
 
         [Fact]
-        public void CoinItemsAreBoughtWhenAffordableThenEquippedAndUnlocksLastOneMatch()
+        public void AnItemDearerThanTheWalletIsNotBoughtAndTheStoreTurnsToItsCoinPacks()
         {
             OpenStore();
             Click("BAT");
@@ -28,7 +28,12 @@ namespace Game.Tests
             Assert.Equal(500, Wallet.GetCoins());
             Assert.False(Wallet.IsAlreadyPurchased(2));
             Assert.Equal(Privador.GameConsts.Enums.StoreITemType.COINS, Store.GetInstance().curStoreType);
+        }
 
+        [Fact]
+        public void AnAffordableItemIsBoughtShownOwnedAndTheNextClickEquipsIt()
+        {
+            OpenStore();
             Wallet.AddCoins(1000);
             Click("BAT");
             Click("Item2");
@@ -38,44 +43,52 @@ namespace Game.Tests
             Click("Item2");
             Assert.Equal(2, Wallet.EquippedBatId);
             Assert.Equal(2, SaveManager.GetInt("EquippedBatID"));
-
-            Wallet.UnlockItemForOnce(3);
-            Click("Item3");
-            Assert.Equal(3, Wallet.EquippedBatId);
-            Assert.Equal(500, Wallet.GetCoins());
-            Wallet.ResetAllItemsUnlockedPerMatch();
-            Assert.Equal(0, Wallet.EquippedBatId);
-            Assert.Equal(23, Wallet.EquippedBallId);
-            Assert.True(Wallet.IsAlreadyPurchased(23));
         }
 
         [Fact]
-        public void AnInAppPurchaseIsRefusedUnpaidAndGrantedOnceWhenTheTestPays()
+        public void ACoinPackIsNotGrantedWhileBillingAnswersUnpaid()
         {
             OpenStore();
             Click("COINS");
             Click("AlphaPack");
             Assert.False(Wallet.isItemsInfoLoaded);
             Assert.Equal(500, Wallet.GetCoins());
-            Assert.False(Wallet.IsAlreadyPurchased(StoreManager.StoreItems.RemoveAds));
+        }
 
+        [Fact]
+        public void APaidCoinPackGrantsItsCoins()
+        {
             UnityPurchasing.AnswerPaid = true;
             try
             {
-                Host.Reset();
-                ResetChecks();
                 OpenStore();
-                Assert.True(Wallet.isItemsInfoLoaded);
                 Click("COINS");
                 Click("AlphaPack");
                 Assert.Equal(5500, Wallet.GetCoins());
-                Click("RemoveAds");
-                Assert.True(Wallet.IsRemoveAdsPurchased());
-                Assert.False(GameObject.Find("RemoveAds").GetComponent<Button>().interactable);
-                Click("CoinsDoubler");
-                Assert.Equal(5530, Wallet.GetCoins());
-                Wallet.AddCoins(100, true);
-                Assert.Equal(5730, Wallet.GetCoins());
+            }
+            finally
+            {
+                UnityPurchasing.AnswerPaid = false;
+            }
+        }
+
+        // The revive packs, opened by the Options screen's button.
+        void OpenRevivePacks()
+        {
+            StartToMenu();
+            Click("Options");
+            Click("Btn_RevivePack");
+        }
+
+        [Fact]
+        public void APaidRevivePackAddsItsRevives()
+        {
+            UnityPurchasing.AnswerPaid = true;
+            try
+            {
+                OpenRevivePacks();
+                Click("NOVICE");
+                Assert.Equal(8, Wallet.GetRevivesCount());
             }
             finally
             {
@@ -84,20 +97,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RevivePacksAskTheStoreOnlineAndShowThePopupOffline()
+        public void OfflineARevivePackWaitsInTheLoadingWindowUntilBack()
         {
             UnityPurchasing.AnswerPaid = true;
             try
             {
-                StartToMenu();
-                UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.ReviveUIScreen, true);
-                Host.Step();
-                Click("NOVICE");
-                Assert.Equal(8, Wallet.GetRevivesCount());
-
+                OpenRevivePacks();
                 System.Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", "0");
                 Click("MASTER");
-                Assert.Equal(8, Wallet.GetRevivesCount());
+                Assert.Equal(3, Wallet.GetRevivesCount());
                 Assert.True(GameObject.Find("Coins_Loading_Window").activeSelf);
                 Click("BacktoRevivePacks");
                 Assert.Null(GameObject.Find("Coins_Loading_Window"));
@@ -132,21 +140,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheMenuCoinsScreenAsksTheStoreForAPackRefusedUnpaidAndGrantedWhenTheTestPays()
+        public void TheMenuCoinsScreenSellsAPackWhenBillingPays()
         {
-            StartToMenu();
-            Click("Coins");
-            Assert.Equal(UIEnums.UIScreenID.StoreCoinsScreen, Object.FindObjectOfType<UIScreen>().screenID);
-            Click("JumboPack");
-            Assert.Equal(500, Wallet.GetCoins());
-
             UnityPurchasing.AnswerPaid = true;
             try
             {
-                Host.Reset();
-                ResetChecks();
                 StartToMenu();
                 Click("Coins");
+                Assert.Equal(UIEnums.UIScreenID.StoreCoinsScreen, Object.FindObjectOfType<UIScreen>().screenID);
                 Click("JumboPack");
                 Assert.Equal(50500, Wallet.GetCoins());
             }

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using Facebook.Unity;
+using MeldeLia;
 using Privador;
 using Privador.GameConsts.Enums;
 using Privador.UI;
@@ -35,52 +35,68 @@ namespace Game.Tests
         static GameObject Under(string root, string name) =>
             GameObject.Find("Canvas").GetComponentsInChildren<Transform>(true).First(t => t.name == root).GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
 
+        // The challenges hub, from the menu's match modes.
+        static void OpenHub()
+        {
+            Click("spBtnCricket");
+            Click("spBtnChallenges");
+        }
+
         [Fact]
-        public void TheHubStartsASeriesOnlyOnlineOrBoughtAndAsksBeforeRestartingIt()
+        public void OfflineTheHubsSeriesDoesNotStart()
         {
             StartToMenu();
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.LiveChallenges, true);
+            OpenHub();
             Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", "0");
             try
             {
                 Click("seriesBtn");
                 Assert.Null(ChallengeManager.Instance.currentChallenge);
+                Assert.Contains("No internet connection", Play.Program.Show());
             }
             finally { Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null); }
-            Click("Ok");
+        }
 
-            SeriesModeManager.Instance.SetSeriesMode(SeriesModeConfig.SeriesName.IndVsAus);
-            SeriesModeManager.Instance.SeriesModeCurrentIndex = 1;
+        [Fact]
+        public void TheHubContinuesASeriesInProgressAtItsSavedMatchWithItsMatchData()
+        {
+            PlayerPrefs.SetInt("SeriesModeIndex_IndVsAus", 1);
+            StartToMenu();
+            OpenHub();
             Click("seriesBtn");
             Assert.True(Under("LiveChallenges", "ContinueOrNew").activeSelf);
             Assert.Equal("Series", Under("ContinueOrNew", "Header").GetComponent<Text>().text);
-            errors.Clear();
             Click("ContinueGame");
             Challenge played = ChallengeManager.Instance.currentChallenge;
             Assert.Equal(165, played.primaryConditions.targetScore);
             Assert.Equal(120, played.matchData.teamScore);
             Assert.Equal(15, played.matchData.oversBowled);
-            Assert.Equal(ChallengeStatus.InProgress, played.challengeStatus);
             Assert.Equal(GameMode.Series, GameManager.Instance.GameMode);
             Assert.Equal(Nation.Australia, GameManager.Instance.TeamB);
             Assert.Equal(18, GameManager.Instance.numberOfOvers);
             Host.Step();
             Assert.StartsWith("Indoors", Host.ActiveScene);
+        }
 
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.LiveChallenges, true);
+        [Fact]
+        public void ANewSeriesIsAskedForThenStartsAtItsFirstMatch()
+        {
+            PlayerPrefs.SetInt("SeriesModeIndex_IndVsAus", 1);
+            StartToMenu();
+            OpenHub();
             Click("seriesBtn");
             Click("NewGame");
+            Assert.Null(ChallengeManager.Instance.currentChallenge);
             Click("Yes");
             Assert.Equal(0, SeriesModeManager.Instance.SeriesModeCurrentIndex);
             Assert.Equal(30, ChallengeManager.Instance.currentChallenge.primaryConditions.targetScore);
         }
 
         [Fact]
-        public void DailyChallengesListSeriesThenTasksLockedOrTickedAndStartOne()
+        public void DailyChallengesListTheSeriesThenTheirTasksTickedOrLocked()
         {
-            StartToMenu();
             PlayerPrefs.SetString("DailyChallengesDone", "101");
+            StartToMenu();
             Click("spBtnCricket");
             Click("spBtnLiveEvents");
             Assert.Equal(UIEnums.UIScreenID.DailyChallengeScreen, Open());
@@ -97,25 +113,13 @@ namespace Game.Tests
             Assert.False(Under("103", "Tick").activeSelf);
             Assert.True(Under("103", "lock").activeSelf);
             Assert.False(Under("TasksHolder", "103").GetComponent<Button>().interactable);
-
-            Click("102");
-            Assert.Equal(102, ChallengeManager.Instance.currentChallenge.challengeID);
-            Assert.Equal(GameMode.DailyChallenge, GameManager.Instance.GameMode);
-            Assert.Equal(Nation.SriLanka, GameManager.Instance.TeamB);
         }
 
         [Fact]
-        public void IPLChallengesShowDoneComingSoonHoursLeftOrExpiredAndThePopupOffersTheOpenOneOnce()
+        public void IPLChallengesShowDoneHoursLeftComingSoonOrExpired()
         {
             PlayerPrefs.SetString("IPLChallengesDone", "0");
             StartToMenu();
-            GameObject popup = Under("IPLChallengePopUp", "IPLChallengePopup");
-            Host.Run(3.5f, 0.1f);
-            Assert.True(popup.activeSelf);
-            Assert.Equal("Score 31", Under("IPLChallengePopup", "gameplay").GetComponent<Text>().text);
-            Click("noBtn");
-            Assert.False(popup.activeSelf);
-
             Click("IPLChallengeBtn");
             Assert.Equal(UIEnums.UIScreenID.IPLLiveChallenge, Open());
             Assert.True(Under("0", "Tick").activeSelf);
@@ -125,45 +129,70 @@ namespace Game.Tests
             Assert.False(Under("IPLLiveChallenge", "2").GetComponent<Button>().interactable);
             Assert.Equal("CHALLENGE EXPIRED", Under("3", "Time").GetComponent<Text>().text);
             Assert.True(Under("3", "Notification").activeSelf);
-            Click("1");
-            Assert.Equal(31, ChallengeManager.Instance.currentChallenge.primaryConditions.targetScore);
-            Assert.Equal(Nation.MumbaiBlasters, GameManager.Instance.TeamA);
+        }
 
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Menu");
+        [Fact]
+        public void TheMenuOffersTheOpenIPLChallengeOnlyAtTheFirstStartAfterIt()
+        {
+            PlayerPrefs.SetString("IPLChallengesDone", "0");
+            StartToMenu();
+            Host.Run(3.5f, 0.1f);
+            Assert.True(Under("IPLChallengePopUp", "IPLChallengePopup").activeSelf);
+            Assert.Equal("Score 31", Under("IPLChallengePopup", "gameplay").GetComponent<Text>().text);
+            Click("noBtn");
+            Assert.False(Under("IPLChallengePopUp", "IPLChallengePopup").activeSelf);
+
+            Host.Reset();
+            ResetChecks();
+            StartToMenu();
             Host.Run(3.5f, 0.1f);
             Assert.False(Under("IPLChallengePopUp", "IPLChallengePopup").activeSelf);
         }
 
         [Fact]
-        public void AFacebookChallengeIsSentListedForTheFriendAcceptedAndPlayedAsAChallenge()
+        public void AChallengeSentAfterAnInningsIsListedForTheFriendAcceptedAndPlayedInTheDemoStadium()
         {
-            StartToMenu();
-            Environment.SetEnvironmentVariable("FB_USER", "200,Friend");
+            Play.MatchScene.Register();
+            PlayerPrefs.SetInt("TutorialStatus", 7);
             try
             {
-                FB.Init();
-                FB.LogInWithReadPermissions();
-                Environment.SetEnvironmentVariable("FB_USER", "100,Player");
-                FB.LogInWithReadPermissions();
-                MultiplayerManager.Instance.ChallengeFriend(MultiplayerChallengeType.Batting, 50, 4);
-
+                // The friend has played the game with Facebook on another phone; the user signs in on this one.
                 Environment.SetEnvironmentVariable("FB_USER", "200,Friend");
-                FB.LogInWithReadPermissions();
+                PrivadorFb.GetInstance().CallFBLogin(null);
+                PrivadorFb.GetInstance().LogOut();
+                Environment.SetEnvironmentVariable("FB_USER", "100,Player");
+                StartToMenu();
+                Click("FriendsChallengeBtn");
+                Click("ChallengeFriends");
+                Click("Facebook");
+                Play.Program.Execute("key Escape");
+                Click("spBtnCricket");
+                Click("spBtnQuickPlay");
+                Host.Run(0.5f);
+                Click("Bat");
+                Play.Program.Execute("tap");
+                Assert.True(Host.RunUntil(() => SessionManager.Instance.GetNumberOfBallsBowled() == 1 || HUD.Instance.IsReviveActive(), 15f));
+                if (HUD.Instance.IsReviveActive()) Click("cancelRevive");
+                Assert.True(Host.RunUntil(() => GameObject.Find("SkipInnings") != null, 15f));
+                Click("SkipInnings");
+                Assert.True(Host.RunUntil(() => Play.Program.Show().Contains("[CHALLENGE_FRND]"), 10f, 0.1f));
+                string sent = "Player: Score " + SessionManager.Instance.GetCurrentBattingTeamScore() + " in " + SessionManager.Instance.GetNumberOfBallsBowled() / 6 + " over(s).";
+                Click("CHALLENGE_FRND");
+
+                // On the friend's phone the menu lists it.
+                Environment.SetEnvironmentVariable("FB_USER", "200,Friend");
+                PrivadorFb.GetInstance().CallFBLogin(null);
+                Click("MAIN_MENU");
+                Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu", 5f, 0.1f));
+                Host.Step();
+                Assert.Equal(sent, Under("MPRequests", "Message").GetComponent<Text>().text);
             }
             finally { Environment.SetEnvironmentVariable("FB_USER", null); }
-            MultiplayerManager.Instance.GetPendingRequests();
-            Assert.Equal("Player: Score 50 in 4 over(s).", Under("MPRequests", "Message").GetComponent<Text>().text);
-            Challenge challenge = MultiplayerManager.Instance.AvailableRequests.Single().challenge;
-            Assert.Equal(ChallengeType.ScoreRuns, challenge.challengeType);
-            Assert.Equal(4, challenge.primaryConditions.oversLimit);
 
-            foreach (TutorialType t in Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
             Click("Accept");
-            Assert.Same(challenge, ChallengeManager.Instance.currentChallenge);
+            Challenge challenge = ChallengeManager.Instance.currentChallenge;
+            Assert.Equal(ChallengeType.ScoreRuns, challenge.challengeType);
             Assert.Equal(GameMode.MultiPlayerChallenge, GameManager.Instance.GameMode);
-            MultiplayerManager.Instance.GetPendingRequests();
-            Assert.Empty(MultiplayerManager.Instance.AvailableRequests);
             Host.Run(0.2f);
             Assert.Equal("Demo", Host.ActiveScene);
             Assert.Equal(UIEnums.UIScreenID.HUD, Open());

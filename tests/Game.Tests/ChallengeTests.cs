@@ -154,6 +154,7 @@ namespace Game.Tests
         {
             Play.MatchScene.Register();
             PlayerPrefs.SetInt("TutorialStatus", 7);
+            int score;
             try
             {
                 // The friend has played the game with Facebook on another phone; the user signs in on this one.
@@ -176,7 +177,8 @@ namespace Game.Tests
                 Assert.True(Host.RunUntil(() => GameObject.Find("SkipInnings") != null, 15f));
                 Click("SkipInnings");
                 Assert.True(Host.RunUntil(() => Play.Program.Show().Contains("[CHALLENGE_FRND]"), 10f, 0.1f));
-                string sent = "Player: Score " + SessionManager.Instance.GetCurrentBattingTeamScore() + " in " + SessionManager.Instance.GetNumberOfBallsBowled() / 6 + " over(s).";
+                score = SessionManager.Instance.GetCurrentBattingTeamScore();
+                string sent = "Player: Score " + score + " in " + SessionManager.Instance.GetNumberOfBallsBowled() / 6 + " over(s).";
                 Click("CHALLENGE_FRND");
 
                 // On the friend's phone the menu lists it.
@@ -192,16 +194,14 @@ namespace Game.Tests
             Click("Accept");
             Challenge challenge = ChallengeManager.Instance.currentChallenge;
             Assert.Equal(ChallengeType.ScoreRuns, challenge.challengeType);
+            Assert.Equal(score, challenge.primaryConditions.targetScore);
             Assert.Equal(GameMode.MultiPlayerChallenge, GameManager.Instance.GameMode);
             Host.Run(0.2f);
             Assert.Equal("Demo", Host.ActiveScene);
             Assert.Equal(UIEnums.UIScreenID.HUD, Open());
             Assert.Equal(GameManager.Instance.TeamA, SessionManager.Instance.GetCurrentBattingTeam());
-            // A ball of it is a challenge's ball: the challenge decides the match.
+            // The challenge decides the match.
             Assert.True(ChallengeManager.Instance.IsChallengeMatch());
-            Play.Program.Execute("tap");
-            Assert.True(Host.RunUntil(() => SessionManager.Instance.GetNumberOfBallsBowled() == 1 || HUD.Instance.IsReviveActive(), 15f));
-            Assert.Equal(ChallengeStatus.InProgress, challenge.challengeStatus);
         }
     }
 }

@@ -126,9 +126,6 @@ namespace Game.Tests
         public void TheUserDeclaresInATestAndTheStadiumLoadsAgainForTheNextInnings()
         {
             StartToMenu();
-            // The Menu scene holds no team carousel yet (issue 19): the teams are those its pages would pick.
-            GameManager.Instance.TeamA = Nation.India;
-            GameManager.Instance.TeamB = Nation.Australia;
             StartQuickMatch(3, "spBtnTestMatch", "One_Over");
             // Balls batted until the user leads and may declare.
             for (int ball = 1; ball < 7 && GameObject.Find("DeclareInnings") == null; ball++)

@@ -1,226 +1,205 @@
 using System;
+using System.IO;
 using System.Linq;
-using MeldeLia;
+using System.Text.Json;
 using Privador;
-using Privador.UI;
+using Sdks.GameServer;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
-    // Two players on one game server: each logs in to the contest backend with their Facebook
-    // account in turn, as on their own devices.
+    // Ann (player 1) and Ben (player 2) have played the contest with their Facebook accounts; the
+    // user is one of them on this device, the other's earlier play is kept by the game server.
     public class FriendsTests : GameTest
     {
+        static string Do(string command) => Play.Program.Execute(command);
+        static bool Shows(string text) => Host.RunUntil(() => Play.Program.Show().Contains(text), 5f, 0.1f);
+
+        public FriendsTests()
+        {
+            Directory.CreateDirectory(Environment.GetEnvironmentVariable("GAME_SERVER_STATE"));
+            File.WriteAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_SERVER_STATE"), "contest-users.json"), JsonSerializer.Serialize(new[] {
+                new GameServer.ContestUser { userId = 1, facebookId = "11", name = "Ann" }, new GameServer.ContestUser { userId = 2, facebookId = "12", name = "Ben" } }));
+        }
+
         public override void Dispose()
         {
             Environment.SetEnvironmentVariable("FB_USER", null);
             base.Dispose();
         }
 
-        static IPLContestManager.UserData As(string facebookUser)
+        static void Earlier(GameServer.Social social) =>
+            File.WriteAllText(Path.Combine(Environment.GetEnvironmentVariable("GAME_SERVER_STATE"), "social.json"), JsonSerializer.Serialize(social));
+
+        static GameServer.FriendChallenge Challenge(int id, int from, int to, int target) =>
+            new GameServer.FriendChallenge { id = id, senderId = from, receiverId = to, betValue = 300, targetScore = target, targetOvers = 3, teamA = "India", teamB = "Australia" };
+
+        // The user signs in with Facebook at the friends panel's screen.
+        void SignIn(string facebookUser, string screen = "ChallengeFriends")
         {
             Environment.SetEnvironmentVariable("FB_USER", facebookUser);
-            PrivadorFb.GetInstance().CallFBLogin(null);
-            bool? logged = null;
-            IPLContestManager.Instance.Login((ok, data) => logged = ok);
-            Assert.True(Host.RunUntil(() => logged != null, 10f, 0.1f));
-            return IPLContestManager.Instance.userData;
-        }
-
-        static GameObject Under(string screen, string name) =>
-            (screen == "Canvas" ? GameObject.Find("Canvas").transform : GameObject.Find("Canvas").GetComponentsInChildren<UIScreen>(true).First(s => s.name == screen).transform)
-                .GetComponentsInChildren<Transform>(true).Last(t => t.name == name).gameObject;
-
-        static void Await(Func<bool> condition) => Assert.True(Host.RunUntil(condition, 5f, 0.1f));
-
-        static void Tap(GameObject go)
-        {
-            // Asked of a scene object, GetComponent would add the control that it lacks.
-            Button button = go.GetComponents<Component>().OfType<Button>().FirstOrDefault();
-            if (button != null) button.onClick.Invoke();
-            else go.GetComponents<Component>().OfType<Toggle>().Single().isOn = true;
-            Host.Step();
+            StartToMenu();
+            Do("click FriendsChallengeBtn");
+            Do("click " + screen);
+            Do("click Facebook");
+            Assert.True(Shows("screen " + screen));
         }
 
         [Fact]
         public void TheFriendsPanelAsksASignInThenOpensTheChallengeScreen()
         {
             StartToMenu();
-            Play.Program.Execute("click FriendsChallengeBtn");
-            Play.Program.Execute("click ChallengeFriends");
-            Assert.True(Under("Canvas", "SignInPopup").activeSelf);
-            Play.Program.Execute("key Escape");
-            Assert.False(Under("Canvas", "SignInPopup").activeSelf);
-
-            PrivadorFb.GetInstance().CallFBLogin(null);
-            Play.Program.Execute("click ChallengeFriends");
-            Assert.True(Host.RunUntil(() => UIScreenManager.Instance.GetComponentsInChildren<ChallengeFriendUIScreen>().Any(), 10f, 0.1f));
+            Do("click FriendsChallengeBtn");
+            Assert.Contains("popup SignInPopup", Do("click ChallengeFriends"));
+            Assert.DoesNotContain("popup SignInPopup", Do("key Escape"));
+            Do("click ChallengeFriends");
+            Do("click Facebook");
+            Assert.True(Shows("screen ChallengeFriends"));
             Assert.True(Privador.Network.NetworkManager.Instance.IsLoggedIn);
         }
 
         [Fact]
-        public void APlayerPickedFromTheGlobalListGetsAFriendRequestAndAcceptsIt()
+        public void APlayerPickedFromTheGlobalListIsSentAFriendRequest()
         {
-            StartToMenu();
-            IPLContestManager.UserData ben = As("12,Ben");
-            As("11,Ann");
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.ChallengeFriends, true);
-            Host.Step();
-            Play.Program.Execute("click CreateChallenge");
-            GameObject rows = Under("ChallengeFriends", "PlayersContent");
-            Await(() => rows.GetComponentsInChildren<FriendsScrollViewItem>().Length == 1);
-            Assert.Equal("Ben", rows.GetComponentInChildren<FriendsScrollViewItem>().playerName.text);
-            Tap(rows.GetComponentInChildren<FriendsScrollViewItem>().GetComponentInChildren<Button>().gameObject);
-            Assert.True(Under("ChallengeFriends", "ConfirmChallenge").activeSelf);
-            Tap(Under("ChallengeFriends", "SendFriendRequest"));
-            Await(() => server.SocialState().links.Count == 1);
-
-            As("12,Ben");
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.MainMenu);
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.ChallengeFriends, true);
-            Tap(Under("ChallengeFriends", "Close"));
-            Host.RunUntil(() => false, 0.3f, 0.1f);
-            Tap(Under("ChallengeFriends", "Friend"));
-            GameObject inbox = Under("ChallengeFriends", "InboxContent");
-            Await(() => inbox.GetComponentsInChildren<ChallengeInboxItem>().Length == 1);
-            ChallengeInboxItem request = inbox.GetComponentInChildren<ChallengeInboxItem>();
-            Assert.Equal("Ann has sent you friend request", request.friendReqDesc.text);
-            Tap(request.acceptChallenge);
-            IPLContestManager.UserData[] friends = null;
-            Host.RunUntil(() => false, 0.3f, 0.1f);
-            IPLContestManager.Instance.GetFriendList(f => friends = f);
-            Await(() => friends != null);
-            Assert.Equal("Ann", friends.Single().name);
-            Assert.NotEqual(ben.userId, friends.Single().userId);
+            SignIn("11,Ann");
+            Do("click CreateChallenge");
+            Assert.True(Shows("Ben"));
+            Do("click sendChallenge");
+            Do("click SendFriendRequest");
+            Do("key Escape");
+            Do("click Friend");
+            Assert.True(Shows("You have sent friend request to Ben"));
         }
 
         [Fact]
-        public void AReceivedChallengeIsAcceptedWithItsBetOrRejectedAndTheSenderClaimsTheBetBack()
+        public void AReceivedFriendRequestIsAcceptedAndTheFriendIsListed()
         {
-            StartToMenu();
-            IPLContestManager.UserData ben = As("12,Ben");
-            As("11,Ann");
-            foreach (int score in new[] { 120, 80 })
-            {
-                ChallengeInboxManager.ChallengeData sent = new ChallengeInboxManager.ChallengeData { betValue = 300, targetScore = score, targetOvers = 3,
-                    teamA = Privador.GameConsts.Enums.Nation.India, teamB = Privador.GameConsts.Enums.Nation.Australia };
-                IPLContestManager.Instance.SendChallenge(ben.userId, sent);
-                Host.RunUntil(() => false, 0.3f, 0.1f);
-            }
+            Earlier(new GameServer.Social { links = { new GameServer.FriendLink { from = 1, to = 2 } } });
+            SignIn("12,Ben");
+            Do("click Friend");
+            Assert.True(Shows("Ann has sent you friend request"));
+            Do("click Accept");
+            Do("click CreateChallenge");
+            Do("click Friends");
+            Assert.True(Shows("[sendChallenge]"));
+            Assert.Contains("Ann", Play.Program.Show());
+        }
 
-            As("12,Ben");
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.ChallengeFriends, true);
-            GameObject inbox = Under("ChallengeFriends", "InboxContent");
-            Await(() => inbox.GetComponentsInChildren<ChallengeInboxItem>().Length == 2);
-            ChallengeInboxItem[] rows = inbox.GetComponentsInChildren<ChallengeInboxItem>();
-            Assert.Equal("Ann", rows[0].playerName.text);
-            Assert.Equal("Pending", rows[0].statusText.text);
-            Tap(rows[1].rejectChallenge);
-            Assert.Equal("Rejected", rows[1].statusText.text);
+        [Fact]
+        public void AReceivedChallengeIsRejectedOrAcceptedWithItsBet()
+        {
+            Earlier(new GameServer.Social { challenges = { Challenge(1, 1, 2, 120), Challenge(2, 1, 2, 80) } });
+            SignIn("12,Ben");
+            Assert.True(Shows("Pending"));
+            Assert.Contains("Rejected", Do("click Reject"));
             int coins = StoreManager.Instance.GetCoins();
-            Tap(rows[0].acceptChallenge);
+            Do("click Accept");
             Assert.Equal(coins - 300, StoreManager.Instance.GetCoins());
-            Assert.Equal(3, GameManager.Instance.numberOfOvers);
-            Assert.Equal(120, ChallengeFriendsManager.Instance.currentChallenge.targetScore);
-            Assert.Equal("Score 120 in 3 Overs", SeriesModeManager.Instance.currentSeriesChallenges.description);
-
-            As("11,Ann");
-            System.Collections.Generic.List<ChallengeInboxManager.ChallengeData> mine = null;
-            IPLContestManager.Instance.GetChallengeList((s, r) => mine = s);
-            Await(() => mine != null);
-            ChallengeInboxManager.ChallengeData rejected = mine.Single(c => c.status == ChallengeFriendsManager.ChallengeStatus.Rejected);
-            Assert.Equal("Ben", rejected.opponentName);
-            IPLContestManager.Instance.ClaimChallengeReward(rejected.challengeId);
-            Host.RunUntil(() => false, 0.3f, 0.1f);
-            mine = null;
-            IPLContestManager.Instance.GetChallengeList((s, r) => mine = s);
-            Await(() => mine != null);
-            Assert.Equal(ChallengeFriendsManager.ChallengeStatus.Pending, mine.Single().status);
+            Assert.True(Host.RunUntil(() => Host.ActiveScene != "Menu", 5f, 0.1f));
+            Host.Run(0.5f);
+            Assert.Contains("India 0/0" + Environment.NewLine + "    Overs: 0.0 / 3.0", Play.Program.Show());
+            Assert.Equal("Score 80 in 3 Overs", SeriesModeManager.Instance.currentSeriesChallenges.description);
         }
 
         [Fact]
-        public void AFriendSentCoinsClaimsThemAndTheGiftTaskCompletesOnlyOnARealGift()
+        public void TheSenderOfARejectedChallengeClaimsTheBetBack()
         {
-            StartToMenu();
-            IPLContestManager.UserData ben = As("12,Ben");
-            IPLContestManager.UserData ann = As("11,Ann");
-            IPLContestManager.Instance.SendFriendRequest(ben.userId, null, null);
-            Host.RunUntil(() => false, 0.3f, 0.1f);
-            As("12,Ben");
-            IPLContestManager.Instance.RespondToFriendRequest(ann.userId, true);
-            Host.RunUntil(() => false, 0.3f, 0.1f);
-
-            As("11,Ann");
-            IPLContestManager.Instance.isPlayingContestTask = true;
-            IPLContestManager.Instance.currentTask.type = IPLContestManager.ContestTaskType.SendGift;
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.GiftScreen, true);
-            Host.Step();
-            Tap(Under("GiftScreen", "SendGift"));
-            Assert.False(IPLContestManager.Instance.contestGiftSent);
-            Assert.True(Under("TaskEndScreen", "Failed").activeSelf);
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.GiftScreen, true);
-            GameObject content = Under("GiftScreen", "GiftContent");
-            Await(() => content.GetComponentsInChildren<FriendListItem>().Length == 1);
-            Tap(content.GetComponentInChildren<FriendListItem>().GetComponentInChildren<Button>().gameObject);
-            Await(() => IPLContestManager.Instance.contestGiftSent);
-            Assert.True(Under("TaskEndScreen", "Completed").activeSelf);
-            IPLContestManager.Instance.isPlayingContestTask = false;
-
-            As("12,Ben");
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.MainMenu);
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.GiftScreen, true);
-            Await(() => content.GetComponentsInChildren<GiftScreenItem>().Length == 1);
-            GiftScreenItem gift = content.GetComponentInChildren<GiftScreenItem>();
-            Assert.Equal("Ann has sent you 500 Coins", gift.description.text);
+            GameServer.FriendChallenge rejected = Challenge(1, 1, 2, 120);
+            rejected.rejected = true;
+            Earlier(new GameServer.Social { challenges = { rejected } });
+            SignIn("11,Ann");
+            Do("click Sent");
+            Assert.True(Shows("Rejected"));
             int coins = StoreManager.Instance.GetCoins();
-            Play.Program.Execute("click Claim");
-            Await(() => StoreManager.Instance.GetCoins() == coins + 500);
-            Assert.True(server.SocialState().gifts.Single().accepted);
+            Assert.DoesNotContain("[ClaimReward]", Do("click ClaimReward"));
+            Assert.Equal(coins + 300, StoreManager.Instance.GetCoins());
+        }
+
+        [Fact]
+        public void AReceivedGiftIsClaimed()
+        {
+            Earlier(new GameServer.Social { links = { new GameServer.FriendLink { from = 1, to = 2, accepted = true } },
+                gifts = { new GameServer.Gift { senderId = 1, receiverId = 2, itemQuantity = 500 } } });
+            SignIn("12,Ben", "GiftScreen");
+            Assert.True(Shows("Ann has sent you 500 Coins"));
+            int coins = StoreManager.Instance.GetCoins();
+            Do("click Claim");
+            Assert.True(Host.RunUntil(() => StoreManager.Instance.GetCoins() == coins + 500, 5f, 0.1f));
         }
         [Fact]
-        public void TheBetIsTakenAndTheSeriesMatchIsPlayedAndSentWithItsScore()
+        public void AChallengeIsSentWithItsBetAfterItsOversArePlayedAndListedWithTheScore()
         {
-            StartToMenu();
-            foreach (Privador.GameConsts.Enums.TutorialType t in Enum.GetValues(typeof(Privador.GameConsts.Enums.TutorialType)))
-                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
-            IPLContestManager.UserData ben = As("12,Ben");
-            As("11,Ann");
-            UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.ChallengeFriends, true);
-            Play.Program.Execute("click CreateChallenge");
-            GameObject rows = Under("ChallengeFriends", "PlayersContent");
-            Await(() => rows.GetComponentsInChildren<FriendsScrollViewItem>().Length == 1);
-            Tap(rows.GetComponentInChildren<FriendsScrollViewItem>().GetComponentInChildren<Button>().gameObject);
-            Tap(Under("ChallengeFriends", "SendChallenge"));
-            Assert.True(Under("ChallengeFriends", "OverSelection").activeSelf);
-            Host.Step();
-            Tap(Under("ChallengeFriends", "Overs10"));
-            Under("ChallengeFriends", "Bet").GetComponent<InputField>().text = "200";
+            PlayerPrefs.SetInt("TutorialStatus", 7);
+            UnityEngine.Random.InitState(3);
+            SignIn("11,Ann");
+            Do("click CreateChallenge");
+            Assert.True(Shows("Ben"));
+            Do("click sendChallenge");
+            Do("click SendChallenge");
+            Do("click Overs3");
             int coins = StoreManager.Instance.GetCoins();
-            Tap(Under("ChallengeFriends", "Play"));
+            Do("type Bet 200");
+            Assert.Contains("[Play]", Do("click Play"));
             Assert.Equal(coins, StoreManager.Instance.GetCoins());
-            Under("ChallengeFriends", "Bet").GetComponent<InputField>().text = "300";
-            Tap(Under("ChallengeFriends", "Play"));
+            Do("type Bet 300");
+            Do("click Play");
             Assert.Equal(coins - 300, StoreManager.Instance.GetCoins());
-            ChallengeInboxManager.ChallengeData challenge = ChallengeFriendsManager.Instance.currentChallenge;
-            Assert.Equal(ChallengeFriendsManager.ChallengeStatus.Sending, challenge.status);
-            Assert.Equal(ben.userId, ChallengeFriendsManager.Instance.opponentId);
-            Assert.Equal(10, challenge.targetOvers);
-            Assert.NotEqual(challenge.teamA, challenge.teamB);
-            Assert.Equal(Privador.GameConsts.Enums.GameMode.Series, GameManager.Instance.GameMode);
+            Assert.True(Host.RunUntil(() => Host.ActiveScene != "Menu", 5f, 0.1f));
 
-            // The match's overs are batted out, a run now and then: the result screen sends the score.
-            Host.Run(0.2f);
-            for (int ball = 0; ball < 60; ball++)
-                InGameManager.Instance.OnBallComplete(new BallData { Runs = ball % 3 });
-            Assert.Equal("Challenge Successfully sent", Under("Canvas", "ChallengeFriendGameOver").GetComponent<ChallengeFriendGameOver>().status.text);
-            Host.RunUntil(() => false, 0.3f, 0.1f);
-            As("12,Ben");
-            System.Collections.Generic.List<ChallengeInboxManager.ChallengeData> received = null;
-            IPLContestManager.Instance.GetChallengeList((s, r) => received = r);
-            Await(() => received != null);
-            Assert.Equal(60, received.Single().targetScore);
+            // The three overs are batted out; the result screen sends the challenge with the score.
+            SessionManager session = SingleTon<SessionManager>.Instance;
+            BallMovement ball = GameMechanics.Instance._ballMovementScriptObj;
+            while (!Play.Program.Show().Contains("screen ChallengeFriendGameOver"))
+            {
+                Host.Run(0.5f);
+                Do("tap");
+                Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BOWLING && ball.transform.position.x < -1.5f, 10f, 1f / 60f));
+                Do("swipe right");
+                if (Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BAT_HIT, 2f) && Play.Program.Show().Contains("[Run]")) Do("click Run");
+                Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.NONE || Play.Program.Show().Contains("GameOver"), 20f));
+                if (Play.Program.Show().Contains("[Skip]")) Do("click Skip");
+            }
+            int score = session.GetCurrentBattingTeamScore();
+            Assert.Contains("Challenge Successfully sent", Play.Program.Show());
+            Do("click Menu");
+            Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu", 5f, 0.1f));
+            Host.Step();
+            Do("click FriendsChallengeBtn");
+            Do("click ChallengeFriends");
+            Do("click Sent");
+            Assert.True(Shows("Ben"));
+            string n = Environment.NewLine + "    ";
+            Assert.Contains("300" + n + score + n + "3" + n + "Pending" + n + "Ben", Play.Program.Show());
+        }
+        [Fact]
+        public void TheContestsGiftTaskCompletesOnlyWhenAFriendIsSentCoins()
+        {
+            // Earlier this week Ann did the hub's first eight tasks; the ninth sends a gift.
+            GameServer.ContestWeeks week = server.ContestState();
+            week.records.AddRange(Enumerable.Range(1, 8).Select(task => new GameServer.ContestRecord { userId = 1, week = 1, taskId = task, points = 5 }));
+            server.SaveContestState(week);
+            Earlier(new GameServer.Social { links = { new GameServer.FriendLink { from = 1, to = 2, accepted = true } } });
+            SignIn("11,Ann");
+            Do("key Escape");
+            Do("click IPLContestJoin");
+            Assert.True(Shows("[ContestTask(Clone) \"Send a gift"));
+            Do("click EmailClose");
+            Do("click ContestTask(Clone)");
+            Assert.True(Shows("[Send]"));
+            Assert.Contains("Task failed", Do("key Escape"));
+            Do("click Menu");
+            Do("click IPLContestJoin");
+            Assert.True(Shows("[ContestTask(Clone) \"Send a gift"));
+            Do("click ContestTask(Clone)");
+            Assert.True(Shows("[Send]"));
+            Do("click Send");
+            Assert.True(Shows("Task completed"));
+            Do("click Menu");
+            Do("click FriendsChallengeBtn");
+            Do("click GiftScreen");
+            Do("click SentToggle");
+            Assert.True(Shows("You have sent 500 Coins to Ben"));
         }
     }
 }

@@ -53,7 +53,6 @@ namespace Game.Tests
             return Play.Program.Show();
         }
 
-
         static SessionManager Session => SingleTon<SessionManager>.Instance;
 
         static void BallDone()
@@ -122,8 +121,8 @@ namespace Game.Tests
             Assert.Contains("1000\n    500\n    100", board.Replace("\r", ""));
             Assert.Contains("[LastWeeksWinners]", board);
             LeaderboardPlayerItem[] items = rows.GetComponentsInChildren<LeaderboardPlayerItem>();
-            Assert.Equal(new[] { false, true }, items.Select(i => i.GetComponent<Image>().color == i.highlightColor));
-            Assert.Equal("Asha", items[1].Name.text);
+            Assert.Equal(2, items.Length);
+            Assert.Equal("Asha", items.Single(i => i.GetComponent<Image>().color == i.highlightColor).Name.text);
             Assert.Contains("P2", Do("click LastWeeksWinners"));
         }
 

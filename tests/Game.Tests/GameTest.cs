@@ -40,6 +40,18 @@ namespace Game.Tests
             Host.Step();
         }
 
+        // A match from the menu's match modes (quick play where none is named), tutorials done as
+        // earlier play leaves them; the toss's choice, Bat or Bowl, is clicked.
+        protected static void StartMatchFromMenu(string toss, params string[] clicks)
+        {
+            PlayerPrefs.SetInt("TutorialStatus", 7);
+            Play.Program.Execute("click spBtnCricket");
+            foreach (string click in clicks.Length > 0 ? clicks : new[] { "spBtnQuickPlay" })
+                Play.Program.Execute("click " + click);
+            Host.Run(0.5f);
+            Play.Program.Execute("click " + toss);
+        }
+
         public override void Dispose()
         {
             base.Dispose();

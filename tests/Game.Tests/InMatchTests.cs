@@ -23,12 +23,7 @@ namespace Game.Tests
         static void StartQuickMatch(int seed, params string[] clicks)
         {
             UnityEngine.Random.InitState(seed);
-            PlayerPrefs.SetInt("TutorialStatus", 7);
-            Do("click spBtnCricket");
-            foreach (string click in clicks.Length > 0 ? clicks : new[] { "spBtnQuickPlay" })
-                Do("click " + click);
-            Host.Run(0.5f);
-            Do("click Bat");
+            StartMatchFromMenu("Bat", clicks);
         }
 
         // Balls left alone until the user's wicket opens the revive window.

@@ -22,12 +22,7 @@ namespace Game.Tests
         void StartMatch(bool userBats)
         {
             StartToMenu();
-            foreach (TutorialType t in System.Enum.GetValues(typeof(TutorialType)))
-                PlayerPrefs.SetInt("TutorialStatus", PlayerPrefs.GetInt("TutorialStatus") | 1 << (int)t);
-            Do("click spBtnCricket");
-            Do("click spBtnQuickPlay");
-            Assert.Contains("[Bat] [Bowl]", Do("show"));
-            Do(userBats ? "click Bat" : "click Bowl");
+            StartMatchFromMenu(userBats ? "Bat" : "Bowl");
             Strip = Object.FindObjectOfType<MatchInfoBarUI>();
         }
 

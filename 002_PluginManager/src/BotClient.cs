@@ -3,7 +3,10 @@ using UnityEngine;
 
 /// <summary>
 /// The opponent when matchmaking finds nobody: a local player that answers the messages sent to it
-/// through the network event manager, a moment later, as a peer would.
+/// through the network event manager, a moment later, as a peer would. It plays its side of each
+/// delivery: bowling to the user, its swing and speed once the user continues to a ball; batting,
+/// its start and readiness once the user has bowled, and its tap to continue when the user's
+/// bowler waits for the next ball. Its innings ends with the user's.
 /// </summary>
 public class BotClient
 {
@@ -29,12 +32,51 @@ public class BotClient
 
     public void OnMessageReceived(string msg, string data, int index)
     {
+        NetworkEventManager events = SingleTon<NetworkEventManager>.Instance;
+        if (msg == NetworkEventManager.NetEvent.TAPTOCONTINUE.ToString())
+        {
+            Reply(NetworkEventManager.BOWLING, "True,0,-1," + Random.Range(0.3f, 0.9f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+        else if (msg == NetworkEventManager.BOWLING && NetworkEventManager.Unpack(data).speed > 0f)
+        {
+            Reply(NetworkEventManager.BATTING, "True,1,-1,0");
+        }
+        else if (msg == NetworkEventManager.SESSION_OVER && events.isBatting)
+        {
+            // The user has batted: the bot's bowling is over too.
+            Reply(msg, data);
+        }
+    }
+
+    void Reply(string msg, string data)
+    {
         pending.Enqueue(new KeyValuePair<string, string>(msg, data));
     }
 
-    /// <summary>The bot acknowledges each message with the same message and data.</summary>
+    bool inningsOver;
+    bool bowlerWaits;
+
+    /// <summary>The bot's answers go back one by one, each a moment after the last.</summary>
     public void Update()
     {
+        NetworkEventManager events = SingleTon<NetworkEventManager>.Instance;
+        // The user bowled the last ball of the bot's innings: the bot ends it.
+        bool waiting = !events.isBatting && events.CurentEvent == NetworkEventManager.NetEvent.WAIT_FOR_MY_SESSION_END && !events.IsOtherSessionOver;
+        if (waiting && !inningsOver)
+        {
+            Reply(NetworkEventManager.SESSION_OVER, string.Empty);
+        }
+        inningsOver = waiting;
+        // The user's bowler waits for the next ball of the bot's innings: the bot continues to it.
+        PlayerManagement players = PlayerManagement.Instance;
+        bool idle = !events.isBatting && players != null && players.currentBowler != null && players.currentBowler.CurrentPlayerAction == Player.PlayerAction.PA_BowlingIdle
+            && !SingleTon<SessionManager>.Instance.IsSessionComplete();
+        if (idle && !bowlerWaits)
+        {
+            Reply(NetworkEventManager.NetEvent.TAPTOCONTINUE.ToString(), string.Empty);
+        }
+        bowlerWaits = idle;
+
         if (pending.Count == 0)
         {
             replyTimer = 0;

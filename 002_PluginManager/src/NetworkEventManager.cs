@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using Privador;
 using Privador.GameConsts.Enums;
 using UnityEngine;
 
@@ -13,6 +15,9 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
     public const string STADIUM = "STADIUM";
     public const string QUIT = "QUIT";
     public const string SESSION_OVER = "SESSION_OVER";
+    // A side's part of the delivery: the batting side's BattingAttribs, the bowling side's BowlingAtrribs.
+    public const string BATTING = "BATTING";
+    public const string BOWLING = "BOWLING";
 
     public enum NetEvent
     {
@@ -59,6 +64,72 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
     public void SetEventState(NetEvent state)
     {
         CurentEvent = state;
+        // The batting side's innings is over when it waits for the other side's end.
+        if (state == NetEvent.WAIT_FOR_OTHER_SESSION_END)
+        {
+            IsMySessionOver = true;
+        }
+    }
+
+    // An event of this side for the opponent: its tap to continue to the next ball, if the
+    // innings has one.
+    public void SendEvent(NetEvent state)
+    {
+        if (state == NetEvent.TAPTOCONTINUE)
+        {
+            if (SingleTon<SessionManager>.Instance.IsSessionComplete())
+            {
+                return;
+            }
+            NewBall();
+        }
+        Send(state.ToString(), string.Empty);
+    }
+
+    // The user bowls a new delivery: the swing is chosen with the field preset.
+    public void SetSwingReady(int preset)
+    {
+        NewBall();
+        BowlingAtrribs.isReady = true;
+        BowlingAtrribs.preset = preset;
+    }
+
+    // Each side's part of the last delivery is dropped when this side's part of the next begins.
+    void NewBall()
+    {
+        BattingAttribs = new Attribs();
+        BowlingAtrribs = new Attribs();
+        sentAttribs = Pack(BattingAttribs);
+    }
+
+    string sentAttribs = Pack(new Attribs());
+
+    static string Pack(Attribs attribs)
+    {
+        return attribs.isReady + "," + attribs.startBowling + "," + attribs.preset + "," + attribs.speed.ToString(CultureInfo.InvariantCulture);
+    }
+
+    public static Attribs Unpack(string data)
+    {
+        string[] fields = data.Split(',');
+        Attribs attribs = new Attribs();
+        attribs.isReady = bool.Parse(fields[0]);
+        attribs.startBowling = int.Parse(fields[1]);
+        attribs.preset = int.Parse(fields[2]);
+        attribs.speed = float.Parse(fields[3], CultureInfo.InvariantCulture);
+        return attribs;
+    }
+
+    // This side's attribs, as the match code sets them, go to the opponent when they change.
+    void SendAttribs()
+    {
+        Attribs mine = isBatting ? BattingAttribs : BowlingAtrribs;
+        string data = Pack(mine);
+        if (data != sentAttribs)
+        {
+            sentAttribs = data;
+            Send(isBatting ? BATTING : BOWLING, data);
+        }
     }
 
     public void SetBattingDecision(bool batting)
@@ -71,8 +142,7 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
     {
         _isMySessionOver = false;
         IsOtherSessionOver = false;
-        BattingAttribs = new Attribs();
-        BowlingAtrribs = new Attribs();
+        NewBall();
     }
 
     public bool IsSpeedReady()
@@ -210,7 +280,23 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
             {
                 IsOtherSessionOver = true;
             }
+            else if (message.Key == BATTING)
+            {
+                BattingAttribs = Unpack(message.Value);
+            }
+            else if (message.Key == BOWLING)
+            {
+                BowlingAtrribs = Unpack(message.Value);
+            }
+            else if (Enum.IsDefined(typeof(NetEvent), message.Key))
+            {
+                CurentEvent = (NetEvent)Enum.Parse(typeof(NetEvent), message.Key);
+            }
             received.Add(message);
+        }
+        if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer && linkedOpponent != null)
+        {
+            SendAttribs();
         }
     }
 }

@@ -900,6 +900,7 @@ public class PlayerActionImp
                         HUD.Instance.BowlingCtrls.PickRandomSwing();
                     }
 
+                    if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer) SingleTon<NetworkEventManager>.Instance.SetSwingReady((int)PlayerManagement.Instance.fieldingPreset);
                     SetSwing();
                 }
             }
@@ -994,6 +995,7 @@ public class PlayerActionImp
             else if(!_player.IsAIPlayer())
             {
                 GameMechanics.Instance.SetBowlingSpeed();
+                if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer) SingleTon<NetworkEventManager>.Instance.BowlingAtrribs.speed = GameMechanics.Instance.GetBowlingSpeed();
             }
 
             // A leg no-ball nudges the bowler 0.4 forward in z so the overstep shows.
@@ -1625,11 +1627,13 @@ public class PlayerActionImp
                         if (SingleTon<NetworkEventManager>.Instance.CurentEvent == NetworkEventManager.NetEvent.TAPTOCONTINUE)
                         {
                             OnTapToContinue();
+                            SingleTon<NetworkEventManager>.Instance.SetEventState(NetworkEventManager.NetEvent.WAIT_FOR_TURN);
                         }
                     }
                     else
                     {
                         OnTapToContinue();
+                        SingleTon<NetworkEventManager>.Instance.SendEvent(NetworkEventManager.NetEvent.TAPTOCONTINUE);
                         SingleTon<AudioManager>.Instance.StopCommentary();
                     }
                     break;

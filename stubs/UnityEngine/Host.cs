@@ -56,6 +56,8 @@ namespace UnityEngine
             try
             {
                 Time.Advance(deltaTime);
+                // As in Unity, a coroutine started in this frame's Start or Update resumes in the next frame.
+                Coroutine[] running = routines.ToArray();
                 foreach (MonoBehaviour mb in behaviours.ToArray())
                     if (!mb.started && mb.awoken && mb.isActiveAndEnabled) { mb.started = true; CallMessage(mb, "Start", null); }
                 foreach (MonoBehaviour mb in behaviours.ToArray())
@@ -67,7 +69,7 @@ namespace UnityEngine
                     if (e.target.destroyed) { invokes.Remove(e); continue; }
                     CallMessage(e.target, e.method, null);
                 }
-                foreach (Coroutine c in routines.ToArray())
+                foreach (Coroutine c in running)
                     if (!c.done && !(c.waitFor is WaitForEndOfFrame) && Ready(c)) Advance(c);
                 foreach (MonoBehaviour mb in behaviours.ToArray())
                     if (mb.started && mb.isActiveAndEnabled) CallMessage(mb, "LateUpdate", null);

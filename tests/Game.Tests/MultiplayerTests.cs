@@ -89,7 +89,7 @@ namespace Game.Tests
             typeof(MatchMaker).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, mine);
             PrivadorFb.GetInstance().LogOut();
             OpenLobby("11,Ann");
-            Await(() => Play.Program.Show().Contains("[Ben]"), "Ben in the list");
+            Await(() => Play.Program.Show().Contains("[Ben "), "Ben in the list");
             Play.Program.Execute("click Ben");
             Await(() => Play.Program.Show().Contains("Waiting for an answer"), "the request");
             ben.PingServer();
@@ -107,6 +107,48 @@ namespace Game.Tests
             Play.Program.Execute("click Random");
             Await(() => Host.ActiveScene.StartsWith("Indoors"), "the match");
             Assert.True(MatchMaker.Instance.IsBot());
+        }
+
+        // A match against the bot from the lobby, tutorials done: the bot bowls an over at the user,
+        // who swipes and runs; then the bot bats and the user bowls (swing, marker, speed).
+        [Fact]
+        public void AgainstTheBotTheUserBatsAnOverThenBowlsOne()
+        {
+            StartToMenu();
+            foreach (Privador.GameConsts.Enums.TutorialType t in Enum.GetValues(typeof(Privador.GameConsts.Enums.TutorialType)))
+                PlayerPrefs.SetInt("TutorialFinished_" + t, 1);
+            GameManager.Instance.numberOfOvers = 1;
+            OpenLobby("11,Ann");
+            Play.Program.Execute("click Random");
+            Await(() => InGameManager.Instance != null && InGameManager.Instance.CurrentState == InGameManager.InGameStateType.IGS_GamePlay, "the match");
+            SessionManager session = SingleTon<SessionManager>.Instance;
+            BallMovement ball = GameMechanics.Instance._ballMovementScriptObj;
+            for (int n = 1; !session.IsSessionComplete(); n++)
+            {
+                Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BOWLING && ball.transform.position.x < -1.5f, 30f, 1f / 60f), "the bot's ball " + n);
+                Play.Program.Execute("swipe right");
+                Host.Run(0.5f);
+                Play.Program.Execute("click Run");
+                Await(() => session.GetNumberOfBallsBowled() == n || session.IsSessionComplete() || (HUD.Instance.IsReviveActive() && Play.Program.Execute("click cancelRevive") == null), "ball " + n);
+            }
+            int runs = session.GetCurrentBattingTeamScore();
+            Assert.True(runs > 0, "the user's runs");
+
+            Await(() => session.GetCurrentBattingTeam() == GameManager.Instance.TeamB && Play.Program.Show().Contains("Choose the swing"), "the bot's innings");
+            Assert.Equal(runs + 1, session.GetTargetScore());
+            for (int n = 1; !session.IsSessionComplete(); n++)
+            {
+                Play.Program.Execute("tap");
+                Host.Run(0.3f);
+                Play.Program.Execute("tap");
+                Host.Run(0.4f);
+                Play.Program.Execute("tap");
+                Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BOWLING, 10f), "the user's ball " + n);
+                Await(() => session.GetNumberOfBallsBowled() == n || session.IsSessionComplete(), "ball " + n);
+                Await(() => Play.Program.Show().Contains("Choose the swing") || session.IsSessionComplete(), "the bot continues after ball " + n);
+            }
+            Assert.Equal(6, session.GetNumberOfBallsBowled());
+            Await(() => NetworkEventManager.Instance.IsOtherSessionOver, "the bot's innings ends");
         }
 
         [Fact]

@@ -181,7 +181,11 @@ public class MultiplayerScreen : UIScreen
         MainMenu.SetRandomTeams();
         events.Reset();
         events.SetBattingDecision(picked);
-        events.SetEventState(NetworkEventManager.NetEvent.WAIT_FOR_TURN);
+        // The batting side may have continued to the first ball already.
+        if (events.CurentEvent != NetworkEventManager.NetEvent.TAPTOCONTINUE)
+        {
+            events.SetEventState(NetworkEventManager.NetEvent.WAIT_FOR_TURN);
+        }
         game.LoadLevel(events.stadium);
     }
 

@@ -27,8 +27,12 @@ namespace Game.Tests
                 Click("Ok");
 
                 Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null);
-                StoreManager.Instance.PurchaseItem(StoreManager.StoreItems.OfflineMode);
+                Click("Store");
+                Click("COINS");
+                Click("OfflineMode");
+                Play.Program.Execute("key Escape");
                 Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", "0");
+                Click("spBtnCricket");
                 Click("spBtnTournament");
                 Assert.Equal(GameMode.Tournament, GameManager.Instance.GameMode);
             }

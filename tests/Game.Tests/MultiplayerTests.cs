@@ -147,7 +147,7 @@ namespace Game.Tests
                 Await(() => session.GetNumberOfBallsBowled() == n || session.IsSessionComplete(), "ball " + n);
                 Await(() => Play.Program.Show().Contains("Choose the swing") || session.IsSessionComplete(), "the bot continues after ball " + n);
             }
-            Assert.Equal(6, session.GetNumberOfBallsBowled());
+            Assert.True(session.GetNumberOfBallsBowled() == 6 || session.GetCurrentBattingTeamScore() >= session.GetTargetScore(), "the over is bowled or the chase passed");
             Await(() => NetworkEventManager.Instance.IsOtherSessionOver, "the bot's innings ends");
         }
 

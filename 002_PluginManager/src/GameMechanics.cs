@@ -493,6 +493,6 @@ public class GameMechanics : MonoBehaviour
         }
         BallData data = _pendingBall;
         _pendingBall = null;
-        InGameManager.Instance.OnBallComplete(data);
+        SingleTon<NetworkEventManager>.Instance.OnBallComplete(data);
     }
 }

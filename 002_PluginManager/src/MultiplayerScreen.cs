@@ -178,7 +178,17 @@ public class MultiplayerScreen : UIScreen
         starting = true;
         GameManager game = SingleTon<GameManager>.Instance;
         game.GameMode = GameMode.MultiPlayer;
-        MainMenu.SetRandomTeams();
+        if (!picked)
+        {
+            // The picker's teams: its TeamB is this player's.
+            string[] teams = events.received.Find(m => m.Key == NetworkEventManager.STADIUM).Value.Split(',');
+            game.TeamA = (Nation)int.Parse(teams[1]);
+            game.TeamB = (Nation)int.Parse(teams[2]);
+        }
+        else if (matchMaker.IsBot())
+        {
+            MainMenu.SetRandomTeams();
+        }
         events.Reset();
         events.SetBattingDecision(picked);
         // The batting side may have continued to the first ball already.

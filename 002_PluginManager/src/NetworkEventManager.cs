@@ -18,6 +18,8 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
     // A side's part of the delivery: the batting side's BattingAttribs, the bowling side's BowlingAtrribs.
     public const string BATTING = "BATTING";
     public const string BOWLING = "BOWLING";
+    // The batting side's result of each ball, which the bowling side takes for its own.
+    public const string RESULT = "RESULT";
 
     public enum NetEvent
     {
@@ -208,10 +210,45 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
         }
     }
 
+    // The picker's teams go with the stadium: its TeamA is the opponent's TeamB.
     public void SetRandomStadium()
     {
         stadium = UnityEngine.Random.Range(0, 2) == 0 ? Scenes.IndoorsDay : Scenes.IndoorsNight;
-        Send(STADIUM, ((int)stadium).ToString());
+        MainMenu.SetRandomTeams();
+        GameManager game = SingleTon<GameManager>.Instance;
+        Send(STADIUM, (int)stadium + "," + (int)game.TeamB + "," + (int)game.TeamA);
+    }
+
+    readonly Queue<BallData> results = new Queue<BallData>();
+    BallData myBall;
+
+    // A ball is done: the batting side (or the user against the bot) hands on its result and
+    // sends it; the bowling side hands on the batting side's result once both are in.
+    public void OnBallComplete(BallData ball)
+    {
+        bool bowlingToPeer = SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer && !isBatting && !MatchMaker.Instance.IsBot();
+        if (!bowlingToPeer)
+        {
+            if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer)
+            {
+                BallData.Wicket w = ball.WicketInfo;
+                Send(RESULT, ball.Runs + "," + ball.Extras + "," + ball.IsLegal + "," + ball.IsBoundary + "," + (w == null ? "" : (int)w.Type + "," + w.BatsmanID + "," + w.BowlerID));
+            }
+            InGameManager.Instance.OnBallComplete(ball);
+            return;
+        }
+        myBall = ball;
+    }
+
+    static BallData UnpackResult(string data)
+    {
+        string[] f = data.Split(',');
+        BallData ball = new BallData { Runs = int.Parse(f[0]), Extras = int.Parse(f[1]), IsLegal = bool.Parse(f[2]), IsBoundary = bool.Parse(f[3]) };
+        if (f.Length > 5)
+        {
+            ball.WicketInfo = new BallData.Wicket { Type = (WicketType)int.Parse(f[4]), BatsmanID = int.Parse(f[5]), BowlerID = int.Parse(f[6]) };
+        }
+        return ball;
     }
 
     public void Send(string msg, string data)
@@ -270,11 +307,7 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
             }
             if (message.Key == STADIUM)
             {
-                int value;
-                if (int.TryParse(message.Value, out value))
-                {
-                    stadium = (Scenes)value;
-                }
+                stadium = (Scenes)int.Parse(message.Value.Split(',')[0]);
             }
             else if (message.Key == SESSION_OVER)
             {
@@ -288,11 +321,25 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
             {
                 BowlingAtrribs = Unpack(message.Value);
             }
+            else if (message.Key == RESULT)
+            {
+                results.Enqueue(UnpackResult(message.Value));
+            }
             else if (Enum.IsDefined(typeof(NetEvent), message.Key))
             {
                 CurentEvent = (NetEvent)Enum.Parse(typeof(NetEvent), message.Key);
             }
             received.Add(message);
+            // The innings changes before the opponent's next events are taken.
+            if (message.Key == SESSION_OVER)
+            {
+                break;
+            }
+        }
+        if (myBall != null && results.Count > 0)
+        {
+            myBall = null;
+            InGameManager.Instance.OnBallComplete(results.Dequeue());
         }
         if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer && linkedOpponent != null)
         {

@@ -230,7 +230,9 @@ public class SessionOverScreen : UIScreen
     /// </summary>
     void AfterContinue()
     {
-        if (SessionManager.Instance.GetCurrentBattingTeam() == GameManager.Instance.TeamA)
+        if (InGameManager.Instance.IsMatchOver()) EndMatch();
+        else if (GameManager.Instance.GameMode == GameMode.MultiPlayer) InGameManager.Instance.OnTossSelected(NetworkEventManager.Instance.isBatting, true);
+        else if (SessionManager.Instance.GetCurrentBattingTeam() == GameManager.Instance.TeamA)
         {
             InGameManager.Instance.OnTossSelected(false, true);
         }

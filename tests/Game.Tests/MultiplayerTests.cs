@@ -110,7 +110,8 @@ namespace Game.Tests
         }
 
         // A match against the bot from the lobby, tutorials done: the bot bowls an over at the user,
-        // who swipes and runs; then the bot bats and the user bowls (swing, marker, speed).
+        // who swipes and runs; then the bot bats and the user bowls (swing, marker, speed); the match
+        // ends on the GameOver screen.
         [Fact]
         public void AgainstTheBotTheUserBatsAnOverThenBowlsOne()
         {
@@ -147,8 +148,10 @@ namespace Game.Tests
                 Await(() => session.GetNumberOfBallsBowled() == n || session.IsSessionComplete(), "ball " + n);
                 Await(() => Play.Program.Show().Contains("Choose the swing") || session.IsSessionComplete(), "the bot continues after ball " + n);
             }
-            Assert.Equal(6, session.GetNumberOfBallsBowled());
+            Assert.True(session.GetNumberOfBallsBowled() == 6 || session.GetCurrentBattingTeamScore() >= session.GetTargetScore(), "the over or the chase");
             Await(() => NetworkEventManager.Instance.IsOtherSessionOver, "the bot's innings ends");
+            Play.Program.Execute("click GO_Continue");
+            Await(() => Play.Program.Show().Contains("screen GameOver"), "the match's end");
         }
 
         [Fact]

@@ -145,6 +145,8 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
         _isMySessionOver = false;
         IsOtherSessionOver = false;
         NewBall();
+        results.Clear();
+        myBall = null;
     }
 
     public bool IsSpeedReady()

@@ -156,16 +156,22 @@ namespace Game.Tests
             Assert.Equal(0, SuperSixesModeManager.Instance.CurrentChallengeindex);
         }
 
-        [Fact]
-        public void ASuperSixesLevelWonByLoftedSixesOpensTheNextLevel()
+        // The menu's super sixes screen, its first level started.
+        void StartSuperSixesLevelOne()
         {
-            UnityEngine.Random.InitState(1);
             StartToMenuTutorialsDone();
             Do("click spBtnCricket");
             Do("click spbtnSuperSixes");
             Do("click Level1");
             Host.Run(0.5f);
             Do("click StartBtn");
+        }
+
+        [Fact]
+        public void ASuperSixesLevelWonByLoftedSixesOpensTheNextLevel()
+        {
+            UnityEngine.Random.InitState(1);
+            StartSuperSixesLevelOne();
             Do("click Loft");
             while (!Decided)
                 PlayBall("upright", -2f);
@@ -180,12 +186,7 @@ namespace Game.Tests
         [Fact]
         public void ASuperSixesLevelFailsWhenItsClockRunsOut()
         {
-            StartToMenuTutorialsDone();
-            Do("click spBtnCricket");
-            Do("click spbtnSuperSixes");
-            Do("click Level1");
-            Host.Run(0.5f);
-            Do("click StartBtn");
+            StartSuperSixesLevelOne();
             Host.Run(121f, 0.5f);
             Assert.Equal(ChallengeStatus.Failed, SuperSixesModeManager.Instance.currentChallenge.challengeStatus);
             Assert.Contains("[ClaimReward]", Do("show"));

@@ -194,6 +194,13 @@ namespace Play
             }
             revive.SetActive(false);
             outStats.SetActive(false);
+            // Dominator mode's own revive window.
+            GameObject dominatorRevive = Child("DominatorReviveWindow", hud.transform);
+            foreach (string name in new[] { "DominatorReviveByCoins", "DominatorReviveByVideo", "DominatorcancelRevive" })
+            {
+                SceneBuilders.ButtonNamed(dominatorRevive.transform, name);
+            }
+            dominatorRevive.SetActive(false);
 
             // The pause menu from the HUD's Pause button: its buttons in its first window.
             GameObject pause = Child("PauseMenu", canvas.transform, typeof(PauseUI));

@@ -17,11 +17,17 @@ public class DominatorModeManager : SingleTon<DominatorModeManager>
     }
 
     /// <summary>
-    /// A revive paid for (true): the challenge goes on; else it is lost.
+    /// A revive paid for (true): the wicket is taken back and the ball handed on; else the
+    /// challenge is lost.
     /// </summary>
     public void SaveChallenge(bool revived)
     {
-        if (!revived && currentChallenge != null)
+        if (revived)
+        {
+            GameMechanics.Instance.OverrideWicket();
+            GameMechanics.Instance.RaiseBallData();
+        }
+        else if (currentChallenge != null)
         {
             currentChallenge.StopCurrentChallenge();
         }

@@ -472,6 +472,12 @@ public class GameMechanics : MonoBehaviour
             HUD.Instance.EnableReviveWindow(true);
             return;
         }
+        // Dominator offers its own revive; DominatorModeManager hands the ball on or ends the challenge.
+        if (_ballData.WicketInfo != null && !PlayerManagement.Instance.currentBatsman.IsAIPlayer() && SingleTon<GameManager>.Instance.GameMode == GameMode.Dominator)
+        {
+            HUD.Instance.EnableDominatorReviveWindow(true);
+            return;
+        }
         RaiseBallData();
     }
 

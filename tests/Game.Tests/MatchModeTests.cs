@@ -53,6 +53,39 @@ namespace Game.Tests
             Assert.True(GlobalHelper.FindChildGameObject(HUD.Instance.transform, "DominatorModeHUD", true).activeInHierarchy);
             Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1, 15f));
         }
+
+        // Batting with no shot until the user's batsman is out (issue 28).
+        static void BatUntilTheDominatorRevive()
+        {
+            for (int b = 0; b < 12 && !HUD.Instance.IsDominatorReviveActive(); b++)
+            {
+                int bowled = Session.GetNumberOfBallsBowled();
+                Host.Run(0.5f);
+                Do("tap");
+                Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() != bowled || HUD.Instance.IsDominatorReviveActive(), 20f));
+            }
+        }
+
+        [Fact]
+        public void ADominatorWicketIsRevivedByCoinsOrFailsTheChallenge()
+        {
+            Random.InitState(6);
+            StartWithTutorialsDone();
+            Do("click spBtnDominator");
+            Do("click 1");
+            BatUntilTheDominatorRevive();
+            Assert.Contains("[DominatorReviveByCoins] [DominatorReviveByVideo] [DominatorcancelRevive]", Do("show"));
+            StoreManager store = SingleTon<StoreManager>.Instance;
+            int coins = store.GetCoins();
+            string hud = Do("click DominatorReviveByCoins");
+            Assert.Matches(@"India \d+/0", hud);
+            Assert.DoesNotContain("DominatorcancelRevive", hud);
+            Assert.Equal(coins - store.GetCoinsRequiredToRevive(), store.GetCoins());
+            BatUntilTheDominatorRevive();
+            Assert.True(HUD.Instance.IsDominatorReviveActive());
+            Assert.Contains("screen ClaimRewards", Do("click DominatorcancelRevive"));
+            Assert.Contains("Challenge Failed", Do("click ClaimReward"));
+        }
     
         [Fact]
         public void WithTapInputATapOnTheDirectionControlPlaysTheShot()

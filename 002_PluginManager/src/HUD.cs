@@ -844,7 +844,7 @@ public class HUD : UIScreen
                 }
                 break;
                 case "DominatorReviveByVideo":
-                // If no video is available, the window is closed without granting a revive.
+                // If no video is available, the window is closed without granting a revive: the challenge is lost.
                 if (PluginManager.AdManager.Instance.IsVideoAdAvailable()) {
                     PluginManager.AdManager.Instance.OnVideoComplete = null;
                     PluginManager.AdManager.Instance.OnVideoComplete += DominatorModeManager.Instance.SaveChallenge;
@@ -852,6 +852,7 @@ public class HUD : UIScreen
                     EnableDominatorReviveWindow(false);
                 } else
                 {
+                    DominatorModeManager.Instance.SaveChallenge(false);
                     EnableDominatorReviveWindow(false);
                 }
                 break;

@@ -167,7 +167,7 @@ namespace Play
             home.AddComponent<ScrollCheck>();
             MainMenu menu = home.GetComponent<MainMenu>();
             menu.signInPopUp = canvas.Find("SignInPopup").gameObject;
-            menu.iplContestWeekEndPopUp = canvas.Find("IPLContestWeekEndPopUp").gameObject;
+            menu.iplContestWeekEndPopUp = canvas.Find("IPLContestWeekEndPopup").gameObject;
             menu.modesPanels = new[] { Child("StoryPanel", home.transform), Child("CricketPanel", home.transform), Child("KeepingPanel", home.transform), Child("BikePanel", home.transform) };
             foreach (string name in new[] { "spBtnStory", "spBtnCricket", "spBtnKeeping", "spBtnBikeMode", "Store", "Coins", "Options", "GPGS", "Rewards", "ContestMenuBtn", "FriendsChallengeBtn", "spBtnBatStore", "spBtnBowlStore", "IPLContestJoin", "IPLContestInfo", "IPLContestTerms", "IPLContestLastWeekWinner", "IPLChallengeBtn" })
             {
@@ -449,7 +449,7 @@ namespace Play
             Label(row.transform, "completed", "Completed").SetActive(false);
             contest.contestTaskPrefab = row;
 
-            GameObject weekEnd = Child("IPLContestWeekEndPopUp", canvas, typeof(IPLContestWeekEndScreen));
+            GameObject weekEnd = Child("IPLContestWeekEndPopup", canvas, typeof(IPLContestWeekEndScreen));
             IPLContestWeekEndScreen winners = weekEnd.GetComponent<IPLContestWeekEndScreen>();
             winners.weekCompletedText = Label(weekEnd.transform, "WeekCompleted", "This week's contest is over").GetComponent<Text>();
             winners.tierOneWinners = Label(weekEnd.transform, "TierOne", "").GetComponent<Text>();

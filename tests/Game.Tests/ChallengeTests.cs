@@ -166,19 +166,17 @@ namespace Game.Tests
                 Click("FriendsChallengeBtn");
                 Click("ChallengeFriends");
                 Click("Facebook");
+                Assert.True(Host.RunUntil(() => Play.Program.Show().Contains("screen ChallengeFriends"), 10f, 0.1f));
                 Play.Program.Execute("key Escape");
                 Click("spBtnCricket");
                 Click("spBtnQuickPlay");
                 Host.Run(0.5f);
-                Click("Bat");
-                Play.Program.Execute("tap");
-                Assert.True(Host.RunUntil(() => SessionManager.Instance.GetNumberOfBallsBowled() == 1 || HUD.Instance.IsReviveActive(), 15f));
-                if (HUD.Instance.IsReviveActive()) Click("cancelRevive");
-                Assert.True(Host.RunUntil(() => GameObject.Find("SkipInnings") != null, 15f));
+                Click("Bowl");
+                for (int ball = 0; ball < 3 && SessionManager.Instance.GetNumberOfBallsBowled() == 0; ball++) Bowl(() => false);
                 Click("SkipInnings");
                 Assert.True(Host.RunUntil(() => Play.Program.Show().Contains("[CHALLENGE_FRND]"), 10f, 0.1f));
                 score = SessionManager.Instance.GetCurrentBattingTeamScore();
-                string sent = "Player: Score " + score + " in " + SessionManager.Instance.GetNumberOfBallsBowled() / 6 + " over(s).";
+                string sent = "Player: Give no more than " + score + " in " + SessionManager.Instance.GetNumberOfBallsBowled() / 6 + " over(s).";
                 Click("CHALLENGE_FRND");
 
                 // On the friend's phone the menu lists it.
@@ -193,15 +191,34 @@ namespace Game.Tests
 
             Click("Accept");
             Challenge challenge = ChallengeManager.Instance.currentChallenge;
-            Assert.Equal(ChallengeType.ScoreRuns, challenge.challengeType);
+            Assert.Equal(ChallengeType.ConcedeScore, challenge.challengeType);
             Assert.Equal(score, challenge.primaryConditions.targetScore);
             Assert.Equal(GameMode.MultiPlayerChallenge, GameManager.Instance.GameMode);
             Host.Run(0.2f);
             Assert.Equal("Demo", Host.ActiveScene);
             Assert.Equal(UIEnums.UIScreenID.HUD, Open());
-            Assert.Equal(GameManager.Instance.TeamA, SessionManager.Instance.GetCurrentBattingTeam());
-            // The challenge decides the match.
-            Assert.True(ChallengeManager.Instance.IsChallengeMatch());
+            Assert.Equal(GameManager.Instance.TeamB, SessionManager.Instance.GetCurrentBattingTeam());
+            // The user bowls as in a quick match until the challenge is decided; its match ends at the rewards.
+            for (int ball = 0; ball < 6 && challenge.challengeStatus == ChallengeStatus.InProgress; ball++)
+                Bowl(() => challenge.challengeStatus != ChallengeStatus.InProgress);
+            Assert.NotEqual(ChallengeStatus.InProgress, challenge.challengeStatus);
+            Host.Run(1f);
+            Assert.Equal(UIEnums.UIScreenID.ClaimRewards, Open());
+        }
+
+        // The user's taps for a ball: continue, swing, pitch, and the release the speed meter waits for.
+        static void Bowl(Func<bool> decided)
+        {
+            Host.Run(0.5f);
+            Play.Program.Execute("tap");
+            Host.Run(0.3f);
+            Play.Program.Execute("tap");
+            Host.Run(0.4f);
+            Assert.Contains("Release at the right moment", Play.Program.Execute("tap"));
+            Host.Run(0.3f);
+            Play.Program.Execute("tap");
+            Assert.Equal(Player.PlayerAction.PA_Bowling, PlayerManagement.Instance.currentBowler.CurrentPlayerAction);
+            Assert.True(Host.RunUntil(() => PlayerManagement.Instance.currentBowler.CurrentPlayerAction == Player.PlayerAction.PA_BowlingIdle || decided(), 30f));
         }
     }
 }

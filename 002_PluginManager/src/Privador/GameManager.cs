@@ -65,8 +65,9 @@ namespace Privador
         public MMMode MainMenuMode;
         public bool IsBeachMode;
         public bool IsTestMatchContinue;
-        // The kind of friend challenge a finished innings offers.
-        public MultiplayerChallengeType multiPlayerChallengeType;
+        // The kind of friend challenge a finished innings offers: to score as many when the user's
+        // team batted it, to concede no more when it bowled.
+        public MultiplayerChallengeType multiPlayerChallengeType { get { return SingleTon<SessionManager>.Instance.GetCurrentBattingTeam() == TeamA ? MultiplayerChallengeType.Batting : MultiplayerChallengeType.Bowling; } }
         public bool IsTestModePro;
         public string prefContest = "IsInContest";
         public bool isInContest;

@@ -122,12 +122,13 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
         return attribs;
     }
 
-    // This side's attribs, as the match code sets them, go to the opponent when they change.
+    // This side's attribs, as the match code sets them, go to the opponent when they change, for a
+    // whole delivery only: the bowling side's with its speed, the batting side's once it has that.
     void SendAttribs()
     {
         Attribs mine = isBatting ? BattingAttribs : BowlingAtrribs;
         string data = Pack(mine);
-        if (data != sentAttribs)
+        if (data != sentAttribs && (isBatting ? BowlingAtrribs.isReady : mine.speed > 0f))
         {
             sentAttribs = data;
             Send(isBatting ? BATTING : BOWLING, data);
@@ -229,6 +230,12 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
     public void OnBallComplete(BallData ball)
     {
         bool bowlingToPeer = SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer && !isBatting && !MatchMaker.Instance.IsBot();
+        // In a match only a bowled ball ends: a late end of the last innings' ball, after the sides
+        // change, is dropped.
+        if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer && BattingAttribs.startBowling != 1)
+        {
+            return;
+        }
         if (!bowlingToPeer)
         {
             if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer)

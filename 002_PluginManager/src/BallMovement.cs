@@ -67,6 +67,7 @@ public class BallMovement : MonoBehaviour
         velocityVector.z -= 0.5f * swing * t;
         velocityVector.y = (pitch.y + Radius - from.y + 0.5f * Gravity * t * t) / t;
         Launch(BallState.BOWLING);
+        _resetPending = false;
 
         GameMechanics mech = GameMechanics.Instance;
         List<PathPoint> path = Predict(3f);
@@ -211,6 +212,7 @@ public class BallMovement : MonoBehaviour
         InvokeResetSequence(1f);
     }
 
+    // Once a delivery: after a catch both the catcher and a fielder who missed it ask for it.
     public void InvokeResetSequence(float delay)
     {
         if (_resetPending)
@@ -223,7 +225,6 @@ public class BallMovement : MonoBehaviour
 
     void ResetSequence()
     {
-        _resetPending = false;
         curBallState = BallState.NONE;
         velocityVector = Vector3.zero;
         PredictionDone = false;

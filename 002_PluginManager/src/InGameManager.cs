@@ -126,9 +126,10 @@ public class InGameManager : MonoBehaviour
         PlayerManagement.Instance.ResetForNextBall();
         CommentatorVO.Play(isNextSession && session.SessionCount > 1 ? Commentator.CommentType.Ing_2 : Commentator.CommentType.Ing_1, true);
         // The HUD opens first: its target dialog is filled while it shows. The last innings'
-        // new-batsman card, target and the AI bowler's marker go.
+        // new-batsman and out cards, target and the AI bowler's marker go.
         UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.HUD);
         HUD.Instance.EnableBatsmenOutIntroStats(false);
+        HUD.Instance.EnableBatsmenOutStats(false);
         GlobalHelper.FindChildGameObject(HUD.Instance.transform, "TargetDialog", true).SetActive(false);
         BowlingMarker.Instance.ShowMarker(false);
         if (session.GetTargetScore() > 0)

@@ -8,7 +8,7 @@ using Sessions;
 
 /// <summary>
 /// The match's innings (sessions): who bats and bowls, the score, wickets and balls, each
-/// player's figures, the current over, and the target for the second innings. An innings ends
+/// player's figures, the current over, and the target for the last innings. An innings ends
 /// after its overs, when the batting side is all out, or when the target is passed.
 /// </summary>
 public class SessionManager : SingleTon<SessionManager>
@@ -126,9 +126,14 @@ public class SessionManager : SingleTon<SessionManager>
         return (Current.balls / 6) + "." + (Current.balls % 6);
     }
 
-    // In the second innings, one more than the first innings' score; before it, 0.
+    // In the second innings, one more than the first innings' score; before it, 0. In a test only
+    // the fourth innings has one: one more than the other side leads by over the first three.
     public int GetTargetScore()
     {
+        if (SingleTon<GameManager>.Instance.GameMode == GameMode.TestMatch)
+        {
+            return _sessions.Count == 4 ? _sessions.Take(3).Sum(x => x.battingTeam == Current.battingTeam ? -x.score : x.score) + 1 : 0;
+        }
         return _sessions.Count > 1 ? _sessions[0].score + 1 : 0;
     }
 

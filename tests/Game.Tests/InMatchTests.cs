@@ -117,13 +117,10 @@ namespace Game.Tests
             Assert.Equal(Session.currentOverInfo, System.Array.ConvertAll(chips, t => t.text));
         }
 
-        [Fact]
-        public void TheUserDeclaresInATestAndTheStadiumLoadsAgainForTheNextInnings()
+        // Balls batted until the user leads and may declare, then the declaration, or to the innings' end.
+        static void BatUntilDeclared()
         {
-            StartToMenu();
-            StartQuickMatch(3, "spBtnTestMatch", "One_Over");
-            // Balls batted until the user leads and may declare.
-            for (int ball = 1; ball < 7 && GameObject.Find("DeclareInnings") == null; ball++)
+            for (int ball = 1; ball < 19 && !Session.IsSessionComplete() && GameObject.Find("DeclareInnings") == null; ball++)
             {
                 Host.Run(0.5f);
                 Do("tap");
@@ -136,6 +133,14 @@ namespace Game.Tests
             }
             Do("click DeclareInnings");
             Host.Run(0.5f);
+        }
+
+        [Fact]
+        public void TheUserDeclaresInATestAndTheStadiumLoadsAgainForTheNextInnings()
+        {
+            StartToMenu();
+            StartQuickMatch(3, "spBtnTestMatch", "One_Over");
+            BatUntilDeclared();
             Assert.True(Session.IsInningsDeclared);
             Assert.Contains("First", Do("show"));
 
@@ -145,6 +150,27 @@ namespace Game.Tests
             Assert.Equal(2, Session.SessionCount);
             Assert.Equal(GameManager.Instance.TeamB, Session.GetCurrentBattingTeam());
             Assert.Contains(" " + score, TestMatchData.Instance.PrepareScoreText(true));
+            // Only the last innings is a chase: the second and third have no target.
+            Assert.DoesNotContain("Target", Do("show"));
+            // The other side's innings: one ball bowled, then skipped.
+            for (int tap = 0; tap < 3; tap++, Host.Run(0.4f)) Do("tap");
+            Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1 && GameObject.Find("SkipInnings") != null, 20f));
+            Do("click SkipInnings");
+            Host.Run(0.5f);
+            Do("click GO_Continue");
+            Host.Run(0.5f);
+            Assert.DoesNotContain("Target", Do("show"));
+            BatUntilDeclared();
+            Do("click GO_Continue");
+            Host.Run(0.5f);
+            var user = Session.GetTeamScores(GameManager.Instance.TeamA);
+            var other = Session.GetTeamScores(GameManager.Instance.TeamB);
+            int target = user[0] + user[1] - other[0] + 1;
+            Assert.Contains("Target " + target, Do("show"));
+            // The chase ends when the target is reached.
+            for (int ball = 0; ball < 18 && !Session.IsSessionComplete() && Session.GetCurrentBattingTeamScore() < target; ball++, Host.Run(4f))
+                for (int tap = 0; tap < 3; tap++, Host.Run(0.4f)) Do("tap");
+            Assert.True(Session.IsSessionComplete());
         }
 
         [Fact]

@@ -230,7 +230,15 @@ public class IronSourceEvents : MonoBehaviour
         DontDestroyOnLoad(gameObject);
     }
 
+    // The host's reset destroys the receiver without OnDestroy: its listeners go then too.
+    static IronSourceEvents() { Host.Resetting += RemoveListeners; }
+
     void OnDestroy()
+    {
+        RemoveListeners();
+    }
+
+    static void RemoveListeners()
     {
         foreach (FieldInfo f in typeof(IronSourceEvents).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
         {

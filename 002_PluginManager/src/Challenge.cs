@@ -96,7 +96,7 @@ public class Challenge
     /// <summary>
     /// A ball of its match: the fours and sixes are counted and the challenge is decided once the
     /// innings' score, boundaries or end settle it. The user bats to reach the target score and
-    /// the boundaries asked for; bowls to keep the score under the target (ConcedeScore); or bats
+    /// the boundaries asked for; bowls to concede no more than the target (ConcedeScore); or bats
     /// out the overs (CompleteOvers). True once decided.
     /// </summary>
     public bool Decide(BallData ball, bool inningsOver)
@@ -110,7 +110,7 @@ public class Challenge
         bool reached = primaryConditions.targetScore > 0 && score >= primaryConditions.targetScore;
         if (challengeType == ChallengeType.ConcedeScore)
         {
-            challengeStatus = reached ? ChallengeStatus.Failed : inningsOver ? ChallengeStatus.Completed : challengeStatus;
+            challengeStatus = score > primaryConditions.targetScore ? ChallengeStatus.Failed : inningsOver ? ChallengeStatus.Completed : challengeStatus;
         }
         else if (challengeType == ChallengeType.CompleteOvers)
         {

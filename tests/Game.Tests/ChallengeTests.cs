@@ -201,9 +201,31 @@ namespace Game.Tests
             // The user bowls as in a quick match until the challenge is decided; its match ends at the rewards.
             for (int ball = 0; ball < 6 && challenge.challengeStatus == ChallengeStatus.InProgress; ball++)
                 Bowl(() => challenge.challengeStatus != ChallengeStatus.InProgress);
-            Assert.NotEqual(ChallengeStatus.InProgress, challenge.challengeStatus);
+            Assert.Equal(SessionManager.Instance.GetCurrentBattingTeamScore() > score ? ChallengeStatus.Failed : ChallengeStatus.Completed, challenge.challengeStatus);
             Host.Run(1f);
             Assert.Equal(UIEnums.UIScreenID.ClaimRewards, Open());
+        }
+
+        // "Give no more than X": a ball that takes the runs conceded past X fails it, X = 0 on the first run;
+        // exactly X conceded plays on and is completed at the innings' end.
+        [Fact]
+        public void ABowlingChallengeFailsPastItsLimitAndIsCompletedAtIt()
+        {
+            StartToMenu();
+            SessionManager session = SessionManager.Instance;
+            foreach (int limit in new[] { 0, 4 })
+            {
+                session.StartSession(Nation.India, Nation.Pakistan);
+                Challenge atLimit = new Challenge { challengeType = ChallengeType.ConcedeScore }, past = new Challenge { challengeType = ChallengeType.ConcedeScore };
+                atLimit.primaryConditions.targetScore = past.primaryConditions.targetScore = limit;
+                session.StartFrom(limit, 0);
+                Assert.False(atLimit.Decide(new BallData(), false));
+                Assert.True(atLimit.Decide(new BallData(), true));
+                Assert.Equal(ChallengeStatus.Completed, atLimit.challengeStatus);
+                session.StartFrom(limit + 1, 0);
+                Assert.True(past.Decide(new BallData { Runs = 1 }, false));
+                Assert.Equal(ChallengeStatus.Failed, past.challengeStatus);
+            }
         }
 
         // The user's taps for a ball: continue, swing, pitch, and the release the speed meter waits for.

@@ -133,9 +133,10 @@ public class GameMechanics : MonoBehaviour
         _speed = HUD.Instance.SpeedValue;
     }
 
+    // The batting side of a multiplayer match bowls at the speed the bowling side released at.
     public void SetBowlingSpeedMultiplayer()
     {
-        _speed = HUD.Instance.SpeedValue;
+        _speed = SingleTon<NetworkEventManager>.Instance.BowlingAtrribs.speed;
     }
 
     public float GetBowlingSpeed()
@@ -168,7 +169,8 @@ public class GameMechanics : MonoBehaviour
 
     /// <summary>
     /// The ball leaves the hand at from: toward the marker, at the meter's speed, with the
-    /// meter's swing. The batsman gets ready and the keeper watches it come.
+    /// meter's swing (an AI bowler picks its own, but not in multiplayer, where the batting side
+    /// bowls at the speed received). The batsman gets ready and the keeper watches it come.
     /// </summary>
     public void ReleaseTheBall(Vector3 from)
     {
@@ -177,7 +179,7 @@ public class GameMechanics : MonoBehaviour
         {
             from = bowler.GetComponent<ReleaseTheBall>().wristPosTransfrom.position;
         }
-        if (bowler.IsAIPlayer() && !SingleTon<GameManager>.Instance.IsSpecialMode())
+        if (bowler.IsAIPlayer() && !SingleTon<GameManager>.Instance.IsSpecialMode() && SingleTon<GameManager>.Instance.GameMode != GameMode.MultiPlayer)
         {
             _speed = Random.Range(0.3f, 0.3f + bowler.BowlingRating * 0.007f);
             _swing = Random.Range(-1f, 1f);

@@ -124,8 +124,14 @@ namespace Game.Tests
             Await(() => InGameManager.Instance != null && InGameManager.Instance.CurrentState == InGameManager.InGameStateType.IGS_GamePlay, "the match");
             SessionManager session = SingleTon<SessionManager>.Instance;
             BallMovement ball = GameMechanics.Instance._ballMovementScriptObj;
+            System.Collections.Generic.HashSet<float> speeds = new System.Collections.Generic.HashSet<float>();
             for (int n = 1; !session.IsSessionComplete(); n++)
             {
+                Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BOWLING, 30f, 1f / 60f), "the bot's ball " + n);
+                // The ball comes at the speed the bot released at (its BOWLING message), nearly straight down the pitch.
+                float sent = Mathf.Lerp(GameMechanics.Instance.minBowlingSpeed, GameMechanics.Instance.maxBowlingSpeed, NetworkEventManager.Instance.BowlingAtrribs.speed);
+                Assert.InRange(Math.Abs(ball.velocityVector.x), sent * 0.99f, sent * 1.0001f);
+                speeds.Add(sent);
                 Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BOWLING && ball.transform.position.x < -1.5f, 30f, 1f / 60f), "the bot's ball " + n);
                 Play.Program.Execute("swipe right");
                 Host.Run(0.5f);
@@ -134,6 +140,7 @@ namespace Game.Tests
             }
             int runs = session.GetCurrentBattingTeamScore();
             Assert.True(runs > 0, "the user's runs");
+            Assert.True(speeds.Count > 1, "the bot's releases give the balls different speeds");
 
             Await(() => session.GetCurrentBattingTeam() == GameManager.Instance.TeamB && Play.Program.Show().Contains("Choose the swing"), "the bot's innings");
             Assert.Equal(runs + 1, session.GetTargetScore());

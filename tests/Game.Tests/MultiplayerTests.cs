@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -124,7 +125,7 @@ namespace Game.Tests
             Await(() => InGameManager.Instance != null && InGameManager.Instance.CurrentState == InGameManager.InGameStateType.IGS_GamePlay, "the match");
             SessionManager session = SingleTon<SessionManager>.Instance;
             BallMovement ball = GameMechanics.Instance._ballMovementScriptObj;
-            System.Collections.Generic.HashSet<float> speeds = new System.Collections.Generic.HashSet<float>();
+            HashSet<float> speeds = new HashSet<float>();
             for (int n = 1; !session.IsSessionComplete(); n++)
             {
                 Assert.True(Host.RunUntil(() => ball.curBallState == BallMovement.BallState.BOWLING, 30f, 1f / 60f), "the bot's ball " + n);

@@ -5,7 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -28,10 +28,10 @@ namespace UnityEngine
         public static bool Building { get; private set; }
         public static string ActiveScene { get; private set; } = "";
         public static bool QuitRequested { get; internal set; }
-        // Web requests still running; while there are any, frames go no faster than real time.
-        internal static int PendingWork;
-        internal static void WorkStarted() => Interlocked.Increment(ref PendingWork);
-        internal static void WorkEnded() => Interlocked.Decrement(ref PendingWork);
+        // Web requests sent and not yet answered: each answers at the start of the next frame, however
+        // long this machine takes, so what a run does depends on its input alone.
+        static readonly List<(Task task, Action answer)> requests = new List<(Task, Action)>();
+        internal static void RequestSent(Task task, Action answer) => requests.Add((task, answer));
 
         public static void RegisterScene(string name, Action builder) => sceneBuilders[name] = builder;
         public static bool HasScene(string name) => sceneBuilders.ContainsKey(name);
@@ -43,6 +43,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.ToArray()) if (g.transform.parentValue == null) DestroyNow(g, false);
             objects.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear();
+            requests.Clear();
             pendingScene = null; ActiveScene = ""; QuitRequested = false; inFrame = false; Building = false;
             Time.ResetClock();
             Input.Clear();
@@ -52,6 +53,8 @@ namespace UnityEngine
 
         public static void Step(float deltaTime = 1f / 60f)
         {
+            foreach (var request in requests.ToArray()) { request.task.Wait(); request.answer(); }
+            requests.Clear();
             inFrame = true;
             try
             {
@@ -88,27 +91,18 @@ namespace UnityEngine
 
         public static void Run(float seconds, float deltaTime = 1f / 60f)
         {
-            for (float t = 0; t < seconds; t += deltaTime) { WaitForWork(deltaTime); Step(deltaTime); }
+            for (float t = 0; t < seconds; t += deltaTime) Step(deltaTime);
         }
 
-        /// <summary>Steps frames until the condition holds; real time passes while web requests run.</summary>
+        /// <summary>Steps frames until the condition holds, for at most maxSeconds of game time.</summary>
         public static bool RunUntil(Func<bool> condition, float maxSeconds = 30f, float deltaTime = 1f / 60f)
         {
-            DateTime limit = DateTime.UtcNow.AddSeconds(Math.Max(maxSeconds, 10));
-            for (float t = 0; t < maxSeconds || Volatile.Read(ref PendingWork) > 0; t += deltaTime)
+            for (float t = 0; t < maxSeconds; t += deltaTime)
             {
                 if (condition()) return true;
-                if (DateTime.UtcNow > limit) break;
-                WaitForWork(deltaTime);
                 Step(deltaTime);
             }
             return condition();
-        }
-
-        static void WaitForWork(float deltaTime)
-        {
-            DateTime frameEnd = DateTime.UtcNow.AddSeconds(deltaTime);
-            while (Volatile.Read(ref PendingWork) > 0 && DateTime.UtcNow < frameEnd) Thread.Sleep(1);
         }
 
         // ---- scenes ----

@@ -23,14 +23,18 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        // Requests reach their server one at a time, in the order sent.
+        static Task lastSent = Task.CompletedTask;
         readonly Task task;
+        bool answered;
+        string _error;
         byte[] _bytes;
         Texture2D _texture;
 
         public string url { get; }
-        public bool isDone => task.IsCompleted;
+        public bool isDone => answered;
         public float progress => isDone ? 1f : 0f;
-        public string error { get; private set; }
+        public string error { get => isDone ? _error : null; private set => _error = value; }
         public byte[] bytes => isDone ? _bytes ?? new byte[0] : null;
         public string text => isDone && _bytes != null ? Encoding.UTF8.GetString(_bytes) : "";
         public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
@@ -42,8 +46,8 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            Host.WorkStarted();
-            task = Fetch(url, postData, headers).ContinueWith(t => Host.WorkEnded());
+            task = lastSent = lastSent.ContinueWith(t => Fetch(url, postData, headers), TaskScheduler.Default).Unwrap();
+            Host.RequestSent(task, () => answered = true);
         }
 
         async Task Fetch(string address, byte[] postData, Dictionary<string, string> headers)

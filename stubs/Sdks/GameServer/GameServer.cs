@@ -92,6 +92,7 @@ namespace Sdks.GameServer
             catch (Exception e) { res = new Response { Status = 500, Body = Encoding.UTF8.GetBytes(e.Message) }; }
             ctx.Response.StatusCode = res.Status;
             ctx.Response.ContentType = res.ContentType;
+            ctx.Response.ContentLength64 = res.Body.Length;
             ctx.Response.OutputStream.Write(res.Body, 0, res.Body.Length);
             ctx.Response.Close();
         }

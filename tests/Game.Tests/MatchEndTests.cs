@@ -172,7 +172,7 @@ namespace Game.Tests
             Assert.Equal(score, server.ScoreContestState().scores[1].score);
 
             string lists = Do("click ContestHighScores");
-            Assert.True(Host.RunUntil(() => (lists = Do("show")).Contains("Player"), 5f, 0.1f));
+            Assert.True(Host.RunUntil(() => (lists = Do("show")).Contains("\n    Player\n"), 5f, 0.1f));
             Assert.Contains(score > 3 ? "1\n    Player\n    " + score : "2\n    Player\n    " + score, lists);
             Assert.Contains("screen GameOver", Do("click Back"));
         }

@@ -25,6 +25,7 @@ namespace Game.Tests
         {
             Application.logMessageReceived -= onLog;
             IronSource.Failing = false;
+            Mobvista.Failing = false;
             Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null);
             base.Dispose();
         }
@@ -127,6 +128,28 @@ namespace Game.Tests
             AdManager.Instance.ShowBanner();
             AdManager.Instance.HideBanner();
             Assert.Equal(new[] { "[InMobi] banner shown: inmobi-banner", "[InMobi] banner hidden: inmobi-banner" }, shown);
+        }
+
+        [Fact]
+        public void MobvistaKeepsItsVideoAndInterstitialUnitsApart()
+        {
+            Mobvista.Failing = true;
+            AdManager.Instance.Init("{\"Interstitial\":[\"mobvista\"],\"VideoAds\":[\"mobvista\"]}");
+            Mobvista.Failing = false;
+            int closed = 0;
+            List<bool> results = new List<bool>();
+            AdManager.Instance.OnInterstitialClosed += () => closed++;
+            AdManager.Instance.IsVideoAdAvailable();
+            // The video loads again; the interstitial, whose load failed, is still not ready.
+            Assert.False(AdManager.Instance.IsInterstitialAvailable());
+            AdManager.Instance.OnVideoComplete += results.Add;
+            AdManager.Instance.ShowVideoAd();
+            Assert.Equal(0, closed);
+            AdManager.Instance.OnVideoComplete += results.Add;
+            AdManager.Instance.ShowInterstitial();
+            Assert.Equal(new[] { "[Mobvista] rewarded video shown: mobvista-reward-unit", "[Mobvista] rewarded video shown: mobvista-video-interstitial-unit" }, shown);
+            Assert.Equal(1, closed);
+            Assert.Equal(new[] { true }, results);
         }
 
         [Fact]

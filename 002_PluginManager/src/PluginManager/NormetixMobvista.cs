@@ -12,6 +12,8 @@ namespace PluginManager
         bool isInterstitialAdsInitDone = false;
         bool isRewardVideoAdsInitDone = false;
         bool isVideoInterstitialinitDone = false;
+        // Video and interstitial units share the SDK's show and close events; this tells whose they are.
+        bool isShowingInterstitial = false;
 
         string videoAdID;
         string userId = "normetix"; //your user id
@@ -100,7 +102,7 @@ namespace PluginManager
             }
 
             // videoAdID is shared state; RequestRVAds loads whichever unit was set last.
-            videoAdID = "MOBVISTA_INTERSTITIAL_VIDEO_UNIT_ID";
+            videoAdID = AdManager.Instance._adids.MobVistaVideoInterstitialUnitId;
             RequestRVAds();
 
         }
@@ -122,6 +124,7 @@ namespace PluginManager
         public void ShowVideoAd()
         {
             Debug.Log("NormetixMobvista show video");
+            isShowingInterstitial = false;
             Mobvista.showRewardedVideo(AdManager.Instance._adids.MobVistaVideoUnitId, AdManager.Instance._adids.MobVistaVideoRewardId, userId);
         }
 
@@ -148,6 +151,7 @@ namespace PluginManager
 
         void onRewardedVideoShownFailed(string s)
         {
+            if (isShowingInterstitial) return;
             if (OnVideoAdFailed != null)
             {
                 OnVideoAdFailed (this, string.Empty);
@@ -160,9 +164,9 @@ namespace PluginManager
         /// </summary>
         void onRewardedVideoClosed(MobvistaManager.MVRewardData s)
         {
-            // Because video and interstitial handlers share the same SDK events, closing either
-            // unit also triggers this handler as well as onRVInterstitialClosed once both are
-            // initialised.
+            // Video and interstitial handlers share the same SDK events, so a close of the
+            // interstitial unit is left to onRVInterstitialClosed.
+            if (isShowingInterstitial) return;
             if (s.converted)
             {
                 if(OnVideoAdDismissed != null)
@@ -212,7 +216,8 @@ namespace PluginManager
         {
             // Shown through the rewarded video API with the interstitial unit, so its close
             // arrives in onRVInterstitialClosed.
-            Mobvista.showRewardedVideo("MOBVISTA_INTERSTITIAL_VIDEO_UNIT_ID", AdManager.Instance._adids.MobVistaVideoRewardId, userId);
+            isShowingInterstitial = true;
+            Mobvista.showRewardedVideo(AdManager.Instance._adids.MobVistaVideoInterstitialUnitId, AdManager.Instance._adids.MobVistaVideoRewardId, userId);
         }
 
         void onInterstitialLoaded()
@@ -250,7 +255,7 @@ namespace PluginManager
         //NEW VIDEO BASED INTERSTITIALS
         private void InitRVInterstitialAds()
         {
-            string[] adUnits = { "MOBVISTA_INTERSTITIAL_VIDEO_UNIT_ID" };
+            string[] adUnits = { AdManager.Instance._adids.MobVistaVideoInterstitialUnitId };
             Mobvista.loadRewardedVideoPluginsForAdUnits(adUnits);
             MobvistaManager.onRewardedVideoLoadedEvent += onRVInterstitialLoaded;
             MobvistaManager.onRewardedVideoFailedEvent += onRVInterstitialFailedToLoad;
@@ -262,7 +267,9 @@ namespace PluginManager
 
         void onRVInterstitialLoaded(string s)
         {
-            IsInterstitialAvailable = true;
+            // The loaded event of every rewarded video unit arrives here; s is the unit loaded.
+            if (s == AdManager.Instance._adids.MobVistaVideoInterstitialUnitId)
+                IsInterstitialAvailable = true;
         }
 
         void onRVInterstitialFailedToLoad(string s)
@@ -272,6 +279,7 @@ namespace PluginManager
 
         void onRVInterstitialShownFailed(string s)
         {
+            if (!isShowingInterstitial) return;
             IsInterstitialAvailable = false;
             if(OnInterstitialAdFailed != null)
             {
@@ -282,7 +290,9 @@ namespace PluginManager
 
         void onRVInterstitialClosed(MobvistaManager.MVRewardData s)
         {
-            // Any close, converted or not, is reported to the game as a displayed interstitial.
+            // Any close of the interstitial unit, converted or not, is reported to the game as a
+            // displayed interstitial.
+            if (!isShowingInterstitial) return;
             IsInterstitialAvailable = false;
             if(OnInterstitialAdDisplayed != null)
             {

@@ -127,7 +127,8 @@ namespace Game.Tests
             shown.Clear();
             AdManager.Instance.ShowBanner();
             AdManager.Instance.HideBanner();
-            Assert.Equal(new[] { "[InMobi] banner shown: inmobi-banner", "[InMobi] banner hidden: inmobi-banner" }, shown);
+            AdManager.Instance.ShowBanner();
+            Assert.Equal(new[] { "[InMobi] banner shown: inmobi-banner", "[InMobi] banner hidden: inmobi-banner", "[InMobi] banner shown: inmobi-banner" }, shown);
         }
 
         [Fact]

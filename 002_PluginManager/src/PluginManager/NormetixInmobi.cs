@@ -24,7 +24,8 @@ namespace PluginManager
         private bool isBannerDestroyed;
         /// <summary>
         /// Starts true so the first RequestVideoAd goes through; it is set back to true by any load
-        /// failure, so a new video load is only issued after a failure.
+        /// failure and once the loaded video is shown, dismissed or fails to show, so a new video
+        /// load is issued only when no video is loaded or loading.
         /// </summary>
         private bool isRequestFailed = true;
 
@@ -94,10 +95,13 @@ namespace PluginManager
 
         public void ShowBanner()
         {
-            // After HideBanner the old banner was destroyed, so showing builds a new one instead
-            // of loading it; that first call only requests and does not load.
+            // After HideBanner the old banner was destroyed, so showing builds a new one and loads
+            // it.
             if (isBannerDestroyed)
+            {
                 RequestBanner();
+                bannerAd.LoadAd();
+            }
             else
             {
                 Debug.Log("InMobi ShowBanner");
@@ -170,8 +174,7 @@ namespace PluginManager
 
         public void RequestVideoAd()
         {
-            // Loads are skipped while a previous request has not failed, so a successful load
-            // followed by a show does not trigger a new load here.
+            // Loads are skipped while a loaded or loading video is still unused.
             if (isRequestFailed)
             {
                 Debug.Log("AdManager ->Reqesting INMOBI Video ad");
@@ -250,6 +253,7 @@ namespace PluginManager
             else if (sender.GetType() == typeof(InMobiAds.Api.RewardedVideoAd))
             {
                 IsVideoAvailable = isAvailable;
+                isRequestFailed = !isAvailable;
             }
         }
 

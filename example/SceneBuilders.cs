@@ -105,7 +105,7 @@ namespace Play
         {
             GameObject canvas = new GameObject("NormetixPluginManager", typeof(NormetixPluginManager));
             ToggleGroup group = Child("Networks", canvas.transform, typeof(ToggleGroup)).GetComponent<ToggleGroup>();
-            foreach (string network in new[] { "Addappter", "Vungle", "Mobvista", "InMobi", "Pokkt", "StartApp", "Mobfox", "IronSource", "FacebookAds" })
+            foreach (string network in new[] { "Addappter", "Vungle", "Mobvista", "InMobi", "Pokkt", "StartApp", "Mobfox", "IronSource", "FacebookAds", "Zedo" })
             {
                 Child(network, group.transform, typeof(Toggle)).GetComponent<Toggle>().group = group;
             }

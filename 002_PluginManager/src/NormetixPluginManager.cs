@@ -183,6 +183,13 @@ public class NormetixPluginManager : MonoBehaviour {
                     }
                     selectedObj = fbbase;
                     break;
+                case "zedo":
+                    if (zedo == null) {
+                        GameObject zedoObject = new GameObject("Zedo");
+                        zedo = zedoObject.AddComponent<NormetixZedo>();
+                    }
+                    selectedObj = zedo;
+                    break;
             }
         }
     }

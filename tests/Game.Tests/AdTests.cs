@@ -169,6 +169,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTestScreenSelectsZedoShowsInMobiVideosAgainAndTakesAFailedShowWithoutAnError()
+        {
+            StartToMenu();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Ads");
+            shown.Clear();
+            foreach (string button in new[] { "InMobi", "RequestVideo", "ShowVideo", "RequestVideo", "ShowVideo", "IronSource", "Zedo", "RequestVideo", "ShowVideo", "IronSource" })
+            {
+                Play.Program.Execute("click " + button);
+            }
+            Assert.Equal(new[] { "[InMobi] rewarded video shown: inmobi-rewarded-video", "[InMobi] rewarded video shown: inmobi-rewarded-video" }, shown);
+
+            // The network drops after IronSource's video has loaded.
+            IronSource.Failing = true;
+            Play.Program.Execute("click ShowVideo");
+            Assert.Empty(errors);
+        }
+
+        [Fact]
         public void TheTestScreenClosesEachInMobiAndFacebookAdWithoutAnError()
         {
             StartToMenu();

@@ -280,8 +280,10 @@ namespace PluginManager
         void RewardedVideoAdShowFailedEvent(IronSourceError error)
         {
             isVideoAvailable = false;
-            // Invoked without a null check, so it throws if the game has not subscribed.
-            OnVideoAdFailed(this, error.ToString ());
+            if (OnVideoAdFailed != null)
+            {
+                OnVideoAdFailed(this, error.ToString ());
+            }
             Debug.Log("unity-script: I got RewardedVideoAdShowFailedEvent, code :  " + error.getCode() + ", description : " + error.getDescription());
         }
         //You can use the IronSourceEvents.onRewardedVideoAdClickedEvent API to register to a client event which will be invoked when a new rewarded video ad is clicked.

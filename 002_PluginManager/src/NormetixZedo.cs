@@ -87,11 +87,8 @@ public class NormetixZedo : MonoBehaviour, PluginManager.IAdBase {
         }
     }
 
-    /// <summary>
-    /// Needs a subscriber on OnInterstitialAdDisplayed, or Invoke throws.
-    /// </summary>
     public void FinishInterstitial() {
-        OnInterstitialAdDisplayed.Invoke(this);
+        OnInterstitialAdDisplayed?.Invoke(this);
     }
 
 
@@ -151,7 +148,7 @@ public class NormetixZedo : MonoBehaviour, PluginManager.IAdBase {
     {
         Debug.Log("Zedo onAdClosed : ");
         if(rewardBool)
-            OnVideoAdDismissed.Invoke(this);
+            OnVideoAdDismissed?.Invoke(this);
 
         rewardBool = false;
         IsVideoAvailable = false;
@@ -161,7 +158,7 @@ public class NormetixZedo : MonoBehaviour, PluginManager.IAdBase {
     /// A skip is reported as a failure with a fixed message.
     /// </summary>
     public void OnVideoAdSkipped() {
-        OnVideoAdFailed.Invoke(this, "Zedo unable to serve an ad");
+        OnVideoAdFailed?.Invoke(this, "Zedo unable to serve an ad");
     }
 
     /// <summary>

@@ -84,9 +84,8 @@ namespace PluginManager {
             // status -> Status of the response
             // t -> Tag by which user can identify the failed stat.
             IsVideoAvailable = false;
-            // A handler must be subscribed before this runs. Invoke on an event with no
-            // subscribers throws NullReferenceException.
-            OnVideoAdFailed.Invoke(this, response);
+            // Raised only when a handler has subscribed.
+            OnVideoAdFailed?.Invoke(this, response);
         }
 
         /// <summary>
@@ -99,7 +98,7 @@ namespace PluginManager {
             // status -> Reward
             UnityEngine. Debug.Log("Pokkt video ad complete : " + response + " , status: " + status);
             IsVideoAvailable = false;
-            OnVideoAdDismissed.Invoke(this);
+            OnVideoAdDismissed?.Invoke(this);
         }
 
         /// <summary>
@@ -112,7 +111,7 @@ namespace PluginManager {
             // status -> Status of the response
             // t -> Tag by which user can identify the failed stat.
             IsVideoAvailable = false;
-            OnVideoAdFailed.Invoke(this, response);
+            OnVideoAdFailed?.Invoke(this, response);
         }
 
         //Interstitial calls
@@ -124,17 +123,13 @@ namespace PluginManager {
             IsInterstitialAvailable = true;
         }
 
-        /// <summary>
-        /// Needs a subscriber on OnInterstitialAdFailed, for the same reason as the video failure
-        /// above.
-        /// </summary>
         void AdCachingInterstitialFailed(string response, bool status, string t) {
             // Interstitial Failed to cache
             // response -> Status message.
             // status -> Status of the response
             // t -> Tag by which user can identify the failed stat. 
             IsInterstitialAvailable = false;
-            OnInterstitialAdFailed.Invoke(this, response);
+            OnInterstitialAdFailed?.Invoke(this, response);
         }
 
         /// <summary>
@@ -146,7 +141,7 @@ namespace PluginManager {
             // status -> Status of the response
             UnityEngine.Debug.Log("Pokkt video ad complete : " + response + " , status: " + status);
             IsInterstitialAvailable = false;
-            OnInterstitialAdDisplayed.Invoke(this);
+            OnInterstitialAdDisplayed?.Invoke(this);
         }
 
         /// <summary>
@@ -158,7 +153,7 @@ namespace PluginManager {
             // status -> Status of the response
             // t -> Tag by which user can identify the failed stat.
             IsInterstitialAvailable = false;
-            OnInterstitialAdFailed.Invoke(this, response);
+            OnInterstitialAdFailed?.Invoke(this, response);
         }
     }
 }

@@ -18,8 +18,7 @@ namespace PluginManager {
         private static bool applicationIsQuitting = false;
         public static IDManager Instance {
             get {
-                // Once any IDManager is destroyed, this returns null for the rest of the session,
-                // because the flag is never reset.
+                // Once the application quits, this returns null, so no new IDManager is made then.
                 if (applicationIsQuitting) {
                     return null;
                 }
@@ -51,9 +50,10 @@ namespace PluginManager {
         }
 
         /// <summary>
-        /// Any destroy sets the flag, including one caused by unloading a scene.
+        /// Only quitting sets the flag; a destroyed IDManager, e.g. in an unloaded scene, is found
+        /// or made again on the next access.
         /// </summary>
-        public void OnDestroy() {
+        public void OnApplicationQuit() {
             applicationIsQuitting = true;
         }
 

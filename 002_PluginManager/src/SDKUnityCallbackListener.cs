@@ -88,13 +88,16 @@ public class SDKUnityCallbackListener : MonoBehaviour
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject mContext = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        jc.Dispose();
         mContext.Call("runOnUiThread", new AndroidJavaRunnable(() =>
         {
             using (AndroidJavaClass Toast = new AndroidJavaClass("android.widget.Toast"))
             {
                 AndroidJavaObject toast = Toast.CallStatic<AndroidJavaObject>("makeText", mContext, msg, 1);
                 toast.Call("show");
+                toast.Dispose();
             }
+            mContext.Dispose();
         }));
     }
 }

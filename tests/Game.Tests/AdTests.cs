@@ -25,6 +25,7 @@ namespace Game.Tests
         {
             Application.logMessageReceived -= onLog;
             IronSource.Failing = false;
+            Mobvista.Failing = false;
             Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null);
             base.Dispose();
         }
@@ -126,7 +127,30 @@ namespace Game.Tests
             shown.Clear();
             AdManager.Instance.ShowBanner();
             AdManager.Instance.HideBanner();
-            Assert.Equal(new[] { "[InMobi] banner shown: inmobi-banner", "[InMobi] banner hidden: inmobi-banner" }, shown);
+            AdManager.Instance.ShowBanner();
+            Assert.Equal(new[] { "[InMobi] banner shown: inmobi-banner", "[InMobi] banner hidden: inmobi-banner", "[InMobi] banner shown: inmobi-banner" }, shown);
+        }
+
+        [Fact]
+        public void MobvistaKeepsItsVideoAndInterstitialUnitsApart()
+        {
+            Mobvista.Failing = true;
+            AdManager.Instance.Init("{\"Interstitial\":[\"mobvista\"],\"VideoAds\":[\"mobvista\"]}");
+            Mobvista.Failing = false;
+            int closed = 0;
+            List<bool> results = new List<bool>();
+            AdManager.Instance.OnInterstitialClosed += () => closed++;
+            AdManager.Instance.IsVideoAdAvailable();
+            // The video loads again; the interstitial, whose load failed, is still not ready.
+            Assert.False(AdManager.Instance.IsInterstitialAvailable());
+            AdManager.Instance.OnVideoComplete += results.Add;
+            AdManager.Instance.ShowVideoAd();
+            Assert.Equal(0, closed);
+            AdManager.Instance.OnVideoComplete += results.Add;
+            AdManager.Instance.ShowInterstitial();
+            Assert.Equal(new[] { "[Mobvista] rewarded video shown: mobvista-reward-unit", "[Mobvista] rewarded video shown: mobvista-video-interstitial-unit" }, shown);
+            Assert.Equal(1, closed);
+            Assert.Equal(new[] { true }, results);
         }
 
         [Fact]
@@ -142,6 +166,24 @@ namespace Game.Tests
                 Play.Program.Execute("click " + button);
             }
             Assert.Equal(new[] { "[IronSource] banner shown", "[IronSource] banner hidden", "[IronSource] interstitial shown", "[IronSource] rewarded video shown" }, shown);
+        }
+
+        [Fact]
+        public void TheTestScreenSelectsZedoShowsInMobiVideosAgainAndTakesAFailedShowWithoutAnError()
+        {
+            StartToMenu();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Ads");
+            shown.Clear();
+            foreach (string button in new[] { "InMobi", "RequestVideo", "ShowVideo", "RequestVideo", "ShowVideo", "IronSource", "Zedo", "RequestVideo", "ShowVideo", "IronSource" })
+            {
+                Play.Program.Execute("click " + button);
+            }
+            Assert.Equal(new[] { "[InMobi] rewarded video shown: inmobi-rewarded-video", "[InMobi] rewarded video shown: inmobi-rewarded-video" }, shown);
+
+            // The network drops after IronSource's video has loaded.
+            IronSource.Failing = true;
+            Play.Program.Execute("click ShowVideo");
+            Assert.Empty(errors);
         }
 
         [Fact]

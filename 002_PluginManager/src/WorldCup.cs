@@ -236,8 +236,9 @@ public class WorldCup
 		mPoolATable = new Dictionary<Privador.GameConsts.Enums.Nation, TeamStats>();
 		mPoolBTable = new Dictionary<Privador.GameConsts.Enums.Nation, TeamStats>();
 		leauges = new List<League>();
-		// WorldT20Cup quarters keep eight slots, the other types four.
-		if (type == TournamentType.WorldT20Cup)
+		// WorldT20Cup and WorldCup quarters keep eight slots (PrepareQuarters fills both pools' top
+		// four), the other types four.
+		if (type == TournamentType.WorldT20Cup || type == TournamentType.WorldCup)
 			this.quarters = new Privador.GameConsts.Enums.Nation[8];
 		else
 			this.quarters = new Privador.GameConsts.Enums.Nation[4];
@@ -1057,7 +1058,7 @@ public class WorldCup
 				currentState = Stage.SemiFinals;
 
 				//Determining winned sides
-				if (currentTournament == TournamentType.WorldT20Cup)
+				if (currentTournament == TournamentType.WorldT20Cup || currentTournament == TournamentType.WorldCup)
 				{
 					this.semifinals[0] = winningTeams[0];
 					this.semifinals[1] = winningTeams[1];

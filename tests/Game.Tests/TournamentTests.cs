@@ -153,6 +153,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheWorldCupWithTwoExtraTeamsPlaysQuarterFinalsThroughToItsEnd()
+        {
+            Game.ProjectSettings.gameType = ProjectConfiguration.GameType.Jadeja;
+            // A user team outside the cup: every match is simulated at once.
+            WorldCup cup = Begin(WorldCup.TournamentType.WorldCup, Nation.Kenya);
+            Assert.Equal(WorldCup.Stage.None, cup.CurrentState);
+            Assert.Single(cup.WinningTeams);
+        }
+
+        [Fact]
         public void ACorruptSaveStartsAFreshTournament()
         {
             PlayerPrefs.SetString("@s1aCup_", "C#0#U#4#O#5#S#1#W# #A#x4@0_0_0_0_0_0.000#B##L#4_7#I##Q#0@0@0@0#F#0@0@0@0");

@@ -651,12 +651,12 @@ public class WorldCup
 				}
 				break;
 			case TournamentType.WorldCup:
-				// Enum values 1 to 11 minus one nation, either Nepal or Kenya.
+				// Enum values 1 to 11 minus Kenya; a custom user team also replaces Nepal.
 				for (int i = 1; i <= 11; i++)
 				{
 					if (userTeam == Privador.GameConsts.Enums.Nation.Custom)
 					{
-						if (i != (int)Privador.GameConsts.Enums.Nation.Nepal)
+						if (i != (int)Privador.GameConsts.Enums.Nation.Nepal && i != (int)Privador.GameConsts.Enums.Nation.Kenya)
 							teamList.Add((Privador.GameConsts.Enums.Nation)i);
 					}
 					else
@@ -664,6 +664,10 @@ public class WorldCup
 						if (i != (int)Privador.GameConsts.Enums.Nation.Kenya)
 							teamList.Add((Privador.GameConsts.Enums.Nation)i);
 					}
+				}
+				if (userTeam == Privador.GameConsts.Enums.Nation.Custom)
+				{
+					teamList.Add(Privador.GameConsts.Enums.Nation.Custom);
 				}
 				if (SingleTon<GameManager>.Instance.ProjectSettings.gameType == ProjectConfiguration.GameType.Jadeja)
 				{

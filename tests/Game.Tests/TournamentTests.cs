@@ -163,6 +163,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheCustomTeamPlaysTheWorldCupInPlaceOfNepal()
+        {
+            WorldCup cup = Begin(WorldCup.TournamentType.WorldCup, Nation.Custom);
+            Assert.Equal(Nation.Custom, Game.TeamA);
+            Assert.Equal(10, cup.PoolATeamList.Concat(cup.PoolBTeamList).Count(t => t != Nation.Nepal));
+        }
+
+        [Fact]
         public void ACorruptSaveStartsAFreshTournament()
         {
             PlayerPrefs.SetString("@s1aCup_", "C#0#U#4#O#5#S#1#W# #A#x4@0_0_0_0_0_0.000#B##L#4_7#I##Q#0@0@0@0#F#0@0@0@0");

@@ -25,6 +25,7 @@ namespace Game.Tests
         public override void Dispose()
         {
             Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null);
+            IronSource.Failing = false;
             base.Dispose();
         }
 
@@ -149,6 +150,23 @@ namespace Game.Tests
             Click(Ui.StartBtn_panel, "Start");
             Assert.Equal(3, Lives);
             Assert.Equal("1/35", Ui.questionCounter.text);
+        }
+
+        [Fact]
+        public void AContinueVideoThatFailsToShowIsGameOverWithTheClockStopped()
+        {
+            OpenTrivia();
+            for (int i = 0; i < 3; i++)
+            {
+                Answer(false);
+                AfterAnswer();
+            }
+            IronSource.Failing = true;
+            Click(Ui.Continue_panel, "WatchVideo");
+            Assert.True(Ui.GameOverPanel.activeSelf);
+            string clock = Ui.timerTxt.text;
+            Host.Run(2f, 0.05f);
+            Assert.Equal(clock, Ui.timerTxt.text);
         }
 
         [Fact]

@@ -239,13 +239,14 @@ namespace TRIVIA
                     gamePausedAtWatchVideo = true;
                     timeManager.PasueTimer();
                     // Holds here until VideoCompleteCallBack clears the flag, then resumes the
-                    // timer.
+                    // timer unless the game is still over (the video failed or was skipped).
                     while (gamePausedAtWatchVideo)
                     {
                         yield return null;
                     }
                     gamePausedAtWatchVideo = false;
-                    timeManager.ResumeTimer();
+                    if (!IsGameOver())
+                        timeManager.ResumeTimer();
                 }
                 else
                 {

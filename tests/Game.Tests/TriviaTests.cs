@@ -200,6 +200,22 @@ namespace Game.Tests
             Assert.False(Ui.QuestionPopup_panel.activeSelf);
             Assert.True(Host.RunUntil(() => IPLContestManager.Instance.totalContestPointsEarned == 10, 5f, 0.05f));
 
+            // Lost on the last question, the video gives a question in its place.
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Trivia_scene");
+            Assert.True(Host.RunUntil(() => Ui.StartBtn_panel.activeSelf, 10f, 0.05f));
+            Click(Ui.StartBtn_panel, "Start");
+            Answer(true);
+            AfterAnswer();
+            Answer(true);
+            AfterAnswer();
+            Answer(false);
+            AfterAnswer();
+            Click(Ui.Continue_panel, "WatchVideo");
+            Assert.Equal("3/3", Ui.questionCounter.text);
+            Answer(true);
+            AfterAnswer();
+            Assert.True(Ui.ContestEndScreen.triviaWon);
+
             UnityEngine.SceneManagement.SceneManager.LoadScene("Trivia_scene");
             Assert.True(Host.RunUntil(() => Ui.StartBtn_panel.activeSelf, 10f, 0.05f));
             Click(Ui.StartBtn_panel, "Start");

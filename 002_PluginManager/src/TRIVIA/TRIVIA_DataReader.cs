@@ -136,9 +136,10 @@ namespace TRIVIA
         {
 
             // When the pool runs empty it is refilled from the cached dataNode, with no new
-            // download.
+            // download; a contest, empty only after its last question was lost, gets the one
+            // question that replaces it.
             if(questionsData.Count < 1) {
-                ResetData();
+                ResetData(1);
             }
 
             QuestionData questionData = new QuestionData();

@@ -1296,9 +1296,9 @@ public class WorldCup
 		}
 
 		wTeamStats.matchesPlayed = wTeamStats.matchesPlayed + 1;
-		// The run rate is overwritten by this match's figure rather than added to earlier ones, so
-		// the table ranks on the latest match only.
-		wTeamStats.average = net;
+		// The run rate is the mean of the team's match figures, so the table ranks on the whole
+		// tournament.
+		wTeamStats.average += (net - wTeamStats.average) / wTeamStats.matchesPlayed;
 
 		lTeamStats.matchesPlayed = lTeamStats.matchesPlayed + 1;
 		if (data.WinnerTeam.score == data.LooserTeam.score)
@@ -1313,7 +1313,7 @@ public class WorldCup
 		avg = (float)data.LooserTeam.score / (float)data.LooserTeam.ballPlayed;
 		oppAvg = data.WinnerTeam.score / (numOfOvers * 6.0f);
 		net = avg - oppAvg;
-		lTeamStats.average = net;
+		lTeamStats.average += (net - lTeamStats.average) / lTeamStats.matchesPlayed;
 
 		// Outside the league stage a loser leaves winningTeams, so after a knockout round the list
 		// holds only the teams still in.

@@ -325,7 +325,7 @@ public class BikesMenu : MonoBehaviour
         }
         else
         {
-            string[] str = SaveManager.GetString("B@Mode@BundleURL", string.Empty).Split('_');
+            string[] str = SaveManager.GetString("B@Mode@BundleURL", "http://static.example/game/dragrace.unity3d_1").Split('_');
             _bundleURL = str[0];
             _bundleVersion = Convert.ToInt16(str[1]);
         }

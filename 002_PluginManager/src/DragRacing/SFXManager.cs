@@ -80,6 +80,7 @@ namespace DragRacing
                 switch (this.current)
                 {
                     case SFXManager.SOUNDSTATES.BURNOUT:
+                        this.burnout.Pause();
                         break;
                     case SFXManager.SOUNDSTATES.BREAK:
                         this.Break.Pause();

@@ -56,9 +56,10 @@ namespace DragRacing
             {
                 case StartCameraAnimation.CAMERASTATES.ZOOMOUTFROMTYRES:
                     this.mytransform.position = this.startnode.position;
-                    // This runs every frame in this state, so each frame queues another switch to
-                    // BURNOUT 0.5 s later.
-                    this.Invoke("invokeburnout", 0.5f);
+                    // This runs every frame in this state; only one switch to BURNOUT 0.5 s later
+                    // is queued, so none fires after the state has moved on.
+                    if (!this.IsInvoking("invokeburnout"))
+                        this.Invoke("invokeburnout", 0.5f);
                     break;
                 case StartCameraAnimation.CAMERASTATES.BURNOUT:
                     if (!FadeIn._fadein.fadeout)

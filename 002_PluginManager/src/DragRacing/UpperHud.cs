@@ -76,8 +76,8 @@ namespace DragRacing
                 return;
             this._raceStatus.text = status;
             this._raceStatus.gameObject.SetActive(true);
-            // Each call queues its own hide. An older pending hide can remove a newer status
-            // before its 1.5 s are up.
+            // A pending hide is dropped, so each status shows its full 1.5 s.
+            this.CancelInvoke("DisableRaceStatus");
             this.Invoke("DisableRaceStatus", 1.5f);
         }
 

@@ -236,8 +236,9 @@ public class WorldCup
 		mPoolATable = new Dictionary<Privador.GameConsts.Enums.Nation, TeamStats>();
 		mPoolBTable = new Dictionary<Privador.GameConsts.Enums.Nation, TeamStats>();
 		leauges = new List<League>();
-		// WorldT20Cup quarters keep eight slots, the other types four.
-		if (type == TournamentType.WorldT20Cup)
+		// WorldT20Cup and WorldCup quarters keep eight slots (PrepareQuarters fills both pools' top
+		// four), the other types four.
+		if (type == TournamentType.WorldT20Cup || type == TournamentType.WorldCup)
 			this.quarters = new Privador.GameConsts.Enums.Nation[8];
 		else
 			this.quarters = new Privador.GameConsts.Enums.Nation[4];
@@ -650,12 +651,12 @@ public class WorldCup
 				}
 				break;
 			case TournamentType.WorldCup:
-				// Enum values 1 to 11 minus one nation, either Nepal or Kenya.
+				// Enum values 1 to 11 minus Kenya; a custom user team also replaces Nepal.
 				for (int i = 1; i <= 11; i++)
 				{
 					if (userTeam == Privador.GameConsts.Enums.Nation.Custom)
 					{
-						if (i != (int)Privador.GameConsts.Enums.Nation.Nepal)
+						if (i != (int)Privador.GameConsts.Enums.Nation.Nepal && i != (int)Privador.GameConsts.Enums.Nation.Kenya)
 							teamList.Add((Privador.GameConsts.Enums.Nation)i);
 					}
 					else
@@ -663,6 +664,10 @@ public class WorldCup
 						if (i != (int)Privador.GameConsts.Enums.Nation.Kenya)
 							teamList.Add((Privador.GameConsts.Enums.Nation)i);
 					}
+				}
+				if (userTeam == Privador.GameConsts.Enums.Nation.Custom)
+				{
+					teamList.Add(Privador.GameConsts.Enums.Nation.Custom);
 				}
 				if (SingleTon<GameManager>.Instance.ProjectSettings.gameType == ProjectConfiguration.GameType.Jadeja)
 				{
@@ -1057,7 +1062,7 @@ public class WorldCup
 				currentState = Stage.SemiFinals;
 
 				//Determining winned sides
-				if (currentTournament == TournamentType.WorldT20Cup)
+				if (currentTournament == TournamentType.WorldT20Cup || currentTournament == TournamentType.WorldCup)
 				{
 					this.semifinals[0] = winningTeams[0];
 					this.semifinals[1] = winningTeams[1];
@@ -1291,9 +1296,9 @@ public class WorldCup
 		}
 
 		wTeamStats.matchesPlayed = wTeamStats.matchesPlayed + 1;
-		// The run rate is overwritten by this match's figure rather than added to earlier ones, so
-		// the table ranks on the latest match only.
-		wTeamStats.average = net;
+		// The run rate is the mean of the team's match figures, so the table ranks on the whole
+		// tournament.
+		wTeamStats.average += (net - wTeamStats.average) / wTeamStats.matchesPlayed;
 
 		lTeamStats.matchesPlayed = lTeamStats.matchesPlayed + 1;
 		if (data.WinnerTeam.score == data.LooserTeam.score)
@@ -1308,7 +1313,7 @@ public class WorldCup
 		avg = (float)data.LooserTeam.score / (float)data.LooserTeam.ballPlayed;
 		oppAvg = data.WinnerTeam.score / (numOfOvers * 6.0f);
 		net = avg - oppAvg;
-		lTeamStats.average = net;
+		lTeamStats.average += (net - lTeamStats.average) / lTeamStats.matchesPlayed;
 
 		// Outside the league stage a loser leaves winningTeams, so after a knockout round the list
 		// holds only the teams still in.

@@ -25,6 +25,7 @@ namespace Game.Tests
         public override void Dispose()
         {
             Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", null);
+            IronSource.Failing = false;
             base.Dispose();
         }
 
@@ -152,6 +153,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AContinueVideoThatFailsToShowIsGameOverWithTheClockStopped()
+        {
+            OpenTrivia();
+            for (int i = 0; i < 3; i++)
+            {
+                Answer(false);
+                AfterAnswer();
+            }
+            IronSource.Failing = true;
+            Click(Ui.Continue_panel, "WatchVideo");
+            Assert.True(Ui.GameOverPanel.activeSelf);
+            string clock = Ui.timerTxt.text;
+            Host.Run(2f, 0.05f);
+            Assert.Equal(clock, Ui.timerTxt.text);
+        }
+
+        [Fact]
         public void TimeOutWithNoVideoIsGameOverAndMenuGoesBackToTheMenuScene()
         {
             OpenTrivia();
@@ -181,6 +199,22 @@ namespace Game.Tests
             Assert.True(Ui.ContestEndScreen.Completed.activeSelf);
             Assert.False(Ui.QuestionPopup_panel.activeSelf);
             Assert.True(Host.RunUntil(() => IPLContestManager.Instance.totalContestPointsEarned == 10, 5f, 0.05f));
+
+            // Lost on the last question, the video gives a question in its place.
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Trivia_scene");
+            Assert.True(Host.RunUntil(() => Ui.StartBtn_panel.activeSelf, 10f, 0.05f));
+            Click(Ui.StartBtn_panel, "Start");
+            Answer(true);
+            AfterAnswer();
+            Answer(true);
+            AfterAnswer();
+            Answer(false);
+            AfterAnswer();
+            Click(Ui.Continue_panel, "WatchVideo");
+            Assert.Equal("3/3", Ui.questionCounter.text);
+            Answer(true);
+            AfterAnswer();
+            Assert.True(Ui.ContestEndScreen.triviaWon);
 
             UnityEngine.SceneManagement.SceneManager.LoadScene("Trivia_scene");
             Assert.True(Host.RunUntil(() => Ui.StartBtn_panel.activeSelf, 10f, 0.05f));

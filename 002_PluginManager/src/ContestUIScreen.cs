@@ -279,6 +279,7 @@ public class ContestUIScreen : UIScreen
                     Debug.Log("On Video popUp shown");
                     FirstTimeVideoImage.SetActive(true);
                     // Closing the popup starts the series game and then begins recording.
+                    FirstTimeVideoImage.GetComponentInChildren<Button>().onClick.RemoveAllListeners();
                     FirstTimeVideoImage.GetComponentInChildren<Button>().onClick.AddListener(() => { Debug.Log("CLose Video popUp");
                         StartGame(item.data.type);
                         VideoRecordManager.Instance.StartRecording();
@@ -318,6 +319,7 @@ public class ContestUIScreen : UIScreen
         {
             PlayerPrefs.SetString("googleId", PrivadorGPGS.GetInstance().GetUserId());
             FirstTimeVideoImage.SetActive(true);
+            FirstTimeVideoImage.GetComponentInChildren<Button>().onClick.RemoveAllListeners();
             FirstTimeVideoImage.GetComponentInChildren<Button>().onClick.AddListener(() => {
                 Debug.Log("CLose Video popUp");
                 StartGame(IPLContestManager.ContestTaskType.VideoShare);

@@ -167,10 +167,10 @@ public class TaskEndScreen : UIScreen
                     SingleTon<GameManager>.Instance.LoadLevel(Privador.GameConsts.Enums.Scenes.MainMenu);
                 }
 
-                // VideoShare is always reported as a success here, whatever CheckUserWon returned.
+                // VideoShare is reported here, with the result the screen showed.
                 if(SingleTon<IPLContestManager>.Instance.currentTask.type == IPLContestManager.ContestTaskType.VideoShare)
                 {
-                	SingleTon<IPLContestManager>.Instance.OnTaskComplete(true);
+                	SingleTon<IPLContestManager>.Instance.OnTaskComplete(CheckUserWon());
                 }
                 
                 break;

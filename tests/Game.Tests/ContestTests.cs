@@ -199,6 +199,32 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu" && Play.Program.Show().Contains("Score: 50"), 10f, 0.1f));
             Assert.Contains("[ContestTask(Clone) \"One day match / Points: 20 / Completed\" (off)]", Play.Program.Show());
         }
+
+        [Fact]
+        public void AVideoTaskAskedForTwiceStartsOnceAndItsLostMatchEarnsNothing()
+        {
+            PlayerPrefs.SetInt("TutorialStatus", 7);
+            StartToMenu();
+            // This week's contest holds one task: record a chase of 100 in an over.
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "GameData", "Contest"), "[{\"ID\":1,\"ChallengeType\":\"ScoreRuns\",\"TaskType\":\"VideoShare\",\"Reward\":10,"
+                + "\"Title\":\"Record a chase\",\"Gameplay\":\"Score 100\",\"M_DATA\":\"null\",\"TS\":100,\"OL\":1,\"Team1\":\"India\",\"Team2\":\"Australia\",\"BattingOrder\":\"null\"}]");
+            OpenHub();
+            Do("click EmailClose");
+            Do("click ContestTask(Clone)");
+            Do("key Escape");
+            OpenHub();
+            Do("click ContestTask(Clone)");
+            Do("click CloseVideo");
+            Assert.Single(SeriesModeManager.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.ContestTask));
+            Assert.True(Host.RunUntil(() => Host.ActiveScene != "Menu", 5f, 0.1f));
+            Host.Run(0.5f);
+            for (int ball = 0; ball < 12 && !Play.Program.Show().Contains("screen TaskEndScreen"); ball++)
+                BatBall();
+            Assert.Contains("Task failed", Play.Program.Show());
+            Do("click Menu");
+            Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu" && Play.Program.Show().Contains("[ContestTask(Clone)"), 10f, 0.1f));
+            Assert.Contains("Score: 0", Play.Program.Show());
+        }
         // The score contest began yesterday: Ravi's best was yesterday's, Asha's and Ben's today's.
         GameServer.ScoreContest ScoreContest(DateTime? end = null)
         {

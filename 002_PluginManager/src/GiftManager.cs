@@ -183,6 +183,9 @@ public class GiftManager : UIScreen
     {
         Debug.Log("value changed " + toggle.name + " is on " + isOn);
         base.OnValueChange(toggle, isOn);
+        // Only the toggle turning on loads its tab; the one turning off fires too.
+        if (!isOn)
+            return;
         // Toggles are matched by GameObject name, so renaming one in the scene silently stops its
         // tab from loading.
         if (toggle.name == "SentToggle")
@@ -251,6 +254,10 @@ public class GiftManager : UIScreen
             receivedGiftList.AddRange(receivedData);
         }
 
+        // A reply arriving after the user has gone to the Send tab leaves the friend rows alone.
+        if (currentTabType == InboxType.Send)
+            return;
+
         // Old rows are removed first so repeated tab switches do not stack duplicate items.
         ClearScrollViewContent();
         UpdateScrollViewContent();
@@ -265,7 +272,8 @@ public class GiftManager : UIScreen
     {
         // The callback's list is kept as given; UpdateFriendContent treats null as no friends.
         friendsList = userData;
-        ClearScrollViewContent();
+        if (currentTabType == InboxType.Send)
+            ClearScrollViewContent();
         UpdateFriendContent();
     }
 

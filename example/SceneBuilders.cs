@@ -444,6 +444,8 @@ namespace Play
             prefabs.SetActive(false);
             GameObject row = Child("ContestTask", prefabs.transform, typeof(Image), typeof(Button));
             ContestTaskItem item = row.AddComponent<ContestTaskItem>();
+            item.FBBackground = new Sprite { name = "FBBackground" };
+            item.OtherBackground = new Sprite { name = "OtherBackground" };
             item.descText = Label(row.transform, "Description", "").GetComponent<Text>();
             item.pointsText = Label(row.transform, "Points", "").GetComponent<Text>();
             Label(row.transform, "completed", "Completed").SetActive(false);

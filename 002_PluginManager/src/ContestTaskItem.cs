@@ -26,8 +26,7 @@ public class ContestTaskItem : MonoBehaviour
     {
         data = _data;
         descText.text = data.challenge.storyTitle;
-        // UpdateData does not set the background; SetBackgroundImage must be called separately
-        // after data is assigned.
+        SetBackgroundImage();
         pointsText.text = "Points: " + data.reward;
     }
 

@@ -107,6 +107,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHubsFacebookTaskRowsHaveTheFacebookBackground()
+        {
+            StartToMenu();
+            OpenHub();
+            string Background(string title) => UnityEngine.Object.FindObjectsOfType<ContestTaskItem>().Single(i => i.descText.text == title).GetComponent<Image>().sprite?.name;
+            Assert.Equal(new[] { "FBBackground", "FBBackground", "OtherBackground" }, new[] { Background("Share a win"), Background("Invite friends"), Background("Chase 40") });
+        }
+
+        [Fact]
         public void TheLeaderboardTabListsThisWeeksPlayersWithTheOwnRowMarkedAndThePrizes()
         {
             Earlier(1, 1, Done(2, 1, 1, 50), Done(1, 2, 1, 10), Done(2, 2, 1, 80));

@@ -8,8 +8,8 @@ using UnityEngine.UI;
 public class InviteFriendsManager : MonoBehaviour
 {
     /// <summary>
-    /// The store link goes in the subject; many share targets show only EXTRA_TEXT, so there the
-    /// link is left out.
+    /// The store link goes in the subject, and with it after the message in EXTRA_TEXT, which many
+    /// share targets show alone.
     /// </summary>
     private string subject = " This game is so Fun!!! Come play with me \nhttps://play.google.com/store/apps/details?id=com.privador.cricket";
     private string body = "Let's play this amazing cricket game together.";
@@ -29,7 +29,7 @@ public class InviteFriendsManager : MonoBehaviour
         intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
         intentObject.Call<AndroidJavaObject>("setType", "text/plain");
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), subject);
-        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), body);
+        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), body + subject);
         AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         // The chooser lets the user pick any app that handles text/plain sends.

@@ -107,7 +107,8 @@ namespace Game.Tests
             Intent chooser = UnityPlayer.currentActivity.startedActivities.Last();
             Intent share = (Intent)chooser.extras[Intent.EXTRA_INTENT];
             Assert.Equal(Intent.ACTION_SEND, share.action);
-            Assert.Equal("Let's play this amazing cricket game together.", share.extras[Intent.EXTRA_TEXT]);
+            Assert.StartsWith("Let's play this amazing cricket game together. This game is so Fun!!! Come play with me", (string)share.extras[Intent.EXTRA_TEXT]);
+            Assert.EndsWith("details?id=com.privador.cricket", (string)share.extras[Intent.EXTRA_TEXT]);
         }
     }
 }

@@ -19,7 +19,7 @@ public class GridLayout : MonoBehaviour
         rect = GetComponent<RectTransform>();
         // Cells start square, with each side equal to the panel's height.
         gridLayoutGroup.cellSize = new Vector2(rect.rect.height, rect.rect.height);
-        cellCount = GetComponentsInChildren<RectTransform>().Length;
+        cellCount = transform.childCount;
 
     }
 
@@ -35,6 +35,10 @@ public class GridLayout : MonoBehaviour
             {
                 gridLayoutGroup.cellSize = new Vector2(rect.rect.width, rect.rect.height);
 
+            }
+            else
+            {
+                gridLayoutGroup.cellSize = new Vector2(rect.rect.height, rect.rect.height);
             }
             
         }

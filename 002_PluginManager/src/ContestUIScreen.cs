@@ -579,12 +579,22 @@ public class ContestUIScreen : UIScreen
     {
         WWW www = new WWW(url);
         yield return www;
+        // A failed download leaves the picture as it was.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            www.Dispose();
+            yield break;
+        }
 
-        Texture2D texture = new Texture2D(www.texture.width, www.texture.height, www.texture.format,false);
+        // Each read of www.texture makes a new texture, so it is read once and freed below.
+        Texture2D downloaded = www.texture;
+        Texture2D texture = new Texture2D(downloaded.width, downloaded.height, downloaded.format,false);
         www.LoadImageIntoTexture(texture);
         texture.Apply();
 
-        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, downloaded.width, downloaded.height), new Vector2(0, 0));
+        Destroy(downloaded);
+        www.Dispose();
         image.sprite = sprite;
         image.enabled = true;
     }

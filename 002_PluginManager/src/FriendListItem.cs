@@ -27,12 +27,22 @@ public class FriendListItem : MonoBehaviour
     {
         WWW www = new WWW(url);
         yield return www;
+        // A failed download leaves the row without an avatar.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            www.Dispose();
+            yield break;
+        }
+        // Each read of www.texture makes a new texture, so it is read once and freed below.
+        Texture2D downloaded = www.texture;
         // A texture of the same size and format is made without mipmaps, so the sprite rect below
         // covers the whole image.
-        Texture2D texture = new Texture2D(www.texture.width, www.texture.height, www.texture.format, false);
+        Texture2D texture = new Texture2D(downloaded.width, downloaded.height, downloaded.format, false);
         www.LoadImageIntoTexture(texture);
         texture.Apply();
-        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, downloaded.width, downloaded.height), new Vector2(0, 0));
+        Destroy(downloaded);
+        www.Dispose();
         image.sprite = sprite;
         // The image is enabled only once a sprite exists, so an empty Image is never shown while
         // loading.

@@ -5,7 +5,7 @@ using Privador.GameConsts;
 
 /// <summary>
 /// Lists sent and received match challenges and pending friend requests under three tabs; each data
-/// callback wipes the scroll view and rebuilds it for the current tab.
+/// callback for the current tab wipes the scroll view and rebuilds it.
 /// </summary>
 public class ChallengeInboxManager : MonoBehaviour
 {
@@ -112,6 +112,8 @@ public class ChallengeInboxManager : MonoBehaviour
         // The lists are replaced by the callback's references, not copied.
         sentDataList = sentList;
         receivedDataList = receivedList;
+        if (currentTabType == ChallengeFriendsManager.InboxType.Friends)
+            return;
 
         // Clearing first keeps rows from an earlier tab or an earlier response from stacking up
         // with the new ones.
@@ -121,6 +123,8 @@ public class ChallengeInboxManager : MonoBehaviour
 
     void OnFriendReqsReceived(IPLContestManager.UserData[] sentList, IPLContestManager.UserData[] receivedList)
     {
+        if (currentTabType != ChallengeFriendsManager.InboxType.Friends)
+            return;
         ClearScrollViewContent();
         UpdateScrollViewContentWithFriends(sentList, receivedList);
     }

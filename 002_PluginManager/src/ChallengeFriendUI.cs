@@ -57,6 +57,10 @@ public class ChallengeFriendUI : UIScreen
     {
         onEscape += OnEscape;
     }
+    private void OnDisable()
+    {
+        onEscape -= OnEscape;
+    }
     public void OnEscape()
     {
         if (signInPopUp != null && signInPopUp.activeSelf)
@@ -64,6 +68,7 @@ public class ChallengeFriendUI : UIScreen
             signInPopUp.SetActive(false);
             return;
         }
+        UIScreenManager.Instance.GoBack();
     }
 
     void OnLoginToIPLContest(bool Success, IPLContestManager.UserData userdata, UIEnums.UIScreenID screenId)

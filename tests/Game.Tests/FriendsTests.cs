@@ -53,6 +53,8 @@ namespace Game.Tests
             Do("click FriendsChallengeBtn");
             Assert.Contains("popup SignInPopup", Do("click ChallengeFriends"));
             Assert.DoesNotContain("popup SignInPopup", Do("key Escape"));
+            Assert.Contains("screen MainMenu", Do("key Escape"));
+            Do("click FriendsChallengeBtn");
             Do("click ChallengeFriends");
             Do("click Facebook");
             Assert.True(Shows("screen ChallengeFriends"));

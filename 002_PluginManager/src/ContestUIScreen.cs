@@ -279,6 +279,7 @@ public class ContestUIScreen : UIScreen
                     Debug.Log("On Video popUp shown");
                     FirstTimeVideoImage.SetActive(true);
                     // Closing the popup starts the series game and then begins recording.
+                    FirstTimeVideoImage.GetComponentInChildren<Button>().onClick.RemoveAllListeners();
                     FirstTimeVideoImage.GetComponentInChildren<Button>().onClick.AddListener(() => { Debug.Log("CLose Video popUp");
                         StartGame(item.data.type);
                         VideoRecordManager.Instance.StartRecording();
@@ -318,6 +319,7 @@ public class ContestUIScreen : UIScreen
         {
             PlayerPrefs.SetString("googleId", PrivadorGPGS.GetInstance().GetUserId());
             FirstTimeVideoImage.SetActive(true);
+            FirstTimeVideoImage.GetComponentInChildren<Button>().onClick.RemoveAllListeners();
             FirstTimeVideoImage.GetComponentInChildren<Button>().onClick.AddListener(() => {
                 Debug.Log("CLose Video popUp");
                 StartGame(IPLContestManager.ContestTaskType.VideoShare);
@@ -577,12 +579,22 @@ public class ContestUIScreen : UIScreen
     {
         WWW www = new WWW(url);
         yield return www;
+        // A failed download leaves the picture as it was.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            www.Dispose();
+            yield break;
+        }
 
-        Texture2D texture = new Texture2D(www.texture.width, www.texture.height, www.texture.format,false);
+        // Each read of www.texture makes a new texture, so it is read once and freed below.
+        Texture2D downloaded = www.texture;
+        Texture2D texture = new Texture2D(downloaded.width, downloaded.height, downloaded.format,false);
         www.LoadImageIntoTexture(texture);
         texture.Apply();
 
-        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, downloaded.width, downloaded.height), new Vector2(0, 0));
+        Destroy(downloaded);
+        www.Dispose();
         image.sprite = sprite;
         image.enabled = true;
     }

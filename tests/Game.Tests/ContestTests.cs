@@ -107,6 +107,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHubsFacebookTaskRowsHaveTheFacebookBackground()
+        {
+            StartToMenu();
+            OpenHub();
+            string Background(string title) => UnityEngine.Object.FindObjectsOfType<ContestTaskItem>().Single(i => i.descText.text == title).GetComponent<Image>().sprite?.name;
+            Assert.Equal(new[] { "FBBackground", "FBBackground", "OtherBackground" }, new[] { Background("Share a win"), Background("Invite friends"), Background("Chase 40") });
+        }
+
+        [Fact]
         public void TheLeaderboardTabListsThisWeeksPlayersWithTheOwnRowMarkedAndThePrizes()
         {
             Earlier(1, 1, Done(2, 1, 1, 50), Done(1, 2, 1, 10), Done(2, 2, 1, 80));
@@ -198,6 +207,32 @@ namespace Game.Tests
             Do("click Menu");
             Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu" && Play.Program.Show().Contains("Score: 50"), 10f, 0.1f));
             Assert.Contains("[ContestTask(Clone) \"One day match / Points: 20 / Completed\" (off)]", Play.Program.Show());
+        }
+
+        [Fact]
+        public void AVideoTaskAskedForTwiceStartsOnceAndItsLostMatchEarnsNothing()
+        {
+            PlayerPrefs.SetInt("TutorialStatus", 7);
+            StartToMenu();
+            // This week's contest holds one task: record a chase of 100 in an over.
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "GameData", "Contest"), "[{\"ID\":1,\"ChallengeType\":\"ScoreRuns\",\"TaskType\":\"VideoShare\",\"Reward\":10,"
+                + "\"Title\":\"Record a chase\",\"Gameplay\":\"Score 100\",\"M_DATA\":\"null\",\"TS\":100,\"OL\":1,\"Team1\":\"India\",\"Team2\":\"Australia\",\"BattingOrder\":\"null\"}]");
+            OpenHub();
+            Do("click EmailClose");
+            Do("click ContestTask(Clone)");
+            Do("key Escape");
+            OpenHub();
+            Do("click ContestTask(Clone)");
+            Do("click CloseVideo");
+            Assert.Single(SeriesModeManager.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.ContestTask));
+            Assert.True(Host.RunUntil(() => Host.ActiveScene != "Menu", 5f, 0.1f));
+            Host.Run(0.5f);
+            for (int ball = 0; ball < 12 && !Play.Program.Show().Contains("screen TaskEndScreen"); ball++)
+                BatBall();
+            Assert.Contains("Task failed", Play.Program.Show());
+            Do("click Menu");
+            Assert.True(Host.RunUntil(() => Host.ActiveScene == "Menu" && Play.Program.Show().Contains("[ContestTask(Clone)"), 10f, 0.1f));
+            Assert.Contains("Score: 0", Play.Program.Show());
         }
         // The score contest began yesterday: Ravi's best was yesterday's, Asha's and Ben's today's.
         GameServer.ScoreContest ScoreContest(DateTime? end = null)

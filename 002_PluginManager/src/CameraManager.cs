@@ -269,16 +269,15 @@ public class CameraManager : MonoBehaviour {
         GameCamera newcam = GetCamera(camID);
         if (newcam != null)
         {
-            // The follow target is set on the outgoing camera, which becomes prevCamera below, not
-            // on newcam.
+            // The follow target is set on newcam, which becomes currentCamera below.
             if (SingleTon<Privador.GameManager>.Instance.GameMode == GameMode.HitSixer)
             {
                 //Activate camera for follow mode
-                this.currentCamera.FollowObject = GameMechanics.Instance.bowlingBallObj.transform;
+                newcam.FollowObject = GameMechanics.Instance.bowlingBallObj.transform;
             }
             else
             {
-                this.currentCamera.FollowObject = null;
+                newcam.FollowObject = null;
             }
             
             // prevCamera must be captured before currentCamera is overwritten. The old camera is

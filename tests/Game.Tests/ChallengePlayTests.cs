@@ -54,10 +54,13 @@ namespace Game.Tests
             SkipReplay();
         }
 
-        // A wicket or boundary's action replay is skipped.
+        // A wicket or boundary's action replay is skipped; in the super sixes its camera follows the ball.
         static void SkipReplay()
         {
-            if (Do("show").Contains("[Skip]")) Do("click Skip");
+            if (!Do("show").Contains("[Skip]")) return;
+            if (SingleTon<GameManager>.Instance.GameMode == GameMode.HitSixer)
+                Assert.Same(Ball.transform, CameraManager.Instance.currentCamera.FollowObject);
+            Do("click Skip");
         }
 
         static bool Decided => SingleTon<ChallengeManager>.Instance.currentChallenge.challengeStatus != ChallengeStatus.InProgress;

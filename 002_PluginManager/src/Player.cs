@@ -258,13 +258,11 @@ public class Player : MonoBehaviour
 			// 1; every other id gets the second face and 0.
 			if (_playerId == 7) {
 				SetFace (FaceType.Sushanth);
-				// This compares _player, not _playerType, so it depends on whatever value _player
-				// holds.
-				if (_player == PlayerType.PT_Batsman)
+				if (_playerType == PlayerType.PT_Batsman)
 					PlayerAnimationSys.SetAsDhoni (1f);
 			} else {
 				SetFace (FaceType.Other);
-				if (_player == PlayerType.PT_Batsman)
+				if (_playerType == PlayerType.PT_Batsman)
 					PlayerAnimationSys.SetAsDhoni (0f);
 			}
 		}	

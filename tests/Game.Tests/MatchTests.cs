@@ -1,3 +1,4 @@
+using System.IO;
 using Privador;
 using Privador.GameConsts.Enums;
 using Privador.GameEvents;
@@ -205,6 +206,35 @@ namespace Game.Tests
             Assert.NotEqual(opener, Players.currentBatsman.Properties.GetName());
             Assert.True(GameObject.Find("BatsmenOutIntroStats").activeSelf);
             Assert.Contains(Players.currentBatsman.Properties.GetName(), Do("show"));
+        }
+
+        // A team whose number 7 opens: in the second innings his own batting animation is set.
+        [Fact]
+        public void PlayerSevenOpeningTheSecondInningsGetsHisBattingAnimation()
+        {
+            string from = Path.Combine(System.AppContext.BaseDirectory, "Resources"), to = Path.Combine(Application.persistentDataPath, "Resources");
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                File.Copy(file, Directory.CreateDirectory(Path.GetDirectoryName(file.Replace(from, to))).FullName + "/" + Path.GetFileName(file));
+            string teams = Path.Combine(to, "JSONData", "Teams.json");
+            string[] lines = File.ReadAllLines(teams);
+            int one = System.Array.FindIndex(lines, l => l.Contains("{\"id\": 1,")), seven = System.Array.FindIndex(lines, l => l.Contains("{\"id\": 7,"));
+            (lines[one], lines[seven]) = (lines[seven], lines[one]);
+            File.WriteAllLines(teams, lines);
+            System.Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", to);
+            try
+            {
+                StartToMenu();
+                StartMatchFromMenu("Bowl", "spBtnExhibition", "One_Over");
+                BowlBall();
+                Assert.True(Host.RunUntil(() => Session.GetNumberOfBallsBowled() == 1 && GameObject.Find("SkipInnings") != null, 20f));
+                Do("click SkipInnings");
+                Host.Run(0.5f);
+                Do("click GO_Continue");
+                Do("click Bat");
+                Assert.Equal(7, Players.currentBatsman.PlayerId);
+                Assert.Equal(1f, Players.currentBatsman.GetComponent<Animator>().GetFloat("AsDhoni"));
+            }
+            finally { System.Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", null); }
         }
 
         [Fact]

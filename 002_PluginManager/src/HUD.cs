@@ -972,8 +972,7 @@ public class HUD : UIScreen
             ShowTargetDialouge(TextUtils.Get(Locale.Target) + " : " + SessionManager.Instance.GetTargetScore());
         }
         
-        // Listening is started here, but OnDisable only removes the escape handler. The
-        // BattingHUDChangedEvent listener stays registered after the HUD is disabled.
+        // Listening is started here and stopped in OnDisable.
         ListenToEvents(true);
         onEscape += OnEscape;
     }
@@ -1699,6 +1698,10 @@ public class HUD : UIScreen
         _glassBreak.gameObject.SetActive(false);
         startBreakEffect = false;
         onEscape -= OnEscape;
+        if (EventManager.Instance)
+        {
+            ListenToEvents(false);
+        }
     }
 
     void ListenToEvents(bool val)

@@ -87,7 +87,7 @@ public class BotScoreCardItem : MonoBehaviour
 
         set
         {
-            isKnockedOut = true;
+            isKnockedOut = value;
         }
     }
 }

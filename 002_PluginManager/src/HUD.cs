@@ -1622,9 +1622,8 @@ public class HUD : UIScreen
     public IEnumerator ShowBowlerInfo(float duration)
     {
         string bowlerType = PlayerManagement.Instance.currentBowler.Properties.bowlingStyle.ToString();
-        // The arm prefix is removed from the bowling style name using the localized arm text. It
-        // is removed only when that localized text appears in the enum name.
-        bowlerType = bowlerType.Replace(bowlerType.Contains("LeftArm") ? TextUtils.Get(Locale.LEFT_ARM) : TextUtils.Get(Locale.RIGHT_ARM), string.Empty);
+        // The arm prefix is removed from the bowling style name.
+        bowlerType = bowlerType.Replace(bowlerType.Contains("LeftArm") ? "LeftArm" : "RightArm", string.Empty);
 
         if (_bowlerInfo == null || _bowlerInfo.GetComponent<Animator>() == null)
         {

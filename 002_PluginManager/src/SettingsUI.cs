@@ -16,6 +16,8 @@ public class SettingsUI : UIScreen
     public override void Awake()
     {
         base.Awake();
+        _bowlingAIToggle = GlobalHelper.FindChildGameObject(transform, "BowlingAI").GetComponent<Toggle>();
+        _battingAIToggle = GlobalHelper.FindChildGameObject(transform, "BattingAI").GetComponent<Toggle>(); 
         // Passing true includes inactive toggles, so toggles under hidden children are wired as
         // well.
         foreach (Toggle toggle in GetComponentsInChildren<Toggle>(true))
@@ -75,8 +77,7 @@ public class SettingsUI : UIScreen
     {
         if (InGameManager.Instance != null)
         {
-            // These references are set in Start, so on the first enable before Start they are
-            // still null and the sync is skipped.
+            // These references are set in Awake, so the first enable syncs them as well.
             if (_battingAIToggle != null)
             {
                 _battingAIToggle.isOn = PlayerManagement.Instance.currentBatsman.IsAIPlayer();
@@ -92,8 +93,5 @@ public class SettingsUI : UIScreen
     void Start()
     {
         screenID = UIEnums.UIScreenID.Settings;
-
-        _bowlingAIToggle = GlobalHelper.FindChildGameObject(transform, "BowlingAI").GetComponent<Toggle>();
-        _battingAIToggle = GlobalHelper.FindChildGameObject(transform, "BattingAI").GetComponent<Toggle>(); 
     }
 }

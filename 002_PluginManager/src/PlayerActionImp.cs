@@ -3079,7 +3079,7 @@ public class PlayerActionImp
                         waitStart = 8;
                         _player.PlayerAnimationSys.SetPlayerState(MyPlayer.PlayerAction.PA_WicketStumping);
                     }
-                    else if (PlayerManagement.Instance.Runner.RunState == RunState.Running && PlayerManagement.Instance.currentBatsman.RunState == RunState.Running)
+                    else if (PlayerManagement.Instance.Runner.RunState == RunState.Running || PlayerManagement.Instance.currentBatsman.RunState == RunState.Running)
                     {
                         waitStart = 6;
                         _player.PlayerAnimationSys.SetPlayerState(MyPlayer.PlayerAction.PA_FieldingThrow);

@@ -1481,7 +1481,7 @@ public class PlayerActionImp
             if (styleName.Contains("Spin"))
             {
                 //to get the left hand spinning animation.
-                _player.PlayerAnimationSys.SetAsPelriren(_player.PlayerId== SingleTon<GameManager>.Instance.ProjectSettings.specificPlayerId? 1f:0f);
+                isPelriren = _player.PlayerId== SingleTon<GameManager>.Instance.ProjectSettings.specificPlayerId? 1f:0f;
                 _player.PlayerAnimationSys.SetAsPelriren(isPelriren);
                 _player.PlayerAnimationSys.SetBowlerType(1,randomFac);
             }

@@ -1523,6 +1523,7 @@ public class PlayerActionImp
             firstUpdate                 = false;
             _tapToContinueDisplayed     = false;
             _tapToContinueBool          = false;
+            _disappearedControls        = false;
             if (!_sessionManager)
             {
                 _sessionManager = SingleTon<SessionManager>.Instance;

@@ -972,8 +972,7 @@ public class HUD : UIScreen
             ShowTargetDialouge(TextUtils.Get(Locale.Target) + " : " + SessionManager.Instance.GetTargetScore());
         }
         
-        // Listening is started here, but OnDisable only removes the escape handler. The
-        // BattingHUDChangedEvent listener stays registered after the HUD is disabled.
+        // Listening is started here and stopped in OnDisable.
         ListenToEvents(true);
         onEscape += OnEscape;
     }
@@ -1623,9 +1622,8 @@ public class HUD : UIScreen
     public IEnumerator ShowBowlerInfo(float duration)
     {
         string bowlerType = PlayerManagement.Instance.currentBowler.Properties.bowlingStyle.ToString();
-        // The arm prefix is removed from the bowling style name using the localized arm text. It
-        // is removed only when that localized text appears in the enum name.
-        bowlerType = bowlerType.Replace(bowlerType.Contains("LeftArm") ? TextUtils.Get(Locale.LEFT_ARM) : TextUtils.Get(Locale.RIGHT_ARM), string.Empty);
+        // The arm prefix is removed from the bowling style name.
+        bowlerType = bowlerType.Replace(bowlerType.Contains("LeftArm") ? "LeftArm" : "RightArm", string.Empty);
 
         if (_bowlerInfo == null || _bowlerInfo.GetComponent<Animator>() == null)
         {
@@ -1699,6 +1697,10 @@ public class HUD : UIScreen
         _glassBreak.gameObject.SetActive(false);
         startBreakEffect = false;
         onEscape -= OnEscape;
+        if (EventManager.Instance)
+        {
+            ListenToEvents(false);
+        }
     }
 
     void ListenToEvents(bool val)

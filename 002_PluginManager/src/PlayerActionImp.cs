@@ -1481,7 +1481,7 @@ public class PlayerActionImp
             if (styleName.Contains("Spin"))
             {
                 //to get the left hand spinning animation.
-                _player.PlayerAnimationSys.SetAsPelriren(_player.PlayerId== SingleTon<GameManager>.Instance.ProjectSettings.specificPlayerId? 1f:0f);
+                isPelriren = _player.PlayerId== SingleTon<GameManager>.Instance.ProjectSettings.specificPlayerId? 1f:0f;
                 _player.PlayerAnimationSys.SetAsPelriren(isPelriren);
                 _player.PlayerAnimationSys.SetBowlerType(1,randomFac);
             }
@@ -1523,6 +1523,7 @@ public class PlayerActionImp
             firstUpdate                 = false;
             _tapToContinueDisplayed     = false;
             _tapToContinueBool          = false;
+            _disappearedControls        = false;
             if (!_sessionManager)
             {
                 _sessionManager = SingleTon<SessionManager>.Instance;
@@ -3079,7 +3080,7 @@ public class PlayerActionImp
                         waitStart = 8;
                         _player.PlayerAnimationSys.SetPlayerState(MyPlayer.PlayerAction.PA_WicketStumping);
                     }
-                    else if (PlayerManagement.Instance.Runner.RunState == RunState.Running && PlayerManagement.Instance.currentBatsman.RunState == RunState.Running)
+                    else if (PlayerManagement.Instance.Runner.RunState == RunState.Running || PlayerManagement.Instance.currentBatsman.RunState == RunState.Running)
                     {
                         waitStart = 6;
                         _player.PlayerAnimationSys.SetPlayerState(MyPlayer.PlayerAction.PA_FieldingThrow);

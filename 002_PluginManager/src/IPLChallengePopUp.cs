@@ -47,9 +47,8 @@ public class IPLChallengePopUp : MonoBehaviour
         {
             case "yesBtn":
                 SingleTon<SeriesModeManager>.Instance.SetSeriesMode(SeriesModeConfig.SeriesName.IPLChallenge);
-                // Here the index is set to challengeID, while IPLChallengeScreen uses the list
-                // position.
-                SingleTon<SeriesModeManager>.Instance.SeriesModeCurrentIndex = currentChallenge.challengeID;
+                // The series index is the challenge's list position, as IPLChallengeScreen sets it.
+                SingleTon<SeriesModeManager>.Instance.SeriesModeCurrentIndex = SingleTon<SeriesModeManager>.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.IPLChallenge).IndexOf(currentChallenge);
                 SingleTon<SeriesModeManager>.Instance.StartSeriesMode(false);
 
                 break;
@@ -90,7 +89,7 @@ public class IPLChallengePopUp : MonoBehaviour
     private Challenge GetAvailablechallenge()
     {
         List<Challenge> challenges = new List<Challenge>(SingleTon<SeriesModeManager>.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.IPLChallenge));
-        // The loop runs from newest to oldest and keeps the last match, so the oldest open,
+        // The loop runs from newest to oldest and stops at the first match, so the newest open,
         // uncompleted challenge is returned.
         challenges.Reverse();
         Challenge custChallenge = null;
@@ -109,9 +108,11 @@ public class IPLChallengePopUp : MonoBehaviour
             var currChallengestartingDate = new DateTime(int.Parse(spliData[0].ToString()), int.Parse(spliData[1].ToString()), int.Parse(spliData[2].ToString()), int.Parse(spliData[3].ToString()), int.Parse(spliData[4].ToString()), int.Parse(spliData[5].ToString()));
             TimeSpan remainingTime = GetRemainingHoursForChallenge(currChallengestartingDate);
 
-            if (remainingTime.TotalHours >= 0 && !CustomChallengeSaveSystem.Instance.GetIPLChallengeIndex().Contains(challenges[i].challengeID))
+            // Zero is a challenge not started yet, so only one with hours left is open.
+            if (remainingTime.TotalHours > 0 && !CustomChallengeSaveSystem.Instance.GetIPLChallengeIndex().Contains(challenges[i].challengeID))
             {
                 custChallenge = challenges[i];
+                break;
             }
         }
         return custChallenge;

@@ -23,12 +23,14 @@ namespace Game.Tests
             Directory.CreateDirectory(dataRoot);
             foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "GameData")))
                 File.Copy(file, Path.Combine(dataRoot, Path.GetFileName(file)), true);
-            DateTime india = DateTime.UtcNow.AddHours(5.5);
-            string ipl = string.Join(",", new[] { -1, -10, 5, -50 }.Select((h, i) =>
-                "{\"ID\":" + i + ",\"Title\":\"IPL " + i + "\",\"Gameplay\":\"Score " + (30 + i) + "\",\"TS\":" + (30 + i) + ",\"OL\":2,\"Team1\":\"MumbaiBlasters\",\"Team2\":\"ChennaiKings\",\"Date\":\"" + india.AddHours(h).ToString("yyyy/M/d/H/m/s") + "\"}"));
+            string ipl = string.Join(",", new[] { -1, -10, 5, -50 }.Select((h, i) => IPL(i, h)));
             File.WriteAllText(Path.Combine(dataRoot, "Challenges"), "{\"IPLChallenge\":[" + ipl + "],\"IndVsAus\":[{\"ID\":0,\"TS\":30,\"OL\":2,\"Team1\":\"India\",\"Team2\":\"Australia\"},{\"ID\":1,\"TS\":45,\"OL\":3,\"Team1\":\"India\",\"Team2\":\"Australia\",\"M_DATA\":\"TS-120, PS-0, RS-0, W-4, O-15\"}]}");
             return dataRoot;
         }
+
+        // An IPL challenge that started the given hours from now (India time), asking 30 + its id.
+        static string IPL(int id, int hours) =>
+            "{\"ID\":" + id + ",\"Title\":\"IPL " + id + "\",\"Gameplay\":\"Score " + (30 + id) + "\",\"TS\":" + (30 + id) + ",\"OL\":2,\"Team1\":\"MumbaiBlasters\",\"Team2\":\"ChennaiKings\",\"Date\":\"" + DateTime.UtcNow.AddHours(5.5).AddHours(hours).ToString("yyyy/M/d/H/m/s") + "\"}";
 
         static void Click(string name) => Play.Program.Execute("click " + name);
         static UIEnums.UIScreenID Open() => UnityEngine.Object.FindObjectOfType<UIScreen>().screenID;
@@ -147,6 +149,18 @@ namespace Game.Tests
             StartToMenu();
             Host.Run(3.5f, 0.1f);
             Assert.False(Under("IPLChallengePopUp", "IPLChallengePopup").activeSelf);
+        }
+
+        // Of two open challenges, ids not their places, and one coming soon, the newer open one is offered and Yes plays it.
+        [Fact]
+        public void TheMenuOffersTheNewestOpenIPLChallengeAndYesPlaysIt()
+        {
+            File.WriteAllText(Path.Combine(dataRoot, "Challenges"), "{\"IPLChallenge\":[" + IPL(5, -30) + "," + IPL(7, -2) + "," + IPL(9, 5) + "]}");
+            StartToMenu();
+            Host.Run(3.5f, 0.1f);
+            Assert.Equal("Score 37", Under("IPLChallengePopup", "gameplay").GetComponent<Text>().text);
+            Click("yesBtn");
+            Assert.Equal(37, ChallengeManager.Instance.currentChallenge.primaryConditions.targetScore);
         }
 
         [Fact]

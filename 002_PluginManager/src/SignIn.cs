@@ -14,10 +14,14 @@ public class SignIn : MonoBehaviour {
     UIEnums.UIScreenID nextScreen;
     // Use this for initialization
     public void SignInMethod(UIEnums.UIScreenID nextScreenToShow) {
+        // The listeners of an earlier showing are removed first, so one click acts once.
+        Close.onClick.RemoveListener(OnClose);
         Close.onClick.AddListener(OnClose);
         Google.gameObject.SetActive(true);
+        Google.onClick.RemoveListener(OnGoogleClick);
         Google.onClick.AddListener(OnGoogleClick);
         Facebook.gameObject.SetActive(true);
+        Facebook.onClick.RemoveListener(OnFacebookClick);
         Facebook.onClick.AddListener(OnFacebookClick);
         nextScreen = nextScreenToShow;
     }

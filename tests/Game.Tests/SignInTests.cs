@@ -99,6 +99,23 @@ namespace Game.Tests
             Assert.False(PrivadorFb.GetInstance().IsLoggedIn());
         }
 
+        // Shown a second time, the popup's Google button signs in once, not once a showing.
+        [Fact]
+        public void TheSignInPopupShownTwiceSignsInOnce()
+        {
+            int signIns = 0;
+            Application.LogCallback count = (text, stack, type) => { if (text == "You've successfully logged in") signIns++; };
+            StartToMenu();
+            Play.Program.Execute("click IPLContestJoin");
+            Play.Program.Execute("click Close");
+            Play.Program.Execute("click IPLContestLastWeekWinner");
+            Application.logMessageReceived += count;
+            Play.Program.Execute("click Google");
+            Application.logMessageReceived -= count;
+            Assert.Equal(1, signIns);
+            Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LastWeeksWinnerScreen>() != null, 10f, 0.1f));
+        }
+
         [Fact]
         public void InviteOpensTheShareSheetWithTheMessage()
         {

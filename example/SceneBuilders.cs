@@ -168,6 +168,9 @@ namespace Play
             MainMenu menu = home.GetComponent<MainMenu>();
             menu.signInPopUp = canvas.Find("SignInPopup").gameObject;
             menu.iplContestWeekEndPopUp = canvas.Find("IPLContestWeekEndPopup").gameObject;
+            // The contest login's loading panel, hidden until a login starts.
+            menu.iplLoginLoadingPanel = Child("IPLLoginLoadingPopup", canvas);
+            menu.iplLoginLoadingPanel.SetActive(false);
             menu.modesPanels = new[] { Child("StoryPanel", home.transform), Child("CricketPanel", home.transform), Child("KeepingPanel", home.transform), Child("BikePanel", home.transform) };
             foreach (string name in new[] { "spBtnStory", "spBtnCricket", "spBtnKeeping", "spBtnBikeMode", "Store", "Coins", "Options", "GPGS", "Rewards", "ContestMenuBtn", "FriendsChallengeBtn", "spBtnBatStore", "spBtnBowlStore", "IPLContestJoin", "IPLContestInfo", "IPLContestTerms", "IPLContestLastWeekWinner", "IPLChallengeBtn" })
             {

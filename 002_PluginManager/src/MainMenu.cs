@@ -353,8 +353,7 @@ public class MainMenu : UIScreen
             }
             else if(PrivadorFb.GetInstance().IsLoggedIn() || PrivadorGPGS.GetInstance().isLoggedIn())
             {
-                // This path does not activate iplLoginLoadingPanel, so OnLoginToIPLContest's
-                // activeSelf check will not navigate unless the panel is already shown.
+                iplLoginLoadingPanel.SetActive(true);
                 SingleTon<IPLContestManager>.Instance.Login((bool success, IPLContestManager.UserData data) => 
                 {
                     OnLoginToIPLContest(success, data, UIEnums.UIScreenID.IPLContest);
@@ -1100,6 +1099,7 @@ case "ChampionMode":
                     }
                     else if(PrivadorFb.GetInstance().IsLoggedIn() || PrivadorGPGS.GetInstance().isLoggedIn())
                     {
+                        iplLoginLoadingPanel.SetActive(true);
                         SingleTon<IPLContestManager>.Instance.Login((bool success, IPLContestManager.UserData data) => 
                         {
                             OnLoginToIPLContest(success, data, UIEnums.UIScreenID.LastWeeksWinnerScreen);
@@ -1166,12 +1166,16 @@ case "ChampionMode":
     void OnLoginToIPLContest(bool Success, IPLContestManager.UserData userdata, UIEnums.UIScreenID screenId)
     {
         // Navigation happens only if the loading panel is still showing and the main menu is still
-        // the current scene. A login that finishes after the user has left, or on a path that
-        // never showed the panel, does nothing.
+        // the current scene. A login that finishes after the user has left does nothing; a failed
+        // one hides the panel.
         if(Success && iplLoginLoadingPanel.activeSelf && SingleTon<GameManager>.Instance.GetCurrentScene() == GameConsts.Enums.Scenes.MainMenu)
         {
             iplLoginLoadingPanel.SetActive(false);
             UIScreenManager.Instance.GoToScreen(screenId, true);
+        }
+        else if (!Success)
+        {
+            iplLoginLoadingPanel.SetActive(false);
         }
     }
 

@@ -99,6 +99,23 @@ namespace Game.Tests
             Assert.False(PrivadorFb.GetInstance().IsLoggedIn());
         }
 
+        // Signed in to Play Games only, the menu's contest buttons log in to the contest behind a loading panel,
+        // which goes when the login ends: the winners open; with the contest server down, the menu stays.
+        [Theory]
+        [InlineData("IPLContestLastWeekWinner", true)]
+        [InlineData("IPLContestJoin", false)]
+        public void WithOnlyAPlayGamesSessionTheContestButtonsLogInBehindALoadingPanel(string button, bool serverUp)
+        {
+            StartToMenu();
+            Play.Program.Execute("click GPGSBtn");
+            Play.Program.Execute("key Escape");
+            if (!serverUp) server.Dispose();
+            Play.Program.Execute("click " + button);
+            Host.Run(1f, 0.1f);
+            Assert.DoesNotContain("IPLLoginLoadingPopup", Play.Program.Show());
+            Assert.Equal(serverUp ? typeof(LastWeeksWinnerScreen) : typeof(MainMenu), UnityEngine.Object.FindObjectOfType<UIScreen>().GetType());
+        }
+
         // Shown a second time, the popup's Google button signs in once, not once a showing.
         [Fact]
         public void TheSignInPopupShownTwiceSignsInOnce()

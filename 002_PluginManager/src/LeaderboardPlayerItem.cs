@@ -20,6 +20,8 @@ public class LeaderboardPlayerItem : MonoBehaviour {
 
 
     private string imageUrl;
+    // The picture this row made, freed when a new one replaces it or the row goes.
+    private Sprite loadedSprite;
 
     /// <summary>
     /// Reloads the picture on re-enable, because UpdateData skips loading while the object is
@@ -35,6 +37,11 @@ public class LeaderboardPlayerItem : MonoBehaviour {
         {
             StartCoroutine(LoadSprite(profileImage,imageUrl));
         }
+    }
+
+    void OnDestroy()
+    {
+        FreeSprite();
     }
 	
 	public void UpdateData (IPLContestManager.UserContestLeaderboardData data, bool isUser = false) {
@@ -79,11 +86,26 @@ public class LeaderboardPlayerItem : MonoBehaviour {
 		WWW www = new WWW(url);
         yield return www;
 		
-		Texture2D texture = new Texture2D(www.texture.width, www.texture.height, www.texture.format, false);
+		// Each read of www.texture makes a new texture: it is read once and freed with the download.
+		Texture2D downloaded = www.texture;
+		Texture2D texture = new Texture2D(downloaded.width, downloaded.height, downloaded.format, false);
 		www.LoadImageIntoTexture(texture);
 		texture.Apply();
-		Sprite sprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, www.texture.width, www.texture.height), new Vector2(0.0f, 0.0f));
+		Sprite sprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, downloaded.width, downloaded.height), new Vector2(0.0f, 0.0f));
+		Destroy(downloaded);
+		www.Dispose();
+		FreeSprite();
+		loadedSprite = sprite;
         image.sprite = sprite;
 		image.enabled = true;
 	}
+
+    void FreeSprite()
+    {
+        if (loadedSprite != null)
+        {
+            Destroy(loadedSprite.texture);
+            Destroy(loadedSprite);
+        }
+    }
 }

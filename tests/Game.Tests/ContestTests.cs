@@ -126,6 +126,29 @@ namespace Game.Tests
             Assert.Contains("P2", Do("click LastWeeksWinners"));
         }
 
+        // The hub opened again makes the leaderboard's rows anew: the pictures of the rows it replaced are freed.
+        [Fact]
+        public void TheHubOpenedAgainFreesTheLeaderboardPicturesOfTheRowsItReplaced()
+        {
+            Earlier(0, 0, Done(1, 1, 1, 10));
+            StartToMenu();
+            Do("click IPLContestJoin");
+            Do("click Google");
+            Assert.True(Host.RunUntil(() => Play.Program.Show().Contains("[ContestTask(Clone)"), 10f, 0.1f));
+            Do("click EmailClose");
+            Do("click LeaderBoardsORREwards");
+            Image avatar = null;
+            Assert.True(Host.RunUntil(() => (avatar = GameObject.Find("TopRanks").GetComponentInChildren<LeaderboardPlayerItem>()?.profileImage)?.sprite != null, 5f, 0.1f));
+            Sprite picture = avatar.sprite;
+            Do("click Close");
+            Do("click IPLContestJoin");
+            Do("click EmailClose");
+            Do("click LeaderBoardsORREwards");
+            Assert.True(Host.RunUntil(() => !avatar, 5f, 0.1f));
+            Assert.False(picture);
+            Assert.False(picture.texture);
+        }
+
         [Fact]
         public void TheWeekEndPopupNamesLastWeeksWinnersByTierOnce()
         {

@@ -1252,7 +1252,11 @@ case "ChampionMode":
 
     void CloseMyTeamInfo()
     {
-        _myTeamInfo.SetBool(IsOpen_AnimID, false);
+        // The info animators are not assigned on this screen; with none, there is nothing to close.
+        if (_myTeamInfo != null)
+        {
+            _myTeamInfo.SetBool(IsOpen_AnimID, false);
+        }
     }
 
     IEnumerator ShowSettingsInfo(float duration)
@@ -1281,14 +1285,17 @@ case "ChampionMode":
 
     void CloseSettingsInfo()
     {
-        _settingsInfo.SetBool(IsOpen_AnimID, false);
+        if (_settingsInfo != null)
+        {
+            _settingsInfo.SetBool(IsOpen_AnimID, false);
+        }
     }
 
     void CloseStoreInfo()
     {
 
         // The bool is cleared only when it is set, avoiding a redundant animator write.
-        if (_storeInfo.GetBool(IsOpen_AnimID))
+        if (_storeInfo != null && _storeInfo.GetBool(IsOpen_AnimID))
         {
             _storeInfo.SetBool(IsOpen_AnimID, false);
         }

@@ -53,8 +53,8 @@ public class ContestModeUI : UIScreen
     }
 
     /// <summary>
-    /// Returns the instance registered in Awake; until then it falls back to constructing one
-    /// directly.
+    /// Returns the instance registered in Awake; until then the active screen found in the scene,
+    /// if any.
     /// </summary>
     public static ContestModeUI Instance
     {
@@ -62,7 +62,7 @@ public class ContestModeUI : UIScreen
         {
             if (_instance == null)
             {
-                _instance = new ContestModeUI();
+                _instance = FindObjectOfType<ContestModeUI>();
             }
             return _instance;
         }

@@ -15,6 +15,8 @@ public class IPLChallengeScreen : UIScreen
     ServerTimerGetter serverTime;
     float lifeSpam = 48f;
     float offSetHour = 10.5f;
+    // The server time the rows were made with.
+    DateTime? listedAt;
 
     public override void Awake()
     {
@@ -33,6 +35,11 @@ public class IPLChallengeScreen : UIScreen
     public override void Update()
     {
         base.Update();
+        // The time asked for in OnEnable comes after the rows were made; they are made again with it.
+        if (listedAt != ServerTimerInfo.Instance.ServerDateTimeAtLaunch)
+        {
+            RefreshChallengeList();
+        }
     }
 
     public override void OnClick(Button button)
@@ -80,6 +87,7 @@ public class IPLChallengeScreen : UIScreen
 
     void RefreshChallengeList()
     {
+        listedAt = ServerTimerInfo.Instance.ServerDateTimeAtLaunch;
         this.challenges = SingleTon<SeriesModeManager>.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.IPLChallenge);
         List<int> completedChallenges = CustomChallengeSaveSystem.Instance.GetIPLChallengeIndex();
         if (tasksHolder == null)
@@ -164,8 +172,8 @@ public class IPLChallengeScreen : UIScreen
     }
 
     /// <summary>
-    /// Same calculation as in IPLChallengePopUp but without a refresh; the launch server time plus
-    /// 10.5 hours is "now".
+    /// Same calculation as in IPLChallengePopUp but without a refresh; the last server time read
+    /// plus 10.5 hours is "now".
     /// </summary>
     private TimeSpan GetRemainingHoursForChallenge(DateTime startingDate)
     {

@@ -99,6 +99,40 @@ namespace Game.Tests
             Assert.False(PrivadorFb.GetInstance().IsLoggedIn());
         }
 
+        // Signed in to Play Games only, the menu's contest buttons log in to the contest behind a loading panel,
+        // which goes when the login ends: the winners open; with the contest server down, the menu stays.
+        [Theory]
+        [InlineData("IPLContestLastWeekWinner", true)]
+        [InlineData("IPLContestJoin", false)]
+        public void WithOnlyAPlayGamesSessionTheContestButtonsLogInBehindALoadingPanel(string button, bool serverUp)
+        {
+            StartToMenu();
+            Play.Program.Execute("click GPGSBtn");
+            Play.Program.Execute("key Escape");
+            if (!serverUp) server.Dispose();
+            Play.Program.Execute("click " + button);
+            Host.Run(1f, 0.1f);
+            Assert.DoesNotContain("IPLLoginLoadingPopup", Play.Program.Show());
+            Assert.Equal(serverUp ? typeof(LastWeeksWinnerScreen) : typeof(MainMenu), UnityEngine.Object.FindObjectOfType<UIScreen>().GetType());
+        }
+
+        // Shown a second time, the popup's Google button signs in once, not once a showing.
+        [Fact]
+        public void TheSignInPopupShownTwiceSignsInOnce()
+        {
+            int signIns = 0;
+            Application.LogCallback count = (text, stack, type) => { if (text == "You've successfully logged in") signIns++; };
+            StartToMenu();
+            Play.Program.Execute("click IPLContestJoin");
+            Play.Program.Execute("click Close");
+            Play.Program.Execute("click IPLContestLastWeekWinner");
+            Application.logMessageReceived += count;
+            Play.Program.Execute("click Google");
+            Application.logMessageReceived -= count;
+            Assert.Equal(1, signIns);
+            Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LastWeeksWinnerScreen>() != null, 10f, 0.1f));
+        }
+
         [Fact]
         public void InviteOpensTheShareSheetWithTheMessage()
         {

@@ -469,15 +469,24 @@ public class MatchMaker : MonoBehaviour
                     }
                     Debug.Log("SENDING REQUEST TO : " + UsersList[currentIndex].serverId + "Current Index : " + currentIndex);
 
+                    bool isFacebookFriend = false;
+
                     for (int i = 0; i < facebookids.Count; i++)
                     {
-                        if (facebookids[i].id.Equals(UsersList[currentIndex].facebookId) == false)
+                        if (facebookids[i].id.Equals(UsersList[currentIndex].facebookId))
                         {
-                            JoinRequest(value);
+                            isFacebookFriend = true;
                         }
                     }
 
-                    // Counted once per user, whatever the loop above did.
+                    // A Facebook friend is passed over like an offline friend; anyone else gets one
+                    // request, counted once.
+                    if (isFacebookFriend)
+                    {
+                        return StartAutoSendRequest(false);
+                    }
+
+                    JoinRequest(value);
                     numInvitationsSent++;
                 }
             }

@@ -71,6 +71,29 @@ namespace Game.Tests
             Assert.True(cat.IsBot());
         }
 
+        // Ann, with no Facebook friends yet, looks for an opponent and asks Ben, who has asked her:
+        // the next online player, Cat, gets one request from her too; she takes Ben's request, and
+        // her next poll keeps him as her opponent.
+        [Fact]
+        public void LookingForAnOpponentAsksTheNextOnlinePlayerToo()
+        {
+            MatchMaker ann = Player("11,Ann"), ben = Player("12,Ben"), cat = Player("13,Cat");
+            ann.GetGlobalList(ok => { });
+            Await(() => ann.UsersList.Count == 2, "Ann's list");
+            ben.JoinRequest(int.Parse(ann.MyDetails.serverId));
+            ann.AllowRandowUser = true;
+            ann.JoinRequest(int.Parse(ben.MyDetails.serverId));
+            Await(() => ann.currentState == MatchMaker.MMState.MMPING, "Ann's requests");
+            cat.PingServer();
+            Await(() => cat.ReceivedDetails.Count == 1, "Cat's request");
+            Assert.Equal("Ann", cat.ReceivedDetails[0].displayName);
+            Await(() => ann.currentState == MatchMaker.MMState.STARTGAME, "Ben's request taken");
+            ann.AllowRandowUser = false;
+            ann.PingServer();
+            Host.Run(0.5f);
+            Assert.Equal("Ben", ann.Opponentdetails.displayName);
+        }
+
         // The lobby, opened from the menu by a new player who signs in with Facebook there.
         static void OpenLobby(string facebookUser)
         {

@@ -37,7 +37,7 @@ public class MultiplayerUIDManager : MonoBehaviour
     {
         string string1 = "\t{ \"Email\" : \"" + name + "\", \"UID\" : \"" + uid + "\" }";
         string[] strings = File.ReadAllLines(uniqueIDURL);
-        if (strings.Length > 0)
+        if (uIDTable.Count > 0)
         {
             strings[strings.Length - 2] += ",";
             strings[strings.Length - 1] = string1 + "\n]";

@@ -277,6 +277,12 @@ namespace Game.Tests
                 registry.CreateNewUID("BEN@example.com", "U3", (ok, message) => answer = message);
                 Await(() => answer != null, "the second answer");
                 Assert.Equal("E-Mail is alreay exisists", answer);
+                // An empty registry on one line takes its first entry.
+                File.WriteAllText(Path.Combine(assets, "UIDs.json"), "[]");
+                answer = null;
+                registry.CreateNewUID("cat@example.com", "U4", (ok, message) => answer = message);
+                Await(() => answer != null && registry.names.Count == 1, "the first entry");
+                Assert.Equal("U4", registry.uIDs[0]);
             }
             finally { Setting("UNITY_STREAMING_ASSETS_PATH", null); }
         }

@@ -95,7 +95,7 @@ public class ScrollViewCanvas : MonoBehaviour {
 
                     }
                     if (currentSwipe.x > 0 && currentSwipe.y > -0.5f && currentSwipe.y < 0.5f) {
-                        if (SwapScreen.transform.localPosition.x > 0) {
+                        if (SwapScreen.transform.localPosition.x < 0) {
                             MoveRight();
                         }
 
@@ -103,12 +103,12 @@ public class ScrollViewCanvas : MonoBehaviour {
                 }
             }
             // Mouse path for the editor. Unlike the touch path, it has no position check before
-            // moving.
-            if (Input.GetMouseButtonDown(0)) {
+            // moving. The mouse events a device makes of a touch are left to the touch path.
+            if (Input.touchCount == 0 && Input.GetMouseButtonDown(0)) {
                 firstPressPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 
             }
-            if (Input.GetMouseButtonUp(0)) {
+            if (Input.touchCount == 0 && Input.GetMouseButtonUp(0)) {
                 secondPressPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
                 currentSwipe = new Vector2(secondPressPos.x - firstPressPos.x, secondPressPos.y - firstPressPos.y);
                 currentSwipe.Normalize();

@@ -152,6 +152,32 @@ namespace Game.Tests
             Assert.Equal(UIEnums.UIScreenID.Tournaments_MatchCenter, Open);
         }
 
+        // A swipe on a touch device, which also reports the finger as the mouse (dx > 0 is right).
+        static void TouchSwipe(float dx)
+        {
+            Vector2 from = new Vector2(400, 300), to = from + new Vector2(dx, 0);
+            Input.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
+            Input.PressMouse(0, from);
+            Host.Step();
+            Input.SetTouches(new Touch { position = to, phase = TouchPhase.Ended });
+            Input.ReleaseMouse(0, to);
+            Host.Step();
+            Input.SetTouches();
+            Host.Run(0.5f);
+        }
+
+        [Fact]
+        public void ATouchSwipePagesTheTeamsOneAtATime()
+        {
+            StartToTournament("spBtnTournament");
+            var teams = SingleTon<DataManager>.Instance.GetAvailableTeams(true);
+            TouchSwipe(-200);
+            Assert.Equal(teams[1], Game.TeamA);
+            TouchSwipe(-200);
+            TouchSwipe(200);
+            Assert.Equal(teams[1], Game.TeamA);
+        }
+
         [Fact]
         public void ACorruptSaveStartsAFreshTournament()
         {

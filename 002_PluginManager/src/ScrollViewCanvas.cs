@@ -161,6 +161,8 @@ public class ScrollViewCanvas : MonoBehaviour {
                     }
                     break;
                 case SelectionMode.StadiumSelectionMode:
+                    SingleTon<GameManager>.Instance.stadiumType++;
+                    stadiumno = SingleTon<GameManager>.Instance.stadiumType;
                     break;
 
                 case SelectionMode.TournamentTeamSelectionMode:
@@ -187,7 +189,7 @@ public class ScrollViewCanvas : MonoBehaviour {
                     break;
                 case SelectionMode.StadiumSelectionMode:
                    
-                    // Stadium index only decreases here; moving left does not change it.
+                    // Stadium index follows the page back, never below 0.
                     if (SingleTon<GameManager>.Instance.stadiumType>0) {
                         Debug.Log("ChangeStadiumBack");
                         SingleTon<GameManager>.Instance.stadiumType--;

@@ -106,6 +106,26 @@ namespace Game.Tests
             Assert.True(ball.velocityVector.z > Mathf.Abs(ball.velocityVector.x), "the right direction sends the ball square");
         }
     
+        // A stadium carousel, a page a stadium: its Next and Prev pages pick the stadium shown.
+        [Fact]
+        public void TheStadiumCarouselsPagesPickTheStadium()
+        {
+            ScrollViewCanvas carousel = Make<ScrollViewCanvas>("StadiumScroll", c =>
+            {
+                c.SeletedMode = ScrollViewCanvas.SelectionMode.StadiumSelectionMode;
+                c.DisableSwipe = true;
+                c.moveVal = 800;
+                c.SwapScreen = (RectTransform)Play.SceneBuilders.Child("Content", c.transform).transform;
+                c.SwapScreen.sizeDelta = new Vector2(800 * 3, 480);
+            });
+            Play.SceneBuilders.ButtonNamed(carousel.transform, "StadiumNext").onClick.AddListener(carousel.MoveLeft);
+            Play.SceneBuilders.ButtonNamed(carousel.transform, "StadiumPrev").onClick.AddListener(carousel.MoveRight);
+            Do("click StadiumNext");
+            Do("click StadiumNext");
+            Do("click StadiumPrev");
+            Assert.Equal(1, SingleTon<GameManager>.Instance.stadiumType);
+        }
+
         [Fact]
         public void VibrationOffInOptionsKeepsTheDeviceStill()
         {

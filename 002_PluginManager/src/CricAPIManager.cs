@@ -235,12 +235,11 @@ public class CricAPIManager : SingleTon<CricAPIManager>
 
     /// <summary>
     /// The bowling card titles name the batting side ("Bowling To X"), so each bowling card is
-    /// credited to the other team. This handler indexes twenty20Matches[RequestMatchID] without a
-    /// key check and throws if that match was not loaded.
+    /// credited to the other team. A summary of a match that was not loaded is dropped.
     /// </summary>
     private void FetchMatchSummary(string data, float progress)
     {
-        if (progress >= 1)
+        if (progress >= 1 && twenty20Matches.ContainsKey(RequestMatchID))
         {
             var allFantasyData = JSONNode.Parse(data)["data"];
             var bowlingCard = allFantasyData["bowling"].AsArray;

@@ -228,6 +228,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASummaryOfAMatchNotAmongTheTwenty20FixturesIsDropped()
+        {
+            string data = Path.Combine(Application.persistentDataPath, "cricapi");
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "matches.json"), "{\"matches\":[{\"unique_id\":7,\"team-1\":\"X\",\"team-2\":\"Y\",\"type\":\"Twenty20\"}]}");
+            File.WriteAllText(Path.Combine(data, "fantasySummary-1136575.json"), "{\"data\":{\"bowling\":[{\"title\":\"Bowling To X\",\"scores\":[]}],\"batting\":[]}}");
+            using (CricApiServer api = new CricApiServer(data))
+            {
+                Setting("UNITY_HOST_MAP", "cricapi.com=" + api.Authority);
+                CricAPIManager cric = CricAPIManager.Instance;
+                Await(() => cric.twenty20Matches != null && cric.twenty20Matches.Count == 1, "the list");
+                Host.Run(1f);
+                Assert.Empty(errors);
+            }
+        }
+
+        [Fact]
         public void BotLeaderboardRanksThePlayerAmongTheBots()
         {
             InGameManager game = Make<InGameManager>();

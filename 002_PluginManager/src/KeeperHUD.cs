@@ -209,6 +209,7 @@ public class KeeperHUD : MonoBehaviour {
     {
         timerDone = false;
         Counttimer = 4f;
+        CountDownTimer.gameObject.SetActive(true);
 
     }
     //If the user hits the home button

@@ -82,9 +82,9 @@ public class NClient : MonoBehaviour
         }
         catch (Exception er)
         {
-            isFailed = true;
             Debug.Log(er.ToString());
             StopClient();
+            isFailed = true;
             return false;
         }
     }
@@ -101,7 +101,7 @@ public class NClient : MonoBehaviour
         if (isFailed)
             return;
 
-        if (udpClient != null)
+        if (udpClient != null && remote != null)
         {
             byte[] data = Encoding.ASCII.GetBytes(uniqueId + "#" + message);
             udpClient.Send(data, data.Length, remote);

@@ -139,9 +139,9 @@ public class NClient : MonoBehaviour
                 }
             }
         }
-        catch (Exception)
+        catch (Exception e)
         {
-
+            Debug.LogError("Receive Failed : " + e.Message);
         }
 
         if (udpClient != null)

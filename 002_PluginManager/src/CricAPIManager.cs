@@ -116,7 +116,7 @@ public class CricAPIManager : SingleTon<CricAPIManager>
             yield break;
         }
 
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
         {

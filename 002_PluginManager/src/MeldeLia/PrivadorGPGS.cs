@@ -170,7 +170,7 @@ namespace MeldeLia
             {
                 return null;
             }
-            else if (userMailid != null)
+            else if (!string.IsNullOrEmpty(userMailid))
             {
                 return userMailid;
             }
@@ -181,12 +181,12 @@ namespace MeldeLia
         }
 
         /// <summary>
-        /// The first non-null result is stored. Every later call returns true without asking the
-        /// platform again.
+        /// The result is stored; once it is an address, every later call returns true without
+        /// asking the platform again.
         /// </summary>
         public bool IsEmailRetrived()
         {
-            if (userMailid != null)
+            if (!string.IsNullOrEmpty(userMailid))
             {
                 return true;
             }

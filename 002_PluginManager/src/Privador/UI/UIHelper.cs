@@ -67,6 +67,8 @@ namespace Privador.UI
         {
             SimpleTimer timer = new SimpleTimer(time, obj);
             timer.StartTimer();
+            // A timer started again for obj replaces the earlier one.
+            timers.RemoveAll(t => t.AssosiatedObj == obj);
             // Each call makes a new object, so Contains finds it only if SimpleTimer overrides
             // equality.
             if (!timers.Contains(timer))

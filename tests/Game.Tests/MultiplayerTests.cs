@@ -71,6 +71,29 @@ namespace Game.Tests
             Assert.True(cat.IsBot());
         }
 
+        // Ann, with no Facebook friends yet, looks for an opponent and asks Ben, who has asked her:
+        // the next online player, Cat, gets one request from her too; she takes Ben's request, and
+        // her next poll keeps him as her opponent.
+        [Fact]
+        public void LookingForAnOpponentAsksTheNextOnlinePlayerToo()
+        {
+            MatchMaker ann = Player("11,Ann"), ben = Player("12,Ben"), cat = Player("13,Cat");
+            ann.GetGlobalList(ok => { });
+            Await(() => ann.UsersList.Count == 2, "Ann's list");
+            ben.JoinRequest(int.Parse(ann.MyDetails.serverId));
+            ann.AllowRandowUser = true;
+            ann.JoinRequest(int.Parse(ben.MyDetails.serverId));
+            Await(() => ann.currentState == MatchMaker.MMState.MMPING, "Ann's requests");
+            cat.PingServer();
+            Await(() => cat.ReceivedDetails.Count == 1, "Cat's request");
+            Assert.Equal("Ann", cat.ReceivedDetails[0].displayName);
+            Await(() => ann.currentState == MatchMaker.MMState.STARTGAME, "Ben's request taken");
+            ann.AllowRandowUser = false;
+            ann.PingServer();
+            Host.Run(0.5f);
+            Assert.Equal("Ben", ann.Opponentdetails.displayName);
+        }
+
         // The lobby, opened from the menu by a new player who signs in with Facebook there.
         static void OpenLobby(string facebookUser)
         {
@@ -205,6 +228,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASummaryOfAMatchNotAmongTheTwenty20FixturesIsDropped()
+        {
+            string data = Path.Combine(Application.persistentDataPath, "cricapi");
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "matches.json"), "{\"matches\":[{\"unique_id\":7,\"team-1\":\"X\",\"team-2\":\"Y\",\"type\":\"Twenty20\"}]}");
+            File.WriteAllText(Path.Combine(data, "fantasySummary-1136575.json"), "{\"data\":{\"bowling\":[{\"title\":\"Bowling To X\",\"scores\":[]}],\"batting\":[]}}");
+            using (CricApiServer api = new CricApiServer(data))
+            {
+                Setting("UNITY_HOST_MAP", "cricapi.com=" + api.Authority);
+                CricAPIManager cric = CricAPIManager.Instance;
+                Await(() => cric.twenty20Matches != null && cric.twenty20Matches.Count == 1, "the list");
+                Host.Run(1f);
+                Assert.Empty(errors);
+            }
+        }
+
+        [Fact]
         public void BotLeaderboardRanksThePlayerAmongTheBots()
         {
             InGameManager game = Make<InGameManager>();
@@ -254,6 +294,12 @@ namespace Game.Tests
                 registry.CreateNewUID("BEN@example.com", "U3", (ok, message) => answer = message);
                 Await(() => answer != null, "the second answer");
                 Assert.Equal("E-Mail is alreay exisists", answer);
+                // An empty registry on one line takes its first entry.
+                File.WriteAllText(Path.Combine(assets, "UIDs.json"), "[]");
+                answer = null;
+                registry.CreateNewUID("cat@example.com", "U4", (ok, message) => answer = message);
+                Await(() => answer != null && registry.names.Count == 1, "the first entry");
+                Assert.Equal("U4", registry.uIDs[0]);
             }
             finally { Setting("UNITY_STREAMING_ASSETS_PATH", null); }
         }

@@ -299,7 +299,7 @@ public class BikesMenu : MonoBehaviour
 
     IEnumerator ReadLinks()
     {
-        WWW www = new WWW(_configURL);
+        using WWW www = new WWW(_configURL);
         yield return www;
         if (!string.IsNullOrEmpty(www.error) || string.IsNullOrEmpty(www.text))
         {

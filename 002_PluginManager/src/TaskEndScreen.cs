@@ -45,6 +45,19 @@ public class TaskEndScreen : UIScreen
                 ShareText.gameObject.SetActive(false);
             }
         }
+        else
+        {
+            // Shown again where an earlier task or a share hid it.
+            if(shareButton != null)
+            {
+                shareButton.SetActive(true);
+            }
+
+            if(ShareText != null)
+            {
+                ShareText.gameObject.SetActive(true);
+            }
+        }
 
         // Evaluated once per enable. For TestMatch it also stops the test match, so it must not
         // run twice.

@@ -25,14 +25,11 @@ public class ChallengeFriendUIScreen : UIScreen
         confirmChallengePanel = GlobalHelper.FindChildGameObject(transform, "ConfirmChallenge");
         overSelectionPanel = GlobalHelper.FindChildGameObject(transform, "OverSelection");
         selectedOvers = Overs.Three;
-        onEscape += () =>
-        {
-            OnBackButton();
-        };
     }
 
     void OnEnable()
     {
+        onEscape += OnBackButton;
         if (SingleTon<IPLContestManager>.Instance.isPlayingContestTask)
         {
             selectFriendPanel.SetActive(true);
@@ -41,10 +38,7 @@ public class ChallengeFriendUIScreen : UIScreen
     }
     void OnDisable()
     {
-        onEscape -= () =>
-        {
-            OnBackButton();
-        };
+        onEscape -= OnBackButton;
     }
 
     void OnBackButton()

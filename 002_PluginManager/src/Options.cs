@@ -150,6 +150,8 @@ public class Options : UIScreen {
                 break;
             case "Tutorial_Off":
                 TutorialToggle.value = 1f;
+                // Each tutorial's bit (bowling, swipe, tap) set, so none runs.
+                SaveManager.SetInt("TutorialStatus", 7);
                 break;
             case "Swipe_Input":
                 InputToggle.value = 0;

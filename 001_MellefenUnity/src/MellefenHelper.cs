@@ -8,7 +8,7 @@ namespace Mellefen.Unity
         AndroidJavaObject activityContext;
         static MellefenHelper _instance;
 
-        #region cs controls
+        #region Construction
         public MellefenHelper()
         {
         }
@@ -27,7 +27,7 @@ namespace Mellefen.Unity
         }
         #endregion
 
-        #region Private funcitons
+        #region Start and private functions
 
         public void StartService()
         {
@@ -61,11 +61,11 @@ namespace Mellefen.Unity
                 // The plugin's text is read as comma-separated fields in the order latitude,
                 // longitude, accuracy, duration. At least four fields are required, and any extra
                 // ones are ignored.
-                string[] latLong_String = _data.Split(',');
-                parkingData.latitude = latLong_String[0];
-                parkingData.longitude = latLong_String[1];
-                parkingData.accuracy = latLong_String[2];
-                parkingData.duration = latLong_String[3];
+                string[] fields = _data.Split(',');
+                parkingData.latitude = fields[0];
+                parkingData.longitude = fields[1];
+                parkingData.accuracy = fields[2];
+                parkingData.duration = fields[3];
                 return parkingData;
             }
             else

@@ -20,28 +20,27 @@ public class Brandeditem : MonoBehaviour
 	/// </summary>
 	private void ApplyImage()
 	{
-		Image component = GetComponent<Image>();
-		MeshRenderer component2 = GetComponent<MeshRenderer>();
-		Texture2D texture2D = null;
+		Image image = GetComponent<Image>();
+		MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
+		Texture2D texture = null;
 		if (SingleTon<Branding>.Instance != null)
 		{
-			texture2D = SingleTon<Branding>.Instance.GetTextureByType(itemType);
+			texture = SingleTon<Branding>.Instance.GetTextureByType(itemType);
 		}
-		if (component != null)
+		if (image != null)
 		{
-			if (texture2D != null)
+			if (texture != null)
 			{
-				Sprite sprite = component.sprite;
 				// The rect covers the whole texture, and the zero pivot puts the origin at the
 				// bottom-left corner.
-				component.sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), Vector2.zero);
+				image.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
 			}
 		}
-		else if (component2 != null && texture2D != null)
+		else if (meshRenderer != null && texture != null)
 		{
 			// Reading .material gives this renderer its own material copy, so other users of the
 			// shared material are not changed.
-			component2.material.SetTexture("_MainTex", texture2D);
+			meshRenderer.material.SetTexture("_MainTex", texture);
 		}
 	}
 

@@ -59,38 +59,38 @@ public class Branding : SingleTon<Branding>
 	{
 		if (cachedTextures.ContainsKey(type))
 		{
-			Texture2D texture2D = cachedTextures[type];
-			if (texture2D != null)
+			Texture2D cached = cachedTextures[type];
+			if (cached != null)
 			{
 				UnityEngine.Debug.Log("Branding : Loaded from Cache");
-				return texture2D;
+				return cached;
 			}
 		}
 		if (textureNamesList.ContainsKey(type))
 		{
-			Texture2D texture2D2 = LoadPNG(textureNamesList[type]);
+			Texture2D loaded = LoadPNG(textureNamesList[type]);
 			if (cachedTextures.ContainsKey(type))
 			{
-				cachedTextures[type] = texture2D2;
+				cachedTextures[type] = loaded;
 				UnityEngine.Debug.Log("Branding : Image loaded and updated cache");
 			}
 			else
 			{
-				cachedTextures.Add(type, texture2D2);
+				cachedTextures.Add(type, loaded);
 				UnityEngine.Debug.Log("Branding : Image loaded and Added to cache");
 			}
-			return texture2D2;
+			return loaded;
 		}
 		return null;
 	}
 
 	private IEnumerator DownloadVersionFile()
 	{
-		WWW _www = new WWW(rootUrl + _versionFile);
-		yield return _www;
-		if (!string.IsNullOrEmpty(_www.text) && string.IsNullOrEmpty(_www.error) && _www.isDone)
+		WWW www = new WWW(rootUrl + _versionFile);
+		yield return www;
+		if (!string.IsNullOrEmpty(www.text) && string.IsNullOrEmpty(www.error) && www.isDone)
 		{
-			brandingNode = SimpleJSON.JSON.Parse(_www.text);
+			brandingNode = SimpleJSON.JSON.Parse(www.text);
 			if (brandingNode != null)
 			{
 				currentVersion = brandingNode["Version"].AsInt;
@@ -103,10 +103,10 @@ public class Branding : SingleTon<Branding>
 				{
 					foreach (BrandPlacement value in Enum.GetValues(typeof(BrandPlacement)))
 					{
-						string text = brandingNode[value.ToString()];
-						if (text != null)
+						string imageName = brandingNode[value.ToString()];
+						if (imageName != null)
 						{
-							StartCoroutine(DownloadAndSaveToDisk(value, text));
+							StartCoroutine(DownloadAndSaveToDisk(value, imageName));
 						}
 					}
 				}
@@ -120,20 +120,20 @@ public class Branding : SingleTon<Branding>
 
 	private Texture2D LoadPNG(string filePath)
 	{
-		Texture2D texture2D = null;
+		Texture2D texture = null;
 		byte[] data;
 		// This is plain concatenation, so image names must carry their own leading separator, for
 		// example "/splash.png".
-		string text = UnityEngine.Application.persistentDataPath + filePath;
-		if (IsInsideDataPath(text) && File.Exists(text))
+		string fullPath = UnityEngine.Application.persistentDataPath + filePath;
+		if (IsInsideDataPath(fullPath) && File.Exists(fullPath))
 		{
-			data = File.ReadAllBytes(text);
+			data = File.ReadAllBytes(fullPath);
 			// The 2x2 size is only a placeholder; LoadImage resizes the texture to the decoded
 			// image.
-			texture2D = new Texture2D(2, 2);
-			texture2D.LoadImage(data);
+			texture = new Texture2D(2, 2);
+			texture.LoadImage(data);
 		}
-		return texture2D;
+		return texture;
 	}
 
 	private static bool IsInsideDataPath(string path)
@@ -153,40 +153,40 @@ public class Branding : SingleTon<Branding>
 
 	private void SaveToPlayerPrefs()
 	{
-		string text = currentVersion.ToString();
-		foreach (Enum value in Enum.GetValues(typeof(BrandPlacement)))
+		string saved = currentVersion.ToString();
+		foreach (BrandPlacement value in Enum.GetValues(typeof(BrandPlacement)))
 		{
 			// This produces a string like "3_/a.png_/b.png_ _ ", with the version first and then
 			// names in enum order.
-			text = text + "_" + (textureNamesList.ContainsKey((BrandPlacement)value) ? textureNamesList[(BrandPlacement)value] : " ");
+			saved = saved + "_" + (textureNamesList.ContainsKey(value) ? textureNamesList[value] : " ");
 		}
-		PlayerPrefs.SetString(_prefsKey, text);
+		PlayerPrefs.SetString(_prefsKey, saved);
 	}
 
 	private void LoadFromPlayerPrefs()
 	{
-		string @string = PlayerPrefs.GetString(_prefsKey, string.Empty);
-		if (!string.IsNullOrEmpty(@string))
+		string saved = PlayerPrefs.GetString(_prefsKey, string.Empty);
+		if (!string.IsNullOrEmpty(saved))
 		{
 			// Names are matched by position, so a name containing '_' shifts every later
 			// placement.
-			string[] array = @string.Split('_');
-			for (int i = 0; i < array.Length; i++)
+			string[] parts = saved.Split('_');
+			for (int i = 0; i < parts.Length; i++)
 			{
 				if (i == 0)
 				{
 					// If parsing fails, localVersion is left at 0.
-					int.TryParse(array[i], out localVersion);
+					int.TryParse(parts[i], out localVersion);
 					continue;
 				}
 				BrandPlacement key = (BrandPlacement)(i - 1);
 				if (!textureNamesList.ContainsKey(key))
 				{
-					textureNamesList.Add(key, array[i]);
+					textureNamesList.Add(key, parts[i]);
 				}
 				else
 				{
-					textureNamesList[key] = array[i];
+					textureNamesList[key] = parts[i];
 				}
 			}
 		}
@@ -195,25 +195,25 @@ public class Branding : SingleTon<Branding>
 	private IEnumerator DownloadAndSaveToDisk(BrandPlacement placement, string imagename)
 	{
 		string imageURL = rootUrl + imagename;
-		WWW _www = new WWW(imageURL);
-		yield return _www;
-		if (_www.error != null)
+		WWW www = new WWW(imageURL);
+		yield return www;
+		if (www.error != null)
 		{
 			UnityEngine.Debug.Log("[Branding] : Not able to download Image from server" + imagename);
 		}
-		else if (_www.texture != null)
+		else if (www.texture != null)
 		{
-			byte[] bytes = _www.texture.EncodeToPNG();
-			string text = UnityEngine.Application.persistentDataPath + imagename;
-			if (!IsInsideDataPath(text))
+			byte[] bytes = www.texture.EncodeToPNG();
+			string path = UnityEngine.Application.persistentDataPath + imagename;
+			if (!IsInsideDataPath(path))
 			{
 				UnityEngine.Debug.Log("[Branding] : Invalid image name " + imagename);
 				yield break;
 			}
-			File.WriteAllBytes(text, bytes);
-			UnityEngine.Debug.Log("File download Success : " + text);
+			File.WriteAllBytes(path, bytes);
+			UnityEngine.Debug.Log("File download Success : " + path);
 			fileCounter++;
-			int num = Enum.GetNames(typeof(BrandPlacement)).Length;
+			int placementCount = Enum.GetNames(typeof(BrandPlacement)).Length;
 			if (textureNamesList.ContainsKey(placement))
 			{
 				textureNamesList[placement] = imagename;
@@ -224,7 +224,7 @@ public class Branding : SingleTon<Branding>
 			}
 			// The version is saved only after every placement has downloaded. After any failure
 			// the old version remains stored, so the next run fetches again.
-			if (fileCounter == num)
+			if (fileCounter == placementCount)
 			{
 				SaveToPlayerPrefs();
 				UnityEngine.Debug.Log("[Branding] : All images downloaded successfully-- V :" + currentVersion);

@@ -32,7 +32,7 @@ public class ContestModeUI : UIScreen
 
     bool isEmailProcessing;
 
-    CustomScores contentScores;
+    CustomScores contestScores;
 
     bool isPrizeShown = false;
 
@@ -101,7 +101,7 @@ public class ContestModeUI : UIScreen
             email = PlayerPrefs.GetString(prefsEmail + userName, string.Empty);
 
         // May be null at this point; OnEnable repeats the lookup before using it.
-        contentScores = UIScreenManager.Instance.transform.GetComponentInChildren<CustomScores>();
+        contestScores = UIScreenManager.Instance.transform.GetComponentInChildren<CustomScores>();
     }
 
     /// <summary>
@@ -114,22 +114,22 @@ public class ContestModeUI : UIScreen
                 UIScreenManager.Instance.GoToScreen(UIScreenID.MainMenu);
             };
         Debug.Log("Enabling Contest Mode");
-        if (contentScores == null)
+        if (contestScores == null)
         {
-            contentScores = UIScreenManager.Instance.transform.GetComponentInChildren<CustomScores>();
+            contestScores = UIScreenManager.Instance.transform.GetComponentInChildren<CustomScores>();
 
         }
 
         // Before the first contest info request only the loading panel is shown; Update moves on
         // once the status changes.
-        if (contentScores.CurrentStatus == CustomScores.ContestStatus.UNINITIALIZED)
+        if (contestScores.CurrentStatus == CustomScores.ContestStatus.UNINITIALIZED)
         {
             messagePopUP.SetActive(false);
             winnersMessage.SetActive(false);
             registrationForm.SetActive(false);
             loading.SetActive(true);
             participateForm.SetActive(false);
-            contentScores.GetContestInfo();
+            contestScores.GetContestInfo();
             prizeMessage.SetActive(false);
         }
         else
@@ -151,7 +151,7 @@ public class ContestModeUI : UIScreen
     void CheckNextState()
     {
         int isParticipationEnabled = PlayerPrefs.GetInt(prefsParticipate, 0);
-        if (contentScores.CurrentStatus != CustomScores.ContestStatus.AVAILABLE)
+        if (contestScores.CurrentStatus != CustomScores.ContestStatus.AVAILABLE)
         {
             participateForm.SetActive(false);
             loading.SetActive(false);
@@ -160,7 +160,7 @@ public class ContestModeUI : UIScreen
             prizeMessage.SetActive(false);
             // UNINITIALIZED has no case here, so every panel stays hidden if this runs before the
             // status is known.
-            switch (contentScores.CurrentStatus)
+            switch (contestScores.CurrentStatus)
             {
                 case CustomScores.ContestStatus.COMINGSOON:
                     GlobalHelper.FindChildGameObject(winnersMessage.transform, "ServerMsg", true).GetComponent<Text>().text = TextUtils.Get(Locale.HGC_COMING_SOON);
@@ -231,14 +231,14 @@ public class ContestModeUI : UIScreen
 
 
                 }
-                else if (contentScores != null && !contentScores.WinnerMessage.Equals(string.Empty) && !contentScores.WinnerMessage.Equals(" "))
+                else if (contestScores != null && !contestScores.WinnerMessage.Equals(string.Empty) && !contestScores.WinnerMessage.Equals(" "))
                 {
                     participateForm.SetActive(false);
                     loading.SetActive(false);
                     messagePopUP.SetActive(false);
                     registrationForm.SetActive(false);
                     prizeMessage.SetActive(false);
-                    GlobalHelper.FindChildGameObject(winnersMessage.transform, "ServerMsg", true).GetComponent<Text>().text = contentScores.WinnerMessage;
+                    GlobalHelper.FindChildGameObject(winnersMessage.transform, "ServerMsg", true).GetComponent<Text>().text = contestScores.WinnerMessage;
                     winnersMessage.SetActive(true);
                 }
                 else
@@ -326,7 +326,7 @@ public class ContestModeUI : UIScreen
                 }
             case "BtnWinnerOK":
                 {
-                    switch (contentScores.CurrentStatus)
+                    switch (contestScores.CurrentStatus)
                     {
                         case CustomScores.ContestStatus.AVAILABLE:
                             break;
@@ -366,7 +366,7 @@ public class ContestModeUI : UIScreen
         SetTimerModeConditions();
         // An even draw from 0..99 picks the day indoor scene, so each scene has a 50 in 100
         // chance.
-        GameManager.Instance.LoadLevel((GameConsts.Enums.Scenes)(UnityEngine.Random.Range(0, 100) % 2 == 0 ? GameConsts.Enums.Scenes.IndoorsDay : GameConsts.Enums.Scenes.IndoorsNight));
+        GameManager.Instance.LoadLevel(UnityEngine.Random.Range(0, 100) % 2 == 0 ? GameConsts.Enums.Scenes.IndoorsDay : GameConsts.Enums.Scenes.IndoorsNight);
     }
 
     static void SetRandomTeams()
@@ -402,7 +402,7 @@ public class ContestModeUI : UIScreen
         }
         else if (loading.activeSelf)
         {
-            switch (contentScores.CurrentStatus)
+            switch (contestScores.CurrentStatus)
             {
                 case CustomScores.ContestStatus.NONE:
                     loading.SetActive(false);

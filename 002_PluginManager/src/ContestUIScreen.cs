@@ -120,10 +120,10 @@ public class ContestUIScreen : UIScreen
                 break;
                 
             case "EmailSubmit":
-                    string text = askEmailPopup.GetComponentInChildren<InputField>().text;
-                    if (text!=null && text.Contains(".") && text.Contains("@") && !text.EndsWith(".")&&!text.EndsWith("@"))
+                    string email = askEmailPopup.GetComponentInChildren<InputField>().text;
+                    if (email!=null && email.Contains(".") && email.Contains("@") && !email.EndsWith(".")&&!email.EndsWith("@"))
                     {
-                        IPLContestManager.Instance.UpdateUserEmail(text);
+                        IPLContestManager.Instance.UpdateUserEmail(email);
                         askEmailPopup.SetActive(false);
                 }else
                 {

@@ -75,7 +75,7 @@ public class CricAPIManager : SingleTon<CricAPIManager>
         SendRequestToCricAPI(getURL, FetchMatchSummary);
     }
 
-    public void RequestFantasySquad(string uniqueID, Action<string, float> callBackFunctionName)
+    public void RequestFantasySquad(string uniqueID, Action<string, float> callBack)
     {
         if (string.IsNullOrEmpty(uniqueID))
         {
@@ -83,7 +83,7 @@ public class CricAPIManager : SingleTon<CricAPIManager>
             return;
         }
         string getURL = fantasySquadURL + "apikey=" + apiKey + "&unique_id=" + uniqueID;
-        SendRequestToCricAPI(getURL, callBackFunctionName);
+        SendRequestToCricAPI(getURL, callBack);
     }
 
     public void RequestPlayerStat(string playerID)
@@ -99,16 +99,16 @@ public class CricAPIManager : SingleTon<CricAPIManager>
     }
     #endregion
 
-    private void SendRequestToCricAPI(string url, Action<string, float> callBackKey = null)
+    private void SendRequestToCricAPI(string url, Action<string, float> callBack = null)
     {
-        StartCoroutine(DownloadResponse(url, callBackKey));
+        StartCoroutine(DownloadResponse(url, callBack));
     }
 
     /// <summary>
     /// Every failure (empty URL, transport error, empty body) is logged and ends the coroutine
     /// without calling the callback, so callers never learn that a request failed.
     /// </summary>
-    private System.Collections.IEnumerator DownloadResponse(string url, Action<string, float> callBackKey = null)
+    private System.Collections.IEnumerator DownloadResponse(string url, Action<string, float> callBack = null)
     {
         if (string.IsNullOrEmpty(url))
         {
@@ -128,11 +128,11 @@ public class CricAPIManager : SingleTon<CricAPIManager>
             Debug.LogError("DownloadResponse : RESPONSE IS EMPTY");
             yield break;
         }
-        if (callBackKey != null)
+        if (callBack != null)
         {
             // The progress argument is passed so that handlers can ignore incomplete downloads;
             // after yielding on the WWW it is expected to be 1.
-            callBackKey(www.text, www.progress);
+            callBack(www.text, www.progress);
         }
     }
 

@@ -31,9 +31,9 @@ public class CurrentOverInfoUI : MonoBehaviour
 		// over shows them too.
 		if (SingleTon<SessionManager>.Instance && SingleTon<SessionManager>.Instance.currentOverInfo != null)
         {
-			foreach (string array in SingleTon<SessionManager>.Instance.currentOverInfo)
+			foreach (string ballInfo in SingleTon<SessionManager>.Instance.currentOverInfo)
             {
-				ShowBallData (array);
+				ShowBallData (ballInfo);
 			}
 		}
 	}

@@ -261,7 +261,7 @@ public class CameraManager : MonoBehaviour {
     {
         _cameraStates.Update();
         // Read after Update so the field reflects any state change made this frame.
-        currentCameraState = (Privador.GameConsts.Enums.CameraStates)(int)_cameraStates.CurrentState.StateID;
+        currentCameraState = (Privador.GameConsts.Enums.CameraStates)_cameraStates.CurrentState.StateID;
     }
 
     public void EnableCamera(CameraID camID)

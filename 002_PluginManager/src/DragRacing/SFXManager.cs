@@ -28,7 +28,7 @@ namespace DragRacing
         {
             // The first instance to wake becomes the shared one; later instances leave it
             // unchanged.
-            if ((UnityEngine.Object)SFXManager._sfxManager == (UnityEngine.Object)null)
+            if (SFXManager._sfxManager == null)
                 SFXManager._sfxManager = this;
         }
 

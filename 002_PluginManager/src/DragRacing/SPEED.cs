@@ -25,17 +25,17 @@ namespace DragRacing
         {
             // Up to peak_power, speed follows RPM directly. Example: RPM 2090, wheel 1, grip 1,
             // gear 1, sprocket 10 gives 2090 / (209 × 10) = 1.
-            if ((double)RPM <= (double) peak_power)
+            if (RPM <= peak_power)
             {
                 this.speed = (float)((double) RPM * (double) wheel_diameter * (double) grip / (209.0 * (double) gear_ratio * (double) sprocket));
             }
-            else if ((double)RPM > (double) peak_power && (double)RPM < (double) Rpm_limit - (double) acc_rate)
+            else if (RPM > peak_power && (double)RPM < (double) Rpm_limit - (double) acc_rate)
             {
                 // Above the peak, speed gains 1 every 5 ticks of 60 per second, about 12 per
                 // second. From Rpm_limit minus acc_rate upward it holds its last value.
                 this.rpm_drop = RPM - peak_power;
                 this.count += Time.deltaTime * 60f;
-                if ((double) this.count >= 5.0)
+                if (this.count >= 5f)
                 {
                     ++this.speed;
                     this.count = 0f;

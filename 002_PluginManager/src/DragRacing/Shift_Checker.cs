@@ -41,12 +41,12 @@ namespace DragRacing
                 this.perfect_launch = true;
                 return present_rate + this.Perfect_Shift_Change_Rate;
             }
-            if ((double)RPM >= (double) peak_rpm && (double)RPM <= (double) peak_rpm + (double) zone_length / 3.0)
+            if (RPM >= peak_rpm && (double)RPM <= (double) peak_rpm + (double) zone_length / 3.0)
             {
                 this.Good_launch = true;
                 return present_rate + this.Good_Shift_Change_Rate;
             }
-            if ((double)RPM >= 0.0 && (double)RPM <= (double) peak_rpm)
+            if (RPM >= 0f && RPM <= peak_rpm)
                 return present_rate + this.Early_Shift_Change_Rate;
             if ((double)RPM <= (double) peak_rpm + (double) zone_length)
                 return present_rate;

@@ -149,6 +149,4 @@ public class ChallengeFriendUIScreen : UIScreen
                 break;
         }
     }
-
-    static Dictionary<string, int> pd;
 }

@@ -8,7 +8,6 @@ using static Privador.UI.UIEnums;
 
 public class ChallengesRewards : UIScreen
 {
-    static Dictionary<string, int> vo;
     public ChallengesRewards(): base ()
     {
 

@@ -311,9 +311,9 @@ public class BikesMenu : MonoBehaviour
             }
             else
             {
-                string[] str = SaveManager.GetString("B@Mode@BundleURL", string.Empty).Split('_');
-                _bundleURL = str[0];
-                _bundleVersion = Convert.ToInt16(str[1]);
+                string[] urlAndVersion = SaveManager.GetString("B@Mode@BundleURL", string.Empty).Split('_');
+                _bundleURL = urlAndVersion[0];
+                _bundleVersion = Convert.ToInt16(urlAndVersion[1]);
             }
             yield break;
         }
@@ -325,9 +325,9 @@ public class BikesMenu : MonoBehaviour
         }
         else
         {
-            string[] str = SaveManager.GetString("B@Mode@BundleURL", "http://static.example/game/dragrace.unity3d_1").Split('_');
-            _bundleURL = str[0];
-            _bundleVersion = Convert.ToInt16(str[1]);
+            string[] urlAndVersion = SaveManager.GetString("B@Mode@BundleURL", "http://static.example/game/dragrace.unity3d_1").Split('_');
+            _bundleURL = urlAndVersion[0];
+            _bundleVersion = Convert.ToInt16(urlAndVersion[1]);
         }
     }
 

@@ -22,20 +22,16 @@ public class IPLContestTaskLoader : SingleTon<IPLContestTaskLoader>
         // that task's own challenge.
         IPLContestManager.ContestTaskData newData = new IPLContestManager.ContestTaskData();
 
-        // Step 1:
         string fileName = Application.persistentDataPath + "/GameData/Contest";
 
-        // Step 2:
         if (!File.Exists(fileName))
         {
             Debug.Log("DATA MANAGER : " + fileName + " File not found, going offline");
             return null;
         }
 
-        // Step 3:
         string fileContents = File.ReadAllText(fileName);
 
-        // Step 4:
         if (string.IsNullOrEmpty(fileContents))
         {
             Debug.Log("No data available for Contest tasks.");
@@ -163,20 +159,16 @@ public class IPLContestTaskLoader : SingleTon<IPLContestTaskLoader>
         List<IPLContestManager.ContestTaskData> tasksList = new List<IPLContestManager.ContestTaskData>();
         IPLContestManager.ContestTaskData newData = new IPLContestManager.ContestTaskData();
 
-        // Step 1:
         string fileName = Application.persistentDataPath + "/GameData/ContestReward";
 
-        // Step 2:
         if (!File.Exists(fileName))
         {
             Debug.Log("DATA MANAGER : " + fileName + " File not found, going offline");
             return;
         }
 
-        // Step 3:
         string fileContents = File.ReadAllText(fileName);
 
-        // Step 4:
         if (string.IsNullOrEmpty(fileContents))
         {
             Debug.Log("No data available for Contest tasks.");

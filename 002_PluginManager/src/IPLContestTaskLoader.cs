@@ -115,14 +115,14 @@ public class IPLContestTaskLoader : SingleTon<IPLContestTaskLoader>
                     // BattingOrder holds underscore-separated ints such as "3_1_2". An empty value
                     // or the literal text "null" leaves playerOrderList untouched. A non-numeric
                     // part makes int.Parse throw and stops the whole load.
-                    string str = (string)node["BattingOrder"];
-                    if (!string.IsNullOrEmpty(str) && str != "null")
+                    string battingOrder = (string)node["BattingOrder"];
+                    if (!string.IsNullOrEmpty(battingOrder) && battingOrder != "null")
                     {
-                        string[] arr = str.Split('_');
+                        string[] orderParts = battingOrder.Split('_');
                         c.playerOrderList = new List<int>();
-                        for (int j = 0; j < arr.Length; j++)
+                        for (int j = 0; j < orderParts.Length; j++)
                         {
-                            c.playerOrderList.Add(int.Parse(arr[j]));
+                            c.playerOrderList.Add(int.Parse(orderParts[j]));
                         }
                     }
 
@@ -156,9 +156,6 @@ public class IPLContestTaskLoader : SingleTon<IPLContestTaskLoader>
     /// </summary>
     public void LoadContestRewards()
     {
-        List<IPLContestManager.ContestTaskData> tasksList = new List<IPLContestManager.ContestTaskData>();
-        IPLContestManager.ContestTaskData newData = new IPLContestManager.ContestTaskData();
-
         string fileName = Application.persistentDataPath + "/GameData/ContestReward";
 
         if (!File.Exists(fileName))

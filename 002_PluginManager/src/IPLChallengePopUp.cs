@@ -11,13 +11,13 @@ public class IPLChallengePopUp : MonoBehaviour
 {
     GameObject popUpPanel;
     public bool showPopup = false;
-    Text gamPlayTxt;
+    Text gameplayTxt;
     Challenge latestChallenge;
     Challenge currentChallenge;
     /// <summary>
     /// A challenge stays open for 48 hours from its start time.
     /// </summary>
-    float lifeSpam = 48f;
+    float lifeSpan = 48f;
     /// <summary>
     /// Added to the server time at launch, which the start dates are compared against.
     /// </summary>
@@ -27,13 +27,13 @@ public class IPLChallengePopUp : MonoBehaviour
     void Awake()
     {
         popUpPanel = GlobalHelper.FindChildGameObject(this.transform, "IPLChallengePopup");
-        gamPlayTxt = GlobalHelper.FindChildGameObject(popUpPanel.transform, "gameplay").GetComponent<Text>();
+        gameplayTxt = GlobalHelper.FindChildGameObject(popUpPanel.transform, "gameplay").GetComponent<Text>();
         // Takes the last element as the latest challenge; an empty list throws here.
         latestChallenge = SingleTon<SeriesModeManager>.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.IPLChallenge)[SingleTon<SeriesModeManager>.Instance.GetSeriesChallengeList(SeriesModeConfig.SeriesName.IPLChallenge).Count - 1];
-        Button[] btn = popUpPanel.transform.GetComponentsInChildren<Button>(true);
-        if (btn != null && btn.Length > 0)
+        Button[] buttons = popUpPanel.transform.GetComponentsInChildren<Button>(true);
+        if (buttons != null && buttons.Length > 0)
         {
-            foreach (Button button in btn)
+            foreach (Button button in buttons)
             {
                 button.onClick.AddListener(() => OnClick(button));
             }
@@ -75,7 +75,7 @@ public class IPLChallengePopUp : MonoBehaviour
         // exactly now.
         if (startingDate < dateTimeInIndia)
         {
-            var estimatedTime = startingDate.AddHours(lifeSpam);
+            var estimatedTime = startingDate.AddHours(lifeSpan);
             remainingTime = (estimatedTime - dateTimeInIndia);
             Debug.Log("Challenge started-" + remainingTime.TotalHours);
         }
@@ -96,17 +96,16 @@ public class IPLChallengePopUp : MonoBehaviour
 
         for (int i = 0; i < challenges.Count; i++)
         {
-            string currChallengeData = challenges[i].challengeDate;
-            string[] spliData = currChallengeData.Split('/');
+            string[] dateParts = challenges[i].challengeDate.Split('/');
             // One malformed date makes the whole search return null, and then no popup is shown.
-            if (spliData.Length != 6)
+            if (dateParts.Length != 6)
             {
                 return null;
             }
             // The date is stored as "year/month/day/hour/minute/second", for example "2/1/3/4/5/6"
             // gives year 2, month 1.
-            var currChallengestartingDate = new DateTime(int.Parse(spliData[0].ToString()), int.Parse(spliData[1].ToString()), int.Parse(spliData[2].ToString()), int.Parse(spliData[3].ToString()), int.Parse(spliData[4].ToString()), int.Parse(spliData[5].ToString()));
-            TimeSpan remainingTime = GetRemainingHoursForChallenge(currChallengestartingDate);
+            var startingDate = new DateTime(int.Parse(dateParts[0]), int.Parse(dateParts[1]), int.Parse(dateParts[2]), int.Parse(dateParts[3]), int.Parse(dateParts[4]), int.Parse(dateParts[5]));
+            TimeSpan remainingTime = GetRemainingHoursForChallenge(startingDate);
 
             // Zero is a challenge not started yet, so only one with hours left is open.
             if (remainingTime.TotalHours > 0 && !CustomChallengeSaveSystem.Instance.GetIPLChallengeIndex().Contains(challenges[i].challengeID))
@@ -128,9 +127,9 @@ public class IPLChallengePopUp : MonoBehaviour
         // right away, so each new challenge pops up once.
         if (showPopup && CustomChallengeSaveSystem.Instance.GetIPLLatestChallengeID() < latestChallenge.challengeID && currentChallenge != null)
         {
-            if (gamPlayTxt != null)
+            if (gameplayTxt != null)
             {
-                gamPlayTxt.text = currentChallenge.storyGameplay;
+                gameplayTxt.text = currentChallenge.storyGameplay;
             }
             popUpPanel.SetActive(true);
             CustomChallengeSaveSystem.Instance.SetIPLLatestChallengeID(latestChallenge.challengeID);

@@ -13,7 +13,7 @@ public class IPLChallengeScreen : UIScreen
     GameObject tasksHolder;
     List<Challenge> challenges;
     ServerTimerGetter serverTime;
-    float lifeSpam = 48f;
+    float lifeSpan = 48f;
     float offSetHour = 10.5f;
     // The server time the rows were made with.
     DateTime? listedAt;
@@ -103,28 +103,27 @@ public class IPLChallengeScreen : UIScreen
         {
             foreach (Challenge challenge in this.challenges)
             {
-                GameObject _tasksPrefabs = Instantiate(taskPrefab, tasksHolder.transform);
-                _tasksPrefabs.name = challenge.challengeID.ToString();
-                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Title").GetComponent<Text>().text = challenge.storyTitle;
-                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Desc").GetComponent<Text>().text = challenge.storyGameplay;
-                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Reward").GetComponent<Text>().text = "REWARD : " + challenge.rewardItem;
-                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Tick").SetActive(false);
-                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "lock").SetActive(false);
-                GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Notification").SetActive(false);
-                Button btn;
-                btn = _tasksPrefabs.GetComponent<Button>();
+                GameObject taskRow = Instantiate(taskPrefab, tasksHolder.transform);
+                taskRow.name = challenge.challengeID.ToString();
+                GlobalHelper.FindChildGameObject(taskRow.transform, "Title").GetComponent<Text>().text = challenge.storyTitle;
+                GlobalHelper.FindChildGameObject(taskRow.transform, "Desc").GetComponent<Text>().text = challenge.storyGameplay;
+                GlobalHelper.FindChildGameObject(taskRow.transform, "Reward").GetComponent<Text>().text = "REWARD : " + challenge.rewardItem;
+                GlobalHelper.FindChildGameObject(taskRow.transform, "Tick").SetActive(false);
+                GlobalHelper.FindChildGameObject(taskRow.transform, "lock").SetActive(false);
+                GlobalHelper.FindChildGameObject(taskRow.transform, "Notification").SetActive(false);
+                Button btn = taskRow.GetComponent<Button>();
                 btn.name = challenge.challengeID.ToString();
 
                 // Completed challenges get a tick and a disabled button; the date checks below can
                 // still change the time text.
                 if (completedChallenges.Contains(challenge.challengeID))
                 {
-                    GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Tick").SetActive(true);
+                    GlobalHelper.FindChildGameObject(taskRow.transform, "Tick").SetActive(true);
                     btn.interactable = false;
                 }
                 else
                 {
-                    GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Tick").SetActive(false);
+                    GlobalHelper.FindChildGameObject(taskRow.transform, "Tick").SetActive(false);
                     btn.interactable = true;
                 }
 
@@ -133,16 +132,15 @@ public class IPLChallengeScreen : UIScreen
                 // Challenges with no date show no time and keep the interactable state set above.
                 if (!String.IsNullOrEmpty(challenge.challengeDate))
                 {
-                    string currChallengeData = challenge.challengeDate;
-                    string[] spliData = currChallengeData.Split('/');
-                    Debug.Log(spliData.Length + "----" + challenge.challengeDate);
-                    var currChallengestartingDate = new DateTime(int.Parse(spliData[0].ToString()), int.Parse(spliData[1].ToString()), int.Parse(spliData[2].ToString()), int.Parse(spliData[3].ToString()), int.Parse(spliData[4].ToString()), int.Parse(spliData[5].ToString()));
-                    TimeSpan remainingTime = GetRemainingHoursForChallenge(currChallengestartingDate);
+                    string[] dateParts = challenge.challengeDate.Split('/');
+                    Debug.Log(dateParts.Length + "----" + challenge.challengeDate);
+                    var startingDate = new DateTime(int.Parse(dateParts[0]), int.Parse(dateParts[1]), int.Parse(dateParts[2]), int.Parse(dateParts[3]), int.Parse(dateParts[4]), int.Parse(dateParts[5]));
+                    TimeSpan remainingTime = GetRemainingHoursForChallenge(startingDate);
                     // Zero means not started yet, so the row is locked as coming soon.
                     if (remainingTime == TimeSpan.Zero)
                     {
-                        GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Time").GetComponent<Text>().text = "COMING SOON";
-                        GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "lock").SetActive(true);
+                        GlobalHelper.FindChildGameObject(taskRow.transform, "Time").GetComponent<Text>().text = "COMING SOON";
+                        GlobalHelper.FindChildGameObject(taskRow.transform, "lock").SetActive(true);
                         btn.interactable = false;
                     }
                     else if (remainingTime.TotalHours >= 0)
@@ -152,16 +150,16 @@ public class IPLChallengeScreen : UIScreen
                         // The hours are cut, not rounded, to two decimals, so 12.3456 shows as
                         // 12.34; a comma decimal separator leaves the full number.
                         string shownTime = idx < 0 ? time : time.Substring(0, Math.Min(idx + 3, time.Length));
-                        GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Time").GetComponent<Text>().text = "END'S : " + shownTime + " hours";
+                        GlobalHelper.FindChildGameObject(taskRow.transform, "Time").GetComponent<Text>().text = "END'S : " + shownTime + " hours";
                     }
                     else if (remainingTime.TotalHours < 0)
                     {
-                        GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Time").GetComponent<Text>().text = "CHALLENGE EXPIRED";
+                        GlobalHelper.FindChildGameObject(taskRow.transform, "Time").GetComponent<Text>().text = "CHALLENGE EXPIRED";
                         if (!completedChallenges.Contains(challenge.challengeID))
                         {
                             // Expired challenges that were never completed get a notification
                             // marker.
-                            GlobalHelper.FindChildGameObject(_tasksPrefabs.transform, "Notification").SetActive(true);
+                            GlobalHelper.FindChildGameObject(taskRow.transform, "Notification").SetActive(true);
                         }
                         btn.interactable = false;
                     }
@@ -178,11 +176,10 @@ public class IPLChallengeScreen : UIScreen
     private TimeSpan GetRemainingHoursForChallenge(DateTime startingDate)
     {
         TimeSpan remainingTime = TimeSpan.Zero;
-        DateTime dateTimeInIndia;
-        dateTimeInIndia = ServerTimerInfo.Instance.ServerDateTimeAtLaunch.Value.AddHours(offSetHour);
+        DateTime dateTimeInIndia = ServerTimerInfo.Instance.ServerDateTimeAtLaunch.Value.AddHours(offSetHour);
         if (startingDate < dateTimeInIndia)
         {
-            var estimatedTime = startingDate.AddHours(lifeSpam);
+            var estimatedTime = startingDate.AddHours(lifeSpan);
             // For example, a start 10 hours before "now" gives 48 - 10 = 38 hours remaining; past
             // the 48 hours the result is negative.
             remainingTime = (estimatedTime - dateTimeInIndia);

@@ -147,7 +147,7 @@ public class HUD : UIScreen
     private GameObject _batsmenOutStats;
     private GameObject _batsmenOutIntroStats;
 
-    private Animator isanimationplaying;
+    private Animator _pauseMenuAnimator;
 
     private GameObject freeHit;
     void Start()
@@ -255,7 +255,7 @@ public class HUD : UIScreen
        
         if (PauseUIObject != null)
         {
-            isanimationplaying = PauseUIObject.GetComponent<Animator>();
+            _pauseMenuAnimator = PauseUIObject.GetComponent<Animator>();
         }
         
         declareInnings = GlobalHelper.FindChildGameObject(transform, "DeclareInnings", true);
@@ -662,10 +662,10 @@ public class HUD : UIScreen
     public void ShowRecommendedBatPopup()
     {
         _recommendedBatPopup.gameObject.SetActive(true);
-        DataManager.StoreData rbat = DataManager.Instance.GetStoreData(SuperSixesModeManager.Instance.currentChallenge.recommendedBatID);
-        if (rbat != null)
+        DataManager.StoreData recommendedBat = DataManager.Instance.GetStoreData(SuperSixesModeManager.Instance.currentChallenge.recommendedBatID);
+        if (recommendedBat != null)
         {
-            _recommendedBatPopup.SetRecommendedContents(rbat.name);
+            _recommendedBatPopup.SetRecommendedContents(recommendedBat.name);
         }
     }
     public void HideRecommendedBatPopup()
@@ -811,8 +811,7 @@ public class HUD : UIScreen
                 // the queued TeamSessionComplete event can see that the innings was declared.
                 SessionManager.Instance.IsInningsDeclared = true;
                 SessionManager.Instance.ForceEndSession();
-                TeamSessionComplete sequenceComplete = new TeamSessionComplete();
-                EventManager.Instance.QueueEvent(sequenceComplete);
+                EventManager.Instance.QueueEvent(new TeamSessionComplete());
                 EnableDeclareInnings(false);
                 break;
 
@@ -1778,12 +1777,12 @@ public class HUD : UIScreen
             return;
         }
 
-        if (isanimationplaying != null)
+        if (_pauseMenuAnimator != null)
         {
 
             // Back presses are ignored while the pause menu is playing its open or close
             // animation, so it cannot be opened again halfway through.
-            if (isanimationplaying.GetCurrentAnimatorStateInfo(0).IsName("Open") || isanimationplaying.GetCurrentAnimatorStateInfo(0).IsName("Close"))
+            if (_pauseMenuAnimator.GetCurrentAnimatorStateInfo(0).IsName("Open") || _pauseMenuAnimator.GetCurrentAnimatorStateInfo(0).IsName("Close"))
             {
                 return;
             }

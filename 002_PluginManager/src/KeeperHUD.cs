@@ -159,18 +159,18 @@ public class KeeperHUD : MonoBehaviour {
                 // The highlighted button is made partly opaque and reparented into the tutorial
                 // layer so it shows apart from the rest of the input panel.
                 GameObject FiveGO = (GlobalHelper.FindChildGameObject(inputPanel.transform, "5", true));
-                Color temp = FiveGO.GetComponent<Image>().color;
-                temp.a = 0.6f;
-                FiveGO.GetComponent<Image>().color = temp;
+                Color fiveColor = FiveGO.GetComponent<Image>().color;
+                fiveColor.a = 0.6f;
+                FiveGO.GetComponent<Image>().color = fiveColor;
                 FiveGO.transform.parent = tutuorialLayer.transform;
                 break;
             case Launcher.TutorialState.IN_SWING:
                 infoMsg.transform.parent.gameObject.SetActive(true);
                 tutuorialLayer.SetActive(true);
                 GameObject TwoGO = GlobalHelper.FindChildGameObject(inputPanel.transform, "2", true);
-                Color temp1 = TwoGO.GetComponent<Image>().color;
-                temp1.a = 0.6f;
-                TwoGO.GetComponent<Image>().color = temp1;
+                Color twoColor = TwoGO.GetComponent<Image>().color;
+                twoColor.a = 0.6f;
+                TwoGO.GetComponent<Image>().color = twoColor;
                 TwoGO.transform.parent = tutuorialLayer.transform;
 
                 break;
@@ -178,9 +178,9 @@ public class KeeperHUD : MonoBehaviour {
                 infoMsg.transform.parent.gameObject.SetActive(true);
                 tutuorialLayer.SetActive(true);
                 GameObject SevenGO = GlobalHelper.FindChildGameObject(inputPanel.transform, "7", true);
-                Color temp2 = SevenGO.GetComponent<Image>().color;
-                temp2.a = 0.6f;
-                SevenGO.GetComponent<Image>().color = temp2;
+                Color sevenColor = SevenGO.GetComponent<Image>().color;
+                sevenColor.a = 0.6f;
+                SevenGO.GetComponent<Image>().color = sevenColor;
                 SevenGO.transform.parent = tutuorialLayer.transform;
                 break;             
             case Launcher.TutorialState.NONE:
@@ -190,9 +190,9 @@ public class KeeperHUD : MonoBehaviour {
                 Button[] buttons = tutuorialLayer.transform.GetComponentsInChildren<Button>();
                 foreach (Button x in buttons)
                 {
-                    Color temp3 = x.GetComponent<Image>().color;
-                    temp3.a = 0f;
-                    x.GetComponent<Image>().color = temp3;
+                    Color color = x.GetComponent<Image>().color;
+                    color.a = 0f;
+                    x.GetComponent<Image>().color = color;
                     x.GetComponent<Image>().enabled = false;
                     x.transform.parent = inputPanel.transform;
                 }
@@ -259,10 +259,10 @@ public class KeeperHUD : MonoBehaviour {
         if (timerDone == false)
         {
             Counttimer -= Time.deltaTime;
-            int Counttimer1 = (int)Counttimer;
-            if (Counttimer1 > 0)
+            int wholeSeconds = (int)Counttimer;
+            if (wholeSeconds > 0)
             {
-                CountDownTimer.text = string.Empty + Counttimer1;
+                CountDownTimer.text = string.Empty + wholeSeconds;
             }
             else
             {

@@ -104,10 +104,10 @@ public class MainMenu : UIScreen
 
         watchVideoBtn = GlobalHelper.FindChildGameObject(transform, "WatchVideoBtn", true);
         
-        GameObject obj1 = GlobalHelper.FindChildGameObject(watchVideoBtn.transform, "RewardCoinsAmt", true);
-        if (obj1 != null)
+        GameObject rewardCoinsAmt = GlobalHelper.FindChildGameObject(watchVideoBtn.transform, "RewardCoinsAmt", true);
+        if (rewardCoinsAmt != null)
         {
-            obj1.GetComponent<Text>().text = SingleTon<GameManager>.Instance.ProjectSettings.WatchVideoRewardCoins.ToString();
+            rewardCoinsAmt.GetComponent<Text>().text = SingleTon<GameManager>.Instance.ProjectSettings.WatchVideoRewardCoins.ToString();
         }
         
         GameObject numRecv = GlobalHelper.FindChildGameObject(transform, "recvCount", true);
@@ -158,12 +158,12 @@ public class MainMenu : UIScreen
     {
         // Remote-config button names arrive as an untyped object expected to be a List<object>.
         // The cast throws on any other type, and null entries and empty names are skipped.
-        object o = BundleVersionInfo.Instance.GetButtonsToDisableItems();
-        if (o == null)
+        object buttonNames = BundleVersionInfo.Instance.GetButtonsToDisableItems();
+        if (buttonNames == null)
         {
             return;
         }
-        List<object> list = (List<object>)o;
+        List<object> list = (List<object>)buttonNames;
         if (list != null)
         {
             buttonsToDisableItems = new List<string>();
@@ -201,12 +201,12 @@ public class MainMenu : UIScreen
 
     private void ParseButtonsToEnableString()
     {
-        object o = BundleVersionInfo.Instance.GetButtonsToEnableItems();
-        if (o == null)
+        object buttonNames = BundleVersionInfo.Instance.GetButtonsToEnableItems();
+        if (buttonNames == null)
         {
             return;
         }
-        List<object> list = (List<object>)o;
+        List<object> list = (List<object>)buttonNames;
         if (list != null)
         {
             buttonsToEnableItems = new List<string>();
@@ -670,12 +670,12 @@ public class MainMenu : UIScreen
                 if (SingleTon<StoreManager>.Instance.IsAlreadyPurchased(StoreManager.StoreItems.OfflineMode) || OnlinedConnectivity.Instance.IsNetReachable(true)) {
                     // A saved test match is detected by either stored string being non-empty.
                     // TestMatchNewGameYes clears both to start fresh.
-                    string d = PlayerPrefs.GetString("Te5tD@t@", string.Empty);
-                    string s = PlayerPrefs.GetString("Se$$ion", string.Empty);
+                    string savedTestMatch = PlayerPrefs.GetString("Te5tD@t@", string.Empty);
+                    string savedSession = PlayerPrefs.GetString("Se$$ion", string.Empty);
                     
                     SingleTon<GameManager>.Instance.GameMode = GameConsts.Enums.GameMode.TestMatch;
                    
-                    if (d.Equals(string.Empty) && s.Equals(string.Empty)) {
+                    if (savedTestMatch.Equals(string.Empty) && savedSession.Equals(string.Empty)) {
                         UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Exibition, true);
                     } else {
                         ShowContinueScreen();
@@ -797,8 +797,8 @@ public class MainMenu : UIScreen
                 break;
             case "Options":
                 // GetChild(0) assumes the highlight panel lives under this screen's first child.
-                GameObject mainBtns = GlobalHelper.FindChildGameObject(transform.GetChild(0), "HighlightPanel", true);
-                mainBtns.SetActive(false);
+                GameObject highlightPanel = GlobalHelper.FindChildGameObject(transform.GetChild(0), "HighlightPanel", true);
+                highlightPanel.SetActive(false);
                 UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Options, true);
                 break;
             case "TeamInfoClose":

@@ -357,7 +357,7 @@ public class GiftManager : UIScreen
 
         // Every gift is itemId 0 (Coins) with a quantity of 500, sent from the current user to the
         // row's player.
-        IPLContestManager.GiftData Data = new IPLContestManager.GiftData(SingleTon<IPLContestManager>.Instance.userData.userId, friend.playerId, 0, 500, SingleTon<IPLContestManager>.Instance.userData.name, SingleTon<IPLContestManager>.Instance.userData.imageUrl);
+        IPLContestManager.GiftData Data = new IPLContestManager.GiftData(SingleTon<IPLContestManager>.Instance.userData.userId, friend.playerId, (int)ItemType.Coins, 500, SingleTon<IPLContestManager>.Instance.userData.name, SingleTon<IPLContestManager>.Instance.userData.imageUrl);
         SingleTon<IPLContestManager>.Instance.SendGift(Data, (success) =>
         {
             OnGiftSent(success, button);
@@ -457,7 +457,7 @@ public class GiftScreenItem : MonoBehaviour
         {
             // Only coin gifts credit the store here; other item types are removed from the list
             // without being granted.
-            if (data.itemId == 0)
+            if (data.itemId == (int)GiftManager.ItemType.Coins)
             {
                 SingleTon<StoreManager>.Instance.AddCoins(data.itemQuantity, false);
             }

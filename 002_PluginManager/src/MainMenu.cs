@@ -1440,9 +1440,9 @@ case "ChampionMode":
 	void PlayContest()
 	{
         SetTimerModeConditions();
-        // Picks scene enum value 3 or 4 with roughly equal odds, depending on whether the random
-        // number 0..99 is even.
-        SingleTon<GameManager>.Instance.LoadLevel((GameConsts.Enums.Scenes)(UnityEngine.Random.Range(0, 100) % 2 == 0 ? 3 : 4));  
+        // Picks the indoor day or night stadium with roughly equal odds, depending on whether the
+        // random number 0..99 is even.
+        SingleTon<GameManager>.Instance.LoadLevel(UnityEngine.Random.Range(0, 100) % 2 == 0 ? GameConsts.Enums.Scenes.IndoorsDay : GameConsts.Enums.Scenes.IndoorsNight);  
 	}
 
 	void DisplayContestInfo()

@@ -156,8 +156,7 @@ namespace DragRacing
 
 		private void idle_invoke()
 		{
-			// 0 is START_RACE, the first enum value.
-			if (this.Tstates != 0)
+			if (this.Tstates != Tutorial.Tutorial_states.START_RACE)
 				return;
 			IGameManager.igameManager._gamePlayState = IGameManager.GAMEPLAYSTATE.PAUSE;
 		}
@@ -177,9 +176,6 @@ namespace DragRacing
 			this.Tstates = Tutorial.Tutorial_states.SHIFT_GEAR;
 		}
 
-		/// <summary>
-		/// START_RACE must stay first, because idle_invoke compares the state to 0.
-		/// </summary>
 		public enum Tutorial_states
 		{
 			START_RACE,

@@ -18,7 +18,7 @@ namespace DragRacing
         {
             // Emission is switched on here but never off. maxEnergy follows speed, so particles
             // live longer as the bike goes faster.
-            if ((double) JohnPlayer._BikeSpeed > 0.0)
+            if (JohnPlayer._BikeSpeed > 0.0)
                 myemitter.emit = true;
             myemitter.worldVelocity = Vector3.forward * JohnPlayer._BikeSpeed;
             myemitter.maxEnergy = JohnPlayer._BikeSpeed;

@@ -23,7 +23,7 @@ namespace DragRacing
 
         private void Awake()
         {
-            if ((Object) StartCameraAnimation.startcam == (Object) null)
+            if (StartCameraAnimation.startcam == null)
                 StartCameraAnimation.startcam = this;
         }
 
@@ -44,14 +44,13 @@ namespace DragRacing
         private Vector3 circle(Vector3 center, float rotation, float radius)
         {
             // Point on a horizontal circle at center.y; rotation is in radians in the XZ plane.
-            Vector3 position = new Vector3(center.x + radius * Mathf.Cos(rotation), center.y, center.z + radius * Mathf.Sin(rotation));
-            return position;
+            return new Vector3(center.x + radius * Mathf.Cos(rotation), center.y, center.z + radius * Mathf.Sin(rotation));
         }
 
         private void camerastates()
         {
             // Logs every frame while this component runs.
-            Debug.Log((object) this._cameraStates);
+            Debug.Log(this._cameraStates);
             switch (this._cameraStates)
             {
                 case StartCameraAnimation.CAMERASTATES.ZOOMOUTFROMTYRES:

@@ -11,7 +11,7 @@ namespace DragRacing
         public float seconds;
         private void Awake()
         {
-            if ((Object)_timer ==null)
+            if (_timer ==null)
                 _timer = this;
         }
 

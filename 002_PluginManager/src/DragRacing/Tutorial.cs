@@ -111,7 +111,7 @@ namespace DragRacing
 					break;
 				case Tutorial.Tutorial_states.SHIFT_GEAR:
 					// Pauses play and shows the shift prompt once the bike is moving in ONGAME.
-					if (JohnPlayer.johnPlayer._gameState == JohnPlayer.GAMESTATES.ONGAME && (double) JohnPlayer._BikeSpeed > 5.0)
+					if (JohnPlayer.johnPlayer._gameState == JohnPlayer.GAMESTATES.ONGAME && JohnPlayer._BikeSpeed > 5.0)
 					{
 						this.blink_object(this.shift_button, this.shift_text, this.shift_texture[1], this.shift_texture[0]);
 						this.popup.transform.localPosition = new Vector3(0.0052f, 0.08046f, this.popup.transform.localPosition.z);
@@ -128,7 +128,7 @@ namespace DragRacing
 				case Tutorial.Tutorial_states.TUTORIAL_END:
 					if (JohnPlayer.johnPlayer._gameState == JohnPlayer.GAMESTATES.WINLINE)
 					{
-						this.popup.transform.localPosition = (Vector3) new Vector3(0.0052f, 0.06802f, this.popup.transform.localPosition.z);
+						this.popup.transform.localPosition = new Vector3(0.0052f, 0.06802f, this.popup.transform.localPosition.z);
 						this.popup.transform.localScale = new Vector3(2.51f, 2.67f, 4.088f);
 						this.Display_text.text = this.end_race_text;
 					}
@@ -148,7 +148,7 @@ namespace DragRacing
 		private bool Timer_To_Display(float delay)
 		{
 			this.Timer += 0.1f;
-			if ((double) this.Timer < (double) delay)
+			if (this.Timer < delay)
 				return false;
 			this.Timer = 0.0f;
 			return true;

@@ -39,11 +39,11 @@ namespace DragRacing
             {
                 // Copying to a local gives each listener its own button.
                 Button b = button;
-                button.onClick.AddListener((UnityEngine.Events.UnityAction) (() => this.OnClick(b)));
+                button.onClick.AddListener(() => this.OnClick(b));
             }
 
             // The event is logged only when the analytics instance exists.
-            if (!(bool) (Object) PrivadorAnalytics.GetInstance())
+            if (!PrivadorAnalytics.GetInstance())
                 return;
             PrivadorAnalytics.GetInstance().LogEvent("PRIVADOR CONTEST: RACING");
         }
@@ -72,7 +72,7 @@ namespace DragRacing
 
         public void ShowStatus(string status)
         {
-            if (!(bool) (Object) this._raceStatus)
+            if (!this._raceStatus)
                 return;
             this._raceStatus.text = status;
             this._raceStatus.gameObject.SetActive(true);
@@ -83,7 +83,7 @@ namespace DragRacing
 
         private void DisableRaceStatus()
         {
-            if (!(bool) (Object) this._raceStatus)
+            if (!this._raceStatus)
                 return;
             this._raceStatus.gameObject.SetActive(false);
         }
@@ -94,7 +94,7 @@ namespace DragRacing
         /// </summary>
         private void Pause()
         {
-            if ((bool) (Object) this._pauseMenu)
+            if (this._pauseMenu)
                 this._pauseMenu.SetActive(true);
             switch (IGameManager.igameManager._gamePlayState)
             {
@@ -118,20 +118,20 @@ namespace DragRacing
             if (IGameManager.igameManager._gameState == IGameManager.GAMESTATES.FADEOUT)
             {
                 // During FADEOUT the background is hidden and the progress bars are not updated.
-                if (!(bool) (Object) this._bg || !this._bg.activeSelf)
+                if (!this._bg || !this._bg.activeSelf)
                     return;
                 this._bg.SetActive(false);
             }
             else
             {
-                if ((bool) (Object) this._bg && !this._bg.activeSelf)
+                if (this._bg && !this._bg.activeSelf)
                     this._bg.SetActive(true);
-                if ((bool) (Object) this._playerFiller)
+                if (this._playerFiller)
                     this._playerFiller.fillAmount =
                         this.track(JohnPlayer.johnPlayer.transform.position.z,
                             IGameManager.igameManager._trackLength);
                 // A missing AI bar skips only the AI update.
-                if (!(bool) (Object) this._aiFiller)
+                if (!this._aiFiller)
                     return;
                 this._aiFiller.fillAmount =
                     this.track(AiPlayer.aiPlayer.transform.position.z, IGameManager.igameManager._trackLength);
@@ -144,7 +144,7 @@ namespace DragRacing
         private float track(float pos, float length)
         {
             float f = pos / length;
-            if ((double) f <= 1.0)
+            if (f <= 1.0)
                 return f;
             return 1f;
         }

@@ -10,19 +10,19 @@ public class FlagAnimation : MonoBehaviour
     {
         GameObject child = GlobalHelper.FindChildGameObject(this.transform, "flag", false);
 
-        int randNo = 0;
+        int teamIndex = 0;
 
         // Even or odd from 0..99 gives an even split between the two teams.
         if (Random.Range(0, 100) % 2 == 0)
         {
             // Team values start at 1 while the texture array starts at 0, hence the minus one.
-            randNo = (int)SingleTon<Privador.GameManager>.Instance.TeamA - 1;
+            teamIndex = (int)SingleTon<Privador.GameManager>.Instance.TeamA - 1;
         }
         else
         {
-            randNo = (int)SingleTon<Privador.GameManager>.Instance.TeamB - 1;
+            teamIndex = (int)SingleTon<Privador.GameManager>.Instance.TeamB - 1;
         }
 
-        child.GetComponent<Renderer>().material.mainTexture = InGameManager.Instance.nationTextures[randNo];
+        child.GetComponent<Renderer>().material.mainTexture = InGameManager.Instance.nationTextures[teamIndex];
     }
 }

@@ -160,8 +160,8 @@ public class FriendSelectionManager : MonoBehaviour {
                 // Each row's button is named "sendChallenge", so clicks reach the sendChallenge
                 // case, which reads playerId from the row.
                 GameObject friendItemObj = Instantiate(friendItemPrefab, friendScrollViewContent.transform);
-                FriendsScrollViewItem item1 = friendItemObj.GetComponent<FriendsScrollViewItem>();
-                item1.UpdateData(item.userId, item.name, item.coinsEarned, item.challengesWon);
+                FriendsScrollViewItem scrollViewItem = friendItemObj.GetComponent<FriendsScrollViewItem>();
+                scrollViewItem.UpdateData(item.userId, item.name, item.coinsEarned, item.challengesWon);
 
                 Button button = friendItemObj.GetComponentInChildren<Button>();
                 button.onClick.AddListener(() =>

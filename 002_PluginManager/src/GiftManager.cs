@@ -280,18 +280,18 @@ public class GiftManager : UIScreen
     void UpdateScrollViewContent()
     {
         List<IPLContestManager.GiftData> dataList;
-        GameObject item;
+        GameObject prefab;
 
         if (currentTabType == InboxType.Sent)
         {
             dataList = sentGiftList;
-            item = SentGiftPrefab;
+            prefab = SentGiftPrefab;
             warningText.text = "You haven't sent any gifts recently.";
         }
         else
         {
             dataList = receivedGiftList;
-            item = receivedGiftPrefab;
+            prefab = receivedGiftPrefab;
             warningText.text = "You haven't received any gifts recently.";
         }
 
@@ -299,11 +299,11 @@ public class GiftManager : UIScreen
         {
             warningText.gameObject.SetActive(false);
             //populate pending GiftsList
-            foreach (var Data in dataList)
+            foreach (var gift in dataList)
             {
-                GameObject obj = Instantiate(item, GiftScrollViewContent.transform);
-                GiftScreenItem tableItem = obj.GetComponent<GiftScreenItem>();
-                tableItem.UpdateData(Data);
+                GameObject row = Instantiate(prefab, GiftScrollViewContent.transform);
+                GiftScreenItem tableItem = row.GetComponent<GiftScreenItem>();
+                tableItem.UpdateData(gift);
             }
         }
         else
@@ -324,19 +324,19 @@ public class GiftManager : UIScreen
         if (friendsList != null && friendsList.Count > 0)
         {
             warningText.gameObject.SetActive(false);
-            foreach (var Data in friendsList)
+            foreach (var friend in friendsList)
             {
-                GameObject obj = Instantiate(FriendGiftPrefab, GiftScrollViewContent.transform);
+                GameObject row = Instantiate(FriendGiftPrefab, GiftScrollViewContent.transform);
 
-                var button = obj.GetComponentInChildren<Button>();
+                var button = row.GetComponentInChildren<Button>();
                 if (button != null)
                 {
                     // The lambda captures this row's button, so FriendSendButton can find the
                     // FriendListItem it belongs to.
                     button.onClick.AddListener(() => FriendSendButton(button));
                 }
-                FriendListItem tableItem = obj.GetComponent<FriendListItem>();
-                tableItem.UpdateData(Data.name, Data.userId, Data.imageUrl);
+                FriendListItem tableItem = row.GetComponent<FriendListItem>();
+                tableItem.UpdateData(friend.name, friend.userId, friend.imageUrl);
             }
         }
         else
@@ -357,8 +357,8 @@ public class GiftManager : UIScreen
 
         // Every gift is itemId 0 (Coins) with a quantity of 500, sent from the current user to the
         // row's player.
-        IPLContestManager.GiftData Data = new IPLContestManager.GiftData(SingleTon<IPLContestManager>.Instance.userData.userId, friend.playerId, (int)ItemType.Coins, 500, SingleTon<IPLContestManager>.Instance.userData.name, SingleTon<IPLContestManager>.Instance.userData.imageUrl);
-        SingleTon<IPLContestManager>.Instance.SendGift(Data, (success) =>
+        IPLContestManager.GiftData gift = new IPLContestManager.GiftData(SingleTon<IPLContestManager>.Instance.userData.userId, friend.playerId, (int)ItemType.Coins, 500, SingleTon<IPLContestManager>.Instance.userData.name, SingleTon<IPLContestManager>.Instance.userData.imageUrl);
+        SingleTon<IPLContestManager>.Instance.SendGift(gift, (success) =>
         {
             OnGiftSent(success, button);
         });
@@ -425,24 +425,24 @@ public class GiftScreenItem : MonoBehaviour
         }
     }
 
-    public void UpdateData(IPLContestManager.GiftData Data)
+    public void UpdateData(IPLContestManager.GiftData gift)
     {
-        data = Data;
+        data = gift;
         // itemId is cast to ItemType, so 0, 1 and 2 read as Coins, Bat and Ball in the text.
         description.text = CreateGiftItemText(data.friendName.ToString(), data.itemQuantity, (GiftManager.ItemType)data.itemId);
     }
 
-    string CreateGiftItemText(string name, int Val, GiftManager.ItemType item)
+    string CreateGiftItemText(string name, int quantity, GiftManager.ItemType item)
     {
         // Direction is decided by comparing the receiver with the current user, not by which list
         // the row came from.
         if (data.receiverId == SingleTon<IPLContestManager>.Instance.userData.userId)
         {
-            return name + " has sent you " + Val + " " + item;
+            return name + " has sent you " + quantity + " " + item;
         }
         else
         {
-            return "You have sent " + Val + " " + item + " to " + name;
+            return "You have sent " + quantity + " " + item + " to " + name;
         }
     }
 

@@ -152,10 +152,10 @@ public class LiveChallengesUI : UIScreen
 
     void ShowContinueScreen()
     {
-        GameObject obj = GlobalHelper.FindChildGameObject(continueNewPopup.transform, "Header", true);
-        if (obj != null)
+        GameObject header = GlobalHelper.FindChildGameObject(continueNewPopup.transform, "Header", true);
+        if (header != null)
         {
-            Text headerText = obj.GetComponent<Text>();
+            Text headerText = header.GetComponent<Text>();
             if (SingleTon<GameManager>.Instance.GameMode == GameMode.Series)
             {
                 TextUtils.Set(headerText, Locale.SERIES);

@@ -52,12 +52,12 @@ public class KeeperHUD : MonoBehaviour {
         foreach (Button button in GetComponentsInChildren<Button>(true))
         {
             // A local copy lets each listener capture its own button.
-            Button temp = button;
+            Button clickedButton = button;
             button.onClick.AddListener
             (
                 delegate
             {
-                OnClick(temp);
+                OnClick(clickedButton);
 
             }
             );

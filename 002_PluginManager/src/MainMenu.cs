@@ -93,9 +93,9 @@ public class MainMenu : UIScreen
         CircularScrollObj = GlobalHelper.FindChildGameObject(transform, "Menu_Scroll_panel", true).gameObject;
         // Every button in Menu is appended to the scroll's prefab list on each Awake, with no
         // de-duplication.
-        foreach (var obj in Menu)
+        foreach (var menuButton in Menu)
         {
-            CircularScrollObj.GetComponent<CircularScroll>().itemPrefabs.Add(obj.gameObject);
+            CircularScrollObj.GetComponent<CircularScroll>().itemPrefabs.Add(menuButton.gameObject);
         }
         SingleTon<GameManager>.Instance.SetGameState(GameManager.GameState.Menu);
         _circularScrollList = GetComponentInChildren<CircularScroll>();
@@ -191,10 +191,10 @@ public class MainMenu : UIScreen
         for (int i = 0; i < buttonsToDisableItems.Count; i++)
         {
             // Names that match no child are ignored silently.
-            GameObject obj = GlobalHelper.FindChildGameObject(transform, buttonsToDisableItems[i], true);
-            if (obj != null)
+            GameObject button = GlobalHelper.FindChildGameObject(transform, buttonsToDisableItems[i], true);
+            if (button != null)
             {
-                obj.SetActive(false);
+                button.SetActive(false);
             }
         }
     }
@@ -233,10 +233,10 @@ public class MainMenu : UIScreen
 
         for (int i = 0; i < buttonsToEnableItems.Count; i++)
         {
-            GameObject obj = GlobalHelper.FindChildGameObject(transform, buttonsToEnableItems[i], true);
-            if (obj != null)
+            GameObject button = GlobalHelper.FindChildGameObject(transform, buttonsToEnableItems[i], true);
+            if (button != null)
             {
-                obj.SetActive(true);
+                button.SetActive(true);
             }
         }
     }

@@ -22,20 +22,16 @@ public class IPLContestTaskLoader : SingleTon<IPLContestTaskLoader>
         // that task's own challenge.
         IPLContestManager.ContestTaskData newData = new IPLContestManager.ContestTaskData();
 
-        // Step 1:
         string fileName = Application.persistentDataPath + "/GameData/Contest";
 
-        // Step 2:
         if (!File.Exists(fileName))
         {
             Debug.Log("DATA MANAGER : " + fileName + " File not found, going offline");
             return null;
         }
 
-        // Step 3:
         string fileContents = File.ReadAllText(fileName);
 
-        // Step 4:
         if (string.IsNullOrEmpty(fileContents))
         {
             Debug.Log("No data available for Contest tasks.");
@@ -119,14 +115,14 @@ public class IPLContestTaskLoader : SingleTon<IPLContestTaskLoader>
                     // BattingOrder holds underscore-separated ints such as "3_1_2". An empty value
                     // or the literal text "null" leaves playerOrderList untouched. A non-numeric
                     // part makes int.Parse throw and stops the whole load.
-                    string str = (string)node["BattingOrder"];
-                    if (!string.IsNullOrEmpty(str) && str != "null")
+                    string battingOrder = (string)node["BattingOrder"];
+                    if (!string.IsNullOrEmpty(battingOrder) && battingOrder != "null")
                     {
-                        string[] arr = str.Split('_');
+                        string[] orderParts = battingOrder.Split('_');
                         c.playerOrderList = new List<int>();
-                        for (int j = 0; j < arr.Length; j++)
+                        for (int j = 0; j < orderParts.Length; j++)
                         {
-                            c.playerOrderList.Add(int.Parse(arr[j]));
+                            c.playerOrderList.Add(int.Parse(orderParts[j]));
                         }
                     }
 
@@ -160,23 +156,16 @@ public class IPLContestTaskLoader : SingleTon<IPLContestTaskLoader>
     /// </summary>
     public void LoadContestRewards()
     {
-        List<IPLContestManager.ContestTaskData> tasksList = new List<IPLContestManager.ContestTaskData>();
-        IPLContestManager.ContestTaskData newData = new IPLContestManager.ContestTaskData();
-
-        // Step 1:
         string fileName = Application.persistentDataPath + "/GameData/ContestReward";
 
-        // Step 2:
         if (!File.Exists(fileName))
         {
             Debug.Log("DATA MANAGER : " + fileName + " File not found, going offline");
             return;
         }
 
-        // Step 3:
         string fileContents = File.ReadAllText(fileName);
 
-        // Step 4:
         if (string.IsNullOrEmpty(fileContents))
         {
             Debug.Log("No data available for Contest tasks.");

@@ -93,9 +93,9 @@ public class MainMenu : UIScreen
         CircularScrollObj = GlobalHelper.FindChildGameObject(transform, "Menu_Scroll_panel", true).gameObject;
         // Every button in Menu is appended to the scroll's prefab list on each Awake, with no
         // de-duplication.
-        foreach (var obj in Menu)
+        foreach (var menuButton in Menu)
         {
-            CircularScrollObj.GetComponent<CircularScroll>().itemPrefabs.Add(obj.gameObject);
+            CircularScrollObj.GetComponent<CircularScroll>().itemPrefabs.Add(menuButton.gameObject);
         }
         SingleTon<GameManager>.Instance.SetGameState(GameManager.GameState.Menu);
         _circularScrollList = GetComponentInChildren<CircularScroll>();
@@ -104,10 +104,10 @@ public class MainMenu : UIScreen
 
         watchVideoBtn = GlobalHelper.FindChildGameObject(transform, "WatchVideoBtn", true);
         
-        GameObject obj1 = GlobalHelper.FindChildGameObject(watchVideoBtn.transform, "RewardCoinsAmt", true);
-        if (obj1 != null)
+        GameObject rewardCoinsAmt = GlobalHelper.FindChildGameObject(watchVideoBtn.transform, "RewardCoinsAmt", true);
+        if (rewardCoinsAmt != null)
         {
-            obj1.GetComponent<Text>().text = SingleTon<GameManager>.Instance.ProjectSettings.WatchVideoRewardCoins.ToString();
+            rewardCoinsAmt.GetComponent<Text>().text = SingleTon<GameManager>.Instance.ProjectSettings.WatchVideoRewardCoins.ToString();
         }
         
         GameObject numRecv = GlobalHelper.FindChildGameObject(transform, "recvCount", true);
@@ -158,12 +158,12 @@ public class MainMenu : UIScreen
     {
         // Remote-config button names arrive as an untyped object expected to be a List<object>.
         // The cast throws on any other type, and null entries and empty names are skipped.
-        object o = BundleVersionInfo.Instance.GetButtonsToDisableItems();
-        if (o == null)
+        object buttonNames = BundleVersionInfo.Instance.GetButtonsToDisableItems();
+        if (buttonNames == null)
         {
             return;
         }
-        List<object> list = (List<object>)o;
+        List<object> list = (List<object>)buttonNames;
         if (list != null)
         {
             buttonsToDisableItems = new List<string>();
@@ -191,22 +191,22 @@ public class MainMenu : UIScreen
         for (int i = 0; i < buttonsToDisableItems.Count; i++)
         {
             // Names that match no child are ignored silently.
-            GameObject obj = GlobalHelper.FindChildGameObject(transform, buttonsToDisableItems[i], true);
-            if (obj != null)
+            GameObject button = GlobalHelper.FindChildGameObject(transform, buttonsToDisableItems[i], true);
+            if (button != null)
             {
-                obj.SetActive(false);
+                button.SetActive(false);
             }
         }
     }
 
     private void ParseButtonsToEnableString()
     {
-        object o = BundleVersionInfo.Instance.GetButtonsToEnableItems();
-        if (o == null)
+        object buttonNames = BundleVersionInfo.Instance.GetButtonsToEnableItems();
+        if (buttonNames == null)
         {
             return;
         }
-        List<object> list = (List<object>)o;
+        List<object> list = (List<object>)buttonNames;
         if (list != null)
         {
             buttonsToEnableItems = new List<string>();
@@ -233,10 +233,10 @@ public class MainMenu : UIScreen
 
         for (int i = 0; i < buttonsToEnableItems.Count; i++)
         {
-            GameObject obj = GlobalHelper.FindChildGameObject(transform, buttonsToEnableItems[i], true);
-            if (obj != null)
+            GameObject button = GlobalHelper.FindChildGameObject(transform, buttonsToEnableItems[i], true);
+            if (button != null)
             {
-                obj.SetActive(true);
+                button.SetActive(true);
             }
         }
     }
@@ -670,12 +670,12 @@ public class MainMenu : UIScreen
                 if (SingleTon<StoreManager>.Instance.IsAlreadyPurchased(StoreManager.StoreItems.OfflineMode) || OnlinedConnectivity.Instance.IsNetReachable(true)) {
                     // A saved test match is detected by either stored string being non-empty.
                     // TestMatchNewGameYes clears both to start fresh.
-                    string d = PlayerPrefs.GetString("Te5tD@t@", string.Empty);
-                    string s = PlayerPrefs.GetString("Se$$ion", string.Empty);
+                    string savedTestMatch = PlayerPrefs.GetString("Te5tD@t@", string.Empty);
+                    string savedSession = PlayerPrefs.GetString("Se$$ion", string.Empty);
                     
                     SingleTon<GameManager>.Instance.GameMode = GameConsts.Enums.GameMode.TestMatch;
                    
-                    if (d.Equals(string.Empty) && s.Equals(string.Empty)) {
+                    if (savedTestMatch.Equals(string.Empty) && savedSession.Equals(string.Empty)) {
                         UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Exibition, true);
                     } else {
                         ShowContinueScreen();
@@ -797,8 +797,8 @@ public class MainMenu : UIScreen
                 break;
             case "Options":
                 // GetChild(0) assumes the highlight panel lives under this screen's first child.
-                GameObject mainBtns = GlobalHelper.FindChildGameObject(transform.GetChild(0), "HighlightPanel", true);
-                mainBtns.SetActive(false);
+                GameObject highlightPanel = GlobalHelper.FindChildGameObject(transform.GetChild(0), "HighlightPanel", true);
+                highlightPanel.SetActive(false);
                 UIScreenManager.Instance.GoToScreen(UIEnums.UIScreenID.Options, true);
                 break;
             case "TeamInfoClose":
@@ -1440,9 +1440,9 @@ case "ChampionMode":
 	void PlayContest()
 	{
         SetTimerModeConditions();
-        // Picks scene enum value 3 or 4 with roughly equal odds, depending on whether the random
-        // number 0..99 is even.
-        SingleTon<GameManager>.Instance.LoadLevel((GameConsts.Enums.Scenes)(UnityEngine.Random.Range(0, 100) % 2 == 0 ? 3 : 4));  
+        // Picks the indoor day or night stadium with roughly equal odds, depending on whether the
+        // random number 0..99 is even.
+        SingleTon<GameManager>.Instance.LoadLevel(UnityEngine.Random.Range(0, 100) % 2 == 0 ? GameConsts.Enums.Scenes.IndoorsDay : GameConsts.Enums.Scenes.IndoorsNight);  
 	}
 
 	void DisplayContestInfo()

@@ -42,7 +42,7 @@ public class PlayerActionImp
         public Spawned(MyPlayer player)
         {
             _player     = player;
-            stateID     = 0;
+            stateID     = (uint)MyPlayer.PlayerAction.PA_Spawned;
         }
 
         public override void DoBeforeEntering()
@@ -65,7 +65,7 @@ public class PlayerActionImp
     {
         public BattingIdle(MyPlayer player)
         {
-            stateID = 15;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BattingIdle;
             _player = player;
         }
 
@@ -95,7 +95,7 @@ public class PlayerActionImp
         public BatsmanMovement(MyPlayer player)
         {
             _player = player;
-            stateID = 23;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BatsmanMovement;
         }
 
         public override void DoBeforeEntering()
@@ -282,7 +282,7 @@ public class PlayerActionImp
         public ReadyToBat(MyPlayer player)
         {
             _player = player;
-            stateID = 16;
+            stateID = (uint)MyPlayer.PlayerAction.PA_ReadyToBat;
         }
 
         public override void DoBeforeEntering()
@@ -368,7 +368,7 @@ public class PlayerActionImp
         public Batting(MyPlayer player)
         {
             _player             = player;
-            stateID             = 17;
+            stateID             = (uint)MyPlayer.PlayerAction.PA_Batting;
             isBattingDataReceived = false;
         }
 
@@ -413,7 +413,7 @@ public class PlayerActionImp
         public BatsmanRunning(MyPlayer player)
         {
             _player         = player;
-            stateID         = 18;
+            stateID         = (uint)MyPlayer.PlayerAction.PA_BatsmanRunning;
         }
 
         public override void DoBeforeEntering()
@@ -724,7 +724,7 @@ public class PlayerActionImp
         public BowlingSideSelection(MyPlayer player)
         {
             _player = player;
-            stateID = 1;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BowlingSideSelection;
         }
 
         public override void DoBeforeEntering()
@@ -792,7 +792,7 @@ public class PlayerActionImp
         public DirectionSelection(MyPlayer player)
         {
             _player = player;
-            stateID = 3;
+            stateID = (uint)MyPlayer.PlayerAction.PA_DirectionSelection;
         }
 
         public override void DoBeforeEntering()
@@ -931,7 +931,7 @@ public class PlayerActionImp
         public BowlingMeter(MyPlayer player)
         {
             _player = player;
-            stateID = 4;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BowlingMeter;
         }
 
         public override void DoBeforeEntering()
@@ -1174,7 +1174,7 @@ public class PlayerActionImp
         public SwipeBowling(MyPlayer player)
         {
             _player = player;
-            stateID = 27;
+            stateID = (uint)MyPlayer.PlayerAction.PA_SwipeBowling;
         }
 
         public override void DoBeforeEntering()
@@ -1217,7 +1217,7 @@ public class PlayerActionImp
         public Bowling(MyPlayer player)
         {
             _player = player;
-            stateID = 24;
+            stateID = (uint)MyPlayer.PlayerAction.PA_Bowling;
             ballRelease = _player.transform.transform.GetComponent<ReleaseTheBall>();
         }
 
@@ -1332,7 +1332,7 @@ public class PlayerActionImp
         public MarkerPlacement(MyPlayer player)
         {
             _player = player;
-            stateID = 2;
+            stateID = (uint)MyPlayer.PlayerAction.PA_MarkerPlacement;
         }
 
         private void EnableMarker()
@@ -1465,7 +1465,7 @@ public class PlayerActionImp
         public BowlingIdle(MyPlayer player)
         {
             _player = player;
-            stateID = 5;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BowlingIdle;
         }
 
         void CheckGorStumpingTutorial()
@@ -1793,7 +1793,7 @@ public class PlayerActionImp
     {
         public BowlingRun(MyPlayer player)
         {
-            stateID = 6;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BowlingRun;
         }
 
         public override void DoBeforeEntering()
@@ -1812,7 +1812,7 @@ public class PlayerActionImp
     {
         public ReleaseBall(MyPlayer player)
         {
-            stateID = 7;
+            stateID = (uint)MyPlayer.PlayerAction.PA_ReleaseBall;
         }
 
         public override void DoBeforeEntering()
@@ -1832,7 +1832,7 @@ public class PlayerActionImp
         public BowlingMachine(MyPlayer player)
         {
             _player                 = player;
-            stateID = 30;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BowlingMachine;
         }
 
         BowlingStyle GetNextBowlingStyle()
@@ -1987,7 +1987,7 @@ public class PlayerActionImp
         public FieldingIdle(MyPlayer player)
         {
             _player = player;
-            stateID = 8;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FieldingIdle;
         }
 
         public override void DoBeforeEntering()
@@ -2031,7 +2031,7 @@ public class PlayerActionImp
         public FieldingRun(MyPlayer player)
         {
             _player = player;
-            stateID = 9;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FieldingRun;
         }
 
         bool IsDiveActionNeeded(float length)
@@ -2268,7 +2268,7 @@ public class PlayerActionImp
         public FielderWaitForBall(MyPlayer player)
         {
             _player = player;
-            stateID = 12;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FielderWaitForBall;
         }
 
         public override void DoBeforeEntering()
@@ -2298,7 +2298,7 @@ public class PlayerActionImp
         public FielderGratification(MyPlayer player)
         {
             _player = player;
-            stateID = 13;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FielderGratification;
         }
 
         public override void DoBeforeEntering()
@@ -2346,7 +2346,7 @@ public class PlayerActionImp
         public FieldingThrow(MyPlayer player)
         {
             _player = player;
-            stateID = 11;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FieldingThrow;
         }
 
         public override void DoBeforeEntering()
@@ -2374,7 +2374,7 @@ public class PlayerActionImp
         public FielderStopRun(MyPlayer player)
         {
             _player = player;
-            stateID = 29;
+            stateID = (uint)MyPlayer.PlayerAction.PA_RunStop;
         }
 
         public override void DoBeforeEntering()
@@ -2417,7 +2417,7 @@ public class PlayerActionImp
         public FielderAppealing(MyPlayer player)
         {
             _player = player;
-            stateID = 26;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FielderAppealing;
         }
 
         public override void DoBeforeEntering()
@@ -2454,7 +2454,7 @@ public class PlayerActionImp
     {
         public FieldingCatch(MyPlayer player)
         {
-            stateID = 10;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FieldingCatch;
             _player = player;
         }
 
@@ -2846,7 +2846,7 @@ public class PlayerActionImp
         public KeepingIdle(MyPlayer player)
         {
             _player = player;
-            stateID = 19;
+            stateID = (uint)MyPlayer.PlayerAction.PA_KeepingIdle;
         }
 
         public override void DoBeforeEntering()
@@ -2876,7 +2876,7 @@ public class PlayerActionImp
     {
         public KeepingCatch(MyPlayer player)
         {
-            stateID         = 20;
+            stateID         = (uint)MyPlayer.PlayerAction.PA_KeepingCatch;
             _player         = player;
             movement        = GameMechanics.Instance._ballMovementScriptObj;
         }
@@ -3156,7 +3156,7 @@ public class PlayerActionImp
     {
         public BatsmanSideKeeping(MyPlayer player)
         {
-            stateID = 21;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BatsmanSideKeeping;
             _player = player;
         }
 
@@ -3260,7 +3260,7 @@ public class PlayerActionImp
         public BowlingSideKeeping(MyPlayer player)
         {
             _player     = player;
-            stateID     = 22;
+            stateID     = (uint)MyPlayer.PlayerAction.PA_BowlingSideKeeping;
         }
 
         public override void DoBeforeEntering()
@@ -3333,7 +3333,7 @@ public class PlayerActionImp
         public WicketStumping(MyPlayer player)
         {
             _player = player;
-            stateID = 25;
+            stateID = (uint)MyPlayer.PlayerAction.PA_WicketStumping;
         }
 
         public override void DoBeforeEntering()

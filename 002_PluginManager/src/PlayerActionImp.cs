@@ -2473,14 +2473,14 @@ public class PlayerActionImp
                     {
                         if (height == -1)
                         {
-                            (_player.transform.GetComponent<ReleaseTheBall>() as ReleaseTheBall).LookTowards();
+                            _player.transform.GetComponent<ReleaseTheBall>().LookTowards();
                             type = CatchType.High_Catch;
                         }
                         else if (height == 0)
                         {
                             if (dir == 0)
                             {
-                                (_player.transform.GetComponent<ReleaseTheBall>() as ReleaseTheBall).LookTowards();
+                                _player.transform.GetComponent<ReleaseTheBall>().LookTowards();
                                 type = CatchType.Mid_Catch;
                             }
                             else
@@ -2497,7 +2497,7 @@ public class PlayerActionImp
 
                             if (dir == 0)
                             {
-                                (_player.transform.GetComponent<ReleaseTheBall>() as ReleaseTheBall).LookTowards();
+                                _player.transform.GetComponent<ReleaseTheBall>().LookTowards();
                                 // A straight low ball uses the left or right pickup with equal
                                 // odds.
                                 type = UnityEngine.Random.Range(0, 100) % 2 == 0 ? CatchType.Low_Left_PickUp : CatchType.Low_Right_PickUp;
@@ -3073,7 +3073,7 @@ public class PlayerActionImp
                     // keep that word.
                     if (GameMechanics.Instance.IsBatsmanGoingOut && PlayerManagement.Instance.currentBowler.Properties.bowlingStyle.ToString().Contains("Spin"))
                     {
-                        (_player.transform.GetComponent<ReleaseTheBall>() as ReleaseTheBall).LookTowards();
+                        _player.transform.GetComponent<ReleaseTheBall>().LookTowards();
                         // TimeLeft is reused as a stopwatch here. It is zeroed, counted up to 0.35
                         // s for the stumps and then to 1.2 s for the reset.
                         _player.TimeLeft = 0f;

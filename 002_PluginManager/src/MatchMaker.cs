@@ -249,14 +249,10 @@ public class MatchMaker : MonoBehaviour
     /// </summary>
     private string ConvertImageToString(Texture2D tex)
     {
-        var data = string.Empty;
-
         // Scales the texture in place, so the caller's texture is also resized.
         TextureScaler.scale(tex, DP_SIZE, DP_SIZE, FilterMode.Bilinear);
         byte[] bytes = tex.GetRawTextureData();
-        data = ((int)tex.format) + "#" + Convert.ToBase64String(bytes);
-
-        return data;
+        return ((int)tex.format) + "#" + Convert.ToBase64String(bytes);
     }
 
     /// <summary>
@@ -509,21 +505,14 @@ public class MatchMaker : MonoBehaviour
     /// </summary>
     bool OnLogin()
     {
-        bool value = false;
-
-        value = PrivadorFb.GetInstance().IsLoggedIn();
-
-        if (!value)
+        if (!PrivadorFb.GetInstance().IsLoggedIn())
         {
             return false;
         }
 
         userDetails.localIp = Network.player.ipAddress;
 
-        string accessToken = string.Empty;
-        string id = string.Empty;
-
-        id = PrivadorFb.GetInstance().GetFBId();
+        string id = PrivadorFb.GetInstance().GetFBId();
         userDetails.profilePicUrl = PrivadorFb.GetInstance().GetImageURl();
 
         userDetails.facebookId = id;

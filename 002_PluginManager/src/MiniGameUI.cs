@@ -28,8 +28,7 @@ public class MiniGameUI : MonoBehaviour
         {
             foreach (Button button in screen.GetComponentsInChildren<Button>(true))
             {
-                Button temp = button;
-                button.onClick.AddListener(delegate { OnClick(temp); });
+                button.onClick.AddListener(delegate { OnClick(button); });
             }
         }
     }

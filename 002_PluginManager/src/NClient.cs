@@ -109,9 +109,7 @@ public class NClient : MonoBehaviour
     }
     string[] ValidatePacket(string text)
     {
-        string tempText = string.Empty;
-        string[] triple = text.Split('#');
-        return triple;
+        return text.Split('#');
     }
 
     void recv(IAsyncResult res)

@@ -33,19 +33,17 @@ public class OverScriptUI : MonoBehaviour {
 
         Toggle[] Toggles = GetComponentsInChildren<Toggle>();
         foreach ( Toggle tg in Toggles){
-            Toggle trigger = tg;
             // Each toggle passes itself, so OnValueChanged can switch on its name.
             tg.onValueChanged.AddListener(delegate {
-                OnValueChanged (trigger, tg.isOn); });
+                OnValueChanged (tg, tg.isOn); });
         }
 
         Button[] Btns = GetComponentsInChildren<Button>();
         foreach (Button btn in Btns) {
-            Button trigger = btn;
             // Every button under this panel routes to OnClick, which dispatches on the GameObject
             // name ("Play", "WatchVideo", "ClosePopUp").
             btn.onClick.AddListener(delegate {
-                OnClick (trigger); });
+                OnClick (btn); });
         }
 
 
@@ -95,11 +93,7 @@ public class OverScriptUI : MonoBehaviour {
 
     System.Collections.Generic.List<Enums.Nation> GetCurrentTeams()
     {
-		System.Collections.Generic.List<Enums.Nation> ReturnTeams = new System.Collections.Generic.List<Enums.Nation>();
-
-        ReturnTeams = SingleTon<DataManager>.Instance.GetAvailableTeams(false);
-
-		return ReturnTeams;
+		return SingleTon<DataManager>.Instance.GetAvailableTeams(false);
     }
 
     void CreateTeamToggle(Enums.Nation team, GameObject parent)

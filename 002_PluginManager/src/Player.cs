@@ -8,7 +8,7 @@ using static DataManager;
 
 public class Player : MonoBehaviour
 {
-	public StateMachine PlayersFSMObject { get { return _playerFSM != null ? _playerFSM : null; } }
+	public StateMachine PlayersFSMObject { get { return _playerFSM; } }
 	public GameObject[] Faces;
 	public GameObject cap;
 	public GameObject gloves;
@@ -111,8 +111,7 @@ public class Player : MonoBehaviour
 	public PlayerAnimation PlayerAnimationSys {
 		get {
 			if (_playerAnimationSys == null) {
-				Animator m_animator = GetComponent<Animator> ();
-				_playerAnimationSys = new PlayerAnimation (m_animator);
+				_playerAnimationSys = new PlayerAnimation (GetComponent<Animator> ());
 			}
 
 			return _playerAnimationSys;
@@ -836,11 +835,9 @@ public class Player : MonoBehaviour
 
 	public BatsmanSwipeEvent GetBatsmanSwipe(){
 		if (GameManager.Instance.IsTutorialActive && SingleTon<TutorialManager>.Instance.activeTutorial == TutorialType.Bowling) {
-			BatsmanSwipeEvent e1 = new BatsmanSwipeEvent (SwipeDirection.Up);
-			return e1;
+			return new BatsmanSwipeEvent (SwipeDirection.Up);
 		}
-		BatsmanSwipeEvent e = new BatsmanSwipeEvent (_aiController.battingSkill.PickDirection (_aiController));
-		return e;
+		return new BatsmanSwipeEvent (_aiController.battingSkill.PickDirection (_aiController));
 	}
 
 	public float GetRunningSpeed(){

@@ -137,8 +137,7 @@ namespace MeldeLia
 
         public string GetUserId()
         {
-            string id = PlayGamesPlatform.Instance.GetUserId();
-            return id;
+            return PlayGamesPlatform.Instance.GetUserId();
         }
 
         /// <summary>

@@ -403,13 +403,13 @@ public class MatchMaker : MonoBehaviour
 
         for (int i = 0; i < friends.Count; i++)
         {
-            FbUserDetails value = new FbUserDetails();
+            FbUserDetails friend = new FbUserDetails();
 
-            value.id = friends[i]["id"].Value;
-            value.name = friends[i]["name"].Value;
-            value.profilePicUrl = PrivadorFb.GetInstance().GetImageUrlByID(value.id);
+            friend.id = friends[i]["id"].Value;
+            friend.name = friends[i]["name"].Value;
+            friend.profilePicUrl = PrivadorFb.GetInstance().GetImageUrlByID(friend.id);
 
-            facebookids.Add(value);
+            facebookids.Add(friend);
         }
 
         // Registration continues only after the friends list arrives. If the JSON or its "data"
@@ -451,13 +451,13 @@ public class MatchMaker : MonoBehaviour
         {
             if (UsersList[currentIndex].userState == UserState.ONLINE )
             {
-                int value = -1;
+                int userId = -1;
 
-                if (int.TryParse(UsersList[currentIndex].serverId, out value))
+                if (int.TryParse(UsersList[currentIndex].serverId, out userId))
                 {
                     // A serverId of "-1" marks an offline friend added by AddOfflineFriends. Those
                     // entries are skipped by recursing to the next index.
-                    if (value == -1)
+                    if (userId == -1)
                     {
                         Debug.Log("SENDING REQUEST TO : " + UsersList[currentIndex].serverId + "Current Index : " + currentIndex);
 
@@ -482,7 +482,7 @@ public class MatchMaker : MonoBehaviour
                         return StartAutoSendRequest(false);
                     }
 
-                    JoinRequest(value);
+                    JoinRequest(userId);
                     numInvitationsSent++;
                 }
             }
@@ -958,8 +958,8 @@ public class MatchMaker : MonoBehaviour
                 for (int i = 0; i < received.Count; i++)
                 {
                     JSONNode node = received[i];
-                    int value = -1;
-                    int.TryParse((string)node["userId"], out value);
+                    int userId = -1;
+                    int.TryParse((string)node["userId"], out userId);
                     UserDetails details = new UserDetails();
 
                     details.serverId = (string)node["userId"];
@@ -1015,8 +1015,8 @@ public class MatchMaker : MonoBehaviour
                         // this round.
                         if (AllowRandowUser && (currentState == MMState.MMPING))
                         {
-                            Debug.Log("Responding To User : " + value);
-                            RespondToRequest(value, true);
+                            Debug.Log("Responding To User : " + userId);
+                            RespondToRequest(userId, true);
                             break;
                         }
                         else
@@ -1031,7 +1031,7 @@ public class MatchMaker : MonoBehaviour
                         }
                     }
 
-                    if (value == opponetId)
+                    if (userId == opponetId)
                     {
                         opponentdetails = details;
                     }
@@ -1082,14 +1082,14 @@ public class MatchMaker : MonoBehaviour
             {
                 String userIdStr = (string)root["userId"];
 
-                int value = -1;
+                int userId = -1;
 
                 // Registration counts as successful only when the server returns a numeric userId.
                 // Any other response goes to the network error state.
-                if (int.TryParse(userIdStr, out value))
+                if (int.TryParse(userIdStr, out userId))
                 {
                     userDetails.externalIp = (string)root["publicIp"];
-                    userDetails.serverId = value.ToString();
+                    userDetails.serverId = userId.ToString();
                     userDetails.userState = UserState.ONLINE;
 
                     isSuccessFul = true;
@@ -1224,7 +1224,7 @@ public class MatchMaker : MonoBehaviour
         SetCurrentState(MMState.REQUESTFAILED);
     }
 
-    int IsUserExistsByFBID(string facebookId)
+    int IndexOfUserByFBID(string facebookId)
     {
         for (int i = 0; i < UsersList.Count; i++)
         {
@@ -1236,7 +1236,7 @@ public class MatchMaker : MonoBehaviour
         return -1;
     }
 
-    int IsUserExists(string serverId)
+    int IndexOfUser(string serverId)
     {
         for (int i = 0; i < UsersList.Count; i++)
         {
@@ -1269,7 +1269,7 @@ public class MatchMaker : MonoBehaviour
 
             details.serverId = (string)node["userId"];
 
-            int existPos = IsUserExists(details.serverId);
+            int existPos = IndexOfUser(details.serverId);
 
             if (existPos == -1)
             {
@@ -1340,7 +1340,7 @@ public class MatchMaker : MonoBehaviour
                 details.profilePicUrl = facebookids[i].profilePicUrl;
                 details.facebookId = facebookids[i].id;
                 details.userState = UserState.OFFLINE;
-                int existPos = IsUserExistsByFBID(details.facebookId);
+                int existPos = IndexOfUserByFBID(details.facebookId);
 
                 if (existPos == -1)
                 {

@@ -116,23 +116,23 @@ public class MultiplayerManager : SingleTon<MultiplayerManager>
 
     void ProcessAppRequrestResult(string rawResult)
     {
-        JSONNode p_node = JSON.Parse(rawResult);
-        p_node = p_node["data"];
+        JSONNode node = JSON.Parse(rawResult);
+        node = node["data"];
         List<JSONNode> requests = new List<JSONNode>();
-        for (int k = 0; k < p_node.Count; k++)
+        for (int k = 0; k < node.Count; k++)
         {
-            if (p_node[k]["application"]["id"].ToString().Contains(FB.AppId))
+            if (node[k]["application"]["id"].ToString().Contains(FB.AppId))
             {
-                requests.Add(p_node[k]);
+                requests.Add(node[k]);
             }
         }
-        MultiplayerRequest tempRequest = null;
-        foreach(JSONNode nopde in requests)
+        MultiplayerRequest request = null;
+        foreach(JSONNode requestNode in requests)
         {
-            tempRequest = MultiplayerRequest.Parse(nopde);
-            if(tempRequest != null)
+            request = MultiplayerRequest.Parse(requestNode);
+            if(request != null)
             {
-                AvailableRequests.Add(tempRequest);
+                AvailableRequests.Add(request);
             }
         }
         if(MPRequestsUI.Instance)

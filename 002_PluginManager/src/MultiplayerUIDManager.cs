@@ -35,18 +35,18 @@ public class MultiplayerUIDManager : MonoBehaviour
 
     public void SaveUID(string name, string uid)
     {
-        string string1 = "\t{ \"Email\" : \"" + name + "\", \"UID\" : \"" + uid + "\" }";
-        string[] strings = File.ReadAllLines(uniqueIDURL);
+        string entry = "\t{ \"Email\" : \"" + name + "\", \"UID\" : \"" + uid + "\" }";
+        string[] lines = File.ReadAllLines(uniqueIDURL);
         if (uIDTable.Count > 0)
         {
-            strings[strings.Length - 2] += ",";
-            strings[strings.Length - 1] = string1 + "\n]";
+            lines[lines.Length - 2] += ",";
+            lines[lines.Length - 1] = entry + "\n]";
         }
         else
         {
-            strings = new string[] { "[\n" + string1 + "\n]" };
+            lines = new string[] { "[\n" + entry + "\n]" };
         }
-        File.WriteAllLines(uniqueIDURL, strings);
+        File.WriteAllLines(uniqueIDURL, lines);
         StartCoroutine("FetchUIDInfo");
     }
 

@@ -10,15 +10,15 @@ public class NClient : MonoBehaviour
 {
     UdpClient udpClient;
     IPEndPoint remote;
-    int PORT = 8080;
+    int port = 8080;
     string uniqueId = "00";
     string remoteUniqueId = string.Empty;
     public string RemoteUniqueId { get { return remoteUniqueId; } }
     public string UniqueId { get { return uniqueId; } }
 
-    public void SetRemoteID(string ipaddress)
+    public void SetRemoteID(string remoteId)
     {
-        remoteUniqueId = ipaddress;
+        remoteUniqueId = remoteId;
     }
 
     bool isFailed = false;
@@ -33,18 +33,18 @@ public class NClient : MonoBehaviour
 
         List<int> ports = usedPorts.Select(p => p.Port).ToList<int>();
 
-        int _openPort = 0;
+        int openPort = 0;
 
         for (int i = lower; i < upper; i++)
         {
             if (!ports.Contains(i))
             {
-                _openPort = i;
+                openPort = i;
                 break;
             }
         }
 
-        return _openPort;
+        return openPort;
     }
 
     public int CreateClient()
@@ -52,17 +52,17 @@ public class NClient : MonoBehaviour
         try
         {
             if (udpClient != null)
-                return PORT;
+                return port;
 
             udpClient = new UdpClient(0);
-            PORT = ((IPEndPoint)udpClient.Client.LocalEndPoint).Port;
+            port = ((IPEndPoint)udpClient.Client.LocalEndPoint).Port;
             udpClient.BeginReceive(new AsyncCallback(recv), null);
-            return PORT;
+            return port;
         }
         catch (Exception e)
         {
 
-            Debug.LogError("Socket Creation Failed : " + PORT + " , " + e.Message);
+            Debug.LogError("Socket Creation Failed : " + port + " , " + e.Message);
             udpClient = null;
         }
 
@@ -121,19 +121,19 @@ public class NClient : MonoBehaviour
             byte[] received = udpClient.EndReceive(res, ref sender);
             string message = Encoding.ASCII.GetString(received);
 
-            string[] T = ValidatePacket(message);
-            if (SingleTon<NetworkEventManager>.IsInstatiated() && T != null && T.Length > 2)
+            string[] parts = ValidatePacket(message);
+            if (SingleTon<NetworkEventManager>.IsInstatiated() && parts != null && parts.Length > 2)
             {
                 if (!remoteUniqueId.Equals(string.Empty))
                 {
-                    if (T[0].Equals(remoteUniqueId))
+                    if (parts[0].Equals(remoteUniqueId))
                     {
-                        SingleTon<NetworkEventManager>.Instance.OnMessageReceived(T[1], T[2], -1);
+                        SingleTon<NetworkEventManager>.Instance.OnMessageReceived(parts[1], parts[2], -1);
                     }
                 }
                 else
                 {
-                    SingleTon<NetworkEventManager>.Instance.OnMessageReceived(T[1], T[2], -1);
+                    SingleTon<NetworkEventManager>.Instance.OnMessageReceived(parts[1], parts[2], -1);
                 }
             }
         }

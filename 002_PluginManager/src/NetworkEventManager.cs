@@ -251,11 +251,11 @@ public class NetworkEventManager : SingleTon<NetworkEventManager>
 
     static BallData UnpackResult(string data)
     {
-        string[] f = data.Split(',');
-        BallData ball = new BallData { Runs = int.Parse(f[0]), Extras = int.Parse(f[1]), IsLegal = bool.Parse(f[2]), IsBoundary = bool.Parse(f[3]) };
-        if (f.Length > 5)
+        string[] fields = data.Split(',');
+        BallData ball = new BallData { Runs = int.Parse(fields[0]), Extras = int.Parse(fields[1]), IsLegal = bool.Parse(fields[2]), IsBoundary = bool.Parse(fields[3]) };
+        if (fields.Length > 5)
         {
-            ball.WicketInfo = new BallData.Wicket { Type = (WicketType)int.Parse(f[4]), BatsmanID = int.Parse(f[5]), BowlerID = int.Parse(f[6]) };
+            ball.WicketInfo = new BallData.Wicket { Type = (WicketType)int.Parse(fields[4]), BatsmanID = int.Parse(fields[5]), BowlerID = int.Parse(fields[6]) };
         }
         return ball;
     }

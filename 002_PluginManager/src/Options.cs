@@ -21,7 +21,7 @@ public class Options : UIScreen {
     public Scrollbar CommentatorToggle;
     public GameObject AudioManager, CameraView, contestScores;
     public Sprite[] gpgsGreySprites, gpgsGreenSprites;
-    Scrollbar cameraViewToggle,InputToggle, diffucltytoggle;
+    Scrollbar cameraViewToggle,InputToggle, difficultyToggle;
     private Button[] GoogleButtons;
     GameObject _creditsPanel, _gpgsButtonsPanel;
     Text _gSignInButtonTxt;
@@ -37,7 +37,7 @@ public class Options : UIScreen {
         base.Awake();
         removeAdsBtn = GlobalHelper.FindChildGameObject(transform, "RemoveAdsBtn", true);
         InputToggle = SwipeTapToggle.GetComponent<Scrollbar>();
-        diffucltytoggle = Difficulty.GetComponent<Scrollbar>();
+        difficultyToggle = Difficulty.GetComponent<Scrollbar>();
         cameraViewToggle= CameraView.GetComponent<Scrollbar>();
         if (UIScreenManager.Instance.transform.GetComponentInChildren<CustomScores>().CurrentStatus == CustomScores.ContestStatus.AVAILABLE)
         {
@@ -163,11 +163,11 @@ public class Options : UIScreen {
                 break;
 
             case "EasyBTN":
-                diffucltytoggle.value = 0;
+                difficultyToggle.value = 0;
                 SingleTon<GameManager>.Instance.GameDifficulty = Privador.GameConsts.Enums.GameDiffulty.Easy;
                 break;
             case "HardBTN":
-                diffucltytoggle.value = 1;
+                difficultyToggle.value = 1;
                 SingleTon<GameManager>.Instance.GameDifficulty = Privador.GameConsts.Enums.GameDiffulty.Hard;
                 break;
             case "LanguageEnglish":

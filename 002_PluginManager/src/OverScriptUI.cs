@@ -51,9 +51,9 @@ public class OverScriptUI : MonoBehaviour {
         
         // Team_Unknown is skipped here. UpdatePlayerTeam applies the same filter, so the n-th
         // known team pairs with the n-th button.
-        foreach (Enums.Nation NT in TeamList) {
-            if (NT != Enums.Nation.Team_Unknown) {
-                CreateTeamToggle (NT, Team1ScrollObj);
+        foreach (Enums.Nation team in TeamList) {
+            if (team != Enums.Nation.Team_Unknown) {
+                CreateTeamToggle (team, Team1ScrollObj);
             }
         }
 
@@ -81,12 +81,12 @@ public class OverScriptUI : MonoBehaviour {
         if(!checkTeamObject)
         {
             
-            Button[] TeamObj = Team1ScrollObj.GetComponentsInChildren<Button>(true);
+            Button[] teamButtons = Team1ScrollObj.GetComponentsInChildren<Button>(true);
             
-            if (TeamObj.Length > 0)
+            if (teamButtons.Length > 0)
             {
                 checkTeamObject = true;
-				UpdatePlayerTeam(TeamObj);
+				UpdatePlayerTeam(teamButtons);
             }
         }
 	}
@@ -106,14 +106,14 @@ public class OverScriptUI : MonoBehaviour {
     /// <summary>
     /// There must be at least as many buttons as known teams, or the index runs past the array.
     /// </summary>
-    void UpdatePlayerTeam(Button[] TeamObj)
+    void UpdatePlayerTeam(Button[] teamButtons)
     {
         int cnt = 0;
 		System.Collections.Generic.List<Enums.Nation> TeamList = GetCurrentTeams();
 
-		foreach (Enums.Nation NT in TeamList) {
-			if (NT != Enums.Nation.Team_Unknown) {
-                UpdateTeamToggle (NT, TeamObj [cnt++], true);
+		foreach (Enums.Nation team in TeamList) {
+			if (team != Enums.Nation.Team_Unknown) {
+                UpdateTeamToggle (team, teamButtons [cnt++], true);
 			}
         }
     }
@@ -142,10 +142,10 @@ public class OverScriptUI : MonoBehaviour {
             // scroll's selected item.
             Exibtn.interactable = false;
 
-            float val = GlobalHelper.FindChildGameObject(teamobj.gameObject.transform, "HighLight", true).GetComponent<Image>().color.a;
+            float highlightAlpha = GlobalHelper.FindChildGameObject(teamobj.gameObject.transform, "HighLight", true).GetComponent<Image>().color.a;
 
             // A fully opaque "HighLight" image marks the item currently selected.
-            if (val == 1 && IsPlayer) {                
+            if (highlightAlpha == 1 && IsPlayer) {                
 				selectedTeam = teamobj.GetComponent<Exi_Team_Obj>().Team;
             }
         }

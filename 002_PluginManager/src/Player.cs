@@ -210,8 +210,8 @@ public class Player : MonoBehaviour
 				// Each digit picks a texture by its own value, so numTextures is expected to hold
 				// one texture per digit 0 to 9; a shorter array leaves the plate unchanged instead
 				// of throwing.
-				string x = strJerseyNo.Substring(0, 1);
-				int val = int.Parse(x);
+				string numString = strJerseyNo.Substring(0, 1);
+				int val = int.Parse(numString);
 				if (SceneData.Instance.numTextures.Length > val) {
 					numPlate1.GetComponent<Renderer> ().material.mainTexture 
 					= SceneData.Instance.numTextures [val];
@@ -298,8 +298,8 @@ public class Player : MonoBehaviour
 
 			if (numPlate1 != null && strJerseyNo.Length > 1)
 			{
-				string x = strJerseyNo.Substring(1, 1);
-				int val = int.Parse(x);
+				string numString = strJerseyNo.Substring(1, 1);
+				int val = int.Parse(numString);
 				if (SceneData.Instance.numTextures.Length > val) {
 					numPlate1.GetComponent<Renderer> ().material.mainTexture 
 					= SceneData.Instance.numTextures [val];
@@ -332,8 +332,8 @@ public class Player : MonoBehaviour
 
 			if (numPlate1 != null && strJerseyNo.Length > 0)
 			{
-				string x = strJerseyNo.Substring(0, 1);
-				int val = int.Parse(x);
+				string numString = strJerseyNo.Substring(0, 1);
+				int val = int.Parse(numString);
 				if (SceneData.Instance.numTextures.Length > val) {
 					numPlate1.GetComponent<Renderer> ().material.mainTexture 
 					= SceneData.Instance.numTextures [val];

@@ -377,15 +377,15 @@ public class PlayerActionImp
             _player.PlayerAnimationSys.PlayTrigger();
             _player.InvokeBattingBall();
 
-            bool isHuman = false;
+            bool isRemoteBatsman = false;
             if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer)
             {
-                // isHuman is true only for the multiplayer side that is not batting. Despite the
-                // name, it keeps the run button off there.
-                isHuman = !SingleTon<NetworkEventManager>.Instance.isBatting;
+                // isRemoteBatsman is true only for the multiplayer side that is not batting. It
+                // keeps the run button off there.
+                isRemoteBatsman = !SingleTon<NetworkEventManager>.Instance.isBatting;
             }
 
-            if (!isHuman && !_player.IsAIPlayer())
+            if (!isRemoteBatsman && !_player.IsAIPlayer())
             {
                 HUD.Instance.EnableRunButton(true);
             }
@@ -817,17 +817,17 @@ public class PlayerActionImp
             GameMechanics.Instance.EnableBowlingControls(HUD.ControlType.SwingControl, isHuman);
             GameMechanics.Instance.EnableBowlingControls(HUD.ControlType.SpeedControl, false);
 
-            // isBooting is false only for the batting multiplayer side. It decides bowling help
+            // isBowling is false only for the batting multiplayer side. It decides bowling help
             // text and batting controls.
-            bool isBooting = true;
+            bool isBowling = true;
             if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer && SingleTon<NetworkEventManager>.Instance.isBatting)
             {
-                isBooting = false;
+                isBowling = false;
             }
 
             if (!_player.IsAIPlayer())
             {
-                if (isBooting)
+                if (isBowling)
                 {
                     HelpText.Instance.ShowText(TextUtils.Get(Locale.BOWLING_HELP_ONE));
                 }
@@ -844,7 +844,7 @@ public class PlayerActionImp
 
             if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer)
             {
-                HUD.Instance.ShowControl(HUD.ControlType.BattingControls, !isBooting);
+                HUD.Instance.ShowControl(HUD.ControlType.BattingControls, !isBowling);
             }
             else
             {
@@ -1223,7 +1223,7 @@ public class PlayerActionImp
 
         public override void DoBeforeEntering()
         {
-            bSetFlag = false;
+            isBowlingAnimStarted = false;
             bSetBallDataDoneFlag = false;
             GameMechanics.Instance.StartbowlingAudio = true;
             GameMechanics.Instance.StopbowlingAudio = false;
@@ -1261,7 +1261,7 @@ public class PlayerActionImp
             //Multiplayer
             if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer && !SingleTon<NetworkEventManager>.Instance.isBatting)
             {
-                bSetFlag = false;
+                isBowlingAnimStarted = false;
             }
             else
             {
@@ -1284,13 +1284,13 @@ public class PlayerActionImp
                     if (timerToStartBallBowlings > 1.0f)
                         SingleTon<NetworkEventManager>.Instance.BattingAttribs.startBowling = 1;
                 }
-                else if (!bSetFlag)
+                else if (!isBowlingAnimStarted)
                 {
                     if(SingleTon<NetworkEventManager>.Instance.BattingAttribs != null && SingleTon<NetworkEventManager>.Instance.BattingAttribs.startBowling == 1)
                     {
                         bSetBallDataDoneFlag = (SingleTon<NetworkEventManager>.Instance.CurentEvent == NetworkEventManager.NetEvent.BALLDATADONE);
                         timerToStartBallBowlings = 0;
-                        bSetFlag = true;
+                        isBowlingAnimStarted = true;
                         _player.PlayerAnimationSys.SetPlayerState(MyPlayer.PlayerAction.PA_Bowling);
                         _player.PlayerAnimationSys.PlayTrigger();
                         CameraManager.Instance.currentCamera.StartBowlingAnim(true);
@@ -1319,7 +1319,7 @@ public class PlayerActionImp
         #region Animation State
         private MyPlayer _player;
         private float timerToStartBallBowlings;
-        private bool bSetFlag;
+        private bool isBowlingAnimStarted;
         private bool bSetBallDataDoneFlag;
         private ReleaseTheBall ballRelease;
         #endregion
@@ -2305,7 +2305,7 @@ public class PlayerActionImp
         {
             _player.PlayerAnimationSys.SetPlayerState(MyPlayer.PlayerAction.PA_FielderGratification);
             timer = 0;
-            bFlag=false;
+            isIdleSet=false;
         }
 
         public override void UpdateState()
@@ -2325,16 +2325,16 @@ public class PlayerActionImp
                 GameMechanics.Instance._ballMovementScriptObj.BowlerBackToBowlingMark();
                 timer = 0;
             }
-            else if(timer >1 && !bFlag)
+            else if(timer >1 && !isIdleSet)
             {
                 _player.PlayerAnimationSys.SetPlayerState(MyPlayer.PlayerAction.PA_FieldingIdle);
-                bFlag=true;
+                isIdleSet=true;
             }
         }
 
         private MyPlayer _player;
         private float timer;
-        private bool bFlag;
+        private bool isIdleSet;
     }
     #endregion
 

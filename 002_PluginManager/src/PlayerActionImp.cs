@@ -1468,7 +1468,7 @@ public class PlayerActionImp
             stateID = (uint)MyPlayer.PlayerAction.PA_BowlingIdle;
         }
 
-        void CheckGorStumpingTutorial()
+        void CheckForStumpingTutorial()
         {
         }
 
@@ -1503,7 +1503,7 @@ public class PlayerActionImp
             // A 50/50 factor picks one of two animation variants for the bowler type, once per
             // idle.
             randomFac = UnityEngine.Random.Range(0, 100) % 2 == 0 ? 1 : 0;
-            CheckGorStumpingTutorial();
+            CheckForStumpingTutorial();
 
             if (HUD.Instance && InGameManager.Instance.IsFreeHit)
             {
@@ -2885,7 +2885,7 @@ public class PlayerActionImp
         {
             waitStart               = 0;
             waiter                  = FrameTimeToGrab;
-            timeElapsedSinceSinceBowling = 0;
+            timeElapsedSinceBowling = 0;
 
             dragTimer   = 0;
             isStumpingPossible  = false;
@@ -2985,7 +2985,7 @@ public class PlayerActionImp
             // not reuse them.
             if (waitStart != 0)
             {
-                timeElapsedSinceSinceBowling += Time.deltaTime;
+                timeElapsedSinceBowling += Time.deltaTime;
             }
 
 
@@ -3142,7 +3142,7 @@ public class PlayerActionImp
         private int waitStart;
         private Vector3 target;
         private float waiter;
-        private float timeElapsedSinceSinceBowling;
+        private float timeElapsedSinceBowling;
         private Vector3 source;
         private Vector3 dest;
         private float dragTimer;

@@ -8,7 +8,7 @@ using static DataManager;
 
 public class Player : MonoBehaviour
 {
-	public StateMachine PlayersFSMObject { get { return _playerFSM != null ? _playerFSM : null; } }
+	public StateMachine PlayersFSMObject { get { return _playerFSM; } }
 	public GameObject[] Faces;
 	public GameObject cap;
 	public GameObject gloves;
@@ -111,8 +111,7 @@ public class Player : MonoBehaviour
 	public PlayerAnimation PlayerAnimationSys {
 		get {
 			if (_playerAnimationSys == null) {
-				Animator m_animator = GetComponent<Animator> ();
-				_playerAnimationSys = new PlayerAnimation (m_animator);
+				_playerAnimationSys = new PlayerAnimation (GetComponent<Animator> ());
 			}
 
 			return _playerAnimationSys;
@@ -211,8 +210,8 @@ public class Player : MonoBehaviour
 				// Each digit picks a texture by its own value, so numTextures is expected to hold
 				// one texture per digit 0 to 9; a shorter array leaves the plate unchanged instead
 				// of throwing.
-				string x = strJerseyNo.Substring(0, 1);
-				int val = int.Parse(x);
+				string numString = strJerseyNo.Substring(0, 1);
+				int val = int.Parse(numString);
 				if (SceneData.Instance.numTextures.Length > val) {
 					numPlate1.GetComponent<Renderer> ().material.mainTexture 
 					= SceneData.Instance.numTextures [val];
@@ -299,8 +298,8 @@ public class Player : MonoBehaviour
 
 			if (numPlate1 != null && strJerseyNo.Length > 1)
 			{
-				string x = strJerseyNo.Substring(1, 1);
-				int val = int.Parse(x);
+				string numString = strJerseyNo.Substring(1, 1);
+				int val = int.Parse(numString);
 				if (SceneData.Instance.numTextures.Length > val) {
 					numPlate1.GetComponent<Renderer> ().material.mainTexture 
 					= SceneData.Instance.numTextures [val];
@@ -333,8 +332,8 @@ public class Player : MonoBehaviour
 
 			if (numPlate1 != null && strJerseyNo.Length > 0)
 			{
-				string x = strJerseyNo.Substring(0, 1);
-				int val = int.Parse(x);
+				string numString = strJerseyNo.Substring(0, 1);
+				int val = int.Parse(numString);
 				if (SceneData.Instance.numTextures.Length > val) {
 					numPlate1.GetComponent<Renderer> ().material.mainTexture 
 					= SceneData.Instance.numTextures [val];
@@ -836,11 +835,9 @@ public class Player : MonoBehaviour
 
 	public BatsmanSwipeEvent GetBatsmanSwipe(){
 		if (GameManager.Instance.IsTutorialActive && SingleTon<TutorialManager>.Instance.activeTutorial == TutorialType.Bowling) {
-			BatsmanSwipeEvent e1 = new BatsmanSwipeEvent (SwipeDirection.Up);
-			return e1;
+			return new BatsmanSwipeEvent (SwipeDirection.Up);
 		}
-		BatsmanSwipeEvent e = new BatsmanSwipeEvent (_aiController.battingSkill.PickDirection (_aiController));
-		return e;
+		return new BatsmanSwipeEvent (_aiController.battingSkill.PickDirection (_aiController));
 	}
 
 	public float GetRunningSpeed(){

@@ -42,7 +42,7 @@ public class PlayerActionImp
         public Spawned(MyPlayer player)
         {
             _player     = player;
-            stateID     = 0;
+            stateID     = (uint)MyPlayer.PlayerAction.PA_Spawned;
         }
 
         public override void DoBeforeEntering()
@@ -65,7 +65,7 @@ public class PlayerActionImp
     {
         public BattingIdle(MyPlayer player)
         {
-            stateID = 15;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BattingIdle;
             _player = player;
         }
 
@@ -95,7 +95,7 @@ public class PlayerActionImp
         public BatsmanMovement(MyPlayer player)
         {
             _player = player;
-            stateID = 23;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BatsmanMovement;
         }
 
         public override void DoBeforeEntering()
@@ -282,7 +282,7 @@ public class PlayerActionImp
         public ReadyToBat(MyPlayer player)
         {
             _player = player;
-            stateID = 16;
+            stateID = (uint)MyPlayer.PlayerAction.PA_ReadyToBat;
         }
 
         public override void DoBeforeEntering()
@@ -368,7 +368,7 @@ public class PlayerActionImp
         public Batting(MyPlayer player)
         {
             _player             = player;
-            stateID             = 17;
+            stateID             = (uint)MyPlayer.PlayerAction.PA_Batting;
             isBattingDataReceived = false;
         }
 
@@ -377,15 +377,15 @@ public class PlayerActionImp
             _player.PlayerAnimationSys.PlayTrigger();
             _player.InvokeBattingBall();
 
-            bool isHuman = false;
+            bool isRemoteBatsman = false;
             if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer)
             {
-                // isHuman is true only for the multiplayer side that is not batting. Despite the
-                // name, it keeps the run button off there.
-                isHuman = !SingleTon<NetworkEventManager>.Instance.isBatting;
+                // isRemoteBatsman is true only for the multiplayer side that is not batting. It
+                // keeps the run button off there.
+                isRemoteBatsman = !SingleTon<NetworkEventManager>.Instance.isBatting;
             }
 
-            if (!isHuman && !_player.IsAIPlayer())
+            if (!isRemoteBatsman && !_player.IsAIPlayer())
             {
                 HUD.Instance.EnableRunButton(true);
             }
@@ -413,7 +413,7 @@ public class PlayerActionImp
         public BatsmanRunning(MyPlayer player)
         {
             _player         = player;
-            stateID         = 18;
+            stateID         = (uint)MyPlayer.PlayerAction.PA_BatsmanRunning;
         }
 
         public override void DoBeforeEntering()
@@ -724,7 +724,7 @@ public class PlayerActionImp
         public BowlingSideSelection(MyPlayer player)
         {
             _player = player;
-            stateID = 1;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BowlingSideSelection;
         }
 
         public override void DoBeforeEntering()
@@ -792,7 +792,7 @@ public class PlayerActionImp
         public DirectionSelection(MyPlayer player)
         {
             _player = player;
-            stateID = 3;
+            stateID = (uint)MyPlayer.PlayerAction.PA_DirectionSelection;
         }
 
         public override void DoBeforeEntering()
@@ -817,17 +817,17 @@ public class PlayerActionImp
             GameMechanics.Instance.EnableBowlingControls(HUD.ControlType.SwingControl, isHuman);
             GameMechanics.Instance.EnableBowlingControls(HUD.ControlType.SpeedControl, false);
 
-            // isBooting is false only for the batting multiplayer side. It decides bowling help
+            // isBowling is false only for the batting multiplayer side. It decides bowling help
             // text and batting controls.
-            bool isBooting = true;
+            bool isBowling = true;
             if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer && SingleTon<NetworkEventManager>.Instance.isBatting)
             {
-                isBooting = false;
+                isBowling = false;
             }
 
             if (!_player.IsAIPlayer())
             {
-                if (isBooting)
+                if (isBowling)
                 {
                     HelpText.Instance.ShowText(TextUtils.Get(Locale.BOWLING_HELP_ONE));
                 }
@@ -844,7 +844,7 @@ public class PlayerActionImp
 
             if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer)
             {
-                HUD.Instance.ShowControl(HUD.ControlType.BattingControls, !isBooting);
+                HUD.Instance.ShowControl(HUD.ControlType.BattingControls, !isBowling);
             }
             else
             {
@@ -931,7 +931,7 @@ public class PlayerActionImp
         public BowlingMeter(MyPlayer player)
         {
             _player = player;
-            stateID = 4;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BowlingMeter;
         }
 
         public override void DoBeforeEntering()
@@ -1174,7 +1174,7 @@ public class PlayerActionImp
         public SwipeBowling(MyPlayer player)
         {
             _player = player;
-            stateID = 27;
+            stateID = (uint)MyPlayer.PlayerAction.PA_SwipeBowling;
         }
 
         public override void DoBeforeEntering()
@@ -1217,13 +1217,13 @@ public class PlayerActionImp
         public Bowling(MyPlayer player)
         {
             _player = player;
-            stateID = 24;
+            stateID = (uint)MyPlayer.PlayerAction.PA_Bowling;
             ballRelease = _player.transform.transform.GetComponent<ReleaseTheBall>();
         }
 
         public override void DoBeforeEntering()
         {
-            bSetFlag = false;
+            isBowlingAnimStarted = false;
             bSetBallDataDoneFlag = false;
             GameMechanics.Instance.StartbowlingAudio = true;
             GameMechanics.Instance.StopbowlingAudio = false;
@@ -1261,7 +1261,7 @@ public class PlayerActionImp
             //Multiplayer
             if (SingleTon<GameManager>.Instance.GameMode == GameMode.MultiPlayer && !SingleTon<NetworkEventManager>.Instance.isBatting)
             {
-                bSetFlag = false;
+                isBowlingAnimStarted = false;
             }
             else
             {
@@ -1284,13 +1284,13 @@ public class PlayerActionImp
                     if (timerToStartBallBowlings > 1.0f)
                         SingleTon<NetworkEventManager>.Instance.BattingAttribs.startBowling = 1;
                 }
-                else if (!bSetFlag)
+                else if (!isBowlingAnimStarted)
                 {
                     if(SingleTon<NetworkEventManager>.Instance.BattingAttribs != null && SingleTon<NetworkEventManager>.Instance.BattingAttribs.startBowling == 1)
                     {
                         bSetBallDataDoneFlag = (SingleTon<NetworkEventManager>.Instance.CurentEvent == NetworkEventManager.NetEvent.BALLDATADONE);
                         timerToStartBallBowlings = 0;
-                        bSetFlag = true;
+                        isBowlingAnimStarted = true;
                         _player.PlayerAnimationSys.SetPlayerState(MyPlayer.PlayerAction.PA_Bowling);
                         _player.PlayerAnimationSys.PlayTrigger();
                         CameraManager.Instance.currentCamera.StartBowlingAnim(true);
@@ -1319,7 +1319,7 @@ public class PlayerActionImp
         #region Animation State
         private MyPlayer _player;
         private float timerToStartBallBowlings;
-        private bool bSetFlag;
+        private bool isBowlingAnimStarted;
         private bool bSetBallDataDoneFlag;
         private ReleaseTheBall ballRelease;
         #endregion
@@ -1332,7 +1332,7 @@ public class PlayerActionImp
         public MarkerPlacement(MyPlayer player)
         {
             _player = player;
-            stateID = 2;
+            stateID = (uint)MyPlayer.PlayerAction.PA_MarkerPlacement;
         }
 
         private void EnableMarker()
@@ -1465,10 +1465,10 @@ public class PlayerActionImp
         public BowlingIdle(MyPlayer player)
         {
             _player = player;
-            stateID = 5;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BowlingIdle;
         }
 
-        void CheckGorStumpingTutorial()
+        void CheckForStumpingTutorial()
         {
         }
 
@@ -1503,7 +1503,7 @@ public class PlayerActionImp
             // A 50/50 factor picks one of two animation variants for the bowler type, once per
             // idle.
             randomFac = UnityEngine.Random.Range(0, 100) % 2 == 0 ? 1 : 0;
-            CheckGorStumpingTutorial();
+            CheckForStumpingTutorial();
 
             if (HUD.Instance && InGameManager.Instance.IsFreeHit)
             {
@@ -1793,7 +1793,7 @@ public class PlayerActionImp
     {
         public BowlingRun(MyPlayer player)
         {
-            stateID = 6;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BowlingRun;
         }
 
         public override void DoBeforeEntering()
@@ -1812,7 +1812,7 @@ public class PlayerActionImp
     {
         public ReleaseBall(MyPlayer player)
         {
-            stateID = 7;
+            stateID = (uint)MyPlayer.PlayerAction.PA_ReleaseBall;
         }
 
         public override void DoBeforeEntering()
@@ -1832,7 +1832,7 @@ public class PlayerActionImp
         public BowlingMachine(MyPlayer player)
         {
             _player                 = player;
-            stateID = 30;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BowlingMachine;
         }
 
         BowlingStyle GetNextBowlingStyle()
@@ -1987,7 +1987,7 @@ public class PlayerActionImp
         public FieldingIdle(MyPlayer player)
         {
             _player = player;
-            stateID = 8;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FieldingIdle;
         }
 
         public override void DoBeforeEntering()
@@ -2031,7 +2031,7 @@ public class PlayerActionImp
         public FieldingRun(MyPlayer player)
         {
             _player = player;
-            stateID = 9;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FieldingRun;
         }
 
         bool IsDiveActionNeeded(float length)
@@ -2268,7 +2268,7 @@ public class PlayerActionImp
         public FielderWaitForBall(MyPlayer player)
         {
             _player = player;
-            stateID = 12;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FielderWaitForBall;
         }
 
         public override void DoBeforeEntering()
@@ -2298,14 +2298,14 @@ public class PlayerActionImp
         public FielderGratification(MyPlayer player)
         {
             _player = player;
-            stateID = 13;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FielderGratification;
         }
 
         public override void DoBeforeEntering()
         {
             _player.PlayerAnimationSys.SetPlayerState(MyPlayer.PlayerAction.PA_FielderGratification);
             timer = 0;
-            bFlag=false;
+            isIdleSet=false;
         }
 
         public override void UpdateState()
@@ -2325,16 +2325,16 @@ public class PlayerActionImp
                 GameMechanics.Instance._ballMovementScriptObj.BowlerBackToBowlingMark();
                 timer = 0;
             }
-            else if(timer >1 && !bFlag)
+            else if(timer >1 && !isIdleSet)
             {
                 _player.PlayerAnimationSys.SetPlayerState(MyPlayer.PlayerAction.PA_FieldingIdle);
-                bFlag=true;
+                isIdleSet=true;
             }
         }
 
         private MyPlayer _player;
         private float timer;
-        private bool bFlag;
+        private bool isIdleSet;
     }
     #endregion
 
@@ -2346,7 +2346,7 @@ public class PlayerActionImp
         public FieldingThrow(MyPlayer player)
         {
             _player = player;
-            stateID = 11;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FieldingThrow;
         }
 
         public override void DoBeforeEntering()
@@ -2374,7 +2374,7 @@ public class PlayerActionImp
         public FielderStopRun(MyPlayer player)
         {
             _player = player;
-            stateID = 29;
+            stateID = (uint)MyPlayer.PlayerAction.PA_RunStop;
         }
 
         public override void DoBeforeEntering()
@@ -2417,7 +2417,7 @@ public class PlayerActionImp
         public FielderAppealing(MyPlayer player)
         {
             _player = player;
-            stateID = 26;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FielderAppealing;
         }
 
         public override void DoBeforeEntering()
@@ -2454,7 +2454,7 @@ public class PlayerActionImp
     {
         public FieldingCatch(MyPlayer player)
         {
-            stateID = 10;
+            stateID = (uint)MyPlayer.PlayerAction.PA_FieldingCatch;
             _player = player;
         }
 
@@ -2473,14 +2473,14 @@ public class PlayerActionImp
                     {
                         if (height == -1)
                         {
-                            (_player.transform.GetComponent<ReleaseTheBall>() as ReleaseTheBall).LookTowards();
+                            _player.transform.GetComponent<ReleaseTheBall>().LookTowards();
                             type = CatchType.High_Catch;
                         }
                         else if (height == 0)
                         {
                             if (dir == 0)
                             {
-                                (_player.transform.GetComponent<ReleaseTheBall>() as ReleaseTheBall).LookTowards();
+                                _player.transform.GetComponent<ReleaseTheBall>().LookTowards();
                                 type = CatchType.Mid_Catch;
                             }
                             else
@@ -2497,7 +2497,7 @@ public class PlayerActionImp
 
                             if (dir == 0)
                             {
-                                (_player.transform.GetComponent<ReleaseTheBall>() as ReleaseTheBall).LookTowards();
+                                _player.transform.GetComponent<ReleaseTheBall>().LookTowards();
                                 // A straight low ball uses the left or right pickup with equal
                                 // odds.
                                 type = UnityEngine.Random.Range(0, 100) % 2 == 0 ? CatchType.Low_Left_PickUp : CatchType.Low_Right_PickUp;
@@ -2846,7 +2846,7 @@ public class PlayerActionImp
         public KeepingIdle(MyPlayer player)
         {
             _player = player;
-            stateID = 19;
+            stateID = (uint)MyPlayer.PlayerAction.PA_KeepingIdle;
         }
 
         public override void DoBeforeEntering()
@@ -2876,7 +2876,7 @@ public class PlayerActionImp
     {
         public KeepingCatch(MyPlayer player)
         {
-            stateID         = 20;
+            stateID         = (uint)MyPlayer.PlayerAction.PA_KeepingCatch;
             _player         = player;
             movement        = GameMechanics.Instance._ballMovementScriptObj;
         }
@@ -2885,7 +2885,7 @@ public class PlayerActionImp
         {
             waitStart               = 0;
             waiter                  = FrameTimeToGrab;
-            timeElapsedSinceSinceBowling = 0;
+            timeElapsedSinceBowling = 0;
 
             dragTimer   = 0;
             isStumpingPossible  = false;
@@ -2985,7 +2985,7 @@ public class PlayerActionImp
             // not reuse them.
             if (waitStart != 0)
             {
-                timeElapsedSinceSinceBowling += Time.deltaTime;
+                timeElapsedSinceBowling += Time.deltaTime;
             }
 
 
@@ -3073,7 +3073,7 @@ public class PlayerActionImp
                     // keep that word.
                     if (GameMechanics.Instance.IsBatsmanGoingOut && PlayerManagement.Instance.currentBowler.Properties.bowlingStyle.ToString().Contains("Spin"))
                     {
-                        (_player.transform.GetComponent<ReleaseTheBall>() as ReleaseTheBall).LookTowards();
+                        _player.transform.GetComponent<ReleaseTheBall>().LookTowards();
                         // TimeLeft is reused as a stopwatch here. It is zeroed, counted up to 0.35
                         // s for the stumps and then to 1.2 s for the reset.
                         _player.TimeLeft = 0f;
@@ -3142,7 +3142,7 @@ public class PlayerActionImp
         private int waitStart;
         private Vector3 target;
         private float waiter;
-        private float timeElapsedSinceSinceBowling;
+        private float timeElapsedSinceBowling;
         private Vector3 source;
         private Vector3 dest;
         private float dragTimer;
@@ -3156,7 +3156,7 @@ public class PlayerActionImp
     {
         public BatsmanSideKeeping(MyPlayer player)
         {
-            stateID = 21;
+            stateID = (uint)MyPlayer.PlayerAction.PA_BatsmanSideKeeping;
             _player = player;
         }
 
@@ -3260,7 +3260,7 @@ public class PlayerActionImp
         public BowlingSideKeeping(MyPlayer player)
         {
             _player     = player;
-            stateID     = 22;
+            stateID     = (uint)MyPlayer.PlayerAction.PA_BowlingSideKeeping;
         }
 
         public override void DoBeforeEntering()
@@ -3333,7 +3333,7 @@ public class PlayerActionImp
         public WicketStumping(MyPlayer player)
         {
             _player = player;
-            stateID = 25;
+            stateID = (uint)MyPlayer.PlayerAction.PA_WicketStumping;
         }
 
         public override void DoBeforeEntering()

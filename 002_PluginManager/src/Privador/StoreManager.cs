@@ -284,17 +284,17 @@ namespace Privador
 
         public void AddGalrotroCoins(int count)
         {
-            int currentViveCount = GetGalrotroCoins();
-            currentViveCount += count;
+            int currentCoins = GetGalrotroCoins();
+            currentCoins += count;
 
-            SaveManager.SetInt("GalrotroC0unt", currentViveCount);
+            SaveManager.SetInt("GalrotroC0unt", currentCoins);
         }
 
         public int GetGalrotroCoins()
         {
-            int revives = SaveManager.GetInt("GalrotroC0unt", 0);
+            int coins = SaveManager.GetInt("GalrotroC0unt", 0);
 
-            return revives;
+            return coins;
         }
 
         public void AddRevives(int count)

@@ -80,11 +80,11 @@ public class PlayerRating : MonoBehaviour
     {
         for (int i = 0; i < starsList.Length; i++)
         {
-            Color star = starsList[i].color;
+            Color color = starsList[i].color;
             // Lerp clamps the timer to 0..1, so alpha never leaves that range even when the timer
             // overshoots.
-            star.a = Mathf.Lerp(1, 0, timer);
-            starsList[i].color = star;
+            color.a = Mathf.Lerp(1, 0, timer);
+            starsList[i].color = color;
         }
 
         if (timer >= 1f)
@@ -97,9 +97,9 @@ public class PlayerRating : MonoBehaviour
     {
         for (int i = 0; i < starsList.Length; i++)
         {
-            Color star = starsList[i].color;
-            star.a = Mathf.Lerp(0, 1, timer);
-            starsList[i].color = star;
+            Color color = starsList[i].color;
+            color.a = Mathf.Lerp(0, 1, timer);
+            starsList[i].color = color;
         }
 
         if (timer >= 1f)

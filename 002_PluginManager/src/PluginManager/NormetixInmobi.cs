@@ -48,7 +48,7 @@ namespace PluginManager
             Debug.Log("Inmobi init done with account ID : " + AdManager.Instance._adids.inMobiAccountID);
             // The plugin object is kept in a local only; constructing it with the account id is
             // what starts the SDK.
-            InMobiAds.Api.InMobiPlugin plugins = new InMobiAds.Api.InMobiPlugin(AdManager.Instance._adids.inMobiAccountID);
+            InMobiAds.Api.InMobiPlugin plugin = new InMobiAds.Api.InMobiPlugin(AdManager.Instance._adids.inMobiAccountID);
         }
 
         /// <summary>

@@ -162,12 +162,12 @@ namespace PluginManager
         /// Only a converted close counts as rewarded; a close without conversion is reported as a
         /// failure with an empty message.
         /// </summary>
-        void onRewardedVideoClosed(MobvistaManager.MVRewardData s)
+        void onRewardedVideoClosed(MobvistaManager.MVRewardData rewardData)
         {
             // Video and interstitial handlers share the same SDK events, so a close of the
             // interstitial unit is left to onRVInterstitialClosed.
             if (isShowingInterstitial) return;
-            if (s.converted)
+            if (rewardData.converted)
             {
                 if(OnVideoAdDismissed != null)
                 {
@@ -265,10 +265,10 @@ namespace PluginManager
             Debug.Log("video Interstitial initialized");
         }
 
-        void onRVInterstitialLoaded(string s)
+        void onRVInterstitialLoaded(string adUnitId)
         {
-            // The loaded event of every rewarded video unit arrives here; s is the unit loaded.
-            if (s == AdManager.Instance._adids.MobVistaVideoInterstitialUnitId)
+            // The loaded event of every rewarded video unit arrives here; adUnitId is the unit loaded.
+            if (adUnitId == AdManager.Instance._adids.MobVistaVideoInterstitialUnitId)
                 IsInterstitialAvailable = true;
         }
 
@@ -288,7 +288,7 @@ namespace PluginManager
 
         }
 
-        void onRVInterstitialClosed(MobvistaManager.MVRewardData s)
+        void onRVInterstitialClosed(MobvistaManager.MVRewardData rewardData)
         {
             // Any close of the interstitial unit, converted or not, is reported to the game as a
             // displayed interstitial.

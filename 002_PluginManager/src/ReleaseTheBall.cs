@@ -41,13 +41,13 @@ public class ReleaseTheBall : MonoBehaviour
 		// The held ball is found under the right wrist; without one, the hand-swap methods cannot
 		// move it.
 		_ball = GlobalHelper.FindChildGameObject(wristPosTransfrom, "Ball");
-		GameObject ob = GlobalHelper.FindChildGameObject(transform, "I_R_Spline_01");
-		if(ob != null)
-			hipTransfrom = ob.transform;
+		GameObject hip = GlobalHelper.FindChildGameObject(transform, "I_R_Spline_01");
+		if(hip != null)
+			hipTransfrom = hip.transform;
 		// A child named L_Extra_J overrides the left wrist set in the editor.
-		GameObject ob2 = GlobalHelper.FindChildGameObject(transform, "L_Extra_J");   // Left hand check
-		if (ob2 != null)
-			leftWristPos = ob2.transform;
+		GameObject leftWrist = GlobalHelper.FindChildGameObject(transform, "L_Extra_J");   // Left hand check
+		if (leftWrist != null)
+			leftWristPos = leftWrist.transform;
 	}
 
     public void PlaceBallInLeftHand(bool enable)
@@ -109,21 +109,21 @@ public class ReleaseTheBall : MonoBehaviour
 
 	public void LookTowards()
 	{
-		Vector3 tempVector;
+		Vector3 stumpsPos;
 		if (GameMechanics.Instance.IsBowlideSideStump)
 		{
-			tempVector = SceneData.Instance.BowlingStumpsPos;
+			stumpsPos = SceneData.Instance.BowlingStumpsPos;
 		}
 		else 
 		{
-			tempVector = SceneData.Instance.BattingStumpsPos ;
+			stumpsPos = SceneData.Instance.BattingStumpsPos ;
 		}
 
 		// Target is lowered to the fielder's own height so the fielder turns only around the
 		// vertical axis.
-		tempVector.y = transform.position.y;
+		stumpsPos.y = transform.position.y;
 
-		transform.LookAt(tempVector);
+		transform.LookAt(stumpsPos);
 	}
 
 	public void ThrowBall()
@@ -145,14 +145,14 @@ public class ReleaseTheBall : MonoBehaviour
 
 		//To lookAt stumping
 
-		Vector3 pos1 = SceneData.Instance.BattingStumpsPos;
-		float dist1 = Vector3.Distance(transform.position ,pos1);
+		Vector3 battingStumps = SceneData.Instance.BattingStumpsPos;
+		float battingDistance = Vector3.Distance(transform.position ,battingStumps);
 
-		Vector3 pos2 = SceneData.Instance.BowlingStumpsPos;
-		float dist2 = Vector3.Distance(transform.position ,pos2);
+		Vector3 bowlingStumps = SceneData.Instance.BowlingStumpsPos;
+		float bowlingDistance = Vector3.Distance(transform.position ,bowlingStumps);
 
 		// The nearer set of stumps decides the end.
-		bowlingSide = dist1 > dist2 ;
+		bowlingSide = battingDistance > bowlingDistance ;
 
 		if(bowlingSide)
 			GameMechanics.Instance.SetBowlingSideStumping();
@@ -167,12 +167,12 @@ public class ReleaseTheBall : MonoBehaviour
 
 			if(bowlingSide)
 			{
-				fielderTarget = pos2;
+				fielderTarget = bowlingStumps;
 
 			}
 			else
 			{
-				fielderTarget = pos1;
+				fielderTarget = battingStumps;
 
 			}
 

@@ -8,8 +8,8 @@ using Privador;
 /// </summary>
 public class SaveWicket : MonoBehaviour {
 
-    GameObject grev;
-    GameObject gr;
+    GameObject useReviveButton;
+    GameObject reviveCountLabel;
     GameObject buyRevivePanel;
     GameObject revVideoBtn;
     string prefsKeyMsg = "REVIVEMSG@11";
@@ -25,8 +25,8 @@ public class SaveWicket : MonoBehaviour {
             f.GetComponent<Text>().text = SingleTon<StoreManager>.Instance.GetCoinsRequiredToRevive().ToString();
         }
 
-        grev = GlobalHelper.FindChildGameObject(transform, "UseRevive");
-        gr = GlobalHelper.FindChildGameObject(transform, "revcnt");
+        useReviveButton = GlobalHelper.FindChildGameObject(transform, "UseRevive");
+        reviveCountLabel = GlobalHelper.FindChildGameObject(transform, "revcnt");
 
         // The video button is picked once, by the game mode at Awake; later mode changes do not
         // swap it.
@@ -42,11 +42,11 @@ public class SaveWicket : MonoBehaviour {
 
     void OnEnable()
     {
-        int rvcount = SingleTon<StoreManager>.Instance.GetRevivesCount();
+        int reviveCount = SingleTon<StoreManager>.Instance.GetRevivesCount();
 
-        if (gr) gr.GetComponent<Text>().text = rvcount.ToString();
+        if (reviveCountLabel) reviveCountLabel.GetComponent<Text>().text = reviveCount.ToString();
         // With zero revives owned, the owned-revive button stays disabled.
-        if (grev) grev.GetComponent<Button>().interactable = rvcount > 0;
+        if (useReviveButton) useReviveButton.GetComponent<Button>().interactable = reviveCount > 0;
 
         if (SingleTon<StoreManager>.Instance.HasEnoughCoins(SingleTon<StoreManager>.Instance.GetCoinsRequiredToRevive()))
         {
@@ -102,9 +102,9 @@ public class SaveWicket : MonoBehaviour {
     }
     private void UpdateReviveButton()
     {
-        int rvcount = SingleTon<StoreManager>.Instance.GetRevivesCount();
-        if (gr) gr.GetComponent<Text>().text = rvcount.ToString();
-        if (grev) grev.GetComponent<Button>().interactable = rvcount > 0;
+        int reviveCount = SingleTon<StoreManager>.Instance.GetRevivesCount();
+        if (reviveCountLabel) reviveCountLabel.GetComponent<Text>().text = reviveCount.ToString();
+        if (useReviveButton) useReviveButton.GetComponent<Button>().interactable = reviveCount > 0;
         if (buyRevivePanel)
         {
             buyRevivePanel.SetActive(false);

@@ -45,18 +45,18 @@ public class SemiFinalsDisplay : UIScreen {
     {
         if (WorldCup.Instance.CurrentState == WorldCup.Stage.SemiFinals && id < WorldCup.Instance.Leauges.Count)
         {
-          WorldCup.League Leauges = WorldCup.Instance.Leauges[id];
+          WorldCup.League league = WorldCup.Instance.Leauges[id];
             if(userteam)
             {
-                if(Leauges.teamA!=Enums.Nation.Team_Unknown)
+                if(league.teamA!=Enums.Nation.Team_Unknown)
                 if( _ResourceItem.GetComponent<ResourceItems>().TeamImages_Edge.Length>0)
-                    GlobalHelper.FindChildGameObject(transform, objectname, true).GetComponent<Image>().sprite = _ResourceItem.GetComponent<ResourceItems>().TeamImages_Edge[(int)Leauges.teamA - 1];
+                    GlobalHelper.FindChildGameObject(transform, objectname, true).GetComponent<Image>().sprite = _ResourceItem.GetComponent<ResourceItems>().TeamImages_Edge[(int)league.teamA - 1];
             }
             else
             {
-                if (Leauges.teamB != Enums.Nation.Team_Unknown)
+                if (league.teamB != Enums.Nation.Team_Unknown)
                     if(_ResourceItem.GetComponent<ResourceItems>().TeamImages_Edge.Length > 0)
-                    GlobalHelper.FindChildGameObject(transform, objectname, true).GetComponent<Image>().sprite = _ResourceItem.GetComponent<ResourceItems>().TeamImages_Edge[(int)Leauges.teamB - 1];
+                    GlobalHelper.FindChildGameObject(transform, objectname, true).GetComponent<Image>().sprite = _ResourceItem.GetComponent<ResourceItems>().TeamImages_Edge[(int)league.teamB - 1];
             }
 
         }

@@ -18,16 +18,16 @@ public class SlideUI : MonoBehaviour {
         store
     }
     public GameObject[] Teams;
-    MainMenu _mainManu;
+    MainMenu _mainMenu;
     challengesUIScreen _challenge;
     [HideInInspector]
     public int i;
     // Use this for initialization
     public void Start() {
-        _mainManu = GetComponentInParent<MainMenu>();
+        _mainMenu = GetComponentInParent<MainMenu>();
         _challenge = GetComponentInParent<challengesUIScreen>();
-        foreach (MainMenuElements _element in Enum.GetValues(typeof(MainMenuElements))) {
-            Init(_element);
+        foreach (MainMenuElements element in Enum.GetValues(typeof(MainMenuElements))) {
+            Init(element);
         }
     }
 
@@ -35,19 +35,17 @@ public class SlideUI : MonoBehaviour {
     /// The argument is unused; tiles come from Teams[i]. Teams needs at least as many entries as
     /// the enum has values.
     /// </summary>
-    public void Init(MainMenuElements teamName) {
-        GameObject g = null;
-
-        g = Instantiate(Teams[i]);
+    public void Init(MainMenuElements element) {
+        GameObject g = Instantiate(Teams[i]);
         // Strips the "(Clone)" suffix so that OnClick handlers matching by name still recognise
         // the tile.
         g.name = g.name.Replace("(Clone)", string.Empty);
         g.transform.SetParent(transform, false);
         Button button = g.GetComponent<Button>();
         // Routes clicks to whichever parent screen is present; if both exist, both receive them.
-        if (_mainManu)
+        if (_mainMenu)
             button.onClick.AddListener(() => {
-                _mainManu.OnClick(button);
+                _mainMenu.OnClick(button);
             });
         if (_challenge)
         {

@@ -7,7 +7,7 @@ public class SwipeTestScript : MonoBehaviour {
 
     private Vector2 initPos;
     private Vector2 endPos;
-    private Vector2 currentPos;
+    private Vector2 swipe;
 
     // Use this for initialization
     void Start () {
@@ -35,11 +35,11 @@ public class SwipeTestScript : MonoBehaviour {
 
                 // The swipe vector runs from start to end. For example, a touch from (100,200) to
                 // (400,600) gives (300,400) with magnitude 500.
-                currentPos = new Vector2(endPos.x - initPos.x, endPos.y - initPos.y);
+                swipe = new Vector2(endPos.x - initPos.x, endPos.y - initPos.y);
 
-                Debug.Log("Touch Begun:" + initPos + ",Touch Ended:"+ endPos+",Magnitude : "+currentPos.magnitude);
+                Debug.Log("Touch Begun:" + initPos + ",Touch Ended:"+ endPos+",Magnitude : "+swipe.magnitude);
 
-                statusText.text = "Touch Begun:" + initPos + ",Touch Ended:" + endPos + ",Magnitude : " + currentPos.magnitude;
+                statusText.text = "Touch Begun:" + initPos + ",Touch Ended:" + endPos + ",Magnitude : " + swipe.magnitude;
             }
         }
 	}

@@ -24,9 +24,9 @@ namespace TRIVIA
             power2progress.fillAmount = 0;
         }
 
-        public void userOptionSelected(bool answer)
+        public void userOptionSelected(bool isCorrectAnswer)
         {
-            if (answer)
+            if (isCorrectAnswer)
             {
                 correctStreak++;
                 CheckforPower();

@@ -189,26 +189,26 @@ namespace TRIVIA
             //sent by gameManager
             questionTxt.text = questionData.question;
 
-            int optn_count = 0;
-            List<TRIVIA_OptionObject> tempOption = new List<TRIVIA_OptionObject>();
+            int optionIndex = 0;
+            List<TRIVIA_OptionObject> remainingOptions = new List<TRIVIA_OptionObject>();
 
             foreach(TRIVIA_OptionObject optn in options)
             {
-                tempOption.Add(optn);
+                remainingOptions.Add(optn);
             }
 
-            while (tempOption.Count > 0)
+            while (remainingOptions.Count > 0)
             {
                 // Taking a random button out of the list each pass shuffles where each option
                 // goes.
-                int randomNum = Random.Range(0, tempOption.Count);
-                TRIVIA_OptionObject optn = tempOption[randomNum];
-                tempOption.Remove(optn);
+                int randomIndex = Random.Range(0, remainingOptions.Count);
+                TRIVIA_OptionObject optn = remainingOptions[randomIndex];
+                remainingOptions.Remove(optn);
 
-                if (optn_count == 0)
-                    optn.FillOption(questionData.options[optn_count++], true);
+                if (optionIndex == 0)
+                    optn.FillOption(questionData.options[optionIndex++], true);
                 else
-                    optn.FillOption(questionData.options[optn_count++], false);
+                    optn.FillOption(questionData.options[optionIndex++], false);
             }
         }
 
@@ -380,21 +380,20 @@ namespace TRIVIA
         /// </summary>
         public void DisableTwoWrongAnswers()
         {
-            List<TRIVIA_OptionObject> tempOption = new List<TRIVIA_OptionObject>();
+            List<TRIVIA_OptionObject> remainingOptions = new List<TRIVIA_OptionObject>();
 
             foreach (TRIVIA_OptionObject optn in options)
             {
-                tempOption.Add(optn);
+                remainingOptions.Add(optn);
             }
             int buttonDisabled = 0;
             while (buttonDisabled < 2)
             {
-                int randomNum = Random.Range(0, tempOption.Count);
-                TRIVIA_OptionObject optn = tempOption[randomNum];
-                tempOption.Remove(optn);
+                int randomIndex = Random.Range(0, remainingOptions.Count);
+                TRIVIA_OptionObject optn = remainingOptions[randomIndex];
+                remainingOptions.Remove(optn);
 
-                bool result = optn.MarkButtonWrong();
-                if (result)
+                if (optn.MarkButtonWrong())
                     buttonDisabled++;
             }
         }

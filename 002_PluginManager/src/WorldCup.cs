@@ -68,15 +68,15 @@ public class WorldCup
 		/// </summary>
 		public void fromString(string val)
 		{
-			string[] obj = val.Split('_');
-			if (obj.Length >= 6)
+			string[] fields = val.Split('_');
+			if (fields.Length >= 6)
 			{
-				matchesPlayed = int.Parse(obj[0]);
-				matchesWon = int.Parse(obj[1]);
-				matchesLost = int.Parse(obj[2]);
-				matchesTie = int.Parse(obj[3]);
-				points = int.Parse(obj[4]);
-				average = float.Parse(obj[5]);
+				matchesPlayed = int.Parse(fields[0]);
+				matchesWon = int.Parse(fields[1]);
+				matchesLost = int.Parse(fields[2]);
+				matchesTie = int.Parse(fields[3]);
+				points = int.Parse(fields[4]);
+				average = float.Parse(fields[5]);
 			}
 		}
 
@@ -945,18 +945,18 @@ public class WorldCup
 	void PrepareQuarters()
 	{
 		currentState = Stage.Quarters;
-		int topSemiFinalPick = 4;
-		List<Privador.GameConsts.Enums.Nation> poolATopSemi = PickTopTeam(topSemiFinalPick, true);
-		List<Privador.GameConsts.Enums.Nation> poolBTopSemi = PickTopTeam(topSemiFinalPick, false);
+		int topPick = 4;
+		List<Privador.GameConsts.Enums.Nation> poolATop = PickTopTeam(topPick, true);
+		List<Privador.GameConsts.Enums.Nation> poolBTop = PickTopTeam(topPick, false);
 
-		for (int i = 0; i < topSemiFinalPick; i++)
+		for (int i = 0; i < topPick; i++)
 		{
-			leauges.Add(new League(poolATopSemi[i], poolBTopSemi[i]));
-			quarters[i] = poolATopSemi[i];
-			quarters[topSemiFinalPick + i] = poolBTopSemi[i];
+			leauges.Add(new League(poolATop[i], poolBTop[i]));
+			quarters[i] = poolATop[i];
+			quarters[topPick + i] = poolBTop[i];
 
-			winningTeams.Add(poolATopSemi[i]);
-			winningTeams.Add(poolBTopSemi[i]);
+			winningTeams.Add(poolATop[i]);
+			winningTeams.Add(poolBTop[i]);
 		}
 	}
 	/// <summary>
@@ -1241,18 +1241,18 @@ public class WorldCup
 	void ReorderPointsTable()
 	{
 		//reorder PoolA Table
-		IOrderedEnumerable<KeyValuePair<Privador.GameConsts.Enums.Nation, TeamStats>> sArr = from pair in mPoolATable orderby pair.Value.average descending select pair;
+		IOrderedEnumerable<KeyValuePair<Privador.GameConsts.Enums.Nation, TeamStats>> byRunRate = from pair in mPoolATable orderby pair.Value.average descending select pair;
 		// The second orderby is a stable sort, so teams level on points keep the run-rate order
 		// from the first sort; points rank first and run rate breaks ties. Swapping the two
 		// queries would rank by run rate first.
-		IOrderedEnumerable<KeyValuePair<Privador.GameConsts.Enums.Nation, TeamStats>> sortedCountries = from pair in sArr orderby pair.Value.points descending select pair;
+		IOrderedEnumerable<KeyValuePair<Privador.GameConsts.Enums.Nation, TeamStats>> sortedCountries = from pair in byRunRate orderby pair.Value.points descending select pair;
 		// Callers walk this dictionary in insertion order to read standings, so rebuilding it from
 		// the sorted sequence is what turns it into a ranked table.
 		mPoolATable = sortedCountries.ToDictionary(t => t.Key, t => t.Value);
 
 		//reorder PoolB Table
-		sArr = from pair in mPoolBTable orderby pair.Value.average descending select pair;
-		sortedCountries = from pair in sArr orderby pair.Value.points descending select pair;
+		byRunRate = from pair in mPoolBTable orderby pair.Value.average descending select pair;
+		sortedCountries = from pair in byRunRate orderby pair.Value.points descending select pair;
 		mPoolBTable = sortedCountries.ToDictionary(t => t.Key, t => t.Value);
 	}
 

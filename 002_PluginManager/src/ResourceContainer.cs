@@ -20,7 +20,7 @@ public class ResourceContainer : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        if (!((Object) ResourceContainer._instance == (Object) null))
+        if (ResourceContainer._instance != null)
             return;
         ResourceContainer._instance = this;
     }
@@ -36,6 +36,6 @@ public class ResourceContainer : MonoBehaviour
             if (bikePrefab.name.Equals(name))
                 return bikePrefab;
         }
-        return (GameObject) null;
+        return null;
     }
 }

@@ -69,7 +69,7 @@ public class ScrollViewCanvas : MonoBehaviour {
                 // Eases toward targetPosition - differencePos but compares against targetPosition.
                 // It stops only when the position lands exactly on targetPosition, so a nonzero
                 // differencePos keeps it moving.
-                newPosition = (float)Mathf.SmoothStep(SwapScreen.transform.localPosition.x, targetPosition - differencePos, smoothTime);
+                newPosition = Mathf.SmoothStep(SwapScreen.transform.localPosition.x, targetPosition - differencePos, smoothTime);
                 SwapScreen.transform.localPosition = new Vector3(newPosition, 0, 0);
             } else {
                 move = false;

@@ -29,8 +29,8 @@ public class ScrollButtonHandler : MonoBehaviour
     // Use this for initialization
     private void Awake ()
     {
-        Button[] Btns = GetComponentsInChildren<Button> (true);
-        foreach (Button btn in Btns)
+        Button[] buttons = GetComponentsInChildren<Button> (true);
+        foreach (Button btn in buttons)
         {
             Button trigger = btn;
             btn.onClick.AddListener (delegate

@@ -103,11 +103,11 @@ public class SessionOverScreen : UIScreen
 
             if (InGameManager.Instance.IsJustDayCompleted)
             {
-                TestMatchData.DayType state = TestMatchData.DayType.First;
+                TestMatchData.DayType finishedDay = TestMatchData.DayType.First;
                 // Day has already moved on, so Day minus one names the day just finished; the
                 // First default is overwritten at once.
-                state = (TestMatchData.DayType)((int)TestMatchData.Instance.Day - 1);
-                targetScoreTxt.text = state.ToString() + " " + TextUtils.Get(Locale.COMPLETED);
+                finishedDay = (TestMatchData.DayType)((int)TestMatchData.Instance.Day - 1);
+                targetScoreTxt.text = finishedDay.ToString() + " " + TextUtils.Get(Locale.COMPLETED);
                 // Reset so the "completed" text shows only once for that day.
                 InGameManager.Instance.IsJustDayCompleted = false;
             }

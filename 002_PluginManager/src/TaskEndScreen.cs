@@ -148,9 +148,9 @@ public class TaskEndScreen : UIScreen
             case IPLContestManager.ContestTaskType.StoryMode:
                 return (SingleTon<StoryModeManager>.Instance.currentStoryChallenge.challengeStatus == Privador.GameConsts.Enums.ChallengeStatus.Completed);
             case IPLContestManager.ContestTaskType.TestMatch:
-                bool status = TestMatchData.Instance.Result == TestMatchData.WinningCondition.WON;
+                bool won = TestMatchData.Instance.Result == TestMatchData.WinningCondition.WON;
                 TestMatchData.Instance.StopTestMatch();
-                return status;
+                return won;
             case IPLContestManager.ContestTaskType.ODI:
                 // Compares names as strings: the winning team's name against TeamA's enum name.
                 return (SingleTon<SessionManager>.Instance.GetWinningTeamName() == SingleTon<GameManager>.Instance.TeamA.ToString());

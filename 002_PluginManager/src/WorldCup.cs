@@ -1204,36 +1204,36 @@ public class WorldCup
 		int totalNumOfBallInMatch = numOfOvers * 6;
 		// Integer Random.Range excludes the upper bound, so this gives 4 to 10 and the cap below
 		// is never hit.
-		int wicketInZero = UnityEngine.Random.Range(4, 11);
-		if (wicketInZero > 10)
+		int winnerWickets = UnityEngine.Random.Range(4, 11);
+		if (winnerWickets > 10)
 		{
-			wicketInZero = 10;
+			winnerWickets = 10;
 		}
-		int wicketInOne = UnityEngine.Random.Range(6, 11);
-		if (wicketInOne > 10)
+		int loserWickets = UnityEngine.Random.Range(6, 11);
+		if (loserWickets > 10)
 		{
-			wicketInOne = 10;
+			loserWickets = 10;
 		}
 
 		// Only an all-out side (10 wickets) gets fewer balls, between three quarters of the quota
 		// and the full quota; otherwise it batted every ball. Example: 5 overs = 30 balls, all out
 		// gives 22 to 29.
-		int ballFacedInZero = wicketInZero == 10 ? (int)UnityEngine.Random.Range(totalNumOfBallInMatch * 3 / 4.0f, totalNumOfBallInMatch) : totalNumOfBallInMatch;
-		int ballFacedInOne = wicketInOne == 10 ? (int)UnityEngine.Random.Range(totalNumOfBallInMatch * 3 / 4.0f, totalNumOfBallInMatch) : totalNumOfBallInMatch;
+		int winnerBalls = winnerWickets == 10 ? (int)UnityEngine.Random.Range(totalNumOfBallInMatch * 3 / 4.0f, totalNumOfBallInMatch) : totalNumOfBallInMatch;
+		int loserBalls = loserWickets == 10 ? (int)UnityEngine.Random.Range(totalNumOfBallInMatch * 3 / 4.0f, totalNumOfBallInMatch) : totalNumOfBallInMatch;
 
 		// Winner scores overs times 4 to 15 runs. Example: 5 overs gives 20 to 75.
 		int totalScore = numOfOvers * UnityEngine.Random.Range(4, 16);
 		if (randomValue < rating1)
 		{
-			matchResult.SetWinnerDetails(team1, totalScore, wicketInZero, ballFacedInZero, isChase == false);
+			matchResult.SetWinnerDetails(team1, totalScore, winnerWickets, winnerBalls, isChase == false);
 			// The loser scores between three quarters of the winner's total and two runs short, so
 			// a simulated match never ties.
-			matchResult.SetLooserDetails(team2, UnityEngine.Random.Range(totalScore * 3 / 4, totalScore - 1), wicketInOne, ballFacedInOne, isChase);
+			matchResult.SetLooserDetails(team2, UnityEngine.Random.Range(totalScore * 3 / 4, totalScore - 1), loserWickets, loserBalls, isChase);
 		}
 		else
 		{
-			matchResult.SetWinnerDetails(team2, totalScore, wicketInZero, ballFacedInZero, isChase == false);
-			matchResult.SetLooserDetails(team1, UnityEngine.Random.Range(totalScore * 3 / 4, totalScore - 1), wicketInOne, ballFacedInOne, isChase);
+			matchResult.SetWinnerDetails(team2, totalScore, winnerWickets, winnerBalls, isChase == false);
+			matchResult.SetLooserDetails(team1, UnityEngine.Random.Range(totalScore * 3 / 4, totalScore - 1), loserWickets, loserBalls, isChase);
 		}
 		OnMatchComplete(matchResult);
 	}

@@ -20,8 +20,6 @@ public class LiveChallengesUI : UIScreen
 {
     GameObject continueNewPopup;
 
-	private static Dictionary<string, int> po;
-	
 	public override void Awake()
 	{
         base.Awake();

@@ -6,7 +6,7 @@ public class Bm_sound : MonoBehaviour {
     {
  // Only an argument of 1 plays the sound; other values do nothing.
  if (i == 1) {
-            GameMechanics.Instance.PlayAudio(Privador.ResourceMgr.Audio.Related);
+            GameMechanics.Instance.PlayAudio(Privador.ResourceMgr.Audio.BowlingMachineRelease);
         }
 
     }

@@ -78,7 +78,7 @@ public class ReleaseTheBall : MonoBehaviour
 	{
 		_player.PlayerAnimationSys.SetPlayerType(MyPlayer.PlayerType.PT_Fielder);
 		GameMechanics.Instance.ReleaseTheBall(wristPosTransfrom.position);
-		GameMechanics.Instance.PlayAudio(Privador.ResourceMgr.Audio.Related);
+		GameMechanics.Instance.PlayAudio(Privador.ResourceMgr.Audio.BowlingMachineRelease);
 
 	}
 

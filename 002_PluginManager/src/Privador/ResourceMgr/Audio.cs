@@ -6,6 +6,6 @@ namespace Privador.ResourceMgr
     public static class Audio
     {
         // The bowling machine's release sound, the clip ReleaseTheBall plays.
-        public const int Related = 22;
+        public const int BowlingMachineRelease = 22;
     }
 }
